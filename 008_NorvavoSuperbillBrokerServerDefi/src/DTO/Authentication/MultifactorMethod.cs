@@ -1,0 +1,23 @@
+namespace Norvavo.Superbill.BrokerServer.Definition.DTO.Authentication
+{
+    /// <summary>
+    ///     Multi factor authentication method information.
+    /// </summary>
+    public class MultifactorMethod
+    {
+        /// <summary>
+        ///     The method.
+        /// </summary>
+        public string Method { get; set; }
+
+        /// <summary>
+        ///     The val.
+        /// </summary>
+        public string Value { get; set; }
+
+        /// <summary>
+        ///     The screened val.
+        /// </summary>
+        public string ScreenedValue { get; set; }
+    }
+}

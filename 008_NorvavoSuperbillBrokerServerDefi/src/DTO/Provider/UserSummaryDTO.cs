@@ -1,0 +1,7 @@
+namespace Norvavo.Superbill.BrokerServer.Definition.DTO.Provider
+{
+    public class UserSummaryDTO
+    {
+        public UserSummary UserSummary { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Norvavo.Superbill.BrokerServer.Definition
+{
+	/// <summary>
+	/// RemoteCachedLocal = 2 keeps remote storage as the source and also caches a local copy.
+	/// </summary>
+	public enum PreferenceStorageType
+	{
+		Local = 0,
+		Remote = 1,
+		RemoteCachedLocal = 2
+	}
+}

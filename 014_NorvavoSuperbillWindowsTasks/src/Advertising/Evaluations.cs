@@ -1,0 +1,5 @@
+using System.Reflection.Emit;
+
+namespace Norvavo.Superbill.Windows.Tasks.Advertising
+{
+}

@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+
+namespace Norvavo.Superbill.Windows.Tasks.Controllers
+{
+}

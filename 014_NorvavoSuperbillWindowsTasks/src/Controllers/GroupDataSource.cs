@@ -1,0 +1,5 @@
+using Norvavo.Superbill.BrokerServer.Definition;
+
+namespace Norvavo.Superbill.Windows.Tasks.Controllers
+{
+}

@@ -1,0 +1,8 @@
+#region Using directives
+
+
+#endregion
+
+namespace Norvavo.Superbill.Windows.Tasks.Controllers
+{
+}

@@ -1,0 +1,3 @@
+namespace Norvavo.Superbill.Windows.Tasks.Controllers
+{
+}

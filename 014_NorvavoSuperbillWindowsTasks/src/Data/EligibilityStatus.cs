@@ -1,0 +1,19 @@
+using System.Web;
+using Norvavo.Windows.Tasks;
+using Norvavo.Superbill.Exceptions;
+
+namespace Norvavo.Superbill.Windows.Tasks.Data
+{
+    /// <summary>
+    /// Unknown is 0, so a default or unset status reads as Unknown.
+    /// </summary>
+    public enum EligibilityStatus
+    {
+        Unknown = 0,
+        Eligible = 1,
+        Ineligible = 2,
+        SelfPay = 3,
+        PayerNotSupported = 4,
+        MultipleStatus = 5
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
+{
+    /// <summary>
+    /// This single key has the same text as HasContractualAdjustments in the other bag classes.
+    /// </summary>
+    class FDPBagParameters
+    {
+        public const string HasContractualAdjustments = "HasContractualAdjustments";
+    }
+}

@@ -1,0 +1,8 @@
+namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
+{
+    public enum PatientSearchMode
+    {
+        AddEncounter,
+        AddPatient
+    }
+}

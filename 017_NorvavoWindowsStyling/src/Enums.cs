@@ -1,0 +1,39 @@
+namespace Norvavo.Windows.Styling
+{
+    public enum Colors
+    {
+        HeaderPrimaryBackColor,
+        HeaderSecondaryBackColor,
+        HeaderSecondaryBorder,
+        DashboardToolbar,
+        TestColor,
+        TabInactiveFontColor,
+        HoverMenuAndNavbar,
+        PracticeHomeScreenBackground,
+        PracticeHomeClickableLink,
+        DefaultTaskBackground,
+
+        //Common button styles
+        ButtonFill,
+        ButtonText,
+        ButtonOutline,
+        ButtonFillHover,
+        ButtonTextHover,
+        ButtonOutlineHover,
+        ButtonFillDisabled,
+        ButtonTextDisabled,
+
+        //added for wait popup
+        WaitPopup1,
+        WaitPopup2
+    }
+
+    public enum StyleVersion
+    {
+        /// <summary>
+        /// Explicit values keep stored numbers stable if members are reordered.
+        /// </summary>
+        Legacy=0,
+        Style2019=1
+    }
+}
