@@ -326,7 +326,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         {
 
             var cefRequest = new CefRequest(request);
-            var navigationType = request.TransitionType;
+            var navigationType = (Html5NavigationType)request.TransitionType;
 
             // A handler returning true cancels this navigation. userGesture and frame are not
             // passed on.

@@ -31,13 +31,13 @@ namespace Norvavo.Windows.UI.Controls.Tasks
 
             if (button.Enabled)
             {
-                button.ForeColor = Controller.Instance.GetNamedColor(Colors.NavButtonText);
-                button.BackColor = Controller.Instance.GetNamedColor(Colors.NavButtonBackground);
+                button.ForeColor = Controller.Instance.GetNamedColor(Colors.ButtonText);
+                button.BackColor = Controller.Instance.GetNamedColor(Colors.ButtonFill);
             }
             else
             {
-                button.ForeColor = Controller.Instance.GetNamedColor(Colors.NavButtonDisabledText);
-                button.BackColor = Controller.Instance.GetNamedColor(Colors.NavButtonDisabledBackground);
+                button.ForeColor = Controller.Instance.GetNamedColor(Colors.ButtonTextDisabled);
+                button.BackColor = Controller.Instance.GetNamedColor(Colors.ButtonFillDisabled);
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using log4net;
 
 namespace Norvavo.Superbill.Logging
 {
@@ -8,6 +9,8 @@ namespace Norvavo.Superbill.Logging
     /// </summary>
     public class Log4NetTraceListener : TraceListener
     {
+        private static readonly ILog Log = LogManager.GetLogger(typeof (Log4NetTraceListener));
+
         public Log4NetTraceListener()
         {
         }
