@@ -1,5 +1,4 @@
 using System.Data;
-using Norvavo.Superbill.Shared.Type;
 using Norvavo.Superbill.BrokerServer.Definition.DTO.Messaging;
 
 namespace Norvavo.Superbill.BrokerServer.Definition

@@ -1,5 +1,4 @@
 using System.Data;
-using Norvavo.Superbill.Shared.Type;
 
 namespace Norvavo.Superbill.BrokerServer.Definition
 {

@@ -1,12 +1,13 @@
 namespace Norvavo.Superbill.BrokerServer.Definition
 {
 	/// <summary>
-	/// RemoteCachedLocal = 2 keeps remote storage as the source and also caches a local copy.
+	/// RemoteCached = 2 keeps remote storage as the source and also caches a local copy.
 	/// </summary>
 	public enum PreferenceStorageType
 	{
 		Local = 0,
 		Remote = 1,
-		RemoteCachedLocal = 2
+		RemoteCached = 2,
+		PracticeSetting = 3
 	}
 }

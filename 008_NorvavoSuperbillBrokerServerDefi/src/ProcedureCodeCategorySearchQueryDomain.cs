@@ -1,4 +1,3 @@
-using Norvavo.Superbill.Shared.Type;
 namespace Norvavo.Superbill.BrokerServer.Definition
 {
     /// <summary>
