@@ -14,6 +14,8 @@ namespace Norvavo.Superbill.Security
 {
     public class RemotingSessionProvider : ISessionProvider
     {
+        private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(typeof(RemotingSessionProvider));
+
         private const string _TOKEN_KEY = "SECURITY_TOKEN";
         private const string _TOKEN_IV_KEY = "SECURITY_TOKEN_IV";
         private const string _CHECKSUM_KEY = "SECURITY_SESSION_CHECKSUM";
@@ -170,7 +172,7 @@ namespace Norvavo.Superbill.Security
 
             try
             {
-                BrokerServerPerformanceCounter.IncrementCounter(BrokerCounterType.TokenEncryptCount);
+                BrokerServerPerformanceCounter.IncrementCounter(BrokerCounterType.TotalSecurityDecryptCounter);
 
                 var memoryStream = new MemoryStream();
                 var outputBuffer = new byte[1024];
