@@ -119,7 +119,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 			try
 			{
 				// Call broker to get the DMS URL
-				string URL = _data.GetDMSUrl(DMSOperation.Save, Guid.Empty);
+				string URL = _data.GetDMSUrl(DMSOperation.Add, Guid.Empty);
 
 				// Add the filename to the URL
 				URL += "&filename=" + path.Substring(path.LastIndexOf("\\")+1);
@@ -304,11 +304,11 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 
 				if (global)
 				{
-					URL = _data.GetGlobalDMSUrl(DMSOperation.Get, guid);
+					URL = _data.GetGlobalDMSUrl(DMSOperation.Retrieve, guid);
 				}
 				else
 				{
-					URL = _data.GetDMSUrl(DMSOperation.Get, guid);
+					URL = _data.GetDMSUrl(DMSOperation.Retrieve, guid);
 				}
 
 				// Post the data to the URL
@@ -339,11 +339,11 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 
 				if (global)
 				{
-					URL = _data.GetGlobalDMSUrl(DMSOperation.Get, guid);
+					URL = _data.GetGlobalDMSUrl(DMSOperation.Retrieve, guid);
 				}
 				else
 				{
-					URL = _data.GetDMSUrl(DMSOperation.Get, guid);
+					URL = _data.GetDMSUrl(DMSOperation.Retrieve, guid);
 				}
 
 				// Get the document from the server

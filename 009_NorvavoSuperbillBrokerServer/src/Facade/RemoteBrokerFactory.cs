@@ -17,7 +17,6 @@ using Norvavo.Superbill.BrokerServer.Facade.Interceptors;
 using Norvavo.Superbill.Security;
 
 using Castle.DynamicProxy;
-using Castle.Core.Interceptor;
 
 namespace Norvavo.Superbill.BrokerServer.Facade
 {

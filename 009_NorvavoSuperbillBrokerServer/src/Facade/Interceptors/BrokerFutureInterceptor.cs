@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Castle.Core.Interceptor;
 using Castle.DynamicProxy;
 using Norvavo.Superbill.BrokerServer.Definition;
 
