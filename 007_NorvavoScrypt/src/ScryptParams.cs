@@ -39,8 +39,8 @@ namespace Norvavo.Scrypt
         {
             // N is an exponent. Keeping it within 2..63 lets 2^N fit in a ulong.
             if (N <= 1 || N > 63) throw new Exception("Invalid N value");
-            if (r > 65535) throw new Exception("Invalid r value");
-            if (p > 65535) throw new Exception("Invalid p value");
+            if (r > 255) throw new Exception("Invalid r value");
+            if (p > 255) throw new Exception("Invalid p value");
 
             // The fields are packed into one number. For example, N=14, r=8, p=1 gives 0xE0801.
             // "x4" pads to at least four hex digits, so this prints "e0801".

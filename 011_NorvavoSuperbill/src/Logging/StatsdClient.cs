@@ -140,9 +140,7 @@ namespace Norvavo.Superbill.Logging
                 {
                     if (Random.NextDouble() <= sampleRate)
                     {
-                        // The environment prefix is added again here, on top of the one the
-                        // callers already added.
-                        string stat1 = string.Format("{0}.{1}|@{2:f}", _enviroment, stat, sampleRate);
+                        string stat1 = string.Format("{0}|@{1:f}", stat, sampleRate);
                         if (DoSend(stat1)) retval = true;
                     }
                 }
