@@ -335,8 +335,14 @@ namespace Norvavo.Windows.Tasks
 
 		public static uint GetUserObjects()
 		{
-			uint count = GetGuiResources(Process.GetCurrentProcess().Handle, GuiResourcesFlag.GR_USEROBJECTS);
-			return count;
+			// Outside Windows (Mono) user32 has no GetGuiResources; the count is then taken as 0.
+			try
+			{
+				uint count = GetGuiResources(Process.GetCurrentProcess().Handle, GuiResourcesFlag.GR_USEROBJECTS);
+				return count;
+			}
+			catch (EntryPointNotFoundException) { return 0; }
+			catch (DllNotFoundException) { return 0; }
 		}
 
 		/// <summary>

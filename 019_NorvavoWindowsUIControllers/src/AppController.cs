@@ -47,13 +47,13 @@ namespace Norvavo.Windows.UI.Controllers
             // overwrite earlier ones because the collection setter replaces by name.
             AppearanceManager.Colors["framework.header.backcolor"] =
             AppearanceManager.Colors["framework.header.backcolor2"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.FrameColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.HeaderPrimaryBackColor);
 
             AppearanceManager.Colors["framework.header.forecolor"] = Color.White;
             AppearanceManager.Colors["framework.window.background"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.WindowBackgroundColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.DefaultTaskBackground);
             AppearanceManager.Colors["framework.frame.bordercolor"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.FormBorderColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.HeaderSecondaryBorder);
 
             // Fixed colours here do not follow the styling controller, so a theme change leaves
             // them as they are.
@@ -61,17 +61,17 @@ namespace Norvavo.Windows.UI.Controllers
 
             AppearanceManager.Colors["framework.menu.menubar.backcolor"] =
             AppearanceManager.Colors["framework.menu.menubar.backcolor2"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.MenuBarColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.HeaderSecondaryBackColor);
 
             AppearanceManager.Colors["framework.menu.menubar.hottrack.backcolor"] =
             AppearanceManager.Colors["framework.menu.menubar.hottrack.backcolor2"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.MenuActivatedColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.HoverMenuAndNavbar);
 
             AppearanceManager.Colors["framework.sidebar.backcolor"] = Color.FromArgb(0xc1, 0xcf, 0xe2);
             AppearanceManager.Colors["framework.sidebar.shortcutlink.backcolor"] = Color.White;
             AppearanceManager.Colors["framework.sidebar.shortcutlink.highlightcolor"] =
             AppearanceManager.Colors["framework.sidebar.shortcutlink.highlightcolor2"] =
-                StylingController.Instance.GetNamedColor(Styling.Colors.MenuActivatedColor);
+                StylingController.Instance.GetNamedColor(Styling.Colors.HoverMenuAndNavbar);
 
             AppearanceManager.Colors["framework.button.disabledforecolor"] = Color.FromArgb(0xd1, 0xdb, 0xe9);
             // Parses hex text into the same components as the sidebar background above, so the two

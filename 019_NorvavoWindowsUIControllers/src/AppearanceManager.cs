@@ -33,6 +33,14 @@ namespace Norvavo.Windows.UI.Controllers
 		}
 
         /// <summary>
+        /// True when the application runs under a name of its own rather than the company's.
+        /// </summary>
+        public static bool IsRebranded
+        {
+            get { return ApplicationName.Length > 0 && !_appNameRegex.IsMatch(ApplicationName); }
+        }
+
+        /// <summary>
         /// Get the application's short name
         /// </summary>
         public static string ApplicationNameShort

@@ -252,7 +252,7 @@ namespace Norvavo.Windows.UI.Controllers
             section.LinkLabelsChanged += Section_LinkLabelsChanged;
             section.SidebarVisibleChanged += Section_SidebarVisibleChanged;
 
-            window.Sidebar.BackColor = Norvavo.Windows.Styling.Controller.Instance.GetNamedColor(Norvavo.Windows.Styling.Colors.LightGray);
+            window.Sidebar.BackColor = Norvavo.Windows.Styling.Controller.Instance.GetNamedColor(Norvavo.Windows.Styling.Colors.DefaultTaskBackground);
             
             // Shortcuts are bound before the task so the task's own shortcuts are processed
             // against the section and application lists already in place.

@@ -137,8 +137,8 @@ namespace Norvavo.Windows.UI.Controllers
             // add controls to the shortcut list
             _shortcutControl = new AdvancedListBox();
             _windowlistControl = new AdvancedListBox();
-            _shortcutControl.BorderColor = Controller.Instance.GetNamedColor(Colors.LightBorder);
-            _windowlistControl.BorderColor = Controller.Instance.GetNamedColor(Colors.LightBorder);
+            _shortcutControl.BorderColor = Controller.Instance.GetNamedColor(Colors.ButtonOutline);
+            _windowlistControl.BorderColor = Controller.Instance.GetNamedColor(Colors.ButtonOutline);
             shortcutsBordered.Controls.Add(_shortcutControl);
             shortcutsBordered.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 

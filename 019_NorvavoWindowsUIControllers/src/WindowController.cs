@@ -5,7 +5,6 @@ using System.Xml;
 
 using Norvavo.Windows.Styling;
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.UI.Controls.DynamicDisplays;
 using Norvavo.Windows.UI.Controls.Tasks;
 
 

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Windows.Forms;
+
+namespace Norvavo.Windows.UI.Controls.Tasks
+{
+    /// <summary>
+    /// Base of the task forms: a main panel for the form's content above a row of buttons, data
+    /// binding helpers, and the Editing / ReadOnly state that EnforceSecurity turns into rights.
+    /// </summary>
+    public class TemplateFormControl : GenericFormControl
+    {
+        /// <summary>
+        /// Tells a closing message which views to watch for unsaved changes.
+        /// </summary>
+        public class ClosingDataEventArgs : EventArgs
+        {
+            private DataView[] _checkViews;
+            private bool _setDirtyOnDataChange;
+
+            public ClosingDataEventArgs(DataView[] checkViews, bool setDirtyOnDataChange)
+            {
+                _checkViews = checkViews;
+                _setDirtyOnDataChange = setDirtyOnDataChange;
+            }
+
+            public DataView[] CheckViews
+            {
+                get { return _checkViews; }
+            }
+
+            public bool SetDirtyOnDataChange
+            {
+                get { return _setDirtyOnDataChange; }
+            }
+        }
+
+        public event EventHandler<ClosingDataEventArgs> ControlDataSourceChanged;
+
+        protected Panel _mainPanel;
+        protected ControlSpacing _buttonPanel;
+
+        private bool _editing;
+        private bool _readOnly;
+
+        public TemplateFormControl()
+        {
+            _mainPanel = new Panel();
+            _mainPanel.Dock = DockStyle.Fill;
+
+            _buttonPanel = new ControlSpacing();
+            _buttonPanel.Dock = DockStyle.Bottom;
+            _buttonPanel.ControlSortOrder = ControlSpacingSortOrder.None;
+
+            // The fill panel is added first so the bottom row is docked before it.
+            Controls.Add(_mainPanel);
+            Controls.Add(_buttonPanel);
+        }
+
+        public Panel MainPanel
+        {
+            get { return _mainPanel; }
+        }
+
+        public ScrollableControl.DockPaddingEdges MainDockPadding
+        {
+            get { return _mainPanel.DockPadding; }
+        }
+
+        public bool ButtonPanelVisible
+        {
+            get { return _buttonPanel.Visible; }
+            set { _buttonPanel.Visible = value; }
+        }
+
+        /// <summary>
+        /// Setting it runs EnforceSecurity, which picks the rights for editing or adding.
+        /// </summary>
+        public virtual bool Editing
+        {
+            get { return _editing; }
+            set
+            {
+                _editing = value;
+                EnforceSecurity();
+            }
+        }
+
+        public virtual bool ReadOnly
+        {
+            get { return _readOnly; }
+            protected set { _readOnly = value; }
+        }
+
+        /// <summary>
+        /// Called by the task once it has loaded.
+        /// </summary>
+        public virtual void OnLoadTask()
+        {
+        }
+
+        /// <summary>
+        /// Sets ReadOnly and the like from the user's rights; the base grants everything.
+        /// </summary>
+        protected virtual void EnforceSecurity()
+        {
+        }
+
+        public void AddControl(Control control)
+        {
+            _mainPanel.Controls.Add(control);
+        }
+
+        /// <summary>
+        /// Adds a button or separator to the end of the button row.
+        /// </summary>
+        public void AddButton(Control button)
+        {
+            _buttonPanel.Controls.Add(button);
+            _buttonPanel.Refresh();
+        }
+
+        /// <summary>
+        /// Binds the control's property to the data member, with optional format and parse handlers.
+        /// </summary>
+        protected Binding AddBinding(Control control, string propertyName, object dataSource, string dataMember, ConvertEventHandler format = null, ConvertEventHandler parse = null)
+        {
+            Binding binding = new Binding(propertyName, dataSource, dataMember, true);
+            if (format != null) binding.Format += format;
+            if (parse != null) binding.Parse += parse;
+            control.DataBindings.Add(binding);
+            return binding;
+        }
+
+        /// <summary>
+        /// Fills the list control from the data source, showing displayMember and keeping valueMember.
+        /// </summary>
+        protected void AddComboboxBinding(ListControl list, object dataSource, string displayMember, string valueMember)
+        {
+            list.DataSource = dataSource;
+            list.DisplayMember = displayMember;
+            list.ValueMember = valueMember;
+        }
+
+        /// <summary>
+        /// Removes and disposes every control in the collection.
+        /// </summary>
+        protected void ClearControls(Control.ControlCollection controls)
+        {
+            ArrayList array = new ArrayList(controls);
+            controls.Clear();
+            foreach (Control c in array)
+            {
+                c.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Tells a closing message which views now hold the form's data.
+        /// </summary>
+        protected void OnControlDataSourceChanged(DataView[] checkViews, bool setDirtyOnDataChange)
+        {
+            if (ControlDataSourceChanged != null)
+            {
+                ControlDataSourceChanged(this, new ClosingDataEventArgs(checkViews, setDirtyOnDataChange));
+            }
+        }
+
+        /// <summary>
+        /// The button row is laid out only among visible controls, so it is laid out again once shown.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible) _buttonPanel.Refresh();
+        }
+    }
+}
