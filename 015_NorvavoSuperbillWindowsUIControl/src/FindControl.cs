@@ -385,7 +385,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 			this.controlSpacing.Controls.Add(this._searchIn);
 			this.controlSpacing.Controls.Add(this._findNow);
 			this.controlSpacing.Controls.Add(this._showAll);
-			this.controlSpacing.ControlSortOrder = Norvavo.Windows.UI.Controls.Tasks.ControlSpacingSortOrder.LeftRightTopBottom;
+			this.controlSpacing.ControlSortOrder = Norvavo.Windows.UI.Controls.Tasks.ControlSpacingSortOrder.ControlLocation;
 			this.controlSpacing.HorizontalBetweenControls = 10;
 			this.controlSpacing.HorizontalBetweenLeftControlAndContainer = 5;
 			this.controlSpacing.HorizontalBetweenRightControlAndContainer = 5;

@@ -29,9 +29,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         {
             this.Font = Controller.Instance.GetTasksFont();
             this.Appearance = VisualAppearance.MultiBox;
-            this.BackColor = Controller.Instance.GetNamedColor(Colors.BackgroundTabsAndTaskbars);
+            this.BackColor = Controller.Instance.GetNamedColor(Colors.HeaderSecondaryBackColor);
             this.PositionTop = true;
-            this.TextInactiveColor =  Controller.Instance.GetNamedColor(Colors.TextPrimary);
+            this.TextInactiveColor =  Controller.Instance.GetNamedColor(Colors.TabInactiveFontColor);
         }
 
         public TabStripPage AddTab(string name, Panel panel)

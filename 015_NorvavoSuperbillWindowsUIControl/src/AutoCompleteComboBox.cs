@@ -1,0 +1,29 @@
+using System.Windows.Forms;
+
+namespace Norvavo.Superbill.Windows.UI.Controls
+{
+    /// <summary>
+    /// Combo box that, as text is typed, selects the first item starting with it and highlights the
+    /// rest of that item's text, so typing "Med" in a list holding "Medicare" shows "Medicare".
+    /// </summary>
+    public class AutoCompleteComboBox : ComboBox
+    {
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            // A drop-down list already jumps to items itself; control keys such as Back keep their meaning.
+            if (e.Handled || DropDownStyle == ComboBoxStyle.DropDownList || char.IsControl(e.KeyChar))
+                return;
+
+            string typed = Text.Substring(0, SelectionStart) + e.KeyChar;
+            int index = FindString(typed);
+            if (index < 0)
+                return;
+
+            e.Handled = true;
+            SelectedIndex = index;
+            SelectionStart = typed.Length;
+            SelectionLength = Text.Length - typed.Length;
+        }
+    }
+}

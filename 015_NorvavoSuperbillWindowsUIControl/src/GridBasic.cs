@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace Norvavo.Superbill.Windows.UI.Controls
+{
+    /// <summary>
+    /// Grid whose columns come from a columns element, one column child per grid column:
+    /// field (the bound member), title (header, the field when missing), width, format, and type
+    /// ("checkbox" for a tick box, "link" for clickable text, otherwise plain text). Ticking a box
+    /// raises ColumnValueChanged; clicking link text raises LinkClicked.
+    /// </summary>
+    public class GridBasic : UserControl
+    {
+        private readonly XceedGridControlEx _grid = new XceedGridControlEx();
+        private readonly List<ColumnData> _columnData = new List<ColumnData>();
+        private XmlElement _columns;
+        private Color _readOnlyBackColor = SystemColors.Window;
+        private DataGridLineStyle _gridLineStyle = DataGridLineStyle.Solid;
+
+        public event ColumnEventHandler ColumnValueChanged;
+        public event EventHandler<GridLinkClickedEventArgs> LinkClicked;
+        public event EventHandler SelectedRowChanged;
+        public event EventHandler DeleteKeyDown;
+
+        public GridBasic()
+        {
+            _grid.Dock = DockStyle.Fill;
+            _grid.AutoGenerateColumns = false;
+            _grid.AllowUserToAddRows = false;
+            _grid.AllowUserToDeleteRows = false;
+            _grid.AllowUserToResizeRows = false;
+            _grid.RowHeadersVisible = false;
+            _grid.MultiSelect = false;
+            _grid.StandardTab = true;
+            _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            _grid.BackgroundColor = SystemColors.Window;
+            _grid.CurrentCellDirtyStateChanged += Grid_CurrentCellDirtyStateChanged;
+            _grid.CellValueChanged += Grid_CellValueChanged;
+            _grid.CellContentClick += Grid_CellContentClick;
+            _grid.SelectionChanged += delegate { if (SelectedRowChanged != null) SelectedRowChanged(this, EventArgs.Empty); };
+            _grid.KeyDown += Grid_KeyDown;
+            _grid.CellDoubleClick += delegate(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) OnDoubleClick(EventArgs.Empty); };
+            Controls.Add(_grid);
+            ActiveControl = _grid;
+        }
+
+        #region Columns and data
+
+        public XmlElement Columns
+        {
+            get { return _columns; }
+            set
+            {
+                _columns = value;
+                _columnData.Clear();
+                if (value != null)
+                {
+                    foreach (XmlNode node in value.ChildNodes)
+                    {
+                        XmlElement element = node as XmlElement;
+                        if (element != null && element.Name == "column" && element.GetAttribute("field").Length > 0)
+                            _columnData.Add(new ColumnData(this, element));
+                    }
+                }
+                BuildColumns();
+            }
+        }
+
+        public object DataSource
+        {
+            get { return _grid.DataSource; }
+            set { _grid.DataSource = value; }
+        }
+
+        /// <summary>The column bound to the field, or null.</summary>
+        public ColumnData GetColumn(string field)
+        {
+            foreach (ColumnData column in _columnData)
+            {
+                if (column.Field == field)
+                    return column;
+            }
+            return null;
+        }
+
+        public BindingManagerBase BindingManager
+        {
+            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource]; }
+        }
+
+        public int SelectedIndex
+        {
+            get { return _grid.CurrentRow == null ? -1 : _grid.CurrentRow.Index; }
+            set
+            {
+                if (value < 0 || value >= _grid.Rows.Count)
+                    return;
+                foreach (DataGridViewCell cell in _grid.Rows[value].Cells)
+                {
+                    if (cell.Visible)
+                    {
+                        _grid.CurrentCell = cell;
+                        break;
+                    }
+                }
+                _grid.Rows[value].Selected = true;
+            }
+        }
+
+        private void BuildColumns()
+        {
+            _grid.Columns.Clear();
+            foreach (ColumnData data in _columnData)
+            {
+                DataGridViewColumn column;
+                if (data.DataSource != null && data.ValueMember.Length > 0)
+                {
+                    DataGridViewComboBoxColumn combo = new DataGridViewComboBoxColumn();
+                    combo.DataSource = data.DataSource;
+                    combo.DisplayMember = data.DisplayMember;
+                    combo.ValueMember = data.ValueMember;
+                    combo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
+                    column = combo;
+                }
+                else if (data.Type == "checkbox")
+                    column = new DataGridViewCheckBoxColumn();
+                else if (data.Type == "link")
+                    column = new DataGridViewLinkColumn();
+                else
+                    column = new DataGridViewTextBoxColumn();
+
+                column.Name = data.Field;
+                column.DataPropertyName = data.Field;
+                column.HeaderText = data.Title;
+                column.SortMode = DataGridViewColumnSortMode.NotSortable;
+                // Only tick boxes take input; other cells show the data.
+                column.ReadOnly = data.Type != "checkbox";
+                if (data.Width > 0)
+                    column.Width = data.Width;
+                else
+                    column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                if (data.Format.Length > 0)
+                    column.DefaultCellStyle.Format = data.Format;
+                _grid.Columns.Add(column);
+            }
+            ApplyReadOnlyLook();
+        }
+
+        #endregion
+
+        #region Look
+
+        public bool ReadOnly
+        {
+            get { return _grid.ReadOnly; }
+            set { _grid.ReadOnly = value; ApplyReadOnlyLook(); }
+        }
+
+        public Color ReadOnlyBackColor
+        {
+            get { return _readOnlyBackColor; }
+            set { _readOnlyBackColor = value; ApplyReadOnlyLook(); }
+        }
+
+        public Color AlternateRowBackColor
+        {
+            get { return _grid.AlternatingRowsDefaultCellStyle.BackColor; }
+            set { _grid.AlternatingRowsDefaultCellStyle.BackColor = value; }
+        }
+
+        public DataGridLineStyle GridLineStyle
+        {
+            get { return _gridLineStyle; }
+            set
+            {
+                _gridLineStyle = value;
+                _grid.CellBorderStyle = value == DataGridLineStyle.None
+                    ? DataGridViewCellBorderStyle.None
+                    : DataGridViewCellBorderStyle.Single;
+            }
+        }
+
+        public bool DisplayColumnHeaders
+        {
+            get { return _grid.ColumnHeadersVisible; }
+            set { _grid.ColumnHeadersVisible = value; }
+        }
+
+        private void ApplyReadOnlyLook()
+        {
+            _grid.DefaultCellStyle.BackColor = _grid.ReadOnly ? _readOnlyBackColor : SystemColors.Window;
+        }
+
+        #endregion
+
+        #region Grid events
+
+        private void Grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+        {
+            // A tick box commits at once, so the change is reported without leaving the cell.
+            if (_grid.IsCurrentCellDirty && _grid.CurrentCell is DataGridViewCheckBoxCell)
+                _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
+        private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || ColumnValueChanged == null)
+                return;
+            ColumnData data = GetColumn(_grid.Columns[e.ColumnIndex].Name);
+            if (data != null)
+                ColumnValueChanged(this, new ColumnEventArgs(data, _grid[e.ColumnIndex, e.RowIndex].Value));
+        }
+
+        private void Grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || !(_grid.Columns[e.ColumnIndex] is DataGridViewLinkColumn) || LinkClicked == null)
+                return;
+            LinkClicked(this, new GridLinkClickedEventArgs(_grid.Columns[e.ColumnIndex].Name));
+        }
+
+        private void Grid_KeyDown(object sender, KeyEventArgs e)
+        {
+            OnKeyDown(e);
+            if (e.KeyCode == Keys.Delete && DeleteKeyDown != null)
+                DeleteKeyDown(this, EventArgs.Empty);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// One grid column as the columns element defines it. Giving it a DataSource shows its
+        /// cells as the DisplayMember of the item whose ValueMember equals the cell value.
+        /// </summary>
+        public class ColumnData
+        {
+            private readonly GridBasic _owner;
+            private readonly string _field;
+            private readonly string _title;
+            private readonly string _type;
+            private readonly string _format;
+            private readonly int _width;
+            private object _dataSource;
+            private string _displayMember = string.Empty;
+            private string _valueMember = string.Empty;
+
+            internal ColumnData(GridBasic owner, XmlElement element)
+            {
+                _owner = owner;
+                _field = element.GetAttribute("field");
+                _title = element.HasAttribute("title") ? element.GetAttribute("title") : _field;
+                _type = element.GetAttribute("type");
+                _format = element.GetAttribute("format");
+                int.TryParse(element.GetAttribute("width"), out _width);
+            }
+
+            public string Field { get { return _field; } }
+            public string Title { get { return _title; } }
+            public string Type { get { return _type; } }
+            public string Format { get { return _format; } }
+            public int Width { get { return _width; } }
+
+            public object DataSource
+            {
+                get { return _dataSource; }
+                set { _dataSource = value; _owner.BuildColumns(); }
+            }
+
+            public string DisplayMember
+            {
+                get { return _displayMember; }
+                set { _displayMember = value; _owner.BuildColumns(); }
+            }
+
+            public string ValueMember
+            {
+                get { return _valueMember; }
+                set { _valueMember = value; _owner.BuildColumns(); }
+            }
+        }
+
+        /// <summary>
+        /// The field of the link column that was clicked; the row is the grid's current one.
+        /// </summary>
+        public class GridLinkClickedEventArgs : EventArgs
+        {
+            private readonly string _field;
+
+            public GridLinkClickedEventArgs(string field)
+            {
+                _field = field;
+            }
+
+            public string Field
+            {
+                get { return _field; }
+            }
+        }
+    }
+}

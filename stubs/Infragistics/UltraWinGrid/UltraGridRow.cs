@@ -1,0 +1,100 @@
+// Stands in for Infragistics.Win.UltraWinGrid rows: a grid row over its bound list object, its cells
+// by column key, and the collection of selected rows a grid reports.
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class UltraGridRow
+    {
+        private readonly object _listObject;
+        private readonly CellsCollection _cells;
+
+        public UltraGridRow(object listObject)
+        {
+            _listObject = listObject;
+            _cells = new CellsCollection(this);
+        }
+
+        public object ListObject
+        {
+            get { return _listObject; }
+        }
+
+        public CellsCollection Cells
+        {
+            get { return _cells; }
+        }
+    }
+
+    /// <summary>
+    /// Cells are read from the row's list object, so a field the grid does not show can still be read.
+    /// </summary>
+    public class CellsCollection
+    {
+        private readonly UltraGridRow _row;
+
+        internal CellsCollection(UltraGridRow row)
+        {
+            _row = row;
+        }
+
+        public UltraGridCell this[string key]
+        {
+            get { return new UltraGridCell(_row, key); }
+        }
+    }
+
+    public class UltraGridCell
+    {
+        private readonly UltraGridRow _row;
+        private readonly string _key;
+
+        internal UltraGridCell(UltraGridRow row, string key)
+        {
+            _row = row;
+            _key = key;
+        }
+
+        public object Value
+        {
+            get
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(_row.ListObject)[_key];
+                if (property == null)
+                    throw new KeyNotFoundException(_key);
+                return property.GetValue(_row.ListObject);
+            }
+        }
+    }
+
+    public class SelectedRowsCollection : IEnumerable
+    {
+        private readonly List<UltraGridRow> _rows = new List<UltraGridRow>();
+
+        public SelectedRowsCollection()
+        {
+        }
+
+        public SelectedRowsCollection(IEnumerable<UltraGridRow> rows)
+        {
+            _rows.AddRange(rows);
+        }
+
+        public int Count
+        {
+            get { return _rows.Count; }
+        }
+
+        public UltraGridRow this[int index]
+        {
+            get { return _rows[index]; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return _rows.GetEnumerator();
+        }
+    }
+}
