@@ -74,7 +74,7 @@ namespace Norvavo.Windows.Tasks
         }
 
         /// <summary>
-        /// The parameters of the latest start or activation.
+        /// The parameters of the latest activation.
         /// </summary>
         public ParametersObject Parameters
         {

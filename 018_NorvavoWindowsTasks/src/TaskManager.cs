@@ -237,7 +237,8 @@ namespace Norvavo.Windows.Tasks
 		private bool StartTask(TaskRequest request)
 		{
 			//first find the controller for the requested task
-			GenericAreaController areaController = _taskAreas[request.TaskName];
+			GenericAreaController areaController;
+			_taskAreas.TryGetValue(request.TaskName, out areaController);
 
 			//now pass to check to see if we already have the requested task
 			if (TaskAlreadyRunning(request))
