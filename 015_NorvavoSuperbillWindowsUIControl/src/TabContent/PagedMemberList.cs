@@ -22,6 +22,11 @@ namespace Norvavo.Superbill.Windows.UI.Controls.TabContent
         private Container components = null;
         protected PagingGrid _memberGrid;
 
+        public PagedMemberList()
+        {
+            InitializeComponent();
+        }
+
         public PagingGrid MemberGrid
         {
             get { return _memberGrid; }
@@ -67,7 +72,10 @@ namespace Norvavo.Superbill.Windows.UI.Controls.TabContent
             this._panel = new System.Windows.Forms.Panel();
             this._add = new System.Windows.Forms.Button();
             this._remove = new System.Windows.Forms.Button();
+            this._memberGrid = new PagingGrid();
             this.SuspendLayout();
+            this._memberGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._panel.Controls.Add(this._memberGrid);
             // 
             // _panel
             // 
