@@ -27,16 +27,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 
         public GridBasic()
         {
-            _grid.Dock = DockStyle.Fill;
+            SetUpGrid(_grid);
             _grid.AutoGenerateColumns = false;
-            _grid.AllowUserToAddRows = false;
-            _grid.AllowUserToDeleteRows = false;
-            _grid.AllowUserToResizeRows = false;
-            _grid.RowHeadersVisible = false;
-            _grid.MultiSelect = false;
-            _grid.StandardTab = true;
-            _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            _grid.BackgroundColor = SystemColors.Window;
             _grid.CurrentCellDirtyStateChanged += Grid_CurrentCellDirtyStateChanged;
             _grid.CellValueChanged += Grid_CellValueChanged;
             _grid.CellContentClick += Grid_CellContentClick;
@@ -94,20 +86,40 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         public int SelectedIndex
         {
             get { return _grid.CurrentRow == null ? -1 : _grid.CurrentRow.Index; }
-            set
+            set { SelectRow(_grid, value); }
+        }
+
+        /// <summary>
+        /// The grid settings GridBasic and PagingGrid share: it fills its control and selects one
+        /// whole row; rows are not added, deleted or resized there and have no headers.
+        /// </summary>
+        internal static void SetUpGrid(DataGridView grid)
+        {
+            grid.Dock = DockStyle.Fill;
+            grid.AllowUserToAddRows = false;
+            grid.AllowUserToDeleteRows = false;
+            grid.AllowUserToResizeRows = false;
+            grid.RowHeadersVisible = false;
+            grid.MultiSelect = false;
+            grid.StandardTab = true;
+            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            grid.BackgroundColor = SystemColors.Window;
+        }
+
+        /// <summary>Makes the row current and selected; an index out of range does nothing.</summary>
+        internal static void SelectRow(DataGridView grid, int index)
+        {
+            if (index < 0 || index >= grid.Rows.Count)
+                return;
+            foreach (DataGridViewCell cell in grid.Rows[index].Cells)
             {
-                if (value < 0 || value >= _grid.Rows.Count)
-                    return;
-                foreach (DataGridViewCell cell in _grid.Rows[value].Cells)
+                if (cell.Visible)
                 {
-                    if (cell.Visible)
-                    {
-                        _grid.CurrentCell = cell;
-                        break;
-                    }
+                    grid.CurrentCell = cell;
+                    break;
                 }
-                _grid.Rows[value].Selected = true;
             }
+            grid.Rows[index].Selected = true;
         }
 
         private void BuildColumns()

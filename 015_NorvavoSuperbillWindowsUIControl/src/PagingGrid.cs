@@ -53,16 +53,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         {
             _dataPagerMode = dataPagerMode;
 
-            _grid.Dock = DockStyle.Fill;
+            GridBasic.SetUpGrid(_grid);
             _grid.ReadOnly = true;
-            _grid.AllowUserToAddRows = false;
-            _grid.AllowUserToDeleteRows = false;
-            _grid.AllowUserToResizeRows = false;
-            _grid.RowHeadersVisible = false;
-            _grid.MultiSelect = false;
-            _grid.StandardTab = true;
-            _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            _grid.BackgroundColor = SystemColors.Window;
             _grid.ColumnAdded += Grid_ColumnAdded;
             _grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
             _grid.CellDoubleClick += Grid_CellDoubleClick;
@@ -207,21 +199,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         public int SelectedIndex
         {
             get { return _grid.CurrentRow == null ? -1 : _grid.CurrentRow.Index; }
-            set
-            {
-                if (value < 0 || value >= _grid.Rows.Count)
-                    return;
-                DataGridViewRow row = _grid.Rows[value];
-                foreach (DataGridViewCell cell in row.Cells)
-                {
-                    if (cell.Visible)
-                    {
-                        _grid.CurrentCell = cell;
-                        break;
-                    }
-                }
-                row.Selected = true;
-            }
+            set { GridBasic.SelectRow(_grid, value); }
         }
 
         public void UnSelect()

@@ -2,47 +2,17 @@ using System;
 
 namespace Norvavo.Superbill.Windows.UI.Controls
 {
-    /// <summary>
-    /// The grid data an event concerns.
-    /// </summary>
+    // The argument types the XceedEvents delegates name; no handler reads anything from them.
     public class GridDataEventArgs : EventArgs
     {
-        public readonly object Data;
-
-        public GridDataEventArgs(object data)
-        {
-            Data = data;
-        }
     }
 
-    /// <summary>
-    /// The column a grid is now sorted on, and its order ("ASC" or "DESC").
-    /// </summary>
     public class SortEventArgs : EventArgs
     {
-        public readonly string SortedColumn;
-        public readonly string SortOrder;
-
-        public SortEventArgs(string sortedColumn, string sortOrder)
-        {
-            SortedColumn = sortedColumn;
-            SortOrder = sortOrder;
-        }
     }
 
-    /// <summary>
-    /// The field whose checked state changed, and the new state.
-    /// </summary>
     public class CheckedStateEventArgs : EventArgs
     {
-        public readonly string Field;
-        public readonly bool Checked;
-
-        public CheckedStateEventArgs(string field, bool isChecked)
-        {
-            Field = field;
-            Checked = isChecked;
-        }
     }
 
     /// <summary>

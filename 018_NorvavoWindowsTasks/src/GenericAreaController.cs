@@ -21,8 +21,6 @@ namespace Norvavo.Windows.Tasks
         protected Hashtable _taskTypes = new Hashtable();
         protected List<TaskDescription> _runningTasks = new List<TaskDescription>();
         protected List<ShortcutEntry> _shortcuts = new List<ShortcutEntry>();
-        protected int _customerId;
-        protected int _userId;
 
         private GenericSectionController _section;
         private Dictionary<GenericTaskController, TaskDescription> _descriptions = new Dictionary<GenericTaskController, TaskDescription>();
@@ -33,8 +31,6 @@ namespace Norvavo.Windows.Tasks
 
         public GenericAreaController(int customerId, int userId)
         {
-            _customerId = customerId;
-            _userId = userId;
         }
 
         /// <summary>

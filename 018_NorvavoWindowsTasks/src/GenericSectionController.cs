@@ -181,11 +181,6 @@ namespace Norvavo.Windows.Tasks
             if (ShortcutsChanged != null) ShortcutsChanged(this, EventArgs.Empty);
         }
 
-        protected void OnLinkLabelsChanged()
-        {
-            if (LinkLabelsChanged != null) LinkLabelsChanged(this, EventArgs.Empty);
-        }
-
         private void TaskManager_Updated(object sender, EventArgs e)
         {
             OnUpdated();

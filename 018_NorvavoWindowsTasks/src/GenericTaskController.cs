@@ -283,16 +283,6 @@ namespace Norvavo.Windows.Tasks
             if (Result != null) Result(this, new ResultEventArgs(result) { DialogResult = _dialogResult });
         }
 
-        protected void OnStartWaiting()
-        {
-            if (StartWaiting != null) StartWaiting();
-        }
-
-        protected void OnStopWaiting()
-        {
-            if (StopWaiting != null) StopWaiting();
-        }
-
         protected void SetCloseable(bool closeable)
         {
             _closeable = closeable;

@@ -15,7 +15,6 @@ namespace Norvavo.Windows.Tasks
         public bool Success
         {
             get { return _success; }
-            set { _success = value; }
         }
     }
 }

@@ -45,13 +45,6 @@ namespace Norvavo.Windows.Tasks
         public string Text
         {
             get { return _text; }
-            set
-            {
-                if (_text == value) return;
-                _text = value;
-                _dirty = true;
-                if (TextChanged != null) TextChanged(this, EventArgs.Empty);
-            }
         }
 
         public EventHandler Handler

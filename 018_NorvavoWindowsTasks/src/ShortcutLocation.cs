@@ -23,11 +23,6 @@ namespace Norvavo.Windows.Tasks
             get { return _configuration; }
         }
 
-        public string[] Path
-        {
-            get { return _path; }
-        }
-
         /// <summary>
         /// Free for the application, e.g. to mark a location that already passed its checks.
         /// </summary>

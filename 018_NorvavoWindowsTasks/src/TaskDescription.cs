@@ -3,7 +3,7 @@ using System;
 namespace Norvavo.Windows.Tasks
 {
     /// <summary>
-    /// A running task: its name, controller, the parameters it was started or last activated with,
+    /// A running task: its name, controller, the parameters it was started with,
     /// and the controller's type.
     /// </summary>
     public class TaskDescription
@@ -32,7 +32,6 @@ namespace Norvavo.Windows.Tasks
         public ParametersObject Parameters
         {
             get { return _parameters; }
-            set { _parameters = value; }
         }
 
         public Type Type

@@ -34,12 +34,7 @@ namespace CefSharp
 
     public enum LogSeverity
     {
-        Default,
-        Verbose,
-        Info,
-        Warning,
-        Error,
-        Disable
+        Default
     }
 
     public enum WindowOpenDisposition { }

@@ -1,9 +1,7 @@
-// Stand-in for Xceed.Grid.Collections: the list type the grid keeps its data rows in.
-using System.Collections.Generic;
-
+// Stands in for Xceed.Grid.Collections, a namespace that a using names; no line uses its types.
 namespace Xceed.Grid.Collections
 {
-    public class DataRowList : List<DataRow>
+    public class DataRowList
     {
     }
 }

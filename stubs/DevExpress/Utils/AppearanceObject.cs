@@ -8,8 +8,7 @@ namespace DevExpress.Utils
     {
         Default,
         Near,
-        Center,
-        Far
+        Center
     }
 
     public class AppearanceObject

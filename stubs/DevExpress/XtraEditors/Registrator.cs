@@ -17,41 +17,26 @@ namespace DevExpress.XtraEditors.Registrator
     [AttributeUsage(AttributeTargets.Class)]
     public class UserRepositoryItemAttribute : Attribute
     {
-        private readonly string _registerMethodName;
-
         public UserRepositoryItemAttribute(string registerMethodName)
         {
-            _registerMethodName = registerMethodName;
-        }
-
-        public string RegisterMethodName
-        {
-            get { return _registerMethodName; }
         }
     }
 
     public class EditorClassInfo
     {
         private readonly string _name;
-        private readonly Type _editorType;
         private readonly Type _propertiesType;
 
         public EditorClassInfo(string name, Type editorType, Type propertiesType, Type viewInfoType,
             ButtonEditPainter painter, bool designTimeVisible, EditImageIndexes imageIndex, Type accessibleType)
         {
             _name = name;
-            _editorType = editorType;
             _propertiesType = propertiesType;
         }
 
         public string Name
         {
             get { return _name; }
-        }
-
-        public Type EditorType
-        {
-            get { return _editorType; }
         }
 
         public Type PropertiesType

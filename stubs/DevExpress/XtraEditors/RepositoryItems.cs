@@ -56,11 +56,6 @@ namespace DevExpress.XtraEditors.Repository
             _buttons.Changed += delegate { OnPropertiesChanged(); };
         }
 
-        public override string EditorTypeName
-        {
-            get { return "ButtonEdit"; }
-        }
-
         public EditorButtonCollection Buttons
         {
             get { return _buttons; }
@@ -69,9 +64,5 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemLookUpEdit : RepositoryItemButtonEdit
     {
-        public override string EditorTypeName
-        {
-            get { return "LookUpEdit"; }
-        }
     }
 }

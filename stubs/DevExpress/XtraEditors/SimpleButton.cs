@@ -32,9 +32,6 @@ namespace DevExpress.XtraEditors
                 case HorzAlignment.Near:
                     TextAlign = ContentAlignment.MiddleLeft;
                     break;
-                case HorzAlignment.Far:
-                    TextAlign = ContentAlignment.MiddleRight;
-                    break;
                 default:
                     TextAlign = ContentAlignment.MiddleCenter;
                     break;

@@ -4,15 +4,15 @@ using System.ComponentModel;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-    public enum DockedPosition { Top, Bottom, Left, Right }
+    public enum DockedPosition { Top }
 
-    public enum ToolbarStyle { Default, Office2000, OfficeXP, Office2003 }
+    public enum ToolbarStyle { Default, Office2003 }
 
-    public enum GrabHandleStyle { Default, Standard, Borderless }
+    public enum GrabHandleStyle { Default, Borderless }
 
-    public enum MenuAnimationStyle { Default, None, Random, Unfold, Slide, SlideInVertical }
+    public enum MenuAnimationStyle { Default, SlideInVertical }
 
-    public enum StateButtonMenuDisplayStyle { Default, DisplayCheckmark, DisplayToolImage }
+    public enum StateButtonMenuDisplayStyle { Default, DisplayCheckmark }
 
     public class ToolEventArgs : EventArgs
     {
@@ -33,7 +33,6 @@ namespace Infragistics.Win.UltraWinToolbars
     public class BeforeToolDropdownEventArgs : ToolEventArgs
     {
         public BeforeToolDropdownEventArgs(ToolBase tool) : base(tool) { }
-        public bool Cancel { get; set; }
     }
 
     public class BeforeToolbarListDropdownEventArgs : CancelEventArgs { }

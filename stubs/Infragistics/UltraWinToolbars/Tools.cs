@@ -18,14 +18,10 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int Count { get { return _tools.Count; } }
 
-        public ToolBase this[int index] { get { return _tools[index]; } }
-
         /// <summary>
         /// Null when no tool has the key.
         /// </summary>
         public ToolBase this[string key] { get { return _tools.Find(t => t.Key == key); } }
-
-        public bool Exists(string key) { return this[key] != null; }
 
         public void Add(ToolBase tool)
         {
@@ -124,11 +120,9 @@ namespace Infragistics.Win.UltraWinToolbars
             if (ToolbarsManager != null) ToolbarsManager.OnToolClick(e);
         }
 
-        internal bool OnBeforeToolDropdown()
+        internal void OnBeforeToolDropdown()
         {
-            BeforeToolDropdownEventArgs e = new BeforeToolDropdownEventArgs(this);
-            if (BeforeToolDropdown != null) BeforeToolDropdown(this, e);
-            return !e.Cancel;
+            if (BeforeToolDropdown != null) BeforeToolDropdown(this, new BeforeToolDropdownEventArgs(this));
         }
 
         internal void OnAfterToolCloseup()

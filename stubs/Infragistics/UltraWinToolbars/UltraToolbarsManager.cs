@@ -99,8 +99,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal UltraToolbarsCollection(UltraToolbarsManager manager) { _manager = manager; }
 
-        public int Count { get { return _toolbars.Count; } }
-        public UltraToolbar this[int index] { get { return _toolbars[index]; } }
         public UltraToolbar this[string key] { get { return _toolbars.Find(t => t.Key == key); } }
 
         /// <summary>
@@ -190,17 +188,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public UltraToolbarsDockArea(DockedPosition position)
         {
-            DockedPosition = position;
-            switch (position)
-            {
-                case DockedPosition.Bottom: Dock = DockStyle.Bottom; break;
-                case DockedPosition.Left: Dock = DockStyle.Left; break;
-                case DockedPosition.Right: Dock = DockStyle.Right; break;
-                default: Dock = DockStyle.Top; break;
-            }
+            Dock = DockStyle.Top;
         }
-
-        public DockedPosition DockedPosition { get; private set; }
 
         public UltraToolbarsManager ToolbarsManager
         {

@@ -6,9 +6,9 @@ namespace Infragistics.Win
 {
     public enum DefaultableBoolean { Default, True, False }
 
-    public enum GradientStyle { Default, None, Vertical, Horizontal }
+    public enum GradientStyle { Default, None }
 
-    public enum DropDownStyle { Default, DropDown, DropDownList }
+    public enum DropDownStyle { Default, DropDownList }
 
     /// <summary>
     /// Bag of colours and an image; owners listen to Changed to repaint.

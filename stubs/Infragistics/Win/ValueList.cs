@@ -32,14 +32,6 @@ namespace Infragistics.Win
 
         public ValueListItem this[int index] { get { return _items[index]; } }
 
-        public ValueListItem Add(object dataValue, string displayText)
-        {
-            ValueListItem item = new ValueListItem(dataValue, displayText);
-            _items.Add(item);
-            OnChanged();
-            return item;
-        }
-
         public ValueListItem Insert(int index, object dataValue, string displayText)
         {
             ValueListItem item = new ValueListItem(dataValue, displayText);
@@ -57,17 +49,6 @@ namespace Infragistics.Win
         {
             _items.RemoveAt(index);
             OnChanged();
-        }
-
-        public void Clear()
-        {
-            _items.Clear();
-            OnChanged();
-        }
-
-        public int IndexOf(ValueListItem item)
-        {
-            return _items.IndexOf(item);
         }
 
         public IEnumerator GetEnumerator()
