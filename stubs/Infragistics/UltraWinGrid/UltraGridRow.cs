@@ -1,5 +1,6 @@
 // Stands in for Infragistics.Win.UltraWinGrid rows: a grid row over its bound list object, its cells
 // by column key, and the collection of selected rows a grid reports.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -26,6 +27,16 @@ namespace Infragistics.Win.UltraWinGrid
         {
             get { return _cells; }
         }
+
+        /// <summary>
+        /// Kept for the grid that shows the row.
+        /// </summary>
+        public Appearance CellAppearance
+        {
+            get { return _cellAppearance ?? (_cellAppearance = new Appearance()); }
+        }
+
+        private Appearance _cellAppearance;
     }
 
     /// <summary>
@@ -66,6 +77,14 @@ namespace Infragistics.Win.UltraWinGrid
                     throw new KeyNotFoundException(_key);
                 return property.GetValue(_row.ListObject);
             }
+        }
+
+        /// <summary>
+        /// The value as text; empty for null.
+        /// </summary>
+        public string Text
+        {
+            get { return Convert.ToString(Value); }
         }
     }
 
