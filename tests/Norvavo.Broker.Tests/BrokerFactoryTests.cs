@@ -1,15 +1,10 @@
 using System;
 using System.Collections;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Data;
 using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Tcp;
 using Belikov.GenuineChannels;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
-using Norvavo.Superbill.BrokerServer.Implementation;
 using Xunit;
 
 public class FutureBrokerTests
@@ -18,87 +13,52 @@ public class FutureBrokerTests
     public void FutureCallsWaitAndThenGoInOneBatch()
     {
         LocalBrokers.Use();
-        BatchBroker.Calls = 0;
+        string name = "Future Foods " + Guid.NewGuid().ToString("N");
+        DataSet employer = BrokerFactory.GetEmployerBroker().CreateEmployerDetail().BlankData;
+        DataRow row = employer.Tables["EMPLOYER"].NewRow();
+        row["EmployerName"] = name;
+        employer.Tables["EMPLOYER"].Rows.Add(row);
+        var criteria = new SearchCriteria { QueryDomain = "EmployerName", Query = name };
+
         var factory = new FutureBrokerFactory();
+        UpdateServiceResponse saved = factory.GetEmployerBroker().UpdateEmployerDetail(employer);
+        QueryServiceResponse found = factory.GetEmployerBroker().GetEmployerSummary(criteria);
+        Assert.Equal(0, BrokerFactory.GetEmployerBroker().GetEmployerSummary(criteria).TotalRecords);
 
-        QueryServiceResponse byName = factory.GetAdvertisementBroker().GetAdvertisementByName("spring");
-        QueryServiceResponse byId = factory.GetAdvertisementBroker().GetAdvertisementByID(7);
-        Assert.Equal(0, BatchBroker.Calls);
-
-        Assert.Equal("ad spring", byName.Text);
-        Assert.Equal("ad #7", byId.Text);
-        Assert.Equal(1, BatchBroker.Calls);
+        Assert.True(saved.Success);
+        Assert.Equal(saved.GeneratedID, found.Data.Tables[0].Rows[0]["EmployerID"]);
     }
 }
 
-/// <summary>
-/// The remoting registrations RemoteBrokerFactory makes are process-wide, so one server and one
-/// factory serve every test of the class; a factory without a server lives in its own AppDomain.
-/// </summary>
 public class RemoteBrokerTests
 {
-    static RemoteBrokerFactory _factory;
-
-    static RemoteBrokerFactory Factory
-    {
-        get
-        {
-            if (_factory == null)
-            {
-                int port = FreePort();
-                var properties = new Hashtable { { "name", "test-server" }, { "port", port }, { "bindTo", "127.0.0.1" } };
-                ChannelServices.RegisterChannel(new TcpServerChannel(properties, null), false);
-                RemotingConfiguration.RegisterWellKnownServiceType(typeof(AdvertisementBroker), "AdvertisementBroker.rem", WellKnownObjectMode.SingleCall);
-                _factory = Connect(port);
-            }
-            return _factory;
-        }
-    }
-
-    static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    static RemoteBrokerFactory Connect(object port)
-    {
-        string path = Path.Combine(Path.GetTempPath(), "norvavo-gtcp-" + Guid.NewGuid() + ".config");
-        File.WriteAllText(path, "<configuration><system.runtime.remoting><application><channels>" +
-            "<channel type=\"Belikov.GenuineChannels.GenuineTcp.GTcpClientChannel, GenuineChannels\" />" +
-            "</channels></application></system.runtime.remoting></configuration>");
-        try { return new RemoteBrokerFactory("gtcp://127.0.0.1:" + port + "/", path); }
-        finally { File.Delete(path); }
-    }
-
     [Fact]
     public void BrokerCallIsAnsweredByTheServer()
     {
-        BrokerFactory.SetInstance(Factory);
-        IAdvertisementBroker broker = BrokerFactory.GetAdvertisementBroker();
+        BrokerFactory.SetInstance(RemoteBrokers.Factory);
+        Assert.True(Seed.SignIn().Success);
+        IEmployerBroker broker = BrokerFactory.GetEmployerBroker();
         Assert.True(RemotingServices.IsTransparentProxy(broker));
-        Assert.Equal("ad spring", broker.GetAdvertisementByName("spring").Text);
+        Assert.Equal("Prairie State Bank", broker.GetEmployerDetail(2).Data.Tables["EMPLOYER"].Rows[0]["EmployerName"]);
     }
 
     [Fact]
     public void CachingProxyIsKeptUntilClearedAndReachesTheServerItself()
     {
-        BrokerFactory.SetInstance(Factory);
-        BrokerFactory.SetBrokerCache(typeof(IAdvertisementBroker), typeof(AdvertisementCache));
+        BrokerFactory.SetInstance(RemoteBrokers.Factory);
+        Assert.True(Seed.SignIn().Success);
+        BrokerFactory.SetBrokerCache(typeof(IEmployerBroker), typeof(EmployerCache));
         try
         {
-            IAdvertisementBroker cache = BrokerFactory.GetAdvertisementBroker();
-            Assert.IsType<AdvertisementCache>(cache);
-            Assert.Same(cache, BrokerFactory.GetAdvertisementBroker());
-            Assert.Equal("ad spring", cache.GetAdvertisementByName("spring").Text);
+            IEmployerBroker cache = BrokerFactory.GetEmployerBroker();
+            Assert.IsType<EmployerCache>(cache);
+            Assert.Same(cache, BrokerFactory.GetEmployerBroker());
+            Assert.Equal(2, cache.GetEmployerDetail(2).Data.Tables["EMPLOYER"].Rows[0]["EmployerID"]);
 
-            BrokerFactory.ClearBrokerProxyCache(typeof(IAdvertisementBroker));
-            Assert.NotSame(cache, BrokerFactory.GetAdvertisementBroker());
+            BrokerFactory.ClearBrokerProxyCache(typeof(IEmployerBroker));
+            Assert.NotSame(cache, BrokerFactory.GetEmployerBroker());
         }
-        finally { BrokerFactory.SetBrokerCache(typeof(IAdvertisementBroker), null); }
+        finally { BrokerFactory.SetBrokerCache(typeof(IEmployerBroker), null); }
     }
 
     [Fact]
@@ -107,7 +67,7 @@ public class RemoteBrokerTests
         AppDomain domain = AppDomain.CreateDomain("no-server", null, AppDomain.CurrentDomain.SetupInformation);
         try
         {
-            domain.SetData("port", FreePort());
+            domain.SetData("port", RemoteBrokers.FreePort());
             domain.DoCallBack(CallWithoutServer);
             Assert.Equal(typeof(OperationException).FullName, domain.GetData("error"));
         }
@@ -117,22 +77,23 @@ public class RemoteBrokerTests
     static void CallWithoutServer()
     {
         AppDomain domain = AppDomain.CurrentDomain;
-        BrokerFactory.SetInstance(Connect(domain.GetData("port")));
-        try { BrokerFactory.GetAdvertisementBroker().GetAdvertisementByID(1); }
+        BrokerFactory.SetInstance(RemoteBrokers.Connect("gtcp://127.0.0.1:" + domain.GetData("port") + "/"));
+        try { BrokerFactory.GetEmployerBroker().GetEmployerDetail(1); }
         catch (Exception e) { domain.SetData("error", e.GetType().FullName); }
     }
 
     /// <summary>
     /// A caching proxy as the program's own: it asks the factory for the broker it stands in for.
     /// </summary>
-    public class AdvertisementCache : IAdvertisementBroker
+    public class EmployerCache : IEmployerBroker
     {
-        public QueryServiceResponse GetAdvertisementByName(string advertisementName)
-            => BrokerFactory.GetAdvertisementBroker().GetAdvertisementByName(advertisementName);
+        public QueryServiceResponse GetEmployerDetail(int employerID)
+            => BrokerFactory.GetEmployerBroker().GetEmployerDetail(employerID);
 
-        public QueryServiceResponse GetAllAdvertisements() => throw new NotImplementedException();
-        public QueryServiceResponse GetAdvertisementByID(int advertisementID) => throw new NotImplementedException();
-        public CreateServiceResponse CreateAdvertisementOptOut(int advertisementID, int userID) => throw new NotImplementedException();
-        public GenericResponse IsAdvertisementVisibleToUser(int advertisementID, int customerID, int userID) => throw new NotImplementedException();
+        public QueryServiceResponse GetEmployerSummary(SearchCriteria sc) => throw new NotImplementedException();
+        public QueryServiceResponse GetEmployerNames(IList selections) => throw new NotImplementedException();
+        public CreateServiceResponse CreateEmployerDetail() => throw new NotImplementedException();
+        public UpdateServiceResponse UpdateEmployerDetail(DataSet data) => throw new NotImplementedException();
+        public UpdateServiceResponse DeleteEmployer(int employerID) => throw new NotImplementedException();
     }
 }

@@ -10,15 +10,15 @@ public class DocumentClientTests
     public void DocumentDetailComesFromTheDmsBroker()
     {
         LocalBrokers.Use();
-        DataSet detail = new DMSClient().GetDocumentDetail(12);
-        Assert.Equal(12, detail.Tables[DocumentDetailRecord.DocumentInfo].Rows[0][DMSDocument.DMSDocumentID]);
+        DataSet detail = new DMSClient().GetDocumentDetail(1);
+        Assert.Equal("Referral letter", detail.Tables[DocumentDetailRecord.DocumentInfo].Rows[0][DMSDocument.DocumentName]);
     }
 
     [Fact]
-    public void RefusedRequestThrowsWithBothViolations()
+    public void RefusedRequestThrowsWithTheViolation()
     {
         LocalBrokers.Use();
         var e = Assert.Throws<ApplicationException>(() => new DMSClient().GetDocumentDetail(-1));
-        Assert.Equal("No access\r\nNo such document", e.Message);
+        Assert.Equal("The document no longer exists.", e.Message);
     }
 }

@@ -1,0 +1,145 @@
+// Stands in for the HTTP services the client reaches by address at sign-in and start: the public directory,
+// the OAuth sign-in service, the update check and the news feed. Plain answers on loopback.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using Norvavo.Superbill.BrokerServer.Implementation;
+
+namespace Norvavo.Superbill.BrokerServer.Host
+{
+    public static class HttpStandIns
+    {
+        private const string OAuthNamespace = "http://schemas.datacontract.org/2004/07/OAuthService.RequestResponse";
+
+        private static readonly HashSet<string> _accessTokens = new HashSet<string>();
+        private static readonly HashSet<string> _refreshTokens = new HashSet<string>();
+
+        /// <summary>
+        /// Serves, under httpBase:
+        /// GET directory/NAME: the address of service NAME (SERVICEADDRESS records), as plain text;
+        /// POST oauth/xml/asynconeway/AuthenticateRequest: tokens for the seeded user's name and
+        /// password (or a refresh token it gave), 401 otherwise;
+        /// POST oauth/xml/oneway/IsValidTokenRequest: whether it gave the access token;
+        /// GET autoupdate?version=V: a manifest whose current version is V (no update);
+        /// GET news: an RSS feed with no items; GET help...: a blank page.
+        /// </summary>
+        public static void Start(string httpBase)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(httpBase.EndsWith("/") ? httpBase : httpBase + "/");
+            listener.Start();
+            string basePath = new Uri(httpBase).AbsolutePath.TrimEnd('/') + "/";
+            var thread = new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    ThreadPool.QueueUserWorkItem(_ => Answer(context, basePath));
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        private static void Answer(HttpListenerContext context, string basePath)
+        {
+            HttpListenerRequest request = context.Request;
+            string path = request.Url.AbsolutePath.Substring(Math.Min(basePath.Length, request.Url.AbsolutePath.Length));
+            int status = 200;
+            string type = "text/xml", body;
+            try
+            {
+                if (path.StartsWith("directory/"))
+                {
+                    body = Store.ServiceAddress(Uri.UnescapeDataString(path.Substring("directory/".Length)));
+                    type = "text/plain";
+                    if (body == null)
+                    {
+                        status = 404;
+                        body = "";
+                    }
+                }
+                else if (path == "oauth/xml/asynconeway/AuthenticateRequest")
+                    body = Authenticate(ReadXml(request), out status);
+                else if (path == "oauth/xml/oneway/IsValidTokenRequest")
+                {
+                    string token = Element(ReadXml(request), "AccessToken");
+                    bool valid;
+                    lock (_accessTokens)
+                        valid = token != null && _accessTokens.Contains(token);
+                    body = "<IsValidTokenResponse xmlns=\"" + OAuthNamespace + "\"><IsValidToken>" + (valid ? "true" : "false") + "</IsValidToken></IsValidTokenResponse>";
+                }
+                else if (path == "autoupdate")
+                    body = "<autoupdate><current version=\"" + SecurityElement.Escape(request.QueryString["version"] ?? "") + "\" /></autoupdate>";
+                else if (path == "news")
+                    body = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>News</title><link>" + SecurityElement.Escape(request.Url.ToString()) + "</link><description>System messages</description></channel></rss>";
+                else if (path.StartsWith("help"))
+                {
+                    type = "text/html";
+                    body = "<html><body></body></html>";
+                }
+                else
+                {
+                    status = 404;
+                    body = "";
+                }
+            }
+            catch (XmlException)
+            {
+                status = 400;
+                body = "";
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = type + "; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        private static string Authenticate(XmlDocument request, out int status)
+        {
+            string refresh = Element(request, "RefreshToken");
+            bool known;
+            if (refresh != null)
+            {
+                lock (_accessTokens)
+                    known = _refreshTokens.Remove(refresh);
+            }
+            else
+                known = AuthenticationBroker.PasswordMatches(Element(request, "Username"), AuthenticationBroker.Hash(Element(request, "Password") ?? ""));
+            if (!known)
+            {
+                status = 401;
+                return "";
+            }
+            status = 200;
+            string access = Guid.NewGuid().ToString("N"), next = Guid.NewGuid().ToString("N");
+            lock (_accessTokens)
+            {
+                _accessTokens.Add(access);
+                _refreshTokens.Add(next);
+            }
+            return "<AuthenticateResponse xmlns=\"" + OAuthNamespace + "\"><access_token>" + access + "</access_token><refresh_token>" + next + "</refresh_token></AuthenticateResponse>";
+        }
+
+        private static XmlDocument ReadXml(HttpListenerRequest request)
+        {
+            var document = new XmlDocument { XmlResolver = null };
+            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding))
+                document.LoadXml(reader.ReadToEnd());
+            return document;
+        }
+
+        private static string Element(XmlDocument document, string name)
+        {
+            XmlNodeList nodes = document.GetElementsByTagName(name, OAuthNamespace);
+            return nodes.Count == 0 ? null : nodes[0].InnerText;
+        }
+    }
+}

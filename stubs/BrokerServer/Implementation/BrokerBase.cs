@@ -1,0 +1,66 @@
+// Stands in for the broker server's common broker base: remoting lifetime, the caller's session and the markers for members not served.
+using System;
+using System.Data;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Security;
+
+namespace Norvavo.Superbill.BrokerServer.Implementation
+{
+    /// <summary>
+    /// Base of every broker class. The brokers keep no state of their own (LocalBrokerFactory makes
+    /// a new one per call); all records are in <see cref="Store"/>.
+    /// </summary>
+    public abstract class BrokerBase : MarshalByRefObject
+    {
+        /// <summary>
+        /// Published singletons live as long as the host.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The caller's session from the remoting call context, as SecurityChecker keeps it; throws
+        /// ContextNotSetException when the caller has not signed in.
+        /// </summary>
+        protected static SecurityChecker.SecuritySession Session()
+        {
+            return SecurityChecker.SessionProvider.FetchSecuritySession();
+        }
+
+        /// <summary>
+        /// Marks a member that a line of the client calls and that the stand-in does not serve yet.
+        /// </summary>
+        protected static Exception NotYet()
+        {
+            return new NotSupportedException("The broker server stand-in does not serve this member yet.");
+        }
+
+        /// <summary>
+        /// Marks a member that no line of the client calls; it stays unserved.
+        /// </summary>
+        protected static Exception Uncalled()
+        {
+            return new NotSupportedException("No caller of the client uses this member; the broker server stand-in does not serve it.");
+        }
+
+        protected static QueryServiceResponse Query(DataSet data)
+        {
+            return new QueryServiceResponse(data);
+        }
+
+        protected static QueryServiceResponse Query(params DataTable[] tables)
+        {
+            var data = new DataSet();
+            foreach (DataTable table in tables)
+                data.Tables.Add(table);
+            return new QueryServiceResponse(data);
+        }
+
+        protected static QueryServiceResponse QueryRefused(string businessViolation)
+        {
+            return new QueryServiceResponse(null, businessViolation);
+        }
+    }
+}
