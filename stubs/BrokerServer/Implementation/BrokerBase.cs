@@ -1,7 +1,9 @@
 // Stands in for the broker server's common broker base: remoting lifetime, the caller's session and the markers for members not served.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Security;
 
 namespace Norvavo.Superbill.BrokerServer.Implementation
@@ -20,13 +22,44 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return null;
         }
 
+        private static readonly HashSet<string> _signedOut = new HashSet<string>();
+
         /// <summary>
         /// The caller's session from the remoting call context, as SecurityChecker keeps it; throws
-        /// ContextNotSetException when the caller has not signed in.
+        /// ContextNotSetException when the caller has not signed in, or has signed out.
         /// </summary>
         protected static SecurityChecker.SecuritySession Session()
         {
-            return SecurityChecker.SessionProvider.FetchSecuritySession();
+            SecurityChecker.SecuritySession session = SecurityChecker.SessionProvider.FetchSecuritySession();
+            string token = Token();
+            lock (_signedOut)
+            {
+                if (token != null && _signedOut.Contains(token))
+                    throw new ContextNotSetException("The session has signed out.");
+            }
+            return session;
+        }
+
+        /// <summary>
+        /// Ends the caller's session: the client keeps its copy of the token, so it is refused from
+        /// now on.
+        /// </summary>
+        protected static void SignOut()
+        {
+            string token = Token();
+            if (token != null)
+            {
+                lock (_signedOut)
+                    _signedOut.Add(token);
+            }
+            SecurityChecker.Instance.UnsetUser();
+        }
+
+        private static string Token()
+        {
+            var provider = SecurityChecker.SessionProvider as RemotingSessionProvider;
+            SecurityChecker.EncodedSecurityData token = provider == null ? null : provider.FetchEncodedSecuritySession().TokenKey;
+            return token == null ? null : token.Data;
         }
 
         /// <summary>

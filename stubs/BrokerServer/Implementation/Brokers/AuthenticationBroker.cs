@@ -126,7 +126,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword) => SignIn(userName, hash, null);
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword, string password) => SignIn(userName, hash, null);
         public QueryServiceResponse LoginWithClientOptions(string userName, string hash, bool hashIsPassword, string password, string[] options) => SignIn(userName, hash, null);
-        public void Logout() => SecurityChecker.Instance.UnsetUser();
+        public void Logout() => SignOut();
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword, int customerID) => SignIn(userName, hash, customerID);
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword, int customerID, string password) => SignIn(userName, hash, customerID);
         public QueryServiceResponse LoginWithClientOptions(string userName, string hash, bool hashIsPassword, int customerId, string password, string[] options) => SignIn(userName, hash, customerId);
@@ -135,14 +135,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// SECURITYSETTING of the customer the user signs in to (the password policy, lockout and
-        /// screen-lock settings).
+        /// screen-lock settings). Asked for during sign-in, a refused one too (the lockout texts
+        /// name its contacts), so it needs no session.
         /// </summary>
         public QueryServiceResponse GetSecuritySettings(string userName)
         {
             DataTable user = Store.Copy("USERS", Store.Eq("UserName", userName ?? ""));
             if (user.Rows.Count == 0)
                 return QueryRefused("No such user.");
-            int customerId = Session().CustomerId;
+            int customerId = SecurityChecker.Instance.HasSession ? Session().CustomerId : 0;
             if (customerId == 0)
             {
                 DataTable customers = Store.Copy("USERCUSTOMER", Store.Eq("UserID", user.Rows[0]["UserID"]));

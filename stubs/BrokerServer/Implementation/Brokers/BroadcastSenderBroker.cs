@@ -12,11 +12,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static readonly List<IBroadcastReceiver> _clients = new List<IBroadcastReceiver>();
 
         /// <summary>
-        /// Keeps the signed-in client that wants broadcasts (none are sent by the stand-in).
+        /// Keeps the client that wants broadcasts (none are sent by the stand-in). No session is
+        /// asked for: LoginController attaches right after any sign-in answer, a refusal too, and
+        /// would lose the refusal's code if this threw.
         /// </summary>
         public void AttachClient(IBroadcastReceiver iBroadCastClient)
         {
-            Session();
             lock (_clients)
                 _clients.Add(iBroadCastClient);
         }

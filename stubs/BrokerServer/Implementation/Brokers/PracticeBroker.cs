@@ -113,7 +113,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Query(Store.Copy("PRACTICESOFTWAREFEATURE", Store.Eq("PracticeID", practiceID)));
         }
 
-        public QueryServiceResponse GetPracticeIntegrationDetail(int practiceID) => throw NotYet();
+        public QueryServiceResponse GetPracticeIntegrationDetail(int practiceID) => PracticeRow(practiceID, "PRACTICEINTEGRATION");
         public GenericResponse<Dictionary<int, string>> UpdatePracticeIntegrationDetail(DataSet info) => throw NotYet();
         public GenericResponse<string> CreatePracticeFusionAccount(DataSet data) => throw Uncalled();
         public QueryServiceResponse GetPracticePaymentGatewayConfig(int customerID, int practiceID) => throw NotYet();
