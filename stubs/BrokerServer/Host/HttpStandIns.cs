@@ -39,7 +39,12 @@ namespace Norvavo.Superbill.BrokerServer.Host
                 while (listener.IsListening)
                 {
                     HttpListenerContext context = listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => Answer(context, basePath));
+                    ThreadPool.QueueUserWorkItem(_ =>
+                    {
+                        // A client that goes away mid-answer must not end the host.
+                        try { Answer(context, basePath); }
+                        catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException) { }
+                    });
                 }
             });
             thread.IsBackground = true;

@@ -2,12 +2,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Norvavo.Superbill.Security;
-using System.Data;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Security;
 using DTO = Norvavo.Superbill.BrokerServer.Definition.DTO;
 
 namespace Norvavo.Superbill.BrokerServer.Implementation
