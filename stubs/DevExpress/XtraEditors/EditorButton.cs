@@ -18,6 +18,11 @@ namespace DevExpress.XtraEditors.Controls
         private bool _visible = true;
         private bool _enabled = true;
 
+        public EditorButton()
+            : this(ButtonPredefines.Combo)
+        {
+        }
+
         public EditorButton(ButtonPredefines kind)
         {
             _kind = kind;

@@ -1,9 +1,14 @@
 // Stand-in for the DevExpress.XtraEditors text, button and lookup editors: a TextBox, a TextBox with
-// its editor buttons at the right edge, and a ComboBox, each keeping its settings in Properties.
+// its editor buttons at the right edge, and a ComboBox bound to the lookup's data source, each
+// keeping its settings in Properties and its value in EditValue.
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.Data.Utils;
+using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
 
@@ -12,6 +17,7 @@ namespace DevExpress.XtraEditors
     public class TextEdit : TextBox
     {
         private readonly RepositoryItem _properties;
+        private ErrorIcon _errorIcon;
 
         public TextEdit()
         {
@@ -29,9 +35,74 @@ namespace DevExpress.XtraEditors
             get { return (RepositoryItemTextEdit)_properties; }
         }
 
+        /// <summary>
+        /// The editor's value; for a text editor, its text.
+        /// </summary>
+        public virtual object EditValue
+        {
+            get { return Text; }
+            set { Text = value == null || value == DBNull.Value ? string.Empty : value.ToString(); }
+        }
+
+        public object StyleController { get; set; }
+
+        /// <summary>
+        /// True makes Enter move the focus to the next control.
+        /// </summary>
+        public bool EnterMoveNextControl { get; set; }
+
+        public ToolTipIconType ToolTipIconType { get; set; }
+
+        /// <summary>
+        /// While not empty, an error icon beside the editor shows this text as its tip.
+        /// </summary>
+        public string ErrorText
+        {
+            get { return _errorIcon == null ? string.Empty : _errorIcon.Text; }
+            set
+            {
+                if (_errorIcon == null)
+                    _errorIcon = new ErrorIcon(this);
+                _errorIcon.Text = value;
+            }
+        }
+
+        public event EventHandler EditValueChanged;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _errorIcon != null)
+                _errorIcon.Dispose();
+            base.Dispose(disposing);
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            OnEditValueChanged();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (EnterMoveNextControl && e.KeyCode == Keys.Return && !e.Handled && !Multiline)
+            {
+                e.Handled = true;
+                if (Parent != null)
+                    Parent.SelectNextControl(this, true, true, true, true);
+            }
+        }
+
+        protected void OnEditValueChanged()
+        {
+            if (EditValueChanged != null)
+                EditValueChanged(this, EventArgs.Empty);
+        }
+
         protected virtual void OnPropertiesChanged()
         {
             ReadOnly = Properties.ReadOnly;
+            MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
         }
     }
 
@@ -110,14 +181,23 @@ namespace DevExpress.XtraEditors
         }
     }
 
+    /// <summary>
+    /// A drop-down list of the rows of Properties.DataSource showing DisplayMember; EditValue is the
+    /// ValueMember of the chosen row, or null when none is chosen.
+    /// </summary>
     public class LookUpEdit : ComboBox
     {
         private readonly RepositoryItem _properties;
+        private object _editValue;
+        private bool _binding;
+        private ToolTip _toolTip;
+        private string _toolTipText;
 
         public LookUpEdit()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
             _properties = EditorRegistrationInfo.Default.CreateRepositoryItem(EditorTypeName);
+            _properties.PropertiesChanged += delegate { OnPropertiesChanged(); };
         }
 
         public virtual string EditorTypeName
@@ -128,6 +208,150 @@ namespace DevExpress.XtraEditors
         public RepositoryItemLookUpEdit Properties
         {
             get { return (RepositoryItemLookUpEdit)_properties; }
+        }
+
+        public object EditValue
+        {
+            get { return _editValue; }
+            set
+            {
+                if (Equals(_editValue, value))
+                    return;
+                _editValue = value;
+                ShowEditValue();
+                OnEditValueChanged();
+            }
+        }
+
+        public object StyleController { get; set; }
+
+        public bool EnterMoveNextControl { get; set; }
+
+        /// <summary>
+        /// The tip shown while the mouse rests on the editor.
+        /// </summary>
+        public string ToolTip
+        {
+            get { return _toolTipText; }
+            set
+            {
+                _toolTipText = value;
+                if (_toolTip == null)
+                    _toolTip = new ToolTip();
+                _toolTip.SetToolTip(this, value);
+            }
+        }
+
+        /// <summary>
+        /// The position of the chosen row in the data source, or -1.
+        /// </summary>
+        public int ItemIndex
+        {
+            get { return SelectedIndex; }
+            set { SelectedIndex = value; }
+        }
+
+        public event EventHandler EditValueChanged;
+
+        /// <summary>
+        /// The data-source row whose value is the edit value (a DataRowView for a table), or null.
+        /// </summary>
+        public object GetSelectedDataRow()
+        {
+            return SelectedIndex >= 0 ? Items[SelectedIndex] : null;
+        }
+
+        protected virtual void OnEditValueChanged()
+        {
+            if (EditValueChanged != null)
+                EditValueChanged(this, EventArgs.Empty);
+        }
+
+        protected virtual void OnPropertiesChanged()
+        {
+            _binding = true;
+            try
+            {
+                RepositoryItemLookUpEdit p = Properties;
+                DataSource = null;
+                DisplayMember = p.DisplayMember ?? string.Empty;
+                ValueMember = p.ValueMember ?? string.Empty;
+                if (p.DataSource != null)
+                    DataSource = p.DataSource;
+                Enabled = !p.ReadOnly;
+                MaxDropDownItems = Math.Max(1, p.DropDownRows);
+            }
+            finally
+            {
+                _binding = false;
+            }
+            ShowEditValue();
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            if (_binding)
+                return;
+            object value = SelectedIndex < 0 ? null : (string.IsNullOrEmpty(ValueMember) ? SelectedItem : SelectedValue);
+            if (!Equals(_editValue, value))
+            {
+                _editValue = value;
+                OnEditValueChanged();
+            }
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            Properties.RaiseKeyPress(this, e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (EnterMoveNextControl && e.KeyCode == Keys.Return && !e.Handled && !DroppedDown)
+            {
+                e.Handled = true;
+                if (Parent != null)
+                    Parent.SelectNextControl(this, true, true, true, true);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _toolTip != null)
+                _toolTip.Dispose();
+            base.Dispose(disposing);
+        }
+
+        protected override void OnDropDownClosed(EventArgs e)
+        {
+            base.OnDropDownClosed(e);
+            Properties.RaiseClosed(this, new ClosedEventArgs(PopupCloseMode.Normal));
+        }
+
+        private void ShowEditValue()
+        {
+            bool binding = _binding;
+            _binding = true;
+            try
+            {
+                int index = -1;
+                if (_editValue != null && _editValue != DBNull.Value)
+                {
+                    for (int i = 0; i < Items.Count && index < 0; i++)
+                    {
+                        if (Equals(ListHelper.GetValue(Items[i], ValueMember), _editValue))
+                            index = i;
+                    }
+                }
+                SelectedIndex = index;
+            }
+            finally
+            {
+                _binding = binding;
+            }
         }
     }
 }

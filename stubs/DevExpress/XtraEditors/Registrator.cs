@@ -74,6 +74,9 @@ namespace DevExpress.XtraEditors.Registrator
             _editors.Add(new EditorClassInfo("TextEdit", typeof(TextEdit), typeof(RepositoryItemTextEdit), null, null, true, EditImageIndexes.TextEdit, null));
             _editors.Add(new EditorClassInfo("ButtonEdit", typeof(ButtonEdit), typeof(RepositoryItemButtonEdit), null, null, true, EditImageIndexes.ButtonEdit, null));
             _editors.Add(new EditorClassInfo("LookUpEdit", typeof(LookUpEdit), typeof(RepositoryItemLookUpEdit), null, null, true, EditImageIndexes.LookUpEdit, null));
+            _editors.Add(new EditorClassInfo("CalcEdit", typeof(CalcEdit), typeof(RepositoryItemCalcEdit), null, null, true, EditImageIndexes.ButtonEdit, null));
+            _editors.Add(new EditorClassInfo("DateEdit", typeof(DateEdit), typeof(RepositoryItemDateEdit), null, null, true, EditImageIndexes.ButtonEdit, null));
+            _editors.Add(new EditorClassInfo("MemoEdit", typeof(MemoEdit), typeof(RepositoryItemMemoEdit), null, null, true, EditImageIndexes.TextEdit, null));
         }
 
         public static EditorRegistrationInfo Default

@@ -20,6 +20,8 @@ namespace DevExpress.XtraEditors
             get { return _appearance; }
         }
 
+        public bool AutoWidthInLayoutControl { get; set; }
+
         private void Appearance_Changed(object sender, EventArgs e)
         {
             if (!_appearance.Options.UseTextOptions)

@@ -1,0 +1,240 @@
+// Stand-in for the DevExpress.XtraEditors calculator, date, memo and check editors and the checked
+// list: a numeric TextBox, a TextBox that drops a month calendar, a multiline TextBox, a CheckBox
+// and a CheckedListBox, each keeping its settings in Properties.
+using System;
+using System.Globalization;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>
+    /// EditValue is the typed number (a decimal), or null when the text is not a number.
+    /// </summary>
+    public class CalcEdit : ButtonEdit
+    {
+        public override string EditorTypeName
+        {
+            get { return "CalcEdit"; }
+        }
+
+        public new RepositoryItemCalcEdit Properties
+        {
+            get { return (RepositoryItemCalcEdit)base.Properties; }
+        }
+
+        public override object EditValue
+        {
+            get
+            {
+                decimal value;
+                if (decimal.TryParse(Text, NumberStyles.Number | NumberStyles.AllowCurrencySymbol, CultureInfo.CurrentCulture, out value))
+                    return value;
+                return null;
+            }
+            set { base.EditValue = value; }
+        }
+
+        public decimal Value
+        {
+            get { return EditValue == null ? 0m : (decimal)EditValue; }
+            set { EditValue = value; }
+        }
+    }
+
+    /// <summary>
+    /// EditValue is the typed date, or null when the text is empty or not a date; the combo button
+    /// drops a month calendar.
+    /// </summary>
+    public class DateEdit : ButtonEdit
+    {
+        public override string EditorTypeName
+        {
+            get { return "DateEdit"; }
+        }
+
+        public new RepositoryItemDateEdit Properties
+        {
+            get { return (RepositoryItemDateEdit)base.Properties; }
+        }
+
+        public override object EditValue
+        {
+            get
+            {
+                DateTime value;
+                if (DateTime.TryParse(Text, CultureInfo.CurrentCulture, DateTimeStyles.None, out value))
+                    return value;
+                return null;
+            }
+            set
+            {
+                if (value is DateTime)
+                    Text = Properties.DisplayFormat.FormatType == Utils.FormatType.None
+                        ? ((DateTime)value).ToString("d", CultureInfo.CurrentCulture)
+                        : Properties.DisplayFormat.Format(value);
+                else
+                    base.EditValue = value;
+            }
+        }
+
+        public DateTime DateTime
+        {
+            get { return EditValue == null ? DateTime.MinValue : (DateTime)EditValue; }
+            set { EditValue = value; }
+        }
+
+        protected override void OnButtonClick(ButtonPressedEventArgs e)
+        {
+            base.OnButtonClick(e);
+            MonthCalendar calendar = new MonthCalendar();
+            calendar.MaxSelectionCount = 1;
+            if (EditValue != null)
+                calendar.SetDate((DateTime)EditValue);
+            ToolStripDropDown dropDown = new ToolStripDropDown();
+            dropDown.Items.Add(new ToolStripControlHost(calendar));
+            calendar.DateSelected += delegate
+            {
+                EditValue = calendar.SelectionStart;
+                dropDown.Close();
+            };
+            dropDown.Closed += delegate { dropDown.Dispose(); };
+            dropDown.Show(this, 0, Height);
+        }
+    }
+
+    public class MemoEdit : TextEdit
+    {
+        public MemoEdit()
+        {
+            Multiline = true;
+            AcceptsReturn = true;
+            ScrollBars = Properties.ScrollBars;
+        }
+
+        public override string EditorTypeName
+        {
+            get { return "MemoEdit"; }
+        }
+
+        public new RepositoryItemMemoEdit Properties
+        {
+            get { return (RepositoryItemMemoEdit)base.Properties; }
+        }
+
+        protected override void OnPropertiesChanged()
+        {
+            base.OnPropertiesChanged();
+            ScrollBars = Properties.ScrollBars;
+        }
+    }
+
+    /// <summary>
+    /// EditValue is Checked; Properties.Caption is the text beside the box.
+    /// </summary>
+    public class CheckEdit : CheckBox
+    {
+        private readonly RepositoryItemCheckEdit _properties = new RepositoryItemCheckEdit();
+
+        public CheckEdit()
+        {
+            _properties.PropertiesChanged += delegate
+            {
+                if (_properties.Caption != null)
+                    Text = _properties.Caption;
+                AutoCheck = !_properties.ReadOnly;
+            };
+        }
+
+        public RepositoryItemCheckEdit Properties
+        {
+            get { return _properties; }
+        }
+
+        public object EditValue
+        {
+            get { return Checked; }
+            set { Checked = value is bool && (bool)value; }
+        }
+
+        public object StyleController { get; set; }
+    }
+
+    /// <summary>
+    /// A CheckedListBox whose items are CheckedListBoxItems; ItemChecking runs before ItemCheck and
+    /// can cancel the change.
+    /// </summary>
+    public class CheckedListBoxControl : CheckedListBox
+    {
+        private readonly CheckedListBoxItemCollection _items;
+
+        public CheckedListBoxControl()
+        {
+            _items = new CheckedListBoxItemCollection(this);
+        }
+
+        public new CheckedListBoxItemCollection Items
+        {
+            get { return _items; }
+        }
+
+        public bool HotTrackItems { get; set; }
+
+        public bool ShowToolTips { get; set; }
+
+        public event ItemCheckingEventHandler ItemChecking;
+
+        public void UnCheckAll()
+        {
+            for (int i = 0; i < base.Items.Count; i++)
+                SetItemCheckState(i, CheckState.Unchecked);
+        }
+
+        protected override void OnItemCheck(ItemCheckEventArgs ice)
+        {
+            if (ItemChecking != null)
+            {
+                ItemCheckingEventArgs e = new ItemCheckingEventArgs(ice.Index, ice.NewValue, ice.CurrentValue);
+                ItemChecking(this, e);
+                if (e.Cancel)
+                    ice.NewValue = ice.CurrentValue;
+            }
+            base.OnItemCheck(ice);
+        }
+    }
+
+    public class CheckedListBoxItemCollection
+    {
+        private readonly CheckedListBox _owner;
+
+        internal CheckedListBoxItemCollection(CheckedListBox owner)
+        {
+            _owner = owner;
+        }
+
+        public int Count
+        {
+            get { return _owner.Items.Count; }
+        }
+
+        public CheckedListBoxItem this[int index]
+        {
+            get { return (CheckedListBoxItem)_owner.Items[index]; }
+        }
+
+        public int Add(CheckedListBoxItem item)
+        {
+            item.Owner = _owner;
+            CheckState state = item.CheckState;
+            int index = _owner.Items.Add(item);
+            _owner.SetItemCheckState(index, state);
+            return index;
+        }
+
+        public void Clear()
+        {
+            _owner.Items.Clear();
+        }
+    }
+}

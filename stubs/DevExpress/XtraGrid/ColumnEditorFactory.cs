@@ -1,0 +1,40 @@
+// Stand-in for the DevExpress grid's repository editors in cells: the DataGridView column a grid
+// column's repository item asks for (a drop-down list for a lookup, a check box, else a text box).
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+
+namespace DevExpress.XtraGrid.Repository
+{
+    internal static class ColumnEditorFactory
+    {
+        public static DataGridViewColumn CreateColumn(GridColumn column)
+        {
+            RepositoryItemLookUpEdit lookup = column.ColumnEdit as RepositoryItemLookUpEdit;
+            if (lookup != null && lookup.DataSource != null)
+            {
+                DataGridViewComboBoxColumn comboColumn = new DataGridViewComboBoxColumn();
+                comboColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
+                comboColumn.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
+                comboColumn.ValueMember = lookup.ValueMember;
+                comboColumn.DataSource = lookup.DataSource;
+                if (lookup.PopupWidth > 0)
+                    comboColumn.DropDownWidth = lookup.PopupWidth;
+                return comboColumn;
+            }
+            if (column.ColumnEdit is RepositoryItemCheckEdit)
+                return new DataGridViewCheckBoxColumn();
+            return new DataGridViewTextBoxColumn();
+        }
+
+        /// <summary>
+        /// Gives one cell the list of another lookup than its column's.
+        /// </summary>
+        public static void ApplyLookup(DataGridViewComboBoxCell cell, RepositoryItemLookUpEdit lookup)
+        {
+            cell.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
+            cell.ValueMember = lookup.ValueMember;
+            cell.DataSource = lookup.DataSource;
+        }
+    }
+}
