@@ -102,7 +102,8 @@ namespace DevExpress.XtraEditors
         protected virtual void OnPropertiesChanged()
         {
             ReadOnly = Properties.ReadOnly;
-            MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
+            if (Properties.MaxLength > 0)
+                MaxLength = Properties.MaxLength;
         }
     }
 
@@ -192,6 +193,7 @@ namespace DevExpress.XtraEditors
         private bool _binding;
         private ToolTip _toolTip;
         private string _toolTipText;
+        private bool _readOnly;
 
         public LookUpEdit()
         {
@@ -273,12 +275,20 @@ namespace DevExpress.XtraEditors
             try
             {
                 RepositoryItemLookUpEdit p = Properties;
-                DataSource = null;
-                DisplayMember = p.DisplayMember ?? string.Empty;
-                ValueMember = p.ValueMember ?? string.Empty;
-                if (p.DataSource != null)
-                    DataSource = p.DataSource;
-                Enabled = !p.ReadOnly;
+                if (!ReferenceEquals(DataSource, p.DataSource) || DisplayMember != (p.DisplayMember ?? string.Empty)
+                    || ValueMember != (p.ValueMember ?? string.Empty))
+                {
+                    DataSource = null;
+                    DisplayMember = p.DisplayMember ?? string.Empty;
+                    ValueMember = p.ValueMember ?? string.Empty;
+                    if (p.DataSource != null)
+                        DataSource = p.DataSource;
+                }
+                if (p.ReadOnly != _readOnly)
+                {
+                    _readOnly = p.ReadOnly;
+                    Enabled = !p.ReadOnly;
+                }
                 MaxDropDownItems = Math.Max(1, p.DropDownRows);
             }
             finally

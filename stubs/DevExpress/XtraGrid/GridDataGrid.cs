@@ -122,6 +122,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
             }
             if (rowIndex < 0 || rowIndex >= Rows.Count || columnIndex < 0)
                 return;
+            if (Rows[rowIndex].IsNewRow && view.FocusedRowHandle != GridControl.NewItemRowHandle)
+                return;
             if (CurrentCell != null && CurrentCell.RowIndex == rowIndex && CurrentCell.ColumnIndex == columnIndex)
                 return;
             try
@@ -263,7 +265,7 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
             base.OnUserAddedRow(e);
-            if (View == null)
+            if (View == null || View.GetRow(GridControl.NewItemRowHandle) == null)
                 return;
             View.SetFocusedRow(GridControl.NewItemRowHandle, false);
             View.OnInitNewRow(GridControl.NewItemRowHandle);
