@@ -25,21 +25,15 @@ namespace DevExpress.Utils
 
     public class ToolTipControlInfo
     {
+        /// <summary>
+        /// The tip for an object under the mouse; the grid here shows its text.
+        /// </summary>
         public ToolTipControlInfo(object obj, string text, string title, ToolTipIconType iconType)
         {
-            Object = obj;
             Text = text;
-            Title = title;
-            IconType = iconType;
         }
 
-        public object Object { get; private set; }
-
         public string Text { get; private set; }
-
-        public string Title { get; private set; }
-
-        public ToolTipIconType IconType { get; private set; }
     }
 
     public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs

@@ -26,7 +26,6 @@ namespace DevExpress.XtraEditors.Controls
             FieldName = fieldName;
             Width = width;
             Caption = caption;
-            Visible = true;
         }
 
         public LookUpColumnInfo(string fieldName, string caption, int width)
@@ -38,14 +37,12 @@ namespace DevExpress.XtraEditors.Controls
             bool visible, HorzAlignment alignment)
             : this(fieldName, width, caption)
         {
-            Visible = visible;
         }
 
         public LookUpColumnInfo(string fieldName, string caption, int width, FormatType formatType, string formatString,
             bool visible, HorzAlignment alignment, ColumnSortOrder sortOrder)
             : this(fieldName, caption, width, formatType, formatString, visible, alignment)
         {
-            SortOrder = sortOrder;
         }
 
         public string FieldName { get; set; }
@@ -53,10 +50,6 @@ namespace DevExpress.XtraEditors.Controls
         public string Caption { get; set; }
 
         public int Width { get; set; }
-
-        public bool Visible { get; set; }
-
-        public ColumnSortOrder SortOrder { get; set; }
     }
 
     public class LookUpColumnInfoCollection : Collection<LookUpColumnInfo>
@@ -152,18 +145,15 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ItemCheckingEventArgs : EventArgs
     {
-        public ItemCheckingEventArgs(int index, CheckState newValue, CheckState oldValue)
+        public ItemCheckingEventArgs(int index, CheckState newValue)
         {
             Index = index;
             NewValue = newValue;
-            OldValue = oldValue;
         }
 
         public int Index { get; private set; }
 
         public CheckState NewValue { get; private set; }
-
-        public CheckState OldValue { get; private set; }
 
         public bool Cancel { get; set; }
     }

@@ -10,7 +10,7 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
     /// <summary>
-    /// EditValue is the typed number (a decimal), or null when the text is not a number.
+    /// EditValue is the typed number (a decimal), 0 when the text is empty or not a number.
     /// </summary>
     public class CalcEdit : ButtonEdit
     {
@@ -31,15 +31,9 @@ namespace DevExpress.XtraEditors
                 decimal value;
                 if (decimal.TryParse(Text, NumberStyles.Number | NumberStyles.AllowCurrencySymbol, CultureInfo.CurrentCulture, out value))
                     return value;
-                return null;
+                return 0m;
             }
             set { base.EditValue = value; }
-        }
-
-        public decimal Value
-        {
-            get { return EditValue == null ? 0m : (decimal)EditValue; }
-            set { EditValue = value; }
         }
     }
 
@@ -131,7 +125,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
-    /// EditValue is Checked; Properties.Caption is the text beside the box.
+    /// A check box; Properties.Caption is the text beside the box.
     /// </summary>
     public class CheckEdit : CheckBox
     {
@@ -150,12 +144,6 @@ namespace DevExpress.XtraEditors
         public RepositoryItemCheckEdit Properties
         {
             get { return _properties; }
-        }
-
-        public object EditValue
-        {
-            get { return Checked; }
-            set { Checked = value is bool && (bool)value; }
         }
 
         public object StyleController { get; set; }
@@ -195,7 +183,7 @@ namespace DevExpress.XtraEditors
         {
             if (ItemChecking != null)
             {
-                ItemCheckingEventArgs e = new ItemCheckingEventArgs(ice.Index, ice.NewValue, ice.CurrentValue);
+                ItemCheckingEventArgs e = new ItemCheckingEventArgs(ice.Index, ice.NewValue);
                 ItemChecking(this, e);
                 if (e.Cancel)
                     ice.NewValue = ice.CurrentValue;

@@ -346,7 +346,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>
         /// The source row at a handle (a DataRowView for a table), or null.
         /// </summary>
-        public object GetRow(int rowHandle)
+        internal object GetRow(int rowHandle)
         {
             if (rowHandle == GridControl.NewItemRowHandle)
                 return NewRow;

@@ -87,8 +87,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public bool Valid { get; set; }
-
-        public string ErrorText { get; set; }
     }
 
     public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);

@@ -20,15 +20,9 @@ namespace DevExpress.XtraLayout.Customization
             Controls.Add(_hiddenItems);
         }
 
-        /// <summary>
-        /// The layout control the window customizes.
-        /// </summary>
-        protected LayoutControl Layout { get; private set; }
-
         internal void Attach(LayoutControl layout)
         {
-            Layout = layout;
-            _hiddenItems.Layout = layout;
+            _hiddenItems.LayoutControl = layout;
             _hiddenItems.Fill();
         }
     }
@@ -41,14 +35,14 @@ namespace DevExpress.XtraLayout.Customization.Controls
 
     internal class HiddenItemsList : ListBox
     {
-        public LayoutControl Layout { get; set; }
+        public LayoutControl LayoutControl { get; set; }
 
         public void Fill()
         {
             Items.Clear();
-            foreach (BaseLayoutItem item in Layout.Items)
+            foreach (BaseLayoutItem item in LayoutControl.Items)
             {
-                bool hidden = Layout.HiddenItems.Contains(item) || item.Visibility == LayoutVisibility.Never;
+                bool hidden = LayoutControl.HiddenItems.Contains(item) || item.Visibility == LayoutVisibility.Never;
                 if (hidden && item.ShowInCustomizationForm)
                     Items.Add(new HiddenItem(item));
             }
@@ -60,7 +54,7 @@ namespace DevExpress.XtraLayout.Customization.Controls
             HiddenItem selected = SelectedItem as HiddenItem;
             if (selected == null)
                 return;
-            Layout.HiddenItems.Remove(selected.Item);
+            LayoutControl.HiddenItems.Remove(selected.Item);
             selected.Item.Visibility = LayoutVisibility.Always;
             Fill();
         }
