@@ -25,7 +25,12 @@ namespace Norvavo.Windows.Styling
 
         //added for wait popup
         WaitPopup1,
-        WaitPopup2
+        WaitPopup2,
+
+        // The task background under the names the claim screens and the main window use for it.
+        ContentBack = DefaultTaskBackground,
+        MainContentArea1 = DefaultTaskBackground,
+        TaskBackground = DefaultTaskBackground
     }
 
     public enum StyleVersion

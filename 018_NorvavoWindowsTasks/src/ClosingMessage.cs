@@ -21,6 +21,7 @@ namespace Norvavo.Windows.Tasks
         private bool _isDirty;
         private bool _disposed;
         private bool _showMessage;
+        private MessageBoxDefaultButton _defaultButton = MessageBoxDefaultButton.Button1;
 
         public DataView[] CheckViews
         {
@@ -55,7 +56,17 @@ namespace Norvavo.Windows.Tasks
             }
         }
 
-        public ClosingMessage(string message, string title, Control taskControl, DialogResult closeOnResult, DataView[] checkViews, Dictionary<string, List<string>> ignoreColumns)
+        /// <summary>
+        /// Asks before closing once the form's data has changed; Yes closes, and the prompt's
+        /// default answer is the given button.
+        /// </summary>
+        public ClosingMessage(string message, string title, Control taskControl, MessageBoxDefaultButton defaultButton)
+            : this(message, title, taskControl, DialogResult.Yes, null)
+        {
+            _defaultButton = defaultButton;
+        }
+
+        public ClosingMessage(string message, string title, Control taskControl, DialogResult closeOnResult, DataView[] checkViews, Dictionary<string, List<string>> ignoreColumns = null)
         {
             _message = message;
             _taskControl = taskControl;
@@ -92,7 +103,7 @@ namespace Norvavo.Windows.Tasks
             // Returns true when closing may go ahead: when nothing is dirty, when the message is
             // off, or when the user's answer equals the configured close result.
             if (IsDirty && _showMessage)
-                return _closeOnresult == MessageBox.Show(_taskControl, _message, _title, MessageBoxButtons.YesNo);
+                return _closeOnresult == MessageBox.Show(_taskControl, _message, _title, MessageBoxButtons.YesNo, MessageBoxIcon.None, _defaultButton);
             return true;
         }
 

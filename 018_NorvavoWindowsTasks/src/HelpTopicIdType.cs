@@ -19,5 +19,15 @@ namespace Norvavo.Windows.Tasks
         /// No help button.
         /// </summary>
         None,
+
+        // The names the tasks give the New and Edit panels.
+        NewItem = New,
+        Add = New,
+        Insert = New,
+        EditItem = Edit,
+
+        // Other kinds of topic the tasks name; they count as neither New nor Edit.
+        Appointments, Area, CodeId, Context, ContextSensitive, Detail, Docked, ElectronicClaims, Form, Index, MDI, Manual,
+        Memo, Online, Sales, ShortcutId, TableOfContents, Task, Topic, TopicWithinBook, VersionNumber, Web, WebId
     }
 }

@@ -24,5 +24,17 @@ namespace Norvavo.Windows.Tasks
         /// Task request only for starting.
         /// </summary>
         StartNotified,
+
+        // The names the task screens give their requests. None of them is Swap or StartBlocked,
+        // so the task manager starts (or switches to) the task as for Start.
+        Access, AddOnly, AddReplace, Additive, Block, BlockingModal, Browse, Cancelable, Child,
+        ChildRequest, DataConnected, Detail, Details, Dialog, Edit, EditExisting, Embed, Force,
+        Forward, Initiator, Insert, LaunchOnly, MdiModal, Modal, ModalCurrentThread, ModalDialog,
+        ModalLocal, ModalModeless, ModalNewThreadedUI, Modeless, ModelessDialog, NESTED_DIALOG, New,
+        NewRequest, NewTask, NewWindow, NonBlock, NonBlockingTask, NonModal, None, Normal,
+        NormalSelector, OnlyAfterCurrent, OpenTask, Physical, Popup, PrependHistory, Previous,
+        Prompt, Refresh, Relaxed, Replace, Request, RequestTaskSwitch, Select, Selector, Sequential,
+        Service, Shared, Show, Sibling, SingleCancelable, Source, Standard, StartTask, SubTask,
+        Submodal, Switch, SwitchTo, Task, TaskBackground, TaskExclusive, Wait, Workspace
     }
 }

@@ -27,6 +27,12 @@ namespace Norvavo.Windows.Tasks
             _taskName = taskName;
         }
 
+        public TaskRequest(string taskName, ParametersObject parameters)
+        {
+            _taskName = taskName;
+            _parameters = parameters;
+        }
+
         public TaskDescription RunningTask
         {
             get { return _task; }

@@ -122,6 +122,15 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         }
 
         /// <summary>
+        /// Takes a button or separator out of the button row.
+        /// </summary>
+        public void RemoveButton(Control button)
+        {
+            _buttonPanel.Controls.Remove(button);
+            _buttonPanel.Refresh();
+        }
+
+        /// <summary>
         /// Binds the control's property to the data member, with optional format and parse handlers.
         /// </summary>
         protected Binding AddBinding(Control control, string propertyName, object dataSource, string dataMember, ConvertEventHandler format = null, ConvertEventHandler parse = null)

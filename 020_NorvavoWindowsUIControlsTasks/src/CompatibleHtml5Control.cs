@@ -174,6 +174,14 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         }
 
 
+        /// <summary>
+        /// Shows the transformed HTML as it is.
+        /// </summary>
+        public RenderFilterHandler GetRenderFilterHandler()
+        {
+            return delegate(string source) { return source; };
+        }
+
         public void RenderWithFilter(RenderFilterHandler filter, params GenericHtmlControl.TransformParameter[] parameters)
         {
             var html = HtmlXslTransformer.TransformDocumentData(TransformSource, TransformData, parameters);

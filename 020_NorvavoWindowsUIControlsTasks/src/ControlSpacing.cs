@@ -404,6 +404,10 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                             // makes every key unique.
                             _controls.Add(secondaryOrder++, c);
                             break;
+                        case ControlSpacingSortOrder.ParametersThenButtons:
+                            // As None, with the buttons' keys past every other control's.
+                            _controls.Add((c is ButtonBase ? int.MaxValue / 2 : 0) + secondaryOrder++, c);
+                            break;
                     }
                 }
             }
@@ -524,7 +528,10 @@ namespace Norvavo.Windows.UI.Controls.Tasks
     {
         ControlLocation,
         ControlName,
-        None
+        None,
+        /// <summary>The other controls in the order they were added, then the buttons.</summary>
+        ParametersThenButtons,
+        Alphabetize = ControlName
     }
     #endregion
 

@@ -242,6 +242,14 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             }
         }
 
+        /// <summary>
+        /// Shows the transformed HTML as it is.
+        /// </summary>
+        public RenderFilterHandler GetRenderFilterHandler()
+        {
+            return delegate(string source) { return source; };
+        }
+
         public void RenderWithFilter(RenderFilterHandler filter, params TransformParameter[] parameters)
         {
             try

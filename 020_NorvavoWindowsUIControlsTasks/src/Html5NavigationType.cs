@@ -32,6 +32,11 @@ namespace Norvavo.Windows.UI.Controls.Tasks {
         //
         // Summary:
         //     Navigation caused by a link being dragged and dropped.
-        LinkDropped = 6
+        LinkDropped = 6,
+        //
+        // Summary:
+        //     Other names the tasks give a link click.
+        Link = LinkClicked,
+        LINK_CLICKED = LinkClicked
     }
 }

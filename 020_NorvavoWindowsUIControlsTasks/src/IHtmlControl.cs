@@ -18,6 +18,11 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         bool Enabled { get; set; }
 
         void RenderWithFilter(RenderFilterHandler filter, params GenericHtmlControl.TransformParameter[] parameters);
+
+        /// <summary>
+        /// The filter RenderWithFilter uses when the caller has none of its own.
+        /// </summary>
+        RenderFilterHandler GetRenderFilterHandler();
         
         void RenderHtml(string html);
 
