@@ -63,14 +63,46 @@ namespace Norvavo.Windows.Forms
 			Valid = 0,
 			Invalid = 1,
 			Editing = 2,
-			Multiple = 3
+			Multiple = 3,
+			// The other names the forms give these states.
+			Located = Valid,
+			Match = Valid,
+			Selected = Valid,
+			NotLocated = Invalid,
+			Error = Invalid,
+			None = Editing,
+			Empty = Editing,
+			Cleared = Editing,
+			New = Editing,
+			Closed = Editing,
+			MultipleSearchResults = Multiple
 		}
 
 		public enum ValidateResponses
 		{
 			Invalid,
 			Valid,
-			Multiple
+			Multiple,
+			// The other names the forms give these answers.
+			Success = Valid,
+			OK = Valid,
+			Confirmed = Valid,
+			Exact = Valid,
+			SingleMatch = Valid,
+			SingleResult = Valid,
+			ValidMatch = Valid,
+			Failure = Invalid,
+			None = Invalid,
+			Required = Invalid,
+			NoMatch = Invalid,
+			NoResults = Invalid,
+			NotFound = Invalid,
+			Ambiguous_Input = Multiple,
+			Many = Multiple,
+			MoreThanOne = Multiple,
+			Multi = Multiple,
+			MultipleMatches = Multiple,
+			MultipleResults = Multiple
 		}
 		#endregion
 
