@@ -67,6 +67,17 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             set { _grid.DataSource = value; }
         }
 
+        /// <summary>
+        /// Set by the patient history list for the practice it shows; the grid keeps it.
+        /// </summary>
+        public bool IsDarkFeatureContractsFeesEnhancements { get; set; }
+
+        /// <summary>The grid control itself, for the grids built on this one.</summary>
+        protected DataGridView InnerGrid
+        {
+            get { return _grid; }
+        }
+
         /// <summary>The column bound to the field, or null.</summary>
         public ColumnData GetColumn(string field)
         {
@@ -149,7 +160,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 column.HeaderText = data.Title;
                 column.SortMode = DataGridViewColumnSortMode.NotSortable;
                 // Only tick boxes take input; other cells show the data.
-                column.ReadOnly = data.Type != "checkbox";
+                column.ReadOnly = data.Type != "checkbox" || data.ReadOnly;
                 if (data.Width > 0)
                     column.Width = data.Width;
                 else
@@ -158,7 +169,15 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                     column.DefaultCellStyle.Format = data.Format;
                 _grid.Columns.Add(column);
             }
+            OnColumnsBuilt();
             ApplyReadOnlyLook();
+        }
+
+        /// <summary>
+        /// Called each time the columns have been built again from the columns element.
+        /// </summary>
+        protected virtual void OnColumnsBuilt()
+        {
         }
 
         #endregion
@@ -201,7 +220,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             set { _grid.ColumnHeadersVisible = value; }
         }
 
-        private void ApplyReadOnlyLook()
+        protected virtual void ApplyReadOnlyLook()
         {
             _grid.DefaultCellStyle.BackColor = _grid.ReadOnly ? _readOnlyBackColor : SystemColors.Window;
         }
@@ -257,6 +276,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             private object _dataSource;
             private string _displayMember = string.Empty;
             private string _valueMember = string.Empty;
+            private bool _readOnly;
 
             internal ColumnData(GridBasic owner, XmlElement element)
             {
@@ -290,6 +310,13 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             {
                 get { return _valueMember; }
                 set { _valueMember = value; _owner.BuildColumns(); }
+            }
+
+            /// <summary>Keeps even a tick box column from taking input.</summary>
+            public bool ReadOnly
+            {
+                get { return _readOnly; }
+                set { _readOnly = value; _owner.BuildColumns(); }
             }
         }
 

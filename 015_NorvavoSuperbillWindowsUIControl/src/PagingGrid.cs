@@ -22,7 +22,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         private const string Descending = "DESC";
 
         private readonly bool _dataPagerMode;
-        private readonly DataGridView _grid = new DataGridView();
+        private readonly XceedGridControlEx _grid = new XceedGridControlEx();
         private readonly Label _message = new Label();
         private readonly Panel _pagerPanel = new Panel();
         private readonly Button _previous = new Button();
@@ -45,6 +45,11 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         public event EventHandler AfterSortChanged;
         public event EventHandler<DataEventArgs<SelectedRowsCollection>> SelectedRowsChanged;
 
+        /// <summary>
+        /// Raised, with the grid control as sender, when rows were bound, added or removed.
+        /// </summary>
+        public event EventHandler DataRowsChanged;
+
         public PagingGrid() : this(false)
         {
         }
@@ -60,7 +65,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             _grid.CellDoubleClick += Grid_CellDoubleClick;
             _grid.KeyDown += Grid_KeyDown;
             _grid.SelectionChanged += Grid_SelectionChanged;
-            _grid.DataBindingComplete += delegate { ShowSortGlyph(); };
+            _grid.DataBindingComplete += delegate { ShowSortGlyph(); OnDataRowsChanged(); };
+            _grid.RowsAdded += delegate { OnDataRowsChanged(); };
+            _grid.RowsRemoved += delegate { OnDataRowsChanged(); };
 
             _message.Dock = DockStyle.Fill;
             _message.TextAlign = ContentAlignment.MiddleCenter;
@@ -146,6 +153,12 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 }
                 ShowSortGlyph();
             }
+        }
+
+        private void OnDataRowsChanged()
+        {
+            if (DataRowsChanged != null)
+                DataRowsChanged(_grid, EventArgs.Empty);
         }
 
         private static string Attribute(DataRow row, string name)

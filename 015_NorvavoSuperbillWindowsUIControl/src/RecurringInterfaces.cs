@@ -15,13 +15,20 @@ namespace Norvavo.Superbill.Windows.UI.Controls
     public enum RecurringSelectionType
     {
         Occurrence,
-        Series
+        Series,
+        /// <summary>The action does not concern a series.</summary>
+        None,
+        SingleInSeries = Occurrence,
+        AllInSeries = Series
     }
 
     public enum RecurringItemStyle
     {
         Delete,
         Open,
-        Modify
+        Modify,
+        Appointment = Open,
+        Edit = Modify,
+        Resize = Modify
     }
 }

@@ -59,6 +59,15 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             TabPages.Remove(tabToRemove);
         }
 
+        /// <summary>
+        /// Selects the page at the index, which brings it into view.
+        /// </summary>
+        public void MakePageVisible(int index)
+        {
+            if (index >= 0 && index < TabPages.Count)
+                SelectedIndex = index;
+        }
+
         public void TabNext()
         {
             var pages = TabPages.Count;

@@ -34,9 +34,12 @@ namespace Norvavo.Windows.Forms {
 			switch (country) {
 				case Country.Canada:
 					return "Canada";
+				case Country.UnitedStates:
+					// The name the address boxes give the country.
+					return "United States of America";
 				default:
-					// Only Canada is mapped; any other Country throws, including through the
-					// IsCountry overloads.
+					// Only Canada and the United States are mapped; any other Country throws,
+					// including through the IsCountry overloads.
 					throw new NotImplementedException(string.Format("'{0}' is not implemented", country.ToString()));
 			}
 		}

@@ -13,7 +13,14 @@ namespace Norvavo.Windows.Forms
         /// <summary>
         /// Canada
         /// </summary>
-        Canada
+        Canada,
+
+        /// <summary>
+        /// The United States of America, under each name the forms use for it.
+        /// </summary>
+        UnitedStates,
+        US = UnitedStates,
+        USA = UnitedStates
     }
 
 }
