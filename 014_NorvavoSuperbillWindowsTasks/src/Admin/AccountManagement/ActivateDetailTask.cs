@@ -24,7 +24,7 @@ using SecurityPermission = Norvavo.Superbill.BrokerServer.Definition.SecurityPer
 using HashtableResultObject = Norvavo.Superbill.Windows.Tasks.Domain.HashtableResultObject;
 using GeneralParameters = Norvavo.Superbill.Windows.Tasks.Domain.GeneralParameters;
 using MessageBoxHelper = Norvavo.Superbill.Windows.Tasks.Controllers.MessageBoxHelper;
-using ExceptionHandler = Norvavo.Superbill.Windows.Tasks.Controllers.ExceptionHandler;
+using ExceptionHandler = Norvavo.Superbill.Windows.Tasks.ExceptionHandler;
 
 using ResultObject = Norvavo.Windows.Tasks.ResultObject;
 using DetailControl = Norvavo.Windows.Forms.DetailControl;

@@ -5,6 +5,7 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.BusinessRule.Domain;
 using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml;

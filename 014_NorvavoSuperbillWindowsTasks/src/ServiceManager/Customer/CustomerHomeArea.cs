@@ -4,6 +4,7 @@ using System.Xml;
 using System.Data;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 
 namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 {
