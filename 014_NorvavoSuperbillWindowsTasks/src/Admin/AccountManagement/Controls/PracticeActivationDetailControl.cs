@@ -1,0 +1,6 @@
+namespace Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement.Controls
+{
+    public class PracticeActivationDetailControl : System.Windows.Forms.UserControl
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Norvavo.Superbill.Windows.Tasks.Admin.Practices.Controls
+{
+    public class PracticeDetailGeneral : System.Windows.Forms.UserControl
+    {
+    }
+}

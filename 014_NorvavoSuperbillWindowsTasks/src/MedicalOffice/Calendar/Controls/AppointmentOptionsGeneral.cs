@@ -1,0 +1,6 @@
+namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
+{
+    public class AppointmentOptionsGeneral : System.Windows.Forms.UserControl
+    {
+    }
+}
