@@ -33,6 +33,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         public T Add<T>(string label, T editor) where T : Control
         {
             Label caption = Caption(label);
+            LastCaption = caption;
             editor.Location = new Point(Margin + _labelWidth, _y);
             if (!(editor is CheckBox) && !(editor is RadioButton))
             {
@@ -82,6 +83,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             _owner.Controls.Add(label);
             return label;
         }
+
+        /// <summary>
+        /// The label of the row added last by Add.
+        /// </summary>
+        public Label LastCaption { get; private set; }
 
         /// <summary>
         /// The height the rows take so far, for sizing the owner.
