@@ -6,6 +6,7 @@ namespace ClaimRejectionCodeSupport.Models
         /// Explicit values keep stored or serialized numbers stable if members are reordered.
         /// </summary>
         ClaimTransaction = 0,
-        ClearinghouseReport = 1
+        ClearinghouseReport = 1,
+        _277 = 2
     }
 }

@@ -31,4 +31,27 @@ namespace Norvavo.Superbill.BrokerServer.Definition
             return attribute == null ? null : attribute.Description;
         }
     }
+
+    public static class EnumDescriptionHelper
+    {
+        /// <summary>
+        /// The EnumDescription text of the value, else its name: the title a browser tab shows for it.
+        /// </summary>
+        public static string GetDescription(Enum value)
+        {
+            return EnumDescription.GetDescription(value) ?? value.ToString();
+        }
+    }
+
+    public static class EnumAttributeExtensions
+    {
+        /// <summary>
+        /// The attribute of type T on the enum member, or null when the member has none.
+        /// </summary>
+        public static T GetAttribute<T>(this Enum value) where T : Attribute
+        {
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            return field == null ? null : (T)Attribute.GetCustomAttribute(field, typeof(T));
+        }
+    }
 }

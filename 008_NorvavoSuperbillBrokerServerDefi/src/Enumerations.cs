@@ -16,6 +16,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         Inactive = 0,
         [EnumDescription("Active")]
         Active = 1,
+        ActiveFilterAll = 2,
+        ActiveOnly = 3
     }
 
     /// <summary>
@@ -37,7 +39,11 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         /// For patients only
         /// </summary>
         [EnumDescription("Patient")]
-        Patient = 2
+        Patient = 2,
+        Both = 3,
+        Appointment = 4,
+        NotSet = 5,
+        Visit = 6
     }
 
     /// <summary>
@@ -79,7 +85,10 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Status")]
         Status = 7,
         [EnumDescription("Ticket #")]
-        TicketNumber = 8
+        TicketNumber = 8,
+        Id = 9,
+        AppointmentID = 10,
+        Default = 11
     }
 
     /// <summary>
@@ -117,6 +126,22 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         /// </summary>
         [EnumDescription("External Providers")]
         External = 1,
+        Anyone = 2,
+        IndividualOnly = 3,
+        Provider = 4,
+        None = 5,
+        OnlyRenderingProviders = 6,
+        Primary = 7,
+        ReferringOnly = 8,
+        AnyProvider = 9,
+        ReferringProvider = 10,
+        Doctor = 11,
+        Referring = 12,
+        AllRendering = 13,
+        Referral = 14,
+        InternalProvider = 15,
+        ReferringPhysician = 16,
+        SuperbillOnly = 17
     }
 
     /// <summary>
@@ -128,7 +153,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         All = 0,
         DoctorName = 1,
         DoctorSSN = 2,
-        DoctorUPIN = 3
+        DoctorUPIN = 3,
+        Name = 4
     }
 
     /// <summary>
@@ -138,6 +164,11 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     {
         Claim = 1
        , Appointment = 2
+       , AppointmentDocument = 3
+       , EncounterForm = 4
+       , ReceivePayment = 5
+       , ClaimForm = 6
+       , PatientEncounter = 7
     }
 
     /// <summary>
@@ -194,7 +225,10 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         Default = 0,
         Sent = 1,
         Flagged = 2,
-        Archived = 3
+        Archived = 3,
+        NoConversationState = 4,
+        SentMessage = 5,
+        Open = 6
     }
 
     /// <summary>
@@ -272,7 +306,9 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Issue Type")]
         IssueType = 10,
         [EnumDescription("Billed As")]
-        PayerType = 11
+        PayerType = 11,
+        EncounterIssue = 12,
+        EligibilityIssueTypeID = 13
     }
 
     /// <summary>
@@ -395,6 +431,9 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         All = 0,
         Reviewed = 1,
         Unreviewed = 2,
+        None = 3,
+        Any = 4,
+        OnlyUnReviewed = 5
     }
 
     /// <summary>
@@ -411,7 +450,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Notes")]
         Notes = 3,
         [EnumDescription("Receive Date")]
-        ReceiveDate = 4
+        ReceiveDate = 4,
+        AdvancedSearch = 5
     }
 
     /// <summary>
@@ -476,7 +516,21 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Patient Statements")]
         PatientStatements = 3,
         [EnumDescription("Other Reports")]
-        OtherReports = 4
+        OtherReports = 4,
+        Received = 5,
+        Validations = 6,
+        Rejected = 7,
+        Pending = 8,
+        SubmittedTest = 9,
+        [EnumDescription("Claims")]
+        Claim = 10,
+        Claims = 11,
+        ElectronicRemittance = 12,
+        ClaimAcknowledgementReports = 13,
+        [EnumDescription("All")]
+        Total = 14,
+        [EnumDescription("All")]
+        Clearinghouse = 15
     }
 
     /// <summary>
@@ -573,6 +627,11 @@ namespace Norvavo.Superbill.BrokerServer.Definition
       , Provider = 6
       , PrintingFormDetails = 7
       , PatientEncounterAppointment = 8
+      , PatientSuperbill = 9
+      , TransactionId = 10
+      , PaymentId = 11
+      , PatientId = 12
+      , Doctor = 13
 
     }
 
@@ -665,6 +724,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         /// </summary>
         None = 0
         , Eligibility = 1
+        , EligibilityOrAuthorization = 2
+        , Action = 3
     }
 
     /// <summary>
@@ -692,6 +753,20 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         BatchID = 8,
         [EnumDescription("Issue Type")]
         IssueType = 9,
+        Id = 10,
+        SpecificEncounterID = 11,
+        None = 12,
+        ProviderName = 13,
+        ServiceDate = 14,
+        PrimaryInsurance = 15,
+        PatientAccountNo = 16,
+        PatientSSN = 17,
+        Provider = 18,
+        ServiceDateRange = 19,
+        [System.ComponentModel.Description("Primary Insurance")]
+        InsuranceNames = 20,
+        [System.ComponentModel.Description("Eligibility Tracking Status")]
+        EligibilityTrackingStatus = 21
     }
 
     /// <summary>
@@ -721,6 +796,20 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         Unpayable = 7,
         [EnumDescription("None")]
         None = 11,
+        PaymentEOB = 12,
+        Finalized = 13,
+        Draft = 14,
+        New = 15,
+        Unknown = 16,
+        SAVED_AS_DRAFT = 17,
+        NOT_APPROVED_MARKED_AS_PROBLEMATIC = 18,
+        NeedsApproval = 19,
+        Paid = 20,
+        Closed = 21,
+        Problem = 22,
+        Held = 23,
+        Reviewed = 24,
+        NoResponse = 25
     }
 
     /// <summary>

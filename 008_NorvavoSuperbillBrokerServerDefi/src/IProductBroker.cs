@@ -17,12 +17,12 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         UpdateServiceResponse DeleteSubscriptionEdition(int subscriptionEditionID);
         GenericResponse<List<CustomerProduct>> GetProductsForCustomer();
         /// <summary>
-        /// A null isActiveProduct or a null productType leaves that filter unset.
+        /// A null onlyActive or a null productType leaves that filter unset.
         /// </summary>
-        List<ProviderProduct> GetProviderProducts(long customerId, int pmProviderId, bool? isActiveProduct, ProductType? productType);
+        List<ProviderProduct> GetProviderProducts(long customerId, int pmProviderId, bool? onlyActive, ProductType? productType = null);
         /// <summary>
-        /// A null isActiveProduct leaves the active filter unset.
+        /// A null onlyActive leaves the active filter unset.
         /// </summary>
-        List<PracticeProduct> GetPracticeProducts(long customerId, int pmPracticeId, bool? isActiveProduct);    
+        List<PracticeProduct> GetPracticeProducts(long customerId, int pmPracticeId, bool? onlyActive);    
     }
 }

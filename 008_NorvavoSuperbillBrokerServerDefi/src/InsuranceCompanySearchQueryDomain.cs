@@ -23,6 +23,7 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("EDI Payer Number")]
                 EDIPayerNumber = 4,
         [EnumDescription("Clearinghouse")]
-                Clearinghouse = 5
+                Clearinghouse = 5,
+                ALL = 6
     }
 }

@@ -22,6 +22,9 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("EDI Payer Number")]
                 EDIPayerNumber = 5,
         [EnumDescription("Clearinghouse")]
-                Clearinghouse = 6
+                Clearinghouse = 6,
+                None = 7,
+                Name = 8,
+                PayerPlanName = 9
     }
 }

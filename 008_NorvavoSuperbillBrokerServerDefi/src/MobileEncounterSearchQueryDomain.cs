@@ -14,6 +14,10 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         EncounterDate = 2,
         DoctorName = 3,
         PatientName = 4,
-        SSN = 5
+        SSN = 5,
+        Provider = 6,
+        ProviderName = 7,
+        ServiceDateRange = 8,
+        PatientSSN = 9
     }
 }

@@ -36,6 +36,12 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Guarantor")]
         GuarantorName = 10,
         [EnumDescription("Active")]
-        Active = 11
+        Active = 11,
+        PatientId = 12,
+        DisplayName = 13,
+        Name = 14,
+        Patient = 15,
+        CaseSensitiveFullNameMatch = 16,
+        SSN = 17
     }
 }

@@ -7,6 +7,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         /// </summary>
         All = 0,
         Applied = 1,
-        Unapplied = 2
+        Unapplied = 2,
+        UnappliedOnly = 3,
+        NotSpecified = 4
     }
 }

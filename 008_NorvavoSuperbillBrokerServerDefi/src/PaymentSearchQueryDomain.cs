@@ -22,6 +22,10 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 		/// <summary>
 		/// Lists the payers tied to a claim ID, not payments for a single payer.
 		/// </summary>
-		[EnumDescription("Payers for Claim ID")] ClaimPayerID = 9
+		[EnumDescription("Payers for Claim ID")] ClaimPayerID = 9,
+		Id = 10,
+		Payment = 11,
+		ApplyToClaim = 12,
+		None = 13
 	}
 }

@@ -10,6 +10,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 		[EnumDescription("Patient Copay")] Copay = 1,
 		[EnumDescription("Patient Payment on Account")] PatientPaymentOnAccount = 2,
 		[EnumDescription("Insurance Payment")] InsurancePayment = 3,
-		[EnumDescription("Other")] Other = 4
+		[EnumDescription("Other")] Other = 4,
+		Patient = 5,
+		NoPayment = 6
 	}
 }

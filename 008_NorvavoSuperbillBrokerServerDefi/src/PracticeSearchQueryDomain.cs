@@ -19,6 +19,7 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 		/// </summary>
 		[EnumDescription("Subscription")] PracticeEdition = 4,
 
-		[EnumDescription("Active")] PracticeActive = 5
+		[EnumDescription("Active")] PracticeActive = 5,
+		Name = 6
 	}
 }

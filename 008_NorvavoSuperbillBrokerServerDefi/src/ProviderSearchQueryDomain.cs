@@ -28,6 +28,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Active")]
                 DoctorActive = 7,
         [EnumDescription("Type")]
-                DoctorType = 8
+                DoctorType = 8,
+                EXACTMATCHVERIFY = 9,
+                ByName = 10
     }
 }

@@ -15,6 +15,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         [EnumDescription("Specialty Name")]
                 TaxonomySpecialtyName = 2,
         [EnumDescription("Taxonomy Classification")]
-                TaxonomyCodeClassification = 3
+                TaxonomyCodeClassification = 3,
+                TaxonomyCodeDescription = 4,
+                Practice = 5
     }
 }

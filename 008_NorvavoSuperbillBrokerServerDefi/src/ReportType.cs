@@ -14,6 +14,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         PatientFinancialHistory = 6,
         ProcedureProductivityForDoctor = 7,
         DoctorFinancialReview = 8,
-        DoctorIncomeReview = 9
+        DoctorIncomeReview = 9,
+        PatientDetail = 10,
+        ItemizationOfCharge = 11
     }
 }

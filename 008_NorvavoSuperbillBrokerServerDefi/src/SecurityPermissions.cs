@@ -39,7 +39,7 @@ namespace Norvavo.Superbill.BrokerServer.Definition
             _permissions.Add(permission);
         }
 
-        public void Add(SecurityPermission[] permissions)
+        public void Add(params SecurityPermission[] permissions)
         {
             _permissions.AddRange(permissions);
         }

@@ -15,5 +15,6 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         UserSecondaryPhone, //3
         [EnumDescription("Email")]
         UserEmail, //4
+        AllCustomerUsers = 5
     }
 }

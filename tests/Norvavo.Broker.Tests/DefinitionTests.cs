@@ -18,6 +18,14 @@ public class DefinitionTests
     }
 
     [Theory]
+    [InlineData(ClearinghouseResponseTypeSearchQueryDomain.Claim, ClearinghouseResponseTypeSearchQueryDomain.Claims)]
+    [InlineData(ClearinghouseResponseTypeSearchQueryDomain.Total, ClearinghouseResponseTypeSearchQueryDomain.All)]
+    public void QueryAreaNamesTheTitleOfTheTabItOpens(ClearinghouseResponseTypeSearchQueryDomain area, ClearinghouseResponseTypeSearchQueryDomain tab)
+    {
+        Assert.Equal(EnumDescriptionHelper.GetDescription(tab), EnumDescriptionHelper.GetDescription(area));
+    }
+
+    [Theory]
     [InlineData(1, 100, 0)]
     [InlineData(3, 20, 40)]
     public void PagedCriteriaStartAtTheFirstRecordOfTheOneBasedPage(int page, int size, int startRecord)

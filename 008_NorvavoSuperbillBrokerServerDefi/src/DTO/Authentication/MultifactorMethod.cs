@@ -1,4 +1,4 @@
-namespace Norvavo.Superbill.BrokerServer.Definition.DTO.Authentication
+namespace Norvavo.Superbill
 {
     /// <summary>
     ///     Multi factor authentication method information.
