@@ -4,7 +4,7 @@ using System.Data;
 
 namespace Norvavo.Data.Records
 {
-	public class DataHelper
+	internal class DataHelper
 	{
 		public DataHelper()
 		{

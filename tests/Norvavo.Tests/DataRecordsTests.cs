@@ -119,9 +119,10 @@ public class DataRecordsTests
     [InlineData(null, "none")]
     public void RecordReadsTypedValueOrDefault(object value, string read)
     {
-        var t = new DataTable();
+        var ds = new DataSet();
+        var t = ds.Tables.Add("Patient");
         t.Columns.Add("V", typeof(object));
-        var row = t.Rows.Add(value ?? DBNull.Value);
-        Assert.Equal(read, DataHelper.GetStringValue(row, "V", "none"));
+        t.Rows.Add(value ?? DBNull.Value);
+        Assert.Equal(read, new PatientRecord(ds).GetStringValue("V", "none"));
     }
 }
