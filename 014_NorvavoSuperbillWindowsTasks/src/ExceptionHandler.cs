@@ -10,7 +10,6 @@ using System.ComponentModel;
 
 using Belikov.GenuineChannels;
 
-using Norvavo.Windows.Basic;
 using Norvavo.Windows.Forms.Service.ErrorSubmission;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.Forms;
@@ -21,7 +20,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Windows.UI.Controllers;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Windows.Forms.ExceptionsHandling;
 using System.Drawing.Printing;
 
 namespace Norvavo.Superbill.Windows.Tasks

@@ -20,19 +20,6 @@ namespace Norvavo.Superbill.Windows.Tasks
 	 *
 	 */
 
-	public enum LogLevel
-	{
-		/// <summary>
-		/// The order of these values is what CheckLevel maps onto NoiseLevel; LogLevel's own
-		/// numeric values are never compared.
-		/// </summary>
-		Error,
-		Info,
-		Info2,	// more detailed Info
-		Info3,	// most detailed Info
-		Warning
-	}
-
 	/// <summary>
 	/// Static facade over System.Diagnostics.Debug; every level-checked call goes through Instance,
 	/// so Init must run first or an exception is thrown.

@@ -4,7 +4,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice;
 
 namespace Norvavo.Superbill.Windows.Tasks.Controllers
 {
-	public class BaseAreaController : Norvavo.Windows.Tasks.AreaBase
+	public class BaseAreaController : AreaBase
 	{
         public override Norvavo.Windows.Tasks.GenericSectionController Section
         {

@@ -6,11 +6,11 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Windows.Forms;
+using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Styling;
-using NorvavoReporting.NorvavoReport;
 
 namespace Norvavo.Superbill.Windows.Tasks.Controllers {
     /// <summary>

@@ -11,8 +11,6 @@ using Norvavo.Superbill.Exceptions;
 using IO = Norvavo.IO.OpenPackaging;
 using Excel = Net.SourceForge.Koogra.Excel;
 using Excel2007 = Net.SourceForge.Koogra.Excel2007;
-using ExcelCLI = Net.SourceForge.Koogra.Excel.CLI;
-using MVLib;
 
 namespace Norvavo.Superbill.Windows.Tasks.Controllers
 {

@@ -3,7 +3,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
     /// <summary>
     /// Summary description for ClaimBrowserTaskParameters.
     /// </summary>
-    public class ClaimBrowserTaskParameters : Norvavo.Windows.Tasks.GeneralParameters
+    public class ClaimBrowserTaskParameters : GeneralParameters
     {
         public const string ClosingDate = "ClosingDate";
         public const string SearchCriteria = "SearchCriteria";

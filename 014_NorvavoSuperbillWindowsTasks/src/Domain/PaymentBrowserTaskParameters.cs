@@ -3,7 +3,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
     /// <summary>
     /// Summary description for PaymentBrowserTaskParameters.
     /// </summary>
-    public class PaymentBrowserTaskParameters : Norvavo.Windows.Tasks.GeneralParameters
+    public class PaymentBrowserTaskParameters : GeneralParameters
     {
         public const string Topic = "Topic";
         public const string Query = "Query";

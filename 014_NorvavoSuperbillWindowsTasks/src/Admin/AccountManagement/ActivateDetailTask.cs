@@ -5,10 +5,7 @@ using System.Xml;
 
 using GenericTaskController = Norvavo.Windows.Tasks.GenericTaskController;
 using GenericDetailTaskController = Norvavo.Windows.Tasks.GenericDetailTaskController;
-using TaskAttribute = Norvavo.Windows.Tasks.TaskAttribute;
-using TaskName = Norvavo.Windows.Tasks.TaskName;
-using ITask = Norvavo.Windows.Tasks.ITask;
-using Controller = Norvavo.Windows.UI.Controllers.Controller;
+using TaskName = Norvavo.Windows.Tasks.TaskNameAttribute;
 
 using BrokerFactory = Norvavo.Superbill.BrokerServer.Definition.BrokerFactory;
 using IDoctorBroker = Norvavo.Superbill.BrokerServer.Definition.IDoctorBroker;
@@ -27,7 +24,6 @@ using MessageBoxHelper = Norvavo.Superbill.Windows.Tasks.Controllers.MessageBoxH
 using ExceptionHandler = Norvavo.Superbill.Windows.Tasks.ExceptionHandler;
 
 using ResultObject = Norvavo.Windows.Tasks.ResultObject;
-using DetailControl = Norvavo.Windows.Forms.DetailControl;
 using SystemSettingsController = Norvavo.Superbill.Windows.Tasks.Controllers.SystemSettingsController;
 using GenericResponse = Norvavo.Superbill.BrokerServer.Definition.GenericResponse;
 using ServiceResponse = Norvavo.Superbill.BrokerServer.Definition.ServiceResponse;

@@ -1,5 +1,4 @@
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.Tasks.BrokerFacade;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Forms;

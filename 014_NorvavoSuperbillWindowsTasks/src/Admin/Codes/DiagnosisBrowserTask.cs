@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 

@@ -11,7 +11,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Windows.UI.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Practice.Billing.Forms;
 
 namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.Tasks.Admin.Errors;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;

@@ -8,7 +8,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Payers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls;
-using Norvavo.Superbill.Windows.Tasks.Practice.Files;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;

@@ -2,20 +2,12 @@ using System;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controllers.Shared;
-using Norvavo.Windows.UI.Controllers.Browser;
-using Norvavo.Windows.UI.Controls.Shared;
-using Norvavo.Windows.UI.Controllers.Tasks;
-using Norvavo.Windows.UI.Provider.Shared;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Admin;
-using ReportModels;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controllers.Products.Mpm;
-using Norvavo.Superbill.Windows.UI.Controllers.Tasks.ContentExplorer;
 using System.Drawing;
 
 namespace Norvavo.Superbill.Windows.Tasks.Admin.Security {

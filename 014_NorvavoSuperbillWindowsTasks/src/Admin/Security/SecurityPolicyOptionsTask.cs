@@ -6,7 +6,6 @@ using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Admin.Security.Controls;
-using Norvavo.Superbill.Windows.UI.Controllers.Tasks.ContentExplorer;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.UI.Controls;
 using System.Data;

@@ -2,12 +2,7 @@ using System;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controllers.Browser;
-using Norvavo.Windows.UI.Controllers.Tasks.Exceptions;
-using Norvavo.Windows.UI.Controllers.Shared;
 
-using Norvavo.Superbill.Windows.UI.Controllers.Tasks.ContentExplorer;
-using Norvavo.Superbill.Windows.UI.Controls.Controllers;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.UI.Controls;

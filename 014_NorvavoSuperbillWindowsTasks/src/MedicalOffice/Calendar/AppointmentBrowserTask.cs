@@ -9,7 +9,6 @@ using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
-using Norvavo.Superbill.Windows.Tasks.Models;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 {

@@ -9,11 +9,9 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Filters;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinEditors;
 using System.Windows.Forms;
 
 

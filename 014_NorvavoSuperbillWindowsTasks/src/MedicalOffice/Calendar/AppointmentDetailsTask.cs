@@ -19,7 +19,7 @@ using Norvavo.Superbill.Windows.Tasks.PatientPaymentPortal;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Task;
 using Norvavo.Superbill.Windows.UI.Controls;
 
-using Norvavo.Windows.Forms.LookupBox;
+using static Norvavo.Windows.Forms.LookupBox;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 

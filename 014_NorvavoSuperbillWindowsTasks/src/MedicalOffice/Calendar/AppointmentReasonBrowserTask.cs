@@ -1,5 +1,4 @@
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Toolbar;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;
 

@@ -3,7 +3,6 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.BusinessRule.Domain;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using System.Data;

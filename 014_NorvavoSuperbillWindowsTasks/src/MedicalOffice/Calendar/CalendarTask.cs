@@ -9,8 +9,6 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice;
-using Norvavo.Superbill.Windows.Tasks.Practice.Printing;
-using Norvavo.Superbill.Windows.Tasks.Practice.Detail;
 
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments;
@@ -19,8 +17,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
-using Norvavo.Superbill.Windows.Tasks.Practice.Patient;
-using Norvavo.Superbill.Windows.Tasks.Practice.Printing.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar

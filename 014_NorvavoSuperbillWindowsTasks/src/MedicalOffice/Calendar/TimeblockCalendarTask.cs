@@ -10,7 +10,6 @@ using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using System.Data;
-using Norvavo.Superbill.Windows.UI.Controllers;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 {

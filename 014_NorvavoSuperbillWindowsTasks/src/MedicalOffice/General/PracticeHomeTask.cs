@@ -11,15 +11,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
-using Norvavo.Platform.CmdSendPatientStatementInstaMed;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.Tasks.Domain.INavigationControllers;
-using Norvavo.Superbill.Windows.UI.Controls.Dashboard;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Definition.DTO.Dashboard;
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.Tasks.Helpers;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -28,9 +24,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
-using Norvavo.Windows.UI.Controllers.Support;
 using Convert = System.Convert;
-using Norvavo.Superbill.Windows.Tasks.Configuration;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
 {

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Reflection;
 using System.Collections;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Windows.UI.Controls.Tasks.Printing;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls;
 

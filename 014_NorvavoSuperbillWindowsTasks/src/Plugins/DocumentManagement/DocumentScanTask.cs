@@ -919,7 +919,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             }
         }
 
-        void TwainController_AcquirePage(object sender, TwainAcquirePageEventArgs e)
+        void TwainController_AcquirePage(object sender, Controllers.TwainAcquirePageEventArgs e)
         {
             // Pages arriving after the user cancelled, or without an image, are dropped and
             // neither previewed nor saved.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using Microsoft.VisualBasic.PowerPacks;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Windows.Tasks;

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory.Controls;
-using Norvavo.Superbill.Windows.Tasks.Protocols;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;

@@ -9,7 +9,6 @@ using Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks;
-using Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Definitions;
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using DevExpress.XtraGrid.Columns;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Widgets;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment

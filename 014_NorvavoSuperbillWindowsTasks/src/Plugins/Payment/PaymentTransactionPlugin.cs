@@ -11,7 +11,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.DataAccessLayer.Model;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper;

@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.Tasks.Plugins;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Plugins.Appointment;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;

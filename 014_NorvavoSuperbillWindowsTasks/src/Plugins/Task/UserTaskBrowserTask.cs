@@ -3,8 +3,6 @@ using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;
 using System.Windows.Forms;
-using Norvavo.Superbill.Windows.Tasks.Plugins.Billing.Medical;
-using Norvavo.Superbill.BrokerServer.Definition.DataObjects;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Task.Controls;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task

@@ -7,22 +7,11 @@ using System.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
-using Norvavo.Superbill.Windows.Tasks.Practice.EncounterForms;
-using Norvavo.Superbill.Windows.Tasks.Practice.Services;
-using Norvavo.Superbill.Windows.Tasks.Practice.Insurance;
-using Norvavo.Superbill.Windows.Tasks.Practice.SearchParameters;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Tasks.Practice.Configuration;
 using Norvavo.Windows.Forms;
-using Norvavo.Superbill.Windows.Tasks.Views;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Windows.Tasks;
-using Norvavo.Superbill.Windows.Tasks.Practice.Rules;
-using Norvavo.Windows.UI.Controls.Tasks.Reports;
-using Norvavo.Superbill.Windows.Tasks.Practice.DocumentManagement;
 using Norvavo.Superbill.BrokerServer.Definition;
-using InstaMedClient;
-using Norvavo.Superbill.Windows.Tasks.Practice.UsersAndRoles;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 {

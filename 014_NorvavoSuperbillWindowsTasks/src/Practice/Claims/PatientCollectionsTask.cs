@@ -1,13 +1,10 @@
 using System;
 using Infragistics.Win;
-using Infragistics.Win.UltraWinToolTip;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.General;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
-using Norvavo.Platform.CmdSendPatientStatementInstaMed;
 using Norvavo.BusinessRule.Engine;
 using System.Web;
 using Newtonsoft.Json;

@@ -9,7 +9,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls;
-using Norvavo.Superbill.Windows.Tasks.Practice.Claims.Data;
 using System.Xml;
 using System.Xml.Xsl;
 using System.Xml.XPath;

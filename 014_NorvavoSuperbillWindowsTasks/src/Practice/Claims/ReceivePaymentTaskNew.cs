@@ -22,7 +22,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.DirectPrinting;
-using Norvavo.Windows.Forms.LookupBox;
+using static Norvavo.Windows.Forms.LookupBox;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;

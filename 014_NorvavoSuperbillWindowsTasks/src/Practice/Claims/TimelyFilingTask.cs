@@ -4,10 +4,8 @@ using System.Data;
 using System.ComponentModel;
 using Norvavo.Superbill.Windows.Tasks.Data;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Practice.MedicalRecordReleaseProcessing.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
 

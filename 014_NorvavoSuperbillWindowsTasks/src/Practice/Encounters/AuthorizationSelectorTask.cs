@@ -7,8 +7,6 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Encounters;
-using Norvavo.Superbill.Windows.Tasks.Containers;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.BrokerServer.Definition;
 

@@ -10,14 +10,12 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Windows.UI.Window;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
-using Norvavo.Superbill.Windows.Tasks.Practice.Controllers;
 using System.Collections.Generic;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 

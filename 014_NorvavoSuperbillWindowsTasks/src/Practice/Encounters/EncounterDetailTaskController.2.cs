@@ -9,20 +9,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
     using DevExpress.XtraEditors;
     using Norvavo.BusinessRule.Engine;
     using Norvavo.Superbill.BrokerServer.Definition;
-    using Norvavo.Superbill.BrokerServer.Definition.Criteria.PracticeResources;
-    using Norvavo.Superbill.BrokerServer.Definition.Criteria.Patients;
-    using Norvavo.Superbill.BrokerServer.Definition.Criteria.Reporting;
     using Norvavo.Superbill.Windows.Tasks.Controllers;
     using Norvavo.Superbill.Windows.Tasks.Domain;
     using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
     using Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5;
     using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
-    using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls.DiagnosisInformation;
     using Norvavo.Windows.Forms;
     using Norvavo.Windows.Tasks;
     using Norvavo.Windows.UI.Controllers;
     using PublicDirectoryService;
-    using Norvavo.Superbill.Windows.Tasks.Start;
 
     public partial class EncounterDetailTaskController : GenericDetailTaskController, IDisposable
     {

@@ -17,13 +17,9 @@ using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Practice.Encounters.Controls;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.BrokerServer.Proxy.PatientService;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Tasks.Domain.ChargeProposal;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {

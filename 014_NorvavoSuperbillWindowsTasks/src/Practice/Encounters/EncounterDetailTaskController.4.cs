@@ -8,15 +8,12 @@ using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Helpers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controls.Tasks.Schedulers;
-using Norvavo.Windows.UI.Controls.Tasks.Subscribers;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {

@@ -9,27 +9,16 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
 using Infragistics.Win;
-using Infragistics.Win.UltraWinEditors;
 
-using Norvavo.Platform;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Data.Records;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Reporting;
-using Norvavo.Superbill.Services.DocumentManagement;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
-using Norvavo.Superbill.Windows.Tasks.Common;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controllers.TaskParameters;
 using Infragistics.Win.UltraWinGrid;
-using Norvavo.Superbill.Windows.Tasks.Survey;
-using Norvavo.Superbill.Windows.UI.Controls.Commands.Controllers;
-using Norvavo.Platform.CmdSendPatientStatement;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
-using Norvavo.Superbill.Windows.UI.Controls.Common.Recurrences;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {

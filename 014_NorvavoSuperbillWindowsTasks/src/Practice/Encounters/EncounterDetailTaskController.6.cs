@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Practice.Common;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Windows.Tasks;
 

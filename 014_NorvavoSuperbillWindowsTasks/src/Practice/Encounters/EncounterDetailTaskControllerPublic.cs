@@ -12,23 +12,14 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using System.Linq;
 using System.Linq.Expressions;
-using Norvavo.Windows.Forms.Helpers;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
-using Norvavo.Windows.Tasks.Implementation;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls.Helpers;
 using Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Task;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
-using Norvavo.Superbill.Windows.Tasks.Common;
-using Norvavo.Superbill.DocumentManagementServer.Definitions.CustomEventArgs;
-using Norvavo.Superbill.Windows.Tasks.Plugins.EVerify;
-using Norvavo.Superbill.BrokerServer.Definition.Session;
-using Norvavo.Superbill.Windows.Tasks.Plugins.PatientEverify;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {

@@ -12,16 +12,13 @@ using Leadtools.Codecs;
 
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Forms;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Windows.Forms.Views.Dialog;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.Forms;
-using Norvavo.Windows.Forms.Views;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {

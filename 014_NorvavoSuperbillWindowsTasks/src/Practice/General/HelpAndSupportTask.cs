@@ -5,7 +5,6 @@ using Norvavo.Windows.Tasks;
 using System;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Resources;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
 

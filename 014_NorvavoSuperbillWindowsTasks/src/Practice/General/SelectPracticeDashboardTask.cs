@@ -13,11 +13,7 @@ using Norvavo.Windows.Tasks;
 
 using Norvavo.Windows.UI.Controls.Tasks;
 
-using Norvavo.Platform;
-using Norvavo.Superbill.Data.TransferObjects;
-using Norvavo.Superbill.Windows.Tasks.Model;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.Notifications;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Extensions; 

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.General;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.UI.Controls;

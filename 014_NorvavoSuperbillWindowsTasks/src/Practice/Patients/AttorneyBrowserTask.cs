@@ -7,31 +7,21 @@ using System.Web;
 using System.Runtime.Remoting.Messaging;
 
 using Infragistics.Win;
-using Infragistics.Shared.Serialization;
 
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.Tasks.Remoting.Interfaces;
 
-using Norvavo.Platform;
 using Norvavo.Superbill;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows;
 
-using Norvavo.Superbill.Data.TransferObjects;
 
-using Norvavo.Superbill.Windows.Tasks.Model;
-using Norvavo.Superbill.Windows.Notifications;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
-using Norvavo.Superbill.Windows.Tasks.Settings.Dashboard;
-using Norvavo.Superbill.Windows.Tasks.Practice.Accounting;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
-using Norvavo.Superbill.Windows.Tasks.Security;
-using Norvavo.Superbill.Windows.Tasks.System;
 
 using Norvavo.Superbill.Windows.UI.Controls;
 

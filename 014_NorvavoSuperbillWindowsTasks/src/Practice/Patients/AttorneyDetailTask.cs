@@ -4,24 +4,17 @@ using System.Data;
 using System.Collections;
 
 
-using Norvavo.Platform;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Gui.Support;
 using Norvavo.Superbill.Windows;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Helpers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Model;
 using Norvavo.Superbill.Windows.UI.Controls;
 
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.Tasks.Remoting.Interfaces;
 
 using Infragistics.Win;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.UI.Controls.PracticeShared;
-using Norvavo.Superbill.Windows.Notifications;
 
 using Norvavo.Superbill.Windows.Tasks.Extensions;
 

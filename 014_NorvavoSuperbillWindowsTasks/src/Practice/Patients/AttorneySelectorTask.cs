@@ -12,7 +12,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Notifications; 
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 {

@@ -2,21 +2,16 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 
-using Norvavo.Platform;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Helpers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Model;
 
 using Norvavo.Superbill.Windows.UI.Controls;
 
 using Norvavo.Windows.Tasks;
 
-using Norvavo.Windows.Tasks.Remoting.Interfaces;
 using Infragistics.Win;
-using Norvavo.Superbill.Windows.Notifications;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 {

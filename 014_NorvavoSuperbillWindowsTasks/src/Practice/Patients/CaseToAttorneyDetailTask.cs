@@ -8,7 +8,6 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
-using Norvavo.Superbill.Windows.Tasks.Provider;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients

@@ -6,11 +6,9 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Data;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Proxy.Editing.Controller;
 using Norvavo.Windows.Tasks;
 using ValidateResponses = Norvavo.Windows.Forms.LookupBox.ValidateResponses;
 

@@ -8,11 +8,9 @@ using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Tasks.General.Audits;
 using Norvavo.Superbill.Windows.Tasks.Data;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Input.Validation;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 {

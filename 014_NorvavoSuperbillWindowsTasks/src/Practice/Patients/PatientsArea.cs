@@ -11,10 +11,7 @@ using Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Reports.Patients;
-using Norvavo.Platform.CmdSendPatientStatementInstaMed;
 using System.Runtime.Remoting.Messaging;
-using Norvavo.Superbill.Windows.Reports;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.InteropServices;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
@@ -22,7 +19,6 @@ using Norvavo.Superbill.Windows.Tasks.Forms;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.PatientPaymentPortal;
 
-using PatientNoteGroupRecord = Norvavo.Superbill.Windows.Tasks.Controllers.PatientNoteGroupRecord;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 {

@@ -1,6 +1,5 @@
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
-using Norvavo.Superbill.Windows.Tasks.Practice.UserWorkArea.Providers;
 using Norvavo.Windows.Tasks;
 using System;
 using System.Linq;

@@ -14,7 +14,6 @@ using System.Drawing;
 using System.Security;
 using System.Text;
 using Norvavo.IO.OpenPackaging;
-using Norvavo.Data.Records.HelperRecordPropertyEditors;
 using System.ComponentModel;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2

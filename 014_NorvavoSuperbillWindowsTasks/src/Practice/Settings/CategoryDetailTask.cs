@@ -5,7 +5,6 @@ using System.Resources;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
-using Norvavo.Superbill.ComponentManager;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;

@@ -13,7 +13,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 
-using Norvavo.Windows.Tasks.Infrastructure.Parameters;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.Facade;
 using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;

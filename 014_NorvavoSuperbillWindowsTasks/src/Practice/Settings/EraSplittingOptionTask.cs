@@ -3,14 +3,12 @@ using System.Linq;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Windows.Tasks;
-using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
 using System.Windows.Forms;
-using SuperBillRecords = Norvavo.Superbill.BrokerServer.Definition.SuperBillRecords;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 {

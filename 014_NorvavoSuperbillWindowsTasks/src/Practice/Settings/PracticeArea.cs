@@ -5,8 +5,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using System.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
-using Norvavo.Superbill.Windows.Tasks.DocumentControl;
-using Norvavo.Superbill.Windows.Tasks.Utilities;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;

@@ -2,13 +2,12 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Norvavo.Superbill.Windows.Tasks.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;
-using ExceptionHandler = Norvavo.Superbill.Windows.Tasks.Controllers.ExceptionHandler;
+using ExceptionHandler = Norvavo.Superbill.Windows.Tasks.ExceptionHandler;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
     /// <summary>

@@ -5,12 +5,10 @@ using System.Data;
 using System.Threading;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.BrokerServer.Facade.Base;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 

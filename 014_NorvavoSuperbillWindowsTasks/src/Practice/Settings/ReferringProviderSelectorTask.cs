@@ -1,7 +1,6 @@
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Services;
 using Norvavo.Windows.Tasks;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings

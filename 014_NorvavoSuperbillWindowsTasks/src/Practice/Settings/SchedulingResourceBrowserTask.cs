@@ -4,7 +4,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
-using Norvavo.Superbill.Windows.Tasks.Services;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Facade;

@@ -7,7 +7,6 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Tasks.Services;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 {

@@ -3,12 +3,9 @@ using System.Data;
 
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.ServiceManager.Controls;
-using Norvavo.Superbill.Windows.Tasks.Widgets;
 using Norvavo.Superbill.Windows.UI.Controls;
 
 using Norvavo.Windows.Tasks;
-using Norvavo.Windows.Tasks.Infrastructure.Parameters;
 
 namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
 {

@@ -14,7 +14,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer.Controls;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
-using Norvavo.Windows.Tasks.Utilities;
 
 namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 {

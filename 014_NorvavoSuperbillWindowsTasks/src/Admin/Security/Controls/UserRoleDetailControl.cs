@@ -8,7 +8,6 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controllers;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 

@@ -5,7 +5,6 @@ using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Properties;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
-using Infragistics.Shared;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
     /// <summary>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using Infragistics.Win;
-using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Crownwood.Magic.Common;
 using Crownwood.Magic.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.UI.Controls.Grids;
-using Norvavo.Superbill.Windows.UI.Controllers;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls
 {

@@ -6,7 +6,6 @@ using System.Xml;
 
 using Norvavo.BusinessRule.Engine;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Interface.Payment;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
 {

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using Norvavo.Superbill.Core;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Interfaces;
-using Norvavo.Superbill.Windows.Tasks.XmlGridSetups;
-using Norvavo.Superbill.Broker.Data.Definition.MagicLibrary;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 

@@ -1,13 +1,10 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Norvavo.Superbill.Windows.Tasks.XmlGridSetups;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Superbill.Windows.Tasks.Interfaces;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Data.Definition.MagicLibrary;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Windows.UI.Controls.Binding;
 using Norvavo.Windows.Forms;
 using Norvavo.Superbill.Windows.UI.Controls.Binding;
 using Norvavo.Windows.UI.Controls.Tasks;

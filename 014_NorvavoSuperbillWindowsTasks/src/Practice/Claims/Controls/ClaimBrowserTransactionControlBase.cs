@@ -736,6 +736,37 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 		}
 
 		/// <summary>
+		/// Whether Apply may be pressed; each transaction kind decides from its own fields.
+		/// </summary>
+		protected virtual bool EnableApply()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Checks the entered fields before Apply is raised.
+		/// </summary>
+		protected virtual bool ValidateData()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The transactions the entered fields describe, for the pane to post.
+		/// </summary>
+		public virtual ClaimTransaction[] GetTransactionDetails()
+		{
+			return new ClaimTransaction[0];
+		}
+
+		/// <summary>
+		/// Preselects a code in the kind's code list, where it has one.
+		/// </summary>
+		public virtual void SetDefaultComboboxValue(string code)
+		{
+		}
+
+		/// <summary>
 		/// Validates closing the books.
 		/// </summary>
 		protected bool ValidateClaimDates( DateTime proposedPostingDate )

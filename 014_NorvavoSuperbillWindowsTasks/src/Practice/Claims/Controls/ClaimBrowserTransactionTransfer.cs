@@ -6,7 +6,6 @@ using System.Data;
 
 using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Helpers;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls {

@@ -6,7 +6,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
     using System.ComponentModel;
     using System.Windows.Forms;
 
-    using Norvavo.Superbill.DataAccess.Accessors.Enums;
 
     #endregion
 

@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Norvavo.Windows.Tasks.Extensions;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
 using System.Xml;
-using Norvavo.Superbill.Windows.Tasks.Reports;
 using DockStyle = System.Windows.Forms.DockStyle;
 using WFControl = System.Windows.Forms.Control;
 using Norvavo.Superbill.Windows.Tasks;

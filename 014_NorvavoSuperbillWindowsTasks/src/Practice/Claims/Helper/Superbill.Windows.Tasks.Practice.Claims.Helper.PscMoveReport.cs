@@ -7,7 +7,6 @@ using System.Web;
 using System.Xml;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Practice.CustomerService;
 using Norvavo.Data.Records;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.Forms;

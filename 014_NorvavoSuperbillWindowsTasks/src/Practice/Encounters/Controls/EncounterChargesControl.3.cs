@@ -10,22 +10,16 @@ using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraGrid.Columns;
 using Infragistics.Win.UltraWinGrid;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.BrokerServer.Utility;
-using Norvavo.Superbill.BrokerServer.Utility.FeeObjects;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.Tasks.Utility;
 using Norvavo.Windows.Forms;
 using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
-using Norvavo.Windows.Forms.Editors;
 using DevExpress.Data.Filtering;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid.Handler;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using Norvavo.Windows.UI.Controls.Tasks.CustomEditorControls;
 using DevExpress.Skins;
-using Norvavo.Superbill.Windows.Tasks.Helpers;
 
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls

@@ -14,27 +14,11 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
-using Norvavo.Superbill.BrokerServer.AccessControl;
-using Norvavo.Superbill.BrokerServer.BrokerResponse;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.BrokerServer.Definition.ClsLite;
 using Norvavo.Superbill.BrokerServer.Facade;
-using Norvavo.Superbill.Docs.Client;
-using Norvavo.Superbill.Docs.Server.Common.DataContracts;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.Tasks.Application;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Model;
-using Norvavo.Superbill.Windows.Tasks.Practice.MacroManagement.BusinessRules;
-using Norvavo.Superbill.Windows.Tasks.Practice.MacroManagement.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.DataProcessing;
-using Norvavo.Superbill.Windows.UI.Controls.ErrorHandling;
-using Norvavo.Superbill.Windows.UI.Controls.Superbill;
-using Norvavo.Superbill.Windows.UI.Controllers;
-using Norvavo.Windows.Tasks.AccessControl;
-using Norvavo.Windows.Tasks.StatusBar;
-using Norvavo.Windows.UI.Controls.Tasks.Scheduling.Controls.Grid;
 using System.Linq;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls

@@ -16,7 +16,6 @@ using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Properties;
 using Norvavo.Windows.Forms;
-using Norvavo.Windows.Tasks.Diagnostics;
 using Norvavo.Windows.UI.Controls.Tasks;
 using System;
 using System.Collections.Generic;

@@ -10,34 +10,17 @@ using DevExpress.XtraGrid.Views.Grid;
 
 using Norvavo.BusinessRule.Engine;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.BrokerServer.Definition.Entities;
-using Norvavo.Superbill.BrokerServer.Definition.Messages.Request.Enums;
 using Norvavo.Superbill.BrokerServer.Facade;
-using Norvavo.Superbill.Entities.Common;
-using Norvavo.Superbill.Entities.Practice;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Exceptions.BusinessRules;
-using Norvavo.Superbill.Windows.Controllers;
-using Norvavo.Superbill.Windows.Mediators;
-using Norvavo.Superbill.Windows.Mediators.Customer;
-using Norvavo.Superbill.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.EncounterEntryProvider;
-using Norvavo.Superbill.Windows.UI.Controls.ResourceManager;
-using Norvavo.Superbill.Windows.UI.Controls.Services;
 using DXControls = Norvavo.Superbill.Windows.UI.Controls;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Practice.Common;
-using Norvavo.Superbill.Windows.Tasks.Practice.Common.EligibilityChecks;
 
-using Norvavo.Superbill.Windows.Tasks.Practice.ApplyPayment;
-using Norvavo.Superbill.Windows.Tasks.Practice.ProcedureFeeValidation;
 using Newtonsoft.Json;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 {
-    using Norvavo.Superbill.Entities.Consumer;
 
     public partial class EncounterChargesControl : XtraUserControl
     {

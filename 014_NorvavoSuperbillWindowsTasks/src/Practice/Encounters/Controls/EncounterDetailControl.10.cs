@@ -15,17 +15,13 @@ using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Windows.Tasks.Data;
 
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.TaskActions;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
-using Norvavo.Superbill.Windows.UI.Controls.TaskActions.Selectors;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controls.Tasks.TaskActions;
 using Norvavo.Windows.Forms;
-using Norvavo.Windows.Forms.CaptionedListControl;
+using static Norvavo.Windows.Forms.CaptionedListControl;
 
 using System.ComponentModel;
-using Norvavo.DataValidation;
 
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using Norvavo.Global.Amplitude;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
@@ -14,11 +13,8 @@ using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Superbill.Brokerfacade.AuditServicefacade;
 using System.Collections.Generic;
-using Norvavo.Windows.Forms.CaptionedListControl;
-using Norvavo.Global.Logging.LogEntryBuilders;
-using Norvavo.Global.Logging.Models;
+using static Norvavo.Windows.Forms.CaptionedListControl;
 using System.Xml.Serialization;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls

@@ -1,18 +1,8 @@
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 {
     using Domain;
-    using Norvavo.Framework;
-    using Norvavo.Framework.Data;
-    using Norvavo.Superbill.BrokerServer.Definition.Enumerations;
-    using Norvavo.Superbill.DocumentManagementServer.Enumerations;
-    using Norvavo.Superbill.Encounters;
     using Norvavo.Superbill.Exceptions;
-    using Norvavo.Superbill.Stakeholders;
-    using Norvavo.Superbill.Windows.Styling.StyleObjects;
     using Norvavo.Superbill.Windows.Tasks.Controllers;
-    using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.ControlControllers;
-    using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Global;
-    using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Models;
     using Norvavo.Superbill.Windows.Tasks.Properties;
     using Norvavo.Superbill.Windows.UI.Controls;
     using Norvavo.Windows.Forms;
@@ -22,7 +12,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
     using System.Collections.Generic;
     using System.Windows.Forms;
     using System.ComponentModel;
-    using Norvavo.Superbill.EncounterAPIServer;
     using System.Data;
 
     /// <summary>

@@ -3,23 +3,17 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using Norvavo.Windows.Styling.Controls;
 using Infragistics.Win.UltraWinSchedule;
 using DevExpress.XtraEditors.Controls;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controls.Services;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Tasks.Practice.Clinical.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using BizBroker = Norvavo.Superbill.BrokerServer.Facade;
 using BusRuleEngine = Norvavo.BusinessRule.Engine;
-using BusRules = Norvavo.Superbill.BrokerServer.Facade.BusinessRules;
 using Definition = Norvavo.Superbill.BrokerServer.Definition;
-using EDI = Norvavo.Superbill.BrokerServer.Facade.EDI;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.Tasks.Util;
 using Norvavo.Windows.Forms;
 
 

@@ -4,19 +4,14 @@ using System.Data;
 using System.Drawing;
 
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.Controls;
 using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
-using Norvavo.Superbill.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
-using Norvavo.Superbill.Windows.Tasks.Practice.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
-using Norvavo.Superbill.Domain.Client;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
-using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper.EventArgs;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.UI.Controllers;
 
@@ -28,7 +23,6 @@ using DevExpress.XtraLayout.Utils;
 
 using EXGDC = DevExpress.XtraGrid.Columns;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.BusinessRule.Engine.ClosingTheBooks;
 using Domain = Norvavo.Superbill.Windows.Tasks.Domain;
 using PublicDirectoryService;
 

@@ -13,9 +13,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.DataServices;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Windows.UI.Controls.Assistants;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.UI.Controls.Tasks;
 

@@ -14,33 +14,20 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using Infragistics.Win.UltraWinGrid;
-using Iesi.Collections;
 using Norvavo.BusinessRule.Engine;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
-using Norvavo.Superbill.Data.Common;
 using Norvavo.Superbill.DocumentManagementServer.Client;
-using Norvavo.Superbill.Windows.Tasks.BusinessRules.Encounter;
-using Norvavo.Superbill.Windows.Tasks.BusinessRules.Patient;
-using Norvavo.Superbill.Windows.Tasks.Common;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.Practice.Charges;
-using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Support;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Common;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.UI.Controllers;
-using Norvavo.Windows.UI.Controllers.ChartProvider;
 using Norvavo.Windows.Tasks;
 using ClaimRejectionCodeSupport.Models;
-using Norvavo.Superbill.Windows.Tasks.Audit;
 using Norvavo.Superbill.Windows.Tasks.Forms;
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Properties;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controls.Tasks.Common;
-using Norvavo.Windows.UI.Controls.Tasks.Controllers;
-using Norvavo.Superbill.Windows.Tasks.MIPS.RulesEngine;
 
 #endregion
 

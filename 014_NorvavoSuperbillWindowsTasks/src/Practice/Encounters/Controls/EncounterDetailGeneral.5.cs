@@ -6,7 +6,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls {
     using DevExpress.XtraLayout;
     using DevExpress.XtraLayout.Helpers;
     using DevExpress.XtraLayout.Utils;
-    using Norvavo.Superbill.Windows.Styling;
     using Norvavo.Superbill.Windows.Tasks.Controllers;
     using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
     using DevExpress.XtraEditors;

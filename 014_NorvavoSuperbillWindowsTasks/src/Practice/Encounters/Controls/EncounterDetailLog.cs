@@ -3,7 +3,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls {
 	
 	using System.Drawing;
 	
-	using Norvavo.Superbill.Windows.Styling;
 	using Norvavo.Superbill.Windows.UI.Controls;
 	
 	/// <summary>

@@ -7,7 +7,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
     using Crownwood.Magic.Controls;
 
-    using Norvavo.Superbill.Windows.Styling;
     using Norvavo.Superbill.Windows.UI.Controls;
 
     public class MobileEncounterBrowserControl : AdvancedBrowserControl

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Practice.Business;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Constants;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 {

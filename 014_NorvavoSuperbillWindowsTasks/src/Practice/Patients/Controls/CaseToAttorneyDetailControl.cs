@@ -10,9 +10,7 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Superbill.Windows.UI.Controls.Constants;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.Tasks.Practice.Business;
 using CaseToAttorneyDetailGeneral=Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls.CaseToAttorneyDetailGeneral;
 #endregion
 

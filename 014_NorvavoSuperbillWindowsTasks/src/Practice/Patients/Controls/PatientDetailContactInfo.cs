@@ -1,4 +1,3 @@
-using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Upsell;
 using System;

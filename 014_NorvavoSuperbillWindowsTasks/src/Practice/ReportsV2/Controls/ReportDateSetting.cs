@@ -1,15 +1,9 @@
 using System;
-using Norvavo.Superbill.Windows.UI.Controllers;
-using Norvavo.Superbill.Data.Records;
-using Norvavo.Windows.Events;
-using Norvavo.Windows.Forms.Display;
 
 
 using System.Windows.Forms;
 using Norvavo.Windows.Forms;
 using System.Drawing;
-using Norvavo.Superbill.BrokerServer.Data.Desktop;
-using Norvavo.Common.Tasks;
 
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls

@@ -1,13 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Norvavo.Superbill.Windows.UI.Controllers;
-using Norvavo.Superbill.Data.Records;
-using Norvavo.Windows.Events;
-using Norvavo.Windows.Forms.Display;
 
 using Norvavo.Windows.Forms;
-using Norvavo.Superbill.BrokerServer.Data.Desktop;
-using Norvavo.Common.Tasks;
 
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls

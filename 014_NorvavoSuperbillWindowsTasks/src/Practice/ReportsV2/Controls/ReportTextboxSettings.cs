@@ -1,9 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Norvavo.Superbill.Windows.UI.Controllers;
-using Norvavo.Superbill.Data.Records;
-using Norvavo.Windows.Events;
-using Norvavo.Windows.Forms.Display;
 
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls

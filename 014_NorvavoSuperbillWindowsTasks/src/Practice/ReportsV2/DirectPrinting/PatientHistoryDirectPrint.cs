@@ -1,5 +1,4 @@
 using System.Collections;
-using Norvavo.Superbill.BrokerServer.Facade.Reports;
 using Leadtools;
 using Norvavo.Superbill.BrokerServer.Facade;
 using System.Drawing.Printing;

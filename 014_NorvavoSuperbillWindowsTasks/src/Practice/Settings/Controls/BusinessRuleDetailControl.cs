@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Norvavo.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controls.Tasks;
-using Norvavo.Windows.UI.Controls.Tasks.FormControls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.Forms;
 using Norvavo.Superbill.Windows.UI.Controls;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Facade;
 using Norvavo.Superbill.Windows.UI.Controls.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controls.Facade;
 using Norvavo.Superbill.Windows.UI.Controls.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.BrokerServer.Definition;

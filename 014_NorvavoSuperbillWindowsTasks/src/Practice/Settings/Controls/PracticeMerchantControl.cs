@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Norvavo.Superbill.Windows.UI.Controllers;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 

@@ -16,7 +16,6 @@ using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Forms;
-using Norvavo.Superbill.Windows.Tasks.Shared.Selectors;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls

@@ -10,7 +10,6 @@ using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
-using Norvavo.Superbill.Windows.UI.Controls.Resources;
 using System.Linq;
 using Norvavo.Windows.Forms;
 

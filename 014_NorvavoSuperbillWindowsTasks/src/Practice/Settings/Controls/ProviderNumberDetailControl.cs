@@ -9,7 +9,6 @@ using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Superbill.Windows.UI.Controls.Binding;
-using Assert = Norvavo.Superbill.Windows.Tasks.Properties.Assert;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.UI.Controls;
-using Assert = Norvavo.Superbill.Windows.Tasks.Properties.Assert;
 
 using System.ComponentModel;
 using Norvavo.Windows.Forms;
