@@ -89,6 +89,15 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     }
 
     /// <summary>
+    /// The same IDs under the name the encounters home uses; 2 is a completed enrollment (the
+    /// claim browser compares with 2 too).
+    /// </summary>
+    public enum eClaimsEnrollmentStatus
+    {
+        Completed = 2
+    }
+
+    /// <summary>
     /// Where a patient note goes; CreatePatientJournalNote takes the sum of the flags.
     /// </summary>
     [Flags]
@@ -141,6 +150,14 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     public enum EncounterClaimType
     {
         HCFA1500 = (int)ClaimType.Professional
+    }
+
+    /// <summary>
+    /// ClaimTypeID values under the name the encounter code check uses.
+    /// </summary>
+    public enum ClaimTypeID
+    {
+        UB04 = (int)ClaimType.Institutional
     }
 
     /// <summary>

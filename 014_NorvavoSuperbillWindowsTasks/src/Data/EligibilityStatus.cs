@@ -14,6 +14,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
         Ineligible = 2,
         SelfPay = 3,
         PayerNotSupported = 4,
-        MultipleStatus = 5
+        MultipleStatus = 5,
+        ErrorReturnedFromPayer = 6,
+        // The other names the encounter screens give these statuses.
+        EligibilityStatusNotDetermined = Unknown,
+        EligibilityCannotBeDetermined = Unknown,
+        NotEligible = Ineligible,
+        PatientIsNotEligible = Ineligible,
+        EligibilityCheckNotSupported = PayerNotSupported
     }
 }

@@ -8,8 +8,25 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
 		/// The order of members differs from ValidateResponses, so the two enums cannot be cast
 		/// into each other; OnInvokeValidationEvent maps them case by case.
 		/// </summary>
-		public enum States { Valid, Invalid, Editing, Multiple };
-		public enum ValidateResponses { Invalid, Valid, Multiple };
+		public enum States
+		{
+			Valid, Invalid, Editing, Multiple,
+			// The other names the encounter screens give these states.
+			Normal = Editing,
+			NotFound = Invalid,
+			MultipleFound = Multiple
+		};
+		public enum ValidateResponses
+		{
+			Invalid, Valid, Multiple,
+			// The other names the encounter screens give these answers.
+			Found = Valid,
+			ExactMatch = Valid,
+			TextValid = Valid,
+			NotFound = Invalid,
+			MultipleFound = Multiple,
+			MultipleMatches = Multiple
+		};
 		public delegate void ValidateTextEventHandler(object sender, ValidateTextEventArgs arg);
 
 		/// <summary>
