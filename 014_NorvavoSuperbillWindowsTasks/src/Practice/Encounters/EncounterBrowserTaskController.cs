@@ -130,7 +130,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
         /// A negative defaultTab keeps the ForReview default. generalParameters may carry a
         /// "DefaultSearch" value that pre-fills the first search.
         /// </summary>
-        public EncounterBrowserTaskController(int practiceId, int defaultTab, GeneralParameters generalParameters = null)
+        public EncounterBrowserTaskController(int practiceId, int defaultTab = -1, GeneralParameters generalParameters = null)
 		{
 			_practiceId = practiceId;
             _selectedRows = new SelectedRowsCollection();

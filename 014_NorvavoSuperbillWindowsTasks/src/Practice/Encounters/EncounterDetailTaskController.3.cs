@@ -16,6 +16,7 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Data;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Exceptions;

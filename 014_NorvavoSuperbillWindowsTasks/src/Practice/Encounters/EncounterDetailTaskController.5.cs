@@ -129,7 +129,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 			return ds;
 		}
 
-		DataSet FetchEncounterDataFromPatient(int patientID, int patientCaseID)
+		DataSet FetchEncounterDataFromPatient(int patientID, int patientCaseID = -1)
 		{
 			DataSet ds = null;
 			using (new CursorScope(Cursors.WaitCursor))

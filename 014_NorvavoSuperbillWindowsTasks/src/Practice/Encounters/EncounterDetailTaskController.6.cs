@@ -17,6 +17,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {
     public partial class EncounterDetailTaskController : GenericDetailTaskController, IDisposable
     {
+        // The OnUpdateEncounter handlers under the name this piece uses.
+        private TaskResultHandler ya { get { return OnUpdateEncounter; } }
+
         private bool UnapproveEncounter(int encounterID)
         {
             try

@@ -52,7 +52,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             if (Blocked)
             {
 #if DEBUG
-                Trace.WriteLine("Blocked");
+                System.Diagnostics.Trace.WriteLine("Blocked");
 #endif
                 return 0;
             }

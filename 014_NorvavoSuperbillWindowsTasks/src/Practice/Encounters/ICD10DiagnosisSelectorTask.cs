@@ -42,7 +42,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 
         private void InitBrowser()
         {
-            _browser.FindControl = _browser.TopControl = (FindControl) (_findControl = new ICD10DiagnosisFindControl());
+            _browser.TopControl = _browser.FindControl = (FindControl) (_findControl = new ICD10DiagnosisFindControl());
 
             _okButton = new Button();
             _okButton.Text = "OK";
@@ -89,7 +89,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             IDiagnosisBroker broker = BrokerFactory.GetDiagnosisBroker();
             // The summary query always passes 0 as the first argument alongside the current search
             // query.
-            QueryServiceResponse response = broker.GetICD10DiagnosisSummary(0, _currentQuery);
+            QueryServiceResponse response = broker.GetICD10DiagnosisSummary(0, _criteria);
             return response;
         }
 

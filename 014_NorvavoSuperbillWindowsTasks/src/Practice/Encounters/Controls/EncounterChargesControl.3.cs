@@ -516,6 +516,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             remove { xp -= value; }
         }
 
+        // The names these pieces give the handler lists that EncounterChargesControl.cs keeps.
+        private FeeRequestEventHandler xi { get { return _feeRequest; } set { _feeRequest = value; } }
+        private ServiceDatesRequestEventHandler xj { get { return _serviceDatesRequest; } set { _serviceDatesRequest = value; } }
+        private DiagnosesRequestEventHandler xk { get { return _diagnosesRequest; } set { _diagnosesRequest = value; } }
+        private ShowProcedureSelectorEventHandler xl { get { return _showProcedureSelector; } set { _showProcedureSelector = value; } }
+        private ShowDiagnosisSelectorEventHandler xm { get { return _showDiagnosisSelector; } set { _showDiagnosisSelector = value; } }
+        private MoveToTheNextControlEventHandler xn { get { return _moveToTheNextControl; } set { _moveToTheNextControl = value; } }
+        private ValidateDatesOfServiceEventHandler xo { get { return _validateDatesOfServiceFirst; } set { _validateDatesOfServiceFirst = value; } }
+        private ValidateDatesOfServiceEventHandler xp { get { return _validateDatesOfServiceSecond; } set { _validateDatesOfServiceSecond = value; } }
+        private ShowDiagnosisSelectorEventHandler xg { get { return _selectDiagnosis; } }
+        private ShowOrHideOrphanDiagnosisCodesEventHandler xh { get { return _showOrHideOrphanDiagCodes; } }
+
         public void SetServiceDT(DateTime StartDT, DateTime EndDT)
         {
             // Writes only to the new-item row. When that row does not exist, for example in

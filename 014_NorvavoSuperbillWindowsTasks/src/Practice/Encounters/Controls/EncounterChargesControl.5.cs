@@ -445,7 +445,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             if (e.KeyCode == Keys.Tab)
             {
                 // Tab on the last visible column of the last row or the new-item row triggers
-                // grdOnTabNewRow. Focus then jumps to the service date of the first row.
+                // the move to the next control. Focus then jumps to the service date of the first row.
                 if (_gridView.IsLastRow || _gridView.FocusedRowHandle == GridControl.NewItemRowHandle)
                 {
                     if (_gridView.FocusedColumn.VisibleIndex == _gridView.VisibleColumns.Count - 1)
@@ -457,9 +457,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                             _gridView.CloseEditor();
                         }
 
-                        if (grdOnTabNewRow != null)
+                        if (_moveToTheNextControl != null)
                         {
-                            grdOnTabNewRow(this, EventArgs.Empty);
+                            _moveToTheNextControl(this, EventArgs.Empty);
                             _gridView.MoveFirst();
                             _gridView.FocusedColumn = colServiceDateFrom;
                         }
@@ -484,9 +484,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // not checked here.
             if (e.KeyCode == Keys.OemQuestion && _gridView.FocusedColumn == colProcedure)
             {
-                if (mnuShowSearch != null)
+                if (_showProcedureSelector != null)
                 {
-                    mnuShowSearch(this, EventArgs.Empty);
+                    _showProcedureSelector(this, EventArgs.Empty);
                     e.Handled = true;
                 }
             }
@@ -494,9 +494,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // Shift with '?' in a diagnosis column opens the diagnosis code search.
             if (e.Shift && e.KeyCode == Keys.OemQuestion && ColumnIsDiagnosis(_gridView.FocusedColumn))
             {
-                if (mnuShowSearchDiagnosticCodeDictionary != null)
+                if (_showDiagnosisSelector != null)
                 {
-                    mnuShowSearchDiagnosticCodeDictionary(this, EventArgs.Empty);
+                    _showDiagnosisSelector(this, EventArgs.Empty);
                     e.Handled = true;
                 }
             }

@@ -20,6 +20,7 @@ using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.Forms;
 using static Norvavo.Windows.Forms.CaptionedListControl;
+using ValidateTextEventArgs = Norvavo.Superbill.Windows.UI.Controls.DevExWrapper.ValidateTextEventArgs;
 
 using System.ComponentModel;
 

@@ -25,6 +25,7 @@ using EXGDC = DevExpress.XtraGrid.Columns;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Domain = Norvavo.Superbill.Windows.Tasks.Domain;
 using PublicDirectoryService;
+using Padding = System.Windows.Forms.Padding;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 {

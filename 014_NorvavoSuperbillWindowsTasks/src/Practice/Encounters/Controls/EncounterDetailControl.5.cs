@@ -23,6 +23,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
     public partial class EncounterDetailControl : TemplateFormControl, Controllers.IPatientAlertDetailControl
     {
+        // The health code list of the focused health info row, filtered by its code type.
+        private DataView clone;
+        // Set while procedure rows are written here, so the column handlers do not react.
+        private bool _LockProceduresChanges;
+
         #region Events and Handlers
 
         public void TabNext()

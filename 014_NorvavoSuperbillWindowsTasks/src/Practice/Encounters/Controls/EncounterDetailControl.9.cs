@@ -15,6 +15,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 {
     public partial class EncounterDetailControl : TemplateFormControl, IPatientAlertDetailControl
     {
+        // Re-entry guard of General_ServiceLocationChanged.
+        private bool _inGeneral_ServiceLocationChanged;
+
         /// <summary>
         /// The bill broker builds the 837 text for the claim, and the user picks where to save it.
         /// Any failure, including a broker or file error, ends in one generic message box.

@@ -394,9 +394,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void ConvertCodes_Click(object sender, EventArgs e)
         {
-            if (this.ConvertCodesClick != null)
+            if (this.ConvertCodes != null)
             {
-                this.ConvertCodesClick(this, null);
+                this.ConvertCodes(this, null);
             }
         }
 
@@ -464,37 +464,37 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void Approve_Click(object sender, EventArgs e)
         {
-            if (this.ApproveClick != null)
-                this.ApproveClick(this, null);
+            if (this.Approve != null)
+                this.Approve(this, null);
         }
 
         private void Unapprove_Click(object sender, EventArgs args)
         {
             UpdateDataSet();
-            if (this.UnapproveClick != null)
+            if (this.Unapprove != null)
             {
-                this.UnapproveClick(this, EventArgs.Empty);
+                this.Unapprove(this, EventArgs.Empty);
             }
         }
 
         private void Reject_Click(object sender, EventArgs e)
         {
             UpdateDataSet();
-            if (this.RejectClick != null)
-                this.RejectClick(this, null);
+            if (this.Reject != null)
+                this.Reject(this, null);
         }
 
         private void Cancel_Click(object sender, EventArgs e)
         {
-            if (this.CancelClick != null)
-                this.CancelClick(this, null);
+            if (this.Cancel != null)
+                this.Cancel(this, null);
         }
 
         private void PerformCodeCheck_Click(object sender, EventArgs e)
         {
             UpdateDataSet();
-            if (this.PerformCodeCheckClick != null)
-                this.PerformCodeCheckClick(this, null);
+            if (this.PerformCodeCheck != null)
+                this.PerformCodeCheck(this, null);
         }
 
         /// <summary>
@@ -502,8 +502,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         /// </summary>
         private void ShowClaims_Click(object sender, System.EventArgs e)
         {
-            if (this.ShowClaimsClick != null)
-                this.ShowClaimsClick(this, null);
+            if (this.ShowClaims != null)
+                this.ShowClaims(this, null);
         }
 
         private void Export837_Click(object sender, EventArgs e)

@@ -12,6 +12,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 {
     public partial class EncounterDetailGeneral : UserControl 
     {
+        // What the designer binds the orphan diagnosis editor to until the detail control binds
+        // the encounter's own rows (EncounterDetailControl clears these bindings first).
+        private readonly EncounterBindingStructure bindingStructure = new EncounterBindingStructure();
+
         /// <summary>
         /// Date masks accept month/day/year with two- or four-digit years, e.g. 2/5/19 or
         /// 02/05/2019.

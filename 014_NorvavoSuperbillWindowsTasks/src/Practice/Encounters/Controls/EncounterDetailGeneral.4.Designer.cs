@@ -9,7 +9,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
     using DevExpress.XtraLayout;
     using Norvavo.Superbill.Windows.UI.Controls;
 
-    [System.ComponentModel.ToolboxItem(false)]
     public partial class EncounterDetailGeneral : System.Windows.Forms.UserControl
     {
         private void InitializeComponentPart5()

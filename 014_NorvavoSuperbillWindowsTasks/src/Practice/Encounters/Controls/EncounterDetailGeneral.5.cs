@@ -16,7 +16,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls {
         public enum PaymentVisibilityLevel {
             Yes = 0,
             No,
-            ReadOnly
+            ReadOnly,
+            // The names EncounterDetailControl gives the first two.
+            PaymentVisible = Yes,
+            NoneVisible = No
         }
 
         /// <summary>

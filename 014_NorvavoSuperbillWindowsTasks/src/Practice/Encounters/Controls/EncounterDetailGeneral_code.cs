@@ -190,10 +190,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // its current text.
             if (lblPrimaryEligibilityCheck.Text.Equals("View Policy Details"))
             {
-                Invoke((Action)Request_CaseDetailTask);
+                Invoke(Request_CaseDetailTask, this, EventArgs.Empty);
                 return;
             }
-            this.Invoke((Action)ValidateEligibilityCheck);
+            this.Invoke(ValidateEligibilityCheck, this, EventArgs.Empty);
             // A date of service and a rendering provider of "None" stop the check before the
             // previous eligibility text is cleared.
             if (DateOfServiceEdit.Text.Equals("None") || RenderingProviderEdit.Text.Equals("None"))
@@ -201,33 +201,33 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 return;
             }
             this.lblPrimaryEligibility.Text = string.Empty;
-            this.Invoke((Action)this.CheckPatientEligibilityPrimary);
+            this.Invoke(this.CheckPatientEligibilityPrimary, this, EventArgs.Empty);
         }
 
         private void lblPrimaryEligibilityReport_Clicked(object sender, EventArgs e)
         {
-            this.Invoke((Action)Request_EligibilityReportTaskPrimary);
+            this.Invoke(Request_EligibilityReportTaskPrimary, this, EventArgs.Empty);
         }
 
         private void lblSecondaryEligibilityCheck_Clicked(object sender, EventArgs e)
         {
             if (lblSecondaryEligibilityCheck.Text.Equals("View Policy Details"))
             {
-                Invoke((Action)Request_CaseDetailTask);
+                Invoke(Request_CaseDetailTask, this, EventArgs.Empty);
                 return;
             }
-            this.Invoke((Action)ValidateEligibilityCheck);
+            this.Invoke(ValidateEligibilityCheck, this, EventArgs.Empty);
             if (DateOfServiceEdit.Text.Equals("None") || RenderingProviderEdit.Text.Equals("None"))
             {
                 return;
             }
             this.lblSecondaryEligibility.Text = string.Empty;
-            this.Invoke((Action)CheckPatientEligibilitySecondary);
+            this.Invoke(CheckPatientEligibilitySecondary, this, EventArgs.Empty);
         }
 
         private void lblSecondaryEligibilityReport_Clicked(object sender, EventArgs e)
         {
-            this.Invoke((Action)Request_EligibilityReportTaskSecondary);
+            this.Invoke(Request_EligibilityReportTaskSecondary, this, EventArgs.Empty);
         }
 
         private void lblPrimaryInsurance_Clicked(object sender, EventArgs e)
@@ -264,7 +264,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // The dialog is disposed before the case detail task is requested, so it closes before
             // that task runs.
             mBox.Dispose();
-            Invoke((Action)Request_CaseDetailTask);
+            Invoke(Request_CaseDetailTask, this, EventArgs.Empty);
         }
 
         public void EnableDisableCtrlNumberEdit()
