@@ -91,6 +91,41 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return new QueryServiceResponse(data);
         }
 
+        /// <summary>
+        /// Saves the named tables of the DataSet (Store.Save) and answers the ids by key column:
+        /// the new ones, else the id of the table's first row (a detail saved with no new record
+        /// still answers its id).
+        /// </summary>
+        protected static UpdateServiceResponse Saved(DataSet data, params string[] tables)
+        {
+            IDictionary<string, int> ids = Store.Save(data, tables);
+            foreach (string name in tables)
+            {
+                string key = Store.Key(name);
+                DataTable table = data.Tables[name];
+                if (key == null || ids.ContainsKey(key) || table == null || !table.Columns.Contains(key))
+                    continue;
+                foreach (DataRow row in table.Rows)
+                {
+                    if (row.RowState != DataRowState.Deleted && row[key] is int)
+                    {
+                        ids[key] = (int)row[key];
+                        break;
+                    }
+                }
+            }
+            return new UpdateServiceResponse(ids);
+        }
+
+        /// <summary>
+        /// Deletes the record (Store.Delete) and answers as the client reads it.
+        /// </summary>
+        protected static UpdateServiceResponse Deleted(string table, int id)
+        {
+            string refused = Store.Delete(table, id);
+            return refused == null ? new UpdateServiceResponse() : new UpdateServiceResponse(null, refused);
+        }
+
         protected static QueryServiceResponse QueryRefused(string businessViolation)
         {
             return new QueryServiceResponse(null, businessViolation);

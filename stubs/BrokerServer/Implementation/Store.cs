@@ -180,7 +180,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The stored value of a column of the record with the id, or null.
         /// </summary>
-        public static object Value(string table, int id, string column)
+        public static object Value(string table, object id, string column)
         {
             lock (Sync)
             {
@@ -198,39 +198,44 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public static DataTable Search(string table, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains, out int total, string name = null)
         {
             lock (Sync)
+                return Search(Table(table), criteria, filter, sort, domains, out total, name);
+        }
+
+        /// <summary>
+        /// The same search over rows already gathered (a Copy with joined columns, say).
+        /// </summary>
+        public static DataTable Search(DataTable source, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains, out int total, string name = null)
+        {
+            string query = criteria == null ? null : criteria.Query;
+            if (!string.IsNullOrEmpty(query) && domains != null && domains.Count > 0)
             {
-                DataTable source = Table(table);
-                string query = criteria == null ? null : criteria.Query;
-                if (!string.IsNullOrEmpty(query) && domains != null && domains.Count > 0)
+                string[] columns;
+                if (!domains.TryGetValue(criteria.QueryDomain ?? "", out columns))
+                    columns = domains.Values.SelectMany(c => c).Distinct().ToArray();
+                var terms = new List<string>();
+                foreach (string column in columns)
                 {
-                    string[] columns;
-                    if (!domains.TryGetValue(criteria.QueryDomain ?? "", out columns))
-                        columns = domains.Values.SelectMany(c => c).Distinct().ToArray();
-                    var terms = new List<string>();
-                    foreach (string column in columns)
+                    Type type = source.Columns[column].DataType;
+                    if (type == typeof(string))
+                        terms.Add(criteria.ExactMatch ? Eq(column, query) : Like(column, query));
+                    else
                     {
-                        Type type = source.Columns[column].DataType;
-                        if (type == typeof(string))
-                            terms.Add(criteria.ExactMatch ? Eq(column, query) : Like(column, query));
-                        else
-                        {
-                            try { terms.Add(Eq(column, Convert.ChangeType(query, type, CultureInfo.InvariantCulture))); }
-                            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { }
-                        }
+                        try { terms.Add(Eq(column, Convert.ChangeType(query, type, CultureInfo.InvariantCulture))); }
+                        catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { }
                     }
-                    filter = And(filter, terms.Count == 0 ? "false" : string.Join(" OR ", terms));
                 }
-                DataRow[] rows = source.Select(filter, sort);
-                total = rows.Length;
-                IEnumerable<DataRow> page = rows.Skip(criteria == null ? 0 : Math.Max(criteria.StartRecord, 0));
-                if (criteria != null && criteria.MaxRecords > 0)
-                    page = page.Take(criteria.MaxRecords);
-                DataTable copy = source.Clone();
-                copy.TableName = name ?? source.TableName;
-                foreach (DataRow row in page)
-                    copy.ImportRow(row);
-                return copy;
+                filter = And(filter, terms.Count == 0 ? "false" : string.Join(" OR ", terms));
             }
+            DataRow[] rows = source.Select(filter, sort);
+            total = rows.Length;
+            IEnumerable<DataRow> page = rows.Skip(criteria == null ? 0 : Math.Max(criteria.StartRecord, 0));
+            if (criteria != null && criteria.MaxRecords > 0)
+                page = page.Take(criteria.MaxRecords);
+            DataTable copy = source.Clone();
+            copy.TableName = name ?? source.TableName;
+            foreach (DataRow row in page)
+                copy.ImportRow(row);
+            return copy;
         }
 
         /// <summary>
@@ -243,6 +248,116 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             var data = new DataSet();
             data.Tables.Add(page);
             return criteria == null ? new QueryServiceResponse(data) : new QueryServiceResponse(criteria, data, total);
+        }
+
+        /// <summary>
+        /// Search over gathered rows, answered as the browser reads it.
+        /// </summary>
+        public static QueryServiceResponse Search(DataTable source, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains)
+        {
+            int total;
+            var data = new DataSet();
+            data.Tables.Add(Search(source, criteria, filter, sort, domains, out total));
+            return criteria == null ? new QueryServiceResponse(data) : new QueryServiceResponse(criteria, data, total);
+        }
+
+        /// <summary>
+        /// Adds to the rows columns of the record of another table that their column "key" names
+        /// (the other table's key): each column is "Name" or "Alias=Name"; a row whose record is
+        /// missing gets nulls.
+        /// </summary>
+        public static DataTable Join(DataTable rows, string table, string key, params string[] columns)
+        {
+            lock (Sync)
+            {
+                DataTable other = Table(table);
+                var pairs = columns.Select(c => c.Contains("=") ? c.Split('=') : new[] { c, c }).ToArray();
+                foreach (string[] pair in pairs)
+                    if (!rows.Columns.Contains(pair[0]))
+                        rows.Columns.Add(pair[0], other.Columns[pair[1]].DataType);
+                foreach (DataRow row in rows.Rows)
+                {
+                    DataRow found = row[key] == DBNull.Value ? null : other.Rows.Find(row[key]);
+                    foreach (string[] pair in pairs)
+                    {
+                        rows.Columns[pair[0]].ReadOnly = false;
+                        row[pair[0]] = found == null ? DBNull.Value : found[pair[1]];
+                    }
+                }
+                rows.AcceptChanges();
+                return rows;
+            }
+        }
+
+        /// <summary>
+        /// A new record with the values by column name (an object's properties, as in
+        /// new { Name = "x" }, or a dictionary); answers its id (the next free one when the
+        /// values give none).
+        /// </summary>
+        public static int Add(string table, object fields)
+        {
+            IDictionary<string, object> values = Fields(fields);
+            lock (Sync)
+            {
+                DataTable stored = Table(table);
+                string key = Key(table);
+                DataRow row = stored.NewRow();
+                foreach (DataColumn column in stored.Columns)
+                    if (!column.AllowDBNull && column.ColumnName != key)
+                        row[column] = column.DataType == typeof(string) ? (object)"" : Activator.CreateInstance(column.DataType);
+                foreach (KeyValuePair<string, object> value in values)
+                    row[value.Key] = value.Value ?? DBNull.Value;
+                if (key != null && !values.ContainsKey(key))
+                    row[key] = NextId(stored, key);
+                stored.Rows.Add(row);
+                stored.AcceptChanges();
+                return key == null ? 0 : Convert.ToInt32(row[key]);
+            }
+        }
+
+        /// <summary>
+        /// Sets columns (as Add takes them) of the records that match the filter; answers how many.
+        /// </summary>
+        public static int Update(string table, string filter, object fields)
+        {
+            IDictionary<string, object> values = Fields(fields);
+            lock (Sync)
+            {
+                DataRow[] rows = Table(table).Select(filter);
+                foreach (DataRow row in rows)
+                    foreach (KeyValuePair<string, object> value in values)
+                        row[value.Key] = value.Value ?? DBNull.Value;
+                Table(table).AcceptChanges();
+                return rows.Length;
+            }
+        }
+
+        /// <summary>
+        /// Folds the records with the ids into the one with the target id: every column of the
+        /// key's name in other tables that names one of them names the target instead, then they
+        /// are deleted.
+        /// </summary>
+        public static void Merge(string table, int target, IEnumerable<int> ids)
+        {
+            lock (Sync)
+            {
+                string key = Key(table);
+                int[] merged = ids.Where(id => id != target).Distinct().ToArray();
+                if (merged.Length == 0)
+                    return;
+                string filter = "[" + key + "] IN (" + string.Join(",", merged) + ")";
+                foreach (DataTable other in Data.Tables)
+                {
+                    if (other.TableName == table || !other.Columns.Contains(key))
+                        continue;
+                    foreach (DataRow row in other.Select(filter))
+                        row[key] = target;
+                    other.AcceptChanges();
+                }
+                foreach (DataRow row in Table(table).Select(filter))
+                    row.Delete();
+                Table(table).AcceptChanges();
+            }
         }
 
         /// <summary>
@@ -363,15 +478,60 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 DataRow row = Table(table).Rows.Find(id);
                 if (row == null)
                     return "The record no longer exists.";
-                foreach (DataTable other in Data.Tables)
-                {
-                    if (other.TableName != row.Table.TableName && other.Columns.Contains(key) && other.Select(Eq(key, id)).Length > 0)
-                        return "Other records are associated with this record.";
-                }
+                if (InUse(table, id))
+                    return "Other records are associated with this record.";
                 row.Delete();
                 row.Table.AcceptChanges();
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Whether another table holds the record's id in a column of the key's name.
+        /// </summary>
+        public static bool InUse(string table, object id)
+        {
+            lock (Sync)
+            {
+                string key = Key(table);
+                return Data.Tables.Cast<DataTable>().Any(other => other.TableName != Table(table).TableName && other.Columns.Contains(key) && other.Select(Eq(key, id)).Length > 0);
+            }
+        }
+
+        /// <summary>
+        /// Adds the bool column Deletable (no other table holds the row's id) that browsers read
+        /// before they offer a delete.
+        /// </summary>
+        public static DataTable Deletable(DataTable rows, string table)
+        {
+            string key = Key(table);
+            rows.Columns.Add("Deletable", typeof(bool));
+            foreach (DataRow row in rows.Rows)
+                row["Deletable"] = !InUse(table, row[key]);
+            rows.AcceptChanges();
+            return rows;
+        }
+
+        /// <summary>
+        /// Lets the client add rows to an answer's table: its int key counts down from -1, as in
+        /// Blank.
+        /// </summary>
+        public static DataTable Growable(DataTable rows)
+        {
+            DataColumn key = rows.PrimaryKey.Length == 1 && rows.PrimaryKey[0].DataType == typeof(int) ? rows.PrimaryKey[0] : null;
+            if (key != null)
+            {
+                key.AutoIncrement = true;
+                key.AutoIncrementSeed = -1;
+                key.AutoIncrementStep = -1;
+            }
+            return rows;
+        }
+
+        private static IDictionary<string, object> Fields(object fields)
+        {
+            return fields as IDictionary<string, object>
+                ?? fields.GetType().GetProperties().ToDictionary(p => p.Name, p => p.GetValue(fields, null));
         }
 
         private static int NextId(DataTable table, string key)
