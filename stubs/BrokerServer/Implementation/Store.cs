@@ -117,6 +117,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// The names of the stored tables.
+        /// </summary>
+        public static string[] Names()
+        {
+            lock (Sync)
+                return Data.Tables.Cast<DataTable>().Select(t => t.TableName).ToArray();
+        }
+
+        /// <summary>
         /// A filter term: the column equals the value.
         /// </summary>
         public static string Eq(string column, object value)
@@ -180,7 +189,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The stored value of a column of the record with the id, or null.
         /// </summary>
-        public static object Value(string table, int id, string column)
+        public static object Value(string table, object id, string column)
         {
             lock (Sync)
             {
@@ -288,7 +297,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 foreach (DataTable table in saved)
                 {
                     string key = Key(table.TableName);
-                    if (key == null || !table.Columns.Contains(key))
+                    if (key == null || !table.Columns.Contains(key) || Table(table.TableName).Columns[key].DataType != typeof(int))
                         continue;
                     DataTable stored = Table(table.TableName);
                     int next = NextId(stored, key);
