@@ -61,9 +61,25 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         public QueryServiceResponse GetPatient(long RowVersion, int PracticeID) => throw Uncalled();
-        public QueryServiceResponse ResolveProcedureDescription(int ProcedureID) => throw NotYet();
-        public QueryServiceResponse ResolveDiagnosisDescription(int DiagnosisID) => throw NotYet();
-        public QueryServiceResponse ResolveICD10DiagnosisDescription(int DiagnosisID) => throw NotYet();
+        /// <summary>
+        /// A code's description as its one value: the practice's own (Description), else the
+        /// official name; a refusal for an id the list does not hold.
+        /// </summary>
+        private static QueryServiceResponse Description(string table, int id, string name)
+        {
+            Session();
+            if (Store.Value(table, id, Store.Key(table)) == null)
+                return QueryRefused("The code no longer exists.");
+            var description = new DataTable("Description");
+            description.Columns.Add("Description", typeof(string));
+            string own = Convert.ToString(Store.Value(table, id, "Description"));
+            description.Rows.Add(own.Length > 0 ? own : Convert.ToString(Store.Value(table, id, name)));
+            return Query(description);
+        }
+
+        public QueryServiceResponse ResolveProcedureDescription(int ProcedureID) => Description("PROCEDURECODEDICTIONARY", ProcedureID, "ProcedureName");
+        public QueryServiceResponse ResolveDiagnosisDescription(int DiagnosisID) => Description("DIAGNOSISCODEDICTIONARY", DiagnosisID, "DiagnosisName");
+        public QueryServiceResponse ResolveICD10DiagnosisDescription(int DiagnosisID) => Description("ICD10DIAGNOSISCODEDICTIONARY", DiagnosisID, "DiagnosisName");
 
         /// <summary>
         /// The stored preference (PREFERENCE) of the signed-in customer with the preference's type,

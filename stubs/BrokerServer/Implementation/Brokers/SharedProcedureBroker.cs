@@ -5,17 +5,70 @@ using DTO = Norvavo.Superbill.BrokerServer.Definition.DTO;
 
 namespace Norvavo.Superbill.BrokerServer.Implementation
 {
+    /// <summary>
+    /// The shared procedure list: the stand-in keeps one list, so these are the records
+    /// IProcedureBroker serves.
+    /// </summary>
     public class SharedProcedureBroker : BrokerBase, ISharedProcedureBroker
     {
-        public QueryServiceResponse GetProcedureSummary(SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse GetProcedureDetail(int procedureID) => throw NotYet();
-        public CreateServiceResponse CreateProcedureDetail() => throw NotYet();
-        public UpdateServiceResponse UpdateProcedureDetail(DataSet data) => throw NotYet();
-        public UpdateServiceResponse DeleteProcedure(int procedureID) => throw NotYet();
-        public QueryServiceResponse GetProcedureCodeCategorySummary(SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse GetProcedureCodeCategoryDetail(int ProcedureCategoryID) => throw NotYet();
-        public CreateServiceResponse CreateProcedureCodeCategoryDetail() => throw NotYet();
-        public UpdateServiceResponse UpdateProcedureCodeCategoryDetail(DataSet data) => throw NotYet();
-        public UpdateServiceResponse DeleteProcedureCodeCategory(int ProcedureCategoryID) => throw NotYet();
+        public QueryServiceResponse GetProcedureSummary(SearchCriteria sc)
+        {
+            Session();
+            return ProcedureBroker.Summary(0, 0, 0, sc);
+        }
+
+        public QueryServiceResponse GetProcedureDetail(int procedureID)
+        {
+            Session();
+            return ProcedureBroker.Detail(procedureID);
+        }
+
+        public CreateServiceResponse CreateProcedureDetail()
+        {
+            Session();
+            return ProcedureBroker.Blank();
+        }
+
+        public UpdateServiceResponse UpdateProcedureDetail(DataSet data)
+        {
+            Session();
+            return ProcedureBroker.Update(data);
+        }
+
+        public UpdateServiceResponse DeleteProcedure(int procedureID)
+        {
+            Session();
+            return GeneralBroker.Remove(ProcedureBroker.Dictionary, procedureID);
+        }
+
+        public QueryServiceResponse GetProcedureCodeCategorySummary(SearchCriteria sc)
+        {
+            Session();
+            return ProcedureBroker.CategorySummary(sc);
+        }
+
+        public QueryServiceResponse GetProcedureCodeCategoryDetail(int ProcedureCategoryID)
+        {
+            Session();
+            return ProcedureBroker.CategoryDetail(ProcedureCategoryID);
+        }
+
+        public CreateServiceResponse CreateProcedureCodeCategoryDetail()
+        {
+            Session();
+            return new CreateServiceResponse(Store.Blank(ProcedureBroker.Category));
+        }
+
+        public UpdateServiceResponse UpdateProcedureCodeCategoryDetail(DataSet data)
+        {
+            Session();
+            return new UpdateServiceResponse(Store.Save(data, ProcedureBroker.Category));
+        }
+
+        public UpdateServiceResponse DeleteProcedureCodeCategory(int ProcedureCategoryID)
+        {
+            Session();
+            return GeneralBroker.Remove(ProcedureBroker.Category, ProcedureCategoryID);
+        }
     }
 }
