@@ -130,8 +130,24 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword, int customerID) => SignIn(userName, hash, customerID);
         public QueryServiceResponse Login(string userName, string hash, bool hashIsPassword, int customerID, string password) => SignIn(userName, hash, customerID);
         public QueryServiceResponse LoginWithClientOptions(string userName, string hash, bool hashIsPassword, int customerId, string password, string[] options) => SignIn(userName, hash, customerId);
-        public QueryServiceResponse Login(string tokenString, string keyFilePath) => throw NotYet();
-        public QueryServiceResponse GetAuthenticationToken() => throw NotYet();
+        public QueryServiceResponse Login(string tokenString, string keyFilePath) => throw Uncalled();
+
+        /// <summary>
+        /// A token for the web pages the client opens signed in: a new session of the user
+        /// (USERSESSION), answered as its one value.
+        /// </summary>
+        public QueryServiceResponse GetAuthenticationToken()
+        {
+            SecurityChecker.SecuritySession session = Session();
+            var data = Store.Blank("USERSESSION");
+            Guid id = Guid.NewGuid();
+            data.Tables[0].Rows.Add(null, id, session.UserId, session.CustomerId, null, DateTime.Now);
+            Store.Save(data, "USERSESSION");
+            var token = new DataTable("AuthenticationToken");
+            token.Columns.Add("Token", typeof(string));
+            token.Rows.Add(id.ToString("N"));
+            return Query(token);
+        }
 
         /// <summary>
         /// SECURITYSETTING of the customer the user signs in to (the password policy, lockout and
@@ -213,11 +229,69 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         public UpdateServiceResponse SetPassword(int userID, string passwordHash, string password) => SetPassword(userID, passwordHash);
 
-        public QueryServiceResponse GetUserSummary(SearchCriteria sc) => throw NotYet();
+        /// <summary>
+        /// The columns each UserSearchQueryDomain searches.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> UserDomains = new Dictionary<string, string[]>
+        {
+            { "UserName", new[] { "UserName", "FirstName", "LastName" } },
+            { "UserPrimaryPhone", new[] { "WorkPhone" } },
+            { "UserSecondaryPhone", new[] { "AlternativePhone" } },
+            { "UserEmail", new[] { "EmailAddress" } },
+        };
+
+        /// <summary>
+        /// The users among the ids (all users for null) that match the search, as USERS without
+        /// the password hash, with AccountLocked and the role's name (UserRoleName).
+        /// </summary>
+        private static QueryServiceResponse Users(SearchCriteria sc, IEnumerable<int> ids)
+        {
+            string filter = ids == null ? null : "UserID IN (" + string.Join(",", ids.DefaultIfEmpty(0)) + ")";
+            if (sc != null && sc.QueryDomain == "AllCustomerUsers")
+                sc = new SearchCriteria { StartRecord = sc.StartRecord, MaxRecords = sc.MaxRecords };
+            QueryServiceResponse found = Store.Search("USERS", sc, filter, "LastName, FirstName", UserDomains);
+            DataTable users = found.Data.Tables[0];
+            users.Columns.Remove("PasswordHash");
+            users.Columns.Add("AccountLocked", typeof(bool), "LockedOut");
+            users.Columns.Add("UserRoleName", typeof(string));
+            foreach (DataRow user in users.Rows)
+                user["UserRoleName"] = user["UserRoleID"] == DBNull.Value ? null : Store.Value("UserRole", user["UserRoleID"], "UserRoleName");
+            users.AcceptChanges();
+            return found;
+        }
+
+        private static int[] CustomerUsers(int customerId) => Store.Copy("USERCUSTOMER", Store.Eq("CustomerID", customerId)).Rows.Cast<DataRow>().Select(r => (int)r["UserID"]).ToArray();
+
+        public QueryServiceResponse GetUserSummary(SearchCriteria sc) => Users(sc, CustomerUsers(Session().CustomerId));
         public QueryServiceResponse GetPracticeUsersForWizard(SearchCriteria sc, int practiceID) => throw Uncalled();
-        public QueryServiceResponse GetPracticeUserSummary(SearchCriteria sc, int practiceID) => throw NotYet();
-        public QueryServiceResponse GetSharedUserSummary(SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse GetUserDetail(int userID) => throw NotYet();
+
+        /// <summary>
+        /// The signed-in customer's users who work in the practice (USERPRACTICE).
+        /// </summary>
+        public QueryServiceResponse GetPracticeUserSummary(SearchCriteria sc, int practiceID)
+        {
+            int[] customerUsers = CustomerUsers(Session().CustomerId);
+            return Users(sc, Store.Copy("USERPRACTICE", Store.Eq("PracticeID", practiceID)).Rows.Cast<DataRow>().Select(r => (int)r["UserID"]).Where(customerUsers.Contains));
+        }
+
+        /// <summary>
+        /// Every user of every customer (the service manager's list).
+        /// </summary>
+        public QueryServiceResponse GetSharedUserSummary(SearchCriteria sc)
+        {
+            Session();
+            return Users(sc, null);
+        }
+
+        public QueryServiceResponse GetUserDetail(int userID)
+        {
+            Session();
+            DataTable user = Store.Copy("USERS", Store.Eq("UserID", userID));
+            if (user.Rows.Count == 0)
+                return QueryRefused("The user no longer exists.");
+            user.Columns.Remove("PasswordHash");
+            return Query(user);
+        }
         public QueryServiceResponse GetSharedUserDetail(int userID) => throw Uncalled();
         public CreateServiceResponse CreateUserDetail() => throw Uncalled();
         public CreateServiceResponse CreateSharedUserDetail() => throw Uncalled();
@@ -226,8 +300,48 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public UpdateServiceResponse UpdateSharedUserDetail(DataSet data) => throw Uncalled();
         public UpdateServiceResponse StoreQuestUserID(int userID, int customerID, string questID) => throw Uncalled();
         public UpdateServiceResponse DeleteUserPractice(int userID, int practiceID) => throw Uncalled();
-        public UpdateServiceResponse DeleteUserCustomerAssocation(int userID) => throw NotYet();
-        public UpdateServiceResponse DeleteSharedUser(int userID, int practiceID = 0) => throw NotYet();
+        /// <summary>
+        /// Takes the user out of the signed-in customer (and its practices); not the signed-in
+        /// user.
+        /// </summary>
+        public UpdateServiceResponse DeleteUserCustomerAssocation(int userID)
+        {
+            SecurityChecker.SecuritySession session = Session();
+            if (userID == session.UserId)
+                return new UpdateServiceResponse(null, "You cannot remove your own user account.");
+            int[] practices = Store.Copy("PRACTICE", Store.Eq("CustomerID", session.CustomerId)).Rows.Cast<DataRow>().Select(r => (int)r["PracticeID"]).ToArray();
+            lock (Store.Sync)
+            {
+                foreach (DataRow row in Store.Table("USERCUSTOMER").Select(Store.And(Store.Eq("UserID", userID), Store.Eq("CustomerID", session.CustomerId))))
+                    row.Delete();
+                foreach (DataRow row in Store.Table("USERPRACTICE").Select(Store.Eq("UserID", userID)).Where(r => practices.Contains((int)r["PracticeID"])))
+                    row.Delete();
+                Store.Table("USERCUSTOMER").AcceptChanges();
+                Store.Table("USERPRACTICE").AcceptChanges();
+            }
+            return new UpdateServiceResponse(userID);
+        }
+
+        /// <summary>
+        /// Takes the user out of the practice, or (practice 0) deletes the user with its
+        /// customers, practices and permissions; not the signed-in user.
+        /// </summary>
+        public UpdateServiceResponse DeleteSharedUser(int userID, int practiceID = 0)
+        {
+            if (userID == Session().UserId)
+                return new UpdateServiceResponse(null, "You cannot delete your own user account.");
+            if (practiceID != 0)
+            {
+                lock (Store.Sync)
+                {
+                    foreach (DataRow row in Store.Table("USERPRACTICE").Select(Store.And(Store.Eq("UserID", userID), Store.Eq("PracticeID", practiceID))))
+                        row.Delete();
+                    Store.Table("USERPRACTICE").AcceptChanges();
+                }
+                return new UpdateServiceResponse(userID);
+            }
+            return GeneralBroker.Remove("USERS", userID, "USERCUSTOMER", "USERPRACTICE", "USERPERMISSION", "USERFEATUREACCESS");
+        }
         public QueryServiceResponse GetGroupSummary(SearchCriteria sc, string applicationName) => throw Uncalled();
         public QueryServiceResponse GetGroupDetail(int groupID) => throw Uncalled();
         public CreateServiceResponse CreateGroupDetail() => throw Uncalled();
@@ -248,11 +362,51 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public UpdateServiceResponse AssociateUserToCustomer(int customerID) => throw Uncalled();
         public UpdateServiceResponse UpdateUserToPracticeAssociation(int practiceID, bool associate) => throw Uncalled();
         public UpdateServiceResponse UpdateUserToPracticeAssociation(int userID, int practiceID, bool associate) => throw Uncalled();
-        public QueryServiceResponse GetUserRoleSummary(SearchCriteria sc) => throw NotYet();
-        public UpdateServiceResponse DeleteUserRole(int id) => throw NotYet();
-        public QueryServiceResponse GetUserRoleDetail(int userRoleID) => throw NotYet();
-        public UpdateServiceResponse UpdateUserRoleDetail(DataSet data) => throw NotYet();
-        public CreateServiceResponse CreateUserRoleDetail() => throw NotYet();
+        private static readonly Dictionary<string, string[]> RoleDomains = new Dictionary<string, string[]>
+        {
+            { "UserRoleName", new[] { "UserRoleName" } },
+            { "Description", new[] { "Description" } },
+        };
+
+        /// <summary>
+        /// The signed-in customer's roles (UserRole).
+        /// </summary>
+        public QueryServiceResponse GetUserRoleSummary(SearchCriteria sc)
+        {
+            return Store.Search("UserRole", sc, Store.Eq("CustomerID", Session().CustomerId), "UserRoleName", RoleDomains);
+        }
+
+        public UpdateServiceResponse DeleteUserRole(int id)
+        {
+            Session();
+            return GeneralBroker.Remove("UserRole", id);
+        }
+
+        public QueryServiceResponse GetUserRoleDetail(int userRoleID)
+        {
+            DataTable role = Store.Copy("UserRole", Store.And(Store.Eq("UserRoleID", userRoleID), Store.Eq("CustomerID", Session().CustomerId)));
+            return role.Rows.Count == 0 ? QueryRefused("The user role no longer exists.") : Query(role);
+        }
+
+        /// <summary>
+        /// Saves the role; a new one belongs to the signed-in customer.
+        /// </summary>
+        public UpdateServiceResponse UpdateUserRoleDetail(DataSet data)
+        {
+            int customerId = Session().CustomerId;
+            foreach (DataRow row in data.Tables["UserRole"].Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Added))
+            {
+                row["CustomerID"] = customerId;
+                row["CreatedDate"] = DateTime.Now;
+            }
+            return new UpdateServiceResponse(Store.Save(data, "UserRole"));
+        }
+
+        public CreateServiceResponse CreateUserRoleDetail()
+        {
+            Session();
+            return new CreateServiceResponse(Store.Blank("UserRole"));
+        }
         public QueryServiceResponse GetUserRoleList() => throw Uncalled();
         
         /// <summary>
@@ -299,7 +453,18 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return id;
         }
 
-        public string CreateSsoToken(string sessionId) => throw NotYet();
+        /// <summary>
+        /// A single sign-on token for a session of the signed-in user (CreateSession); null for
+        /// a session that is not the user's.
+        /// </summary>
+        public string CreateSsoToken(string sessionId)
+        {
+            int userId = Session().UserId;
+            Guid id;
+            if (!Guid.TryParse(sessionId, out id) || Store.Copy("USERSESSION", Store.And(Store.Eq("SessionGuid", id), Store.Eq("UserID", userId))).Rows.Count == 0)
+                return null;
+            return Guid.NewGuid().ToString("N");
+        }
         public void AuditLogin(System.Guid practiceGuid) => throw Uncalled();
 
         public void AuditLockUser(long userId, long customerId, string ipAddress, string action, string modifiedBy)
@@ -317,7 +482,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Save(data);
         }
 
-        public bool GetUserControllableFeatureAccessFlag(int practiceID, string featureName) => throw NotYet();
+        /// <summary>
+        /// Whether the signed-in user may use the feature in the practice (USERFEATUREACCESS).
+        /// </summary>
+        public bool GetUserControllableFeatureAccessFlag(int practiceID, string featureName)
+        {
+            int userId = Session().UserId;
+            return Store.Copy("USERFEATUREACCESS", Store.And(Store.Eq("UserID", userId), Store.Eq("PracticeID", practiceID), Store.Eq("FeatureName", featureName ?? ""))).Rows.Count > 0;
+        }
         
         /// <summary>
         /// Whether the user, of that customer, may change the practices' eligibility settings.
@@ -328,9 +500,24 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Store.Copy("USERCUSTOMER", Store.And(Store.Eq("UserID", userID), Store.Eq("CustomerID", customerID))).Rows.Count > 0;
         }
 
-        public bool NorvavoAnalyticsUserAuthorization() => throw NotYet();
+        /// <summary>
+        /// The analytics product is a purchase no customer has made here: never authorized.
+        /// </summary>
+        public bool NorvavoAnalyticsUserAuthorization()
+        {
+            Session();
+            return false;
+        }
         public System.Guid CreateAuthorizationToken(string SessionToken) => throw Uncalled();
-        public string RequestMultifactorChallenge(string method, string methodValue) => throw NotYet();
-        public string RespondToMultifactorChallenge(string code) => throw NotYet();
+        /// <summary>
+        /// No user has a multifactor method set up (sign-in never asks for one), so a request
+        /// names an invalid method.
+        /// </summary>
+        public string RequestMultifactorChallenge(string method, string methodValue) => "{\"Status\":\"MFA_METHOD_INVALID\",\"TriesLeft\":0}";
+
+        /// <summary>
+        /// No code has been sent, so any answer needs a new code.
+        /// </summary>
+        public string RespondToMultifactorChallenge(string code) => "{\"Status\":\"MFA_GET_NEW_CODE\",\"TriesLeft\":3}";
     }
 }
