@@ -198,39 +198,44 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public static DataTable Search(string table, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains, out int total, string name = null)
         {
             lock (Sync)
+                return Search(Table(table), criteria, filter, sort, domains, out total, name);
+        }
+
+        /// <summary>
+        /// The same search over rows already gathered (a Copy with joined columns, say).
+        /// </summary>
+        public static DataTable Search(DataTable source, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains, out int total, string name = null)
+        {
+            string query = criteria == null ? null : criteria.Query;
+            if (!string.IsNullOrEmpty(query) && domains != null && domains.Count > 0)
             {
-                DataTable source = Table(table);
-                string query = criteria == null ? null : criteria.Query;
-                if (!string.IsNullOrEmpty(query) && domains != null && domains.Count > 0)
+                string[] columns;
+                if (!domains.TryGetValue(criteria.QueryDomain ?? "", out columns))
+                    columns = domains.Values.SelectMany(c => c).Distinct().ToArray();
+                var terms = new List<string>();
+                foreach (string column in columns)
                 {
-                    string[] columns;
-                    if (!domains.TryGetValue(criteria.QueryDomain ?? "", out columns))
-                        columns = domains.Values.SelectMany(c => c).Distinct().ToArray();
-                    var terms = new List<string>();
-                    foreach (string column in columns)
+                    Type type = source.Columns[column].DataType;
+                    if (type == typeof(string))
+                        terms.Add(criteria.ExactMatch ? Eq(column, query) : Like(column, query));
+                    else
                     {
-                        Type type = source.Columns[column].DataType;
-                        if (type == typeof(string))
-                            terms.Add(criteria.ExactMatch ? Eq(column, query) : Like(column, query));
-                        else
-                        {
-                            try { terms.Add(Eq(column, Convert.ChangeType(query, type, CultureInfo.InvariantCulture))); }
-                            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { }
-                        }
+                        try { terms.Add(Eq(column, Convert.ChangeType(query, type, CultureInfo.InvariantCulture))); }
+                        catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { }
                     }
-                    filter = And(filter, terms.Count == 0 ? "false" : string.Join(" OR ", terms));
                 }
-                DataRow[] rows = source.Select(filter, sort);
-                total = rows.Length;
-                IEnumerable<DataRow> page = rows.Skip(criteria == null ? 0 : Math.Max(criteria.StartRecord, 0));
-                if (criteria != null && criteria.MaxRecords > 0)
-                    page = page.Take(criteria.MaxRecords);
-                DataTable copy = source.Clone();
-                copy.TableName = name ?? source.TableName;
-                foreach (DataRow row in page)
-                    copy.ImportRow(row);
-                return copy;
+                filter = And(filter, terms.Count == 0 ? "false" : string.Join(" OR ", terms));
             }
+            DataRow[] rows = source.Select(filter, sort);
+            total = rows.Length;
+            IEnumerable<DataRow> page = rows.Skip(criteria == null ? 0 : Math.Max(criteria.StartRecord, 0));
+            if (criteria != null && criteria.MaxRecords > 0)
+                page = page.Take(criteria.MaxRecords);
+            DataTable copy = source.Clone();
+            copy.TableName = name ?? source.TableName;
+            foreach (DataRow row in page)
+                copy.ImportRow(row);
+            return copy;
         }
 
         /// <summary>
@@ -243,6 +248,154 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             var data = new DataSet();
             data.Tables.Add(page);
             return criteria == null ? new QueryServiceResponse(data) : new QueryServiceResponse(criteria, data, total);
+        }
+
+        /// <summary>
+        /// Search over gathered rows, answered as the browser reads it.
+        /// </summary>
+        public static QueryServiceResponse Search(DataTable source, SearchCriteria criteria, string filter, string sort, IDictionary<string, string[]> domains)
+        {
+            int total;
+            var data = new DataSet();
+            data.Tables.Add(Search(source, criteria, filter, sort, domains, out total));
+            return criteria == null ? new QueryServiceResponse(data) : new QueryServiceResponse(criteria, data, total);
+        }
+
+        /// <summary>
+        /// Adds to the rows columns of the record of another table that their column "key" names
+        /// (the other table's key): each column is "Name" or "Alias=Name"; a row whose record is
+        /// missing gets nulls.
+        /// </summary>
+        public static DataTable Join(DataTable rows, string table, string key, params string[] columns)
+        {
+            lock (Sync)
+            {
+                DataTable other = Table(table);
+                var pairs = columns.Select(c => c.Contains("=") ? c.Split('=') : new[] { c, c }).ToArray();
+                foreach (string[] pair in pairs)
+                    if (!rows.Columns.Contains(pair[0]))
+                        rows.Columns.Add(pair[0], other.Columns[pair[1]].DataType);
+                foreach (DataRow row in rows.Rows)
+                {
+                    DataRow found = row[key] == DBNull.Value ? null : other.Rows.Find(row[key]);
+                    foreach (string[] pair in pairs)
+                    {
+                        rows.Columns[pair[0]].ReadOnly = false;
+                        row[pair[0]] = found == null ? DBNull.Value : found[pair[1]];
+                    }
+                }
+                rows.AcceptChanges();
+                return rows;
+            }
+        }
+
+        /// <summary>
+        /// A new record with the values by column name (an object's properties, as in
+        /// new { Name = "x" }, or a dictionary); answers its id (the next free one when the
+        /// values give none).
+        /// </summary>
+        public static int Add(string table, object fields)
+        {
+            IDictionary<string, object> values = Fields(fields);
+            lock (Sync)
+            {
+                DataTable stored = Table(table);
+                string key = Key(table);
+                DataRow row = stored.NewRow();
+                foreach (DataColumn column in stored.Columns)
+                    if (!column.AllowDBNull && column.ColumnName != key)
+                        row[column] = column.DataType == typeof(string) ? (object)"" : Activator.CreateInstance(column.DataType);
+                foreach (KeyValuePair<string, object> value in values)
+                    row[value.Key] = value.Value ?? DBNull.Value;
+                if (key != null && !values.ContainsKey(key))
+                    row[key] = NextId(stored, key);
+                stored.Rows.Add(row);
+                stored.AcceptChanges();
+                return key == null ? 0 : Convert.ToInt32(row[key]);
+            }
+        }
+
+        /// <summary>
+        /// Sets columns (as Add takes them) of the records that match the filter; answers how many.
+        /// </summary>
+        public static int Update(string table, string filter, object fields)
+        {
+            IDictionary<string, object> values = Fields(fields);
+            lock (Sync)
+            {
+                DataRow[] rows = Table(table).Select(filter);
+                foreach (DataRow row in rows)
+                    foreach (KeyValuePair<string, object> value in values)
+                        row[value.Key] = value.Value ?? DBNull.Value;
+                Table(table).AcceptChanges();
+                return rows.Length;
+            }
+        }
+
+        /// <summary>
+        /// Folds the records with the ids into the one with the target id: every column of the
+        /// key's name in other tables that names one of them names the target instead, then they
+        /// are deleted.
+        /// </summary>
+        public static void Merge(string table, int target, IEnumerable<int> ids)
+        {
+            lock (Sync)
+            {
+                string key = Key(table);
+                int[] merged = ids.Where(id => id != target).Distinct().ToArray();
+                if (merged.Length == 0)
+                    return;
+                string filter = "[" + key + "] IN (" + string.Join(",", merged) + ")";
+                foreach (DataTable other in Data.Tables)
+                {
+                    if (other.TableName == table || !other.Columns.Contains(key))
+                        continue;
+                    foreach (DataRow row in other.Select(filter))
+                        row[key] = target;
+                    other.AcceptChanges();
+                }
+                foreach (DataRow row in Table(table).Select(filter))
+                    row.Delete();
+                Table(table).AcceptChanges();
+            }
+        }
+
+        /// <summary>
+        /// Makes an answer's rows editable as the client edits them: in each table named after a
+        /// stored one, an int key counts down from below -1 (so rows the client adds carry negative
+        /// ids) and never-null columns get their defaults.
+        /// </summary>
+        public static DataSet Editable(DataSet data)
+        {
+            foreach (DataTable table in data.Tables)
+            {
+                string key = Key(table.TableName);
+                if (key != null && table.Columns.Contains(key) && table.Columns[key].DataType == typeof(int))
+                {
+                    int low = table.Rows.Cast<DataRow>().Select(r => r[key] is int ? (int)r[key] : 0).DefaultIfEmpty(0).Min();
+                    table.Columns[key].AutoIncrement = true;
+                    table.Columns[key].AutoIncrementSeed = Math.Min(low, 0) - 1;
+                    table.Columns[key].AutoIncrementStep = -1;
+                }
+                Tables.SetNotNullableDefaults(table);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// A list answer as a plain query fills it: no key, every column may be null and written,
+        /// so the client can add its own rows (a "None" entry, say) and columns.
+        /// </summary>
+        public static DataTable Loose(DataTable table)
+        {
+            table.PrimaryKey = null;
+            table.Constraints.Clear();
+            foreach (DataColumn column in table.Columns)
+            {
+                column.AllowDBNull = true;
+                column.ReadOnly = false;
+            }
+            return table;
         }
 
         /// <summary>
@@ -372,6 +525,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 row.Table.AcceptChanges();
                 return null;
             }
+        }
+
+        private static IDictionary<string, object> Fields(object fields)
+        {
+            return fields as IDictionary<string, object>
+                ?? fields.GetType().GetProperties().ToDictionary(p => p.Name, p => p.GetValue(fields, null));
         }
 
         private static int NextId(DataTable table, string key)
