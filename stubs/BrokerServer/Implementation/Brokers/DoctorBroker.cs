@@ -1,5 +1,8 @@
 // Stands in for the broker server's DoctorBroker (serves IDoctorBroker from the in-memory Store).
+using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Norvavo.Superbill.BrokerServer.Definition;
 using DTO = Norvavo.Superbill.BrokerServer.Definition.DTO;
 
@@ -7,21 +10,232 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 {
     public class DoctorBroker : BrokerBase, IDoctorBroker
     {
-        public QueryServiceResponse GetDoctorSummary(int practiceID, SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse GetDoctorSummary(int practiceID, SearchCriteria sc, string doctorFilterType, string activeFilterType) => throw NotYet();
-        public QueryServiceResponse GetDoctorSummaryAbridged(int practiceID) => throw NotYet();
-        public QueryServiceResponse GetDoctorDetail(int doctorID) => throw NotYet();
-        public QueryServiceResponse GetDoctorDetail(int doctorID, bool includeUserNameData) => throw NotYet();
-        public CreateServiceResponse CreateDoctorDetail(int practiceID) => throw NotYet();
-        public UpdateServiceResponse UpdateDoctorDetail(DataSet data) => throw NotYet();
-        public UpdateServiceResponse DeleteDoctor(int doctorID, int practiceID) => throw NotYet();
-        public QueryServiceResponse GetDepartmentSummary(int practiceID) => throw NotYet();
-        public QueryServiceResponse GetDepartmentSummary(int practiceID, SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse GetDepartmentDetail(int departmentID) => throw NotYet();
-        public CreateServiceResponse CreateDepartmentDetail() => throw NotYet();
-        public UpdateServiceResponse UpdateDepartmentDetail(DataSet data) => throw NotYet();
-        public UpdateServiceResponse DeleteDepartment(int departmentID) => throw NotYet();
-        public QueryServiceResponse GetProviderTaxonomyCodeSummary(SearchCriteria sc) => throw NotYet();
-        public QueryServiceResponse IsMarketingProductEnabledforProvider(int customerID, int practiceID) => throw NotYet();
+        private const string Doctor = "DOCTOR", Department = "DEPARTMENT", ClaimsSettings = "ClaimsSettings";
+
+        /// <summary>
+        /// The columns each ProviderSearchQueryDomain searches.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> Domains = new Dictionary<string, string[]>
+        {
+            { "DoctorName", new[] { "DisplayName" } },
+            { "DoctorWorkPhone", new[] { "WorkPhone" } },
+            { "DoctorMobilePhone", new[] { "MobilePhone" } },
+            { "DoctorHomePhone", new[] { "HomePhone" } },
+            { "DoctorEmail", new[] { "EmailAddress" } },
+            { "DoctorNPI", new[] { "NPI" } },
+            { "DoctorSSN", new[] { "SSN" } },
+        };
+
+        private static readonly Dictionary<string, string[]> DepartmentDomains = new Dictionary<string, string[]>
+        {
+            { "DepartmentName", new[] { "Name" } },
+            { "DepartmentDescription", new[] { "Description" } },
+        };
+
+        private static readonly Dictionary<string, string[]> TaxonomyDomains = new Dictionary<string, string[]>
+        {
+            { "TaxonomyCode", new[] { "TaxonomyCode" } },
+            { "TaxonomySpecialtyName", new[] { "TaxonomySpecialtyName" } },
+            { "TaxonomyCodeClassification", new[] { "TaxonomyCodeClassification" } },
+        };
+
+        /// <summary>
+        /// The practice's providers (DOCTORS) with their display names, of the kind the filters name
+        /// (DoctorFilterType: Internal/Provider, External; ActiveFilterType: Active, Inactive).
+        /// </summary>
+        internal static DataTable DoctorRows(int practiceID, string doctorFilter, string activeFilter)
+        {
+            string kind = doctorFilter == "Internal" || doctorFilter == "Provider" || doctorFilter == "IndividualOnly" ? "External = false"
+                : doctorFilter == "External" ? "External = true" : null;
+            string active = activeFilter == "Active" || activeFilter == "ActiveOnly" ? "Active = true" : activeFilter == "Inactive" ? "Active = false" : null;
+            DataTable doctors = Store.Copy(Doctor, Store.And(Store.Eq("PracticeID", practiceID), kind, active), "LastName, FirstName", "DOCTORS");
+            Records.Fill(doctors, "DisplayName", typeof(string), Records.DoctorName);
+            Store.Join(doctors, Department, "DepartmentID", "DepartmentName=Name");
+            return Store.Loose(Store.Join(doctors, "TAXONOMYCODE", "TaxonomyCode", "SpecialtyName=TaxonomySpecialtyName"));
+        }
+
+        public QueryServiceResponse GetDoctorSummary(int practiceID, SearchCriteria sc) => GetDoctorSummary(practiceID, sc, "All", "All");
+
+        public QueryServiceResponse GetDoctorSummary(int practiceID, SearchCriteria sc, string doctorFilterType, string activeFilterType)
+        {
+            Session();
+            return Store.Search(DoctorRows(practiceID, doctorFilterType, activeFilterType), sc, null, "LastName, FirstName", Domains);
+        }
+
+        /// <summary>
+        /// The practice's own providers, active or not, as the option lists show them.
+        /// </summary>
+        public QueryServiceResponse GetDoctorSummaryAbridged(int practiceID)
+        {
+            Session();
+            return Query(DoctorRows(practiceID, "Internal", "All"));
+        }
+
+        public QueryServiceResponse GetDoctorDetail(int doctorID) => GetDoctorDetail(doctorID, false);
+
+        /// <summary>
+        /// The provider (DOCTOR), its claim settings (ClaimsSettings, with payer and location names)
+        /// and the customer's users a provider can be linked to (USERS).
+        /// </summary>
+        public QueryServiceResponse GetDoctorDetail(int doctorID, bool includeUserNameData)
+        {
+            var session = Session();
+            DataTable doctor = Store.Copy(Doctor, Store.Eq("DoctorID", doctorID));
+            if (doctor.Rows.Count == 0)
+                return QueryRefused("The provider no longer exists.");
+            var data = new DataSet();
+            data.Tables.Add(doctor);
+            data.Tables.Add(Users(session.CustomerId));
+            data.Tables.Add(Settings(Store.Copy(ClaimsSettings, Store.Eq("DoctorID", doctorID))));
+            return Query(Store.Editable(data));
+        }
+
+        /// <summary>
+        /// The customer's users (no password columns), with their email as Email.
+        /// </summary>
+        private static DataTable Users(int customerID)
+        {
+            DataTable users = new DataTable("USERS");
+            users.Columns.Add("UserID", typeof(int));
+            users.Columns.Add("UserName", typeof(string));
+            users.Columns.Add("FirstName", typeof(string));
+            users.Columns.Add("LastName", typeof(string));
+            users.Columns.Add("Email", typeof(string));
+            lock (Store.Sync)
+                foreach (DataRow link in Store.Table("USERCUSTOMER").Select(Store.Eq("CustomerID", customerID)))
+                {
+                    DataRow user = Records.Find("USERS", link["UserID"]);
+                    if (user != null && true.Equals(user["Active"]))
+                        users.Rows.Add(user["UserID"], user["UserName"], user["FirstName"], user["LastName"], user["EmailAddress"]);
+                }
+            return users;
+        }
+
+        private static DataTable Settings(DataTable settings)
+        {
+            Store.Join(settings, "INSURANCECOMPANY", "InsuranceCompanyID", "InsuranceCompanyName");
+            return Store.Join(settings, "SERVICELOCATIONS", "LocationID", "LocationName=Name");
+        }
+
+        /// <summary>
+        /// A new provider of the practice: the provider, its claim settings and the users.
+        /// </summary>
+        public CreateServiceResponse CreateDoctorDetail(int practiceID)
+        {
+            var session = Session();
+            DataSet data = Store.Blank(Doctor, ClaimsSettings);
+            Settings(data.Tables[ClaimsSettings]);
+            data.Tables[Doctor].Columns["PracticeID"].DefaultValue = practiceID;
+            data.Tables.Add(Users(session.CustomerId));
+            return new CreateServiceResponse(data);
+        }
+
+        /// <summary>
+        /// Saves a provider and its claim settings; the provider's id comes first. A new referring
+        /// provider is active at once; the practice's own providers are activated through the
+        /// account (a subscription step).
+        /// </summary>
+        public UpdateServiceResponse UpdateDoctorDetail(DataSet data)
+        {
+            Session();
+            DataTable doctors = data.Tables[Doctor];
+            if (doctors != null)
+                foreach (DataRow added in doctors.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Added))
+                {
+                    added["DoctorGuid"] = Guid.NewGuid();
+                    if (true.Equals(added["External"]))
+                        added["Active"] = true;
+                }
+            return new UpdateServiceResponse(Store.Save(data, Doctor, ClaimsSettings));
+        }
+
+        /// <summary>
+        /// Deletes a provider with its claim settings, unless encounters or appointments name it.
+        /// </summary>
+        public UpdateServiceResponse DeleteDoctor(int doctorID, int practiceID)
+        {
+            Session();
+            lock (Store.Sync)
+            {
+                if (Store.Table("ENCOUNTER").Select(Store.Eq("RenderingProviderID", doctorID) + " OR " + Store.Eq("SupervisingProviderID", doctorID) + " OR " + Store.Eq("ReferringPhysicianID", doctorID)).Length > 0
+                    || Store.Table("AppointmentDetailResource").Select(Store.And("AppointmentResourceTypeID = 1", Store.Eq("ResourceID", doctorID))).Length > 0)
+                    return new UpdateServiceResponse(null, "The provider cannot be deleted because encounters or appointments name it.");
+                foreach (DataRow setting in Store.Table(ClaimsSettings).Select(Store.Eq("DoctorID", doctorID)))
+                    setting.Delete();
+                Store.Table(ClaimsSettings).AcceptChanges();
+                string refused = Store.Delete(Doctor, doctorID);
+                return refused == null ? new UpdateServiceResponse() : new UpdateServiceResponse(null, refused);
+            }
+        }
+
+        public QueryServiceResponse GetDepartmentSummary(int practiceID)
+        {
+            Session();
+            return Query(Store.Loose(Store.Copy(Department, Store.Eq("PracticeID", practiceID), "Name", "DEPARTMENTS")));
+        }
+
+        public QueryServiceResponse GetDepartmentSummary(int practiceID, SearchCriteria sc)
+        {
+            Session();
+            return Store.Search(Department, sc, Store.Eq("PracticeID", practiceID), "Name", DepartmentDomains);
+        }
+
+        public QueryServiceResponse GetDepartmentDetail(int departmentID)
+        {
+            Session();
+            DataSet data = Store.Get(Department, departmentID);
+            return data.Tables[0].Rows.Count == 0 ? QueryRefused("The department no longer exists.") : Query(data);
+        }
+
+        public CreateServiceResponse CreateDepartmentDetail()
+        {
+            Session();
+            return new CreateServiceResponse(Store.Blank(Department));
+        }
+
+        public UpdateServiceResponse UpdateDepartmentDetail(DataSet data)
+        {
+            Session();
+            return new UpdateServiceResponse(Store.Save(data, Department));
+        }
+
+        /// <summary>
+        /// Deletes a department; its providers keep none.
+        /// </summary>
+        public UpdateServiceResponse DeleteDepartment(int departmentID)
+        {
+            Session();
+            lock (Store.Sync)
+            {
+                Store.Update(Doctor, Store.Eq("DepartmentID", departmentID), new { DepartmentID = (object)null });
+                string refused = Store.Delete(Department, departmentID);
+                return refused == null ? new UpdateServiceResponse() : new UpdateServiceResponse(null, refused);
+            }
+        }
+
+        /// <summary>
+        /// The provider taxonomy codes (TAXONOMYCODES) that match the search.
+        /// </summary>
+        public QueryServiceResponse GetProviderTaxonomyCodeSummary(SearchCriteria sc)
+        {
+            Session();
+            int total;
+            DataTable codes = Store.Search("TAXONOMYCODE", sc, null, "TaxonomyCode", TaxonomyDomains, out total, "TAXONOMYCODES");
+            var data = new DataSet();
+            data.Tables.Add(Store.Loose(codes));
+            return sc == null ? new QueryServiceResponse(data) : new QueryServiceResponse(sc, data, total);
+        }
+
+        /// <summary>
+        /// Whether the provider marketing product is on (a product check: never).
+        /// </summary>
+        public QueryServiceResponse IsMarketingProductEnabledforProvider(int customerID, int practiceID)
+        {
+            Session();
+            var product = new DataTable("MarketingProduct");
+            product.Columns.Add("Enabled", typeof(bool));
+            product.Rows.Add(false);
+            return Query(product);
+        }
     }
 }
