@@ -18,7 +18,7 @@ public class DocumentClientTests
     public void RefusedRequestThrowsWithTheViolation()
     {
         LocalBrokers.Use();
-        var e = Assert.Throws<ApplicationException>(() => new DMSClient().GetDocumentDetail(-1));
+        var e = Assert.Throws<ApplicationException>(() => new DMSClient().GetDocumentDetail(999));
         Assert.Equal("The document no longer exists.", e.Message);
     }
 }
