@@ -60,8 +60,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataRow practice = Store.Copy("PRACTICE", Store.Eq("PracticeID", practiceID)).Rows.Cast<DataRow>().FirstOrDefault();
             Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_CONTACT_INFO, practice == null || Convert.ToString(practice["Phone"]).Length == 0 || Convert.ToString(practice["AddressLine1"]).Length == 0 ? 1 : 0);
             Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_PROVIDERS, Count("DOCTOR", Store.And(Store.Eq("PracticeID", practiceID), "External = false AND Active = true")) == 0 ? 1 : 0);
-            Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_PROVIDER_NUMBERS, 0);
-            Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_GROUP_NUMBER, 0);
+            Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_PROVIDER_NUMBERS, WithoutNumbers(practiceID).Rows.Count);
+            Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_GROUP_NUMBER, Count("PRACTICEGROUPNUMBERS", Store.Eq("PracticeID", practiceID)) == 0 ? 1 : 0);
             Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_NEED_REVIEW_REPORTS, 0);
             Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_SHOW_KFAX_NUMBER, 0, false);
             Add(list, DashboardBusinessManagerDto._DASHBOARD_TODO_FLAGGED_MESSAGE_COUNT, 0);
@@ -148,7 +148,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The practice's own active providers; the stand-in keeps no provider numbers, so all.
+        /// The practice's own active providers that have no provider number (general's
+        /// PROVIDERNUMBERS).
         /// </summary>
         private static DataTable WithoutNumbers(int practiceID)
         {
@@ -156,7 +157,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             table.Columns.Add("ProviderID", typeof(int));
             table.Columns.Add("ProviderFullName", typeof(string));
             foreach (DataRow doctor in Store.Copy("DOCTOR", Store.And(Store.Eq("PracticeID", practiceID), "External = false AND Active = true"), "LastName").Rows)
-                table.Rows.Add(doctor["DoctorID"], Records.DoctorName(doctor));
+                if (Count("PROVIDERNUMBERS", Store.Eq("DoctorID", doctor["DoctorID"])) == 0)
+                    table.Rows.Add(doctor["DoctorID"], Records.DoctorName(doctor));
             return table;
         }
 

@@ -90,7 +90,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// </summary>
         private static DataTable ProcedureColumns(DataTable lines)
         {
-            Store.Join(lines, "PROCEDURECODEDICTIONARY", "ProcedureCodeDictionaryID", "ProcedureCode", "ProcedureName=OfficialName");
+            Store.Join(lines, "PROCEDURECODEDICTIONARY", "ProcedureCodeDictionaryID", "ProcedureCode", "ProcedureName");
             Records.Fill(lines, "StartTimeText", typeof(string), r => r["StartTime"] is DateTime ? ((DateTime)r["StartTime"]).ToString("HH:mm") : null);
             Records.Fill(lines, "EndTimeText", typeof(string), r => r["EndTime"] is DateTime ? ((DateTime)r["EndTime"]).ToString("HH:mm") : null);
             return Records.Fill(lines, "ClaimID", typeof(int), r => Store.Table("CLAIM").Select(Store.Eq("EncounterProcedureID", r["EncounterProcedureID"])).Select(c => c["ClaimID"]).FirstOrDefault());

@@ -672,7 +672,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                     {
                         DataRow code = Records.Find("PROCEDURECODEDICTIONARY", line["ProcedureCodeDictionaryID"]);
                         rows.Rows.Add(line["ProcedureDateOfService"] == DBNull.Value ? encounter["ServiceDate"] : line["ProcedureDateOfService"], "Encounter",
-                            encounter["EncounterID"], encounter["PatientCaseID"], "Charge " + (code == null ? "" : code["ProcedureCode"] + " " + code["OfficialName"]),
+                            encounter["EncounterID"], encounter["PatientCaseID"], "Charge " + (code == null ? "" : code["ProcedureCode"] + " " + code["ProcedureName"]),
                             Records.Sum(new[] { line }, l => l["ServiceChargeAmount"]) * Records.Sum(new[] { line }, l => l["ServiceUnitCount"]), false);
                     }
                 foreach (DataRow payment in PatientPayments(patientID))
