@@ -180,7 +180,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The stored value of a column of the record with the id, or null.
         /// </summary>
-        public static object Value(string table, int id, string column)
+        public static object Value(string table, object id, string column)
         {
             lock (Sync)
             {
@@ -361,44 +361,6 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// Makes an answer's rows editable as the client edits them: in each table named after a
-        /// stored one, an int key counts down from below -1 (so rows the client adds carry negative
-        /// ids) and never-null columns get their defaults.
-        /// </summary>
-        public static DataSet Editable(DataSet data)
-        {
-            foreach (DataTable table in data.Tables)
-            {
-                string key = Key(table.TableName);
-                if (key != null && table.Columns.Contains(key) && table.Columns[key].DataType == typeof(int))
-                {
-                    int low = table.Rows.Cast<DataRow>().Select(r => r[key] is int ? (int)r[key] : 0).DefaultIfEmpty(0).Min();
-                    table.Columns[key].AutoIncrement = true;
-                    table.Columns[key].AutoIncrementSeed = Math.Min(low, 0) - 1;
-                    table.Columns[key].AutoIncrementStep = -1;
-                }
-                Tables.SetNotNullableDefaults(table);
-            }
-            return data;
-        }
-
-        /// <summary>
-        /// A list answer as a plain query fills it: no key, every column may be null and written,
-        /// so the client can add its own rows (a "None" entry, say) and columns.
-        /// </summary>
-        public static DataTable Loose(DataTable table)
-        {
-            table.PrimaryKey = null;
-            table.Constraints.Clear();
-            foreach (DataColumn column in table.Columns)
-            {
-                column.AllowDBNull = true;
-                column.ReadOnly = false;
-            }
-            return table;
-        }
-
-        /// <summary>
         /// The tables' schemas with no rows, for a Create...Detail answer: each key counts down from
         /// -1 and each never-null column has its default.
         /// </summary>
@@ -516,15 +478,84 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 DataRow row = Table(table).Rows.Find(id);
                 if (row == null)
                     return "The record no longer exists.";
-                foreach (DataTable other in Data.Tables)
-                {
-                    if (other.TableName != row.Table.TableName && other.Columns.Contains(key) && other.Select(Eq(key, id)).Length > 0)
-                        return "Other records are associated with this record.";
-                }
+                if (InUse(table, id))
+                    return "Other records are associated with this record.";
                 row.Delete();
                 row.Table.AcceptChanges();
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Whether another table holds the record's id in a column of the key's name.
+        /// </summary>
+        public static bool InUse(string table, object id)
+        {
+            lock (Sync)
+            {
+                string key = Key(table);
+                return Data.Tables.Cast<DataTable>().Any(other => other.TableName != Table(table).TableName && other.Columns.Contains(key) && other.Select(Eq(key, id)).Length > 0);
+            }
+        }
+
+        /// <summary>
+        /// Adds the bool column Deletable (no other table holds the row's id) that browsers read
+        /// before they offer a delete.
+        /// </summary>
+        public static DataTable Deletable(DataTable rows, string table)
+        {
+            string key = Key(table);
+            rows.Columns.Add("Deletable", typeof(bool));
+            foreach (DataRow row in rows.Rows)
+                row["Deletable"] = !InUse(table, row[key]);
+            rows.AcceptChanges();
+            return rows;
+        }
+
+        /// <summary>
+        /// Lets the client add rows to an answer's table: its int key counts down from -1, as in
+        /// Blank.
+        /// </summary>
+        public static DataTable Growable(DataTable rows)
+        {
+            DataColumn key = rows.PrimaryKey.Length == 1 && rows.PrimaryKey[0].DataType == typeof(int) ? rows.PrimaryKey[0] : null;
+            if (key != null)
+            {
+                key.AutoIncrement = true;
+                key.AutoIncrementSeed = -1;
+                key.AutoIncrementStep = -1;
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Makes an answer's tables editable as the client edits them: keys count down (Growable)
+        /// and never-null columns get their defaults.
+        /// </summary>
+        public static DataSet Editable(DataSet data)
+        {
+            foreach (DataTable table in data.Tables)
+            {
+                Growable(table);
+                Tables.SetNotNullableDefaults(table);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// A list answer as a plain query fills it: no key, every column may be null and written,
+        /// so the client can add its own rows (a "None" entry, say) and columns.
+        /// </summary>
+        public static DataTable Loose(DataTable table)
+        {
+            table.PrimaryKey = null;
+            table.Constraints.Clear();
+            foreach (DataColumn column in table.Columns)
+            {
+                column.AllowDBNull = true;
+                column.ReadOnly = false;
+            }
+            return table;
         }
 
         private static IDictionary<string, object> Fields(object fields)
