@@ -36,8 +36,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             { "EncounterDate", new[] { "ServiceDate" } },
             { "DoctorName", new[] { "DoctorName" } },
             { "PatientName", new[] { "PatientName" } },
-            { "PrimaryInsurancePlan", new[] { "PrimaryInsurancePlan" } },
-            { "PrimaryInsurance", new[] { "PrimaryInsurancePlan" } },
+            { "PrimaryInsurancePlan", new[] { "PrimaryInsurance" } },
+            { "PrimaryInsurance", new[] { "PrimaryInsurance" } },
             { "PatientID", new[] { "PatientID" } },
             { "SSN", new[] { "SSN" } },
             { "BatchID", new[] { "BatchID" } },
@@ -183,7 +183,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(rows, "PATIENT", "PatientID", "SSN");
             Store.Join(rows, "CASEDETAILS", "PatientCaseID", "PatientCaseName=Name");
             Records.Fill(rows, "DoctorName", typeof(string), r => Records.DoctorName(Records.Find("DOCTOR", r["RenderingProviderID"])));
-            Records.Fill(rows, "PrimaryInsurancePlan", typeof(string), r => Records.Plan(Records.Policies(r["PatientCaseID"]).FirstOrDefault(), "PlanName"));
+            Records.Fill(rows, "PrimaryInsurance", typeof(string), r => Records.Plan(Records.Policies(r["PatientCaseID"]).FirstOrDefault(), "PlanName"));
             Store.Join(rows, "SERVICELOCATIONS", "FacilityID", "ServiceLocationName=Name");
             return Store.Loose(Records.Fill(rows, "TotalCharges", typeof(decimal), r => Records.Sum(Store.Table(Procedures).Select(Store.Eq("EncounterID", r["EncounterID"])),
                 l => Convert.ToDecimal(l["ServiceChargeAmount"] == DBNull.Value ? 0m : l["ServiceChargeAmount"]) * Convert.ToDecimal(l["ServiceUnitCount"] == DBNull.Value ? 1m : l["ServiceUnitCount"]))));
