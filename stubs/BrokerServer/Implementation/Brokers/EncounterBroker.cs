@@ -73,8 +73,31 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(rows, "RENDERINGPROVIDERDISPLAYNAME", typeof(string), r => Records.DoctorName(Records.Find("DOCTOR", r["RenderingProviderID"])));
             Store.Join(rows, "SERVICELOCATIONS", "FacilityID", "FacilityName=Name");
             Store.Join(rows, "INSURANCEPOLICYAUTHORIZATIONS", "AuthorizationID", "AuthorizationNumber");
+            ActionFlags(rows);
+            Records.Fill(rows, "PaymentAppliedAmount", typeof(decimal), r => Records.Sum(Store.Table(Procedures).Select(Store.Eq("EncounterID", r["EncounterID"])),
+                l => l["ApplyPayment"] == DBNull.Value ? 0m : Convert.ToDecimal(l["ApplyPayment"])));
             return Records.Fill(rows, "FirstClaimCreatedDate", typeof(DateTime), r => Claims(r["EncounterID"]).Select(c => c.Table.Columns.Contains("CreatedDate") ? c["CreatedDate"] : null)
                 .Where(d => d != null && d != DBNull.Value).OrderBy(d => d).FirstOrDefault());
+        }
+
+        /// <summary>
+        /// What the screen may do with each encounter, by its status (0 new, 1 draft, 2 review,
+        /// 3 approved, 4 rejected, 5 billed, 7 unpayable): edit and save it until approved,
+        /// submit it for review from draft or rejected, approve it until approved, reject it
+        /// under review, unapprove or rebill it once approved. A new row takes the new ones.
+        /// </summary>
+        private static void ActionFlags(DataTable rows)
+        {
+            var flags = new Dictionary<string, int[]>
+            {
+                { "Editable", new[] { 0, 1, 2, 4, 7 } }, { "SUBMITTABLE", new[] { 0, 1, 4 } }, { "APPROVABLE", new[] { 0, 1, 2, 4, 7 } },
+                { "UNAPPROVABLE", new[] { 3 } }, { "REJECTABLE", new[] { 2 } }, { "REBILLABLE", new[] { 3, 5 } },
+            };
+            foreach (KeyValuePair<string, int[]> flag in flags)
+            {
+                Records.Fill(rows, flag.Key, typeof(bool), r => flag.Value.Contains((int)r["EncounterStatusID"]));
+                rows.Columns[flag.Key].DefaultValue = flag.Value.Contains(0);
+            }
         }
 
         /// <summary>
@@ -91,8 +114,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static DataTable ProcedureColumns(DataTable lines)
         {
             Store.Join(lines, "PROCEDURECODEDICTIONARY", "ProcedureCodeDictionaryID", "ProcedureCode", "ProcedureName");
-            Records.Fill(lines, "StartTimeText", typeof(string), r => r["StartTime"] is DateTime ? ((DateTime)r["StartTime"]).ToString("HH:mm") : null);
-            Records.Fill(lines, "EndTimeText", typeof(string), r => r["EndTime"] is DateTime ? ((DateTime)r["EndTime"]).ToString("HH:mm") : null);
+            Records.Fill(lines, "StartTimeText", typeof(string), r => r["StartTime"] is DateTime ? ((DateTime)r["StartTime"]).ToString("HHmm") : null);
+            Records.Fill(lines, "EndTimeText", typeof(string), r => r["EndTime"] is DateTime ? ((DateTime)r["EndTime"]).ToString("HHmm") : null);
             return Records.Fill(lines, "ClaimID", typeof(int), r => Store.Table("CLAIM").Select(Store.Eq("EncounterProcedureID", r["EncounterProcedureID"])).Select(c => c["ClaimID"]).FirstOrDefault());
         }
 

@@ -134,7 +134,16 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPaymentMethodTypeCodes() => throw Uncalled();
         public QueryServiceResponse GetPaymentTypes() => throw Uncalled();
         public QueryServiceResponse GetPlacesOfService() => CodeList("PLACESOFSERVICE");
-        public QueryServiceResponse GetProcedureModifiers() => CodeList("PROCEDUREMODIFIERS");
+        /// <summary>
+        /// The modifiers as the encounter and claim screens list them: Code and Description.
+        /// </summary>
+        public QueryServiceResponse GetProcedureModifiers()
+        {
+            Session();
+            DataTable list = Store.Copy("PROCEDUREMODIFIERS");
+            Records.Fill(list, "Code", typeof(string), r => r["ProcedureModifierCode"]);
+            return Query(Records.Fill(list, "Description", typeof(string), r => r["ModifierName"]));
+        }
         public QueryServiceResponse GetProviderSpecialties() => CodeList("PROVIDERSPECIALTIES");
         public QueryServiceResponse GetRelationshipCodes() => CodeList("RELATIONSHIPS");
         public QueryServiceResponse GetServiceTypeCodes() => CodeList("SERVICETYPECODES");
