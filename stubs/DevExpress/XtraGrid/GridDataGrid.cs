@@ -20,6 +20,7 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         private bool _inCellChange;
         private bool _hasValidatedValue;
         private object _validatedValue;
+        private bool _userStartedNewRow;
 
         public GridDataGrid(GridControl owner)
         {
@@ -169,6 +170,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                     ColumnEditorFactory.ApplyLookup(comboCell, lookup);
             }
             base.OnCellBeginEdit(e);
+            if (!e.Cancel && e.RowIndex >= 0 && e.RowIndex < Rows.Count && Rows[e.RowIndex].IsNewRow)
+                _userStartedNewRow = true;
         }
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
@@ -262,9 +265,16 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
             }
         }
 
+        /// <summary>
+        /// Mono's grid also reports a row that code adds to the bound list while the new-row line
+        /// is current as added by the user, and its bookkeeping for that throws; such a row is only
+        /// focused here, as a row the user started is.
+        /// </summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
-            base.OnUserAddedRow(e);
+            if (_userStartedNewRow)
+                base.OnUserAddedRow(e);
+            _userStartedNewRow = false;
             if (View == null || View.GetRow(GridControl.NewItemRowHandle) == null)
                 return;
             View.SetFocusedRow(GridControl.NewItemRowHandle, false);
