@@ -150,10 +150,7 @@ namespace Norvavo.Windows.Tasks
             {
                 // Asked already by OkToCloseAllTasks, so the closing message is not shown again.
                 if (task.Task.ClosingMessage != null)
-                {
-                    task.Task.ClosingMessage.Dispose();
-                    task.Task.ClosingMessage = null;
-                }
+                    task.Task.ClosingMessage.ShowMessage = false;
                 task.Task.Blocked = false;
                 task.Task.Close();
             }
