@@ -96,9 +96,12 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             }
         }
 
-        public BindingManagerBase BindingManager
+        /// <summary>
+        /// The currency manager of the list bound to the grid; null while no list is bound.
+        /// </summary>
+        public CurrencyManager BindingManager
         {
-            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource]; }
+            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource] as CurrencyManager; }
         }
 
         public virtual bool ReadOnly

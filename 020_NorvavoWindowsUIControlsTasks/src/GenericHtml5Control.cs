@@ -13,6 +13,14 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         public abstract String Title { get; }
 
         /// <summary>
+        /// As NewInstance(exceptionHandler) with no handler: a failure only gives null.
+        /// </summary>
+        public static GenericHtml5Control NewInstance()
+        {
+            return NewInstance(null);
+        }
+
+        /// <summary>
         /// Returns null instead of throwing when the browser control cannot be built. The exception
         /// goes to exceptionHandler if one is given, so callers must check the result for null.
         /// </summary>

@@ -22,6 +22,22 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         }
 
         /// <summary>
+        /// Adds the Save button alone, for a control that builds its own button set.
+        /// </summary>
+        protected void InitializeStandardSaveButton()
+        {
+            AddButton(_saveButton);
+        }
+
+        /// <summary>
+        /// Adds the Cancel button alone, for a control that builds its own button set.
+        /// </summary>
+        protected void InitializeStandardCancelButton()
+        {
+            AddButton(_cancelButton);
+        }
+
+        /// <summary>
         /// Adds a page with the given content; content that is not a panel is put in one.
         /// </summary>
         protected TabStripPage AddTab(string title, Control content)

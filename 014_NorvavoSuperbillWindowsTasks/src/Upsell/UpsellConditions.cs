@@ -48,6 +48,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Upsell
         }
 
         /// <summary>
+        /// The billing-company check under the name the patient and appointment screens use.
+        /// </summary>
+        public static bool IsGarvebexCustomer()
+        {
+            return IsBilcoCustomer();
+        }
+
+        /// <summary>
         /// True when at least one provider in the cached customer-product table holds product type
         /// 3. A missing or empty table gives false.
         /// </summary>

@@ -1005,13 +1005,13 @@ $('#toggle_chart_button').attr('src', '{1}');
 
             // When the section is not a PracticeController, all feature flags stay false, and only
             // the payment counts can change.
-            if (this.Section is Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)
+            if (this.Section is Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)
             {
-                dashboardPatientStatements = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.PatientStatements);
-                dashboardClearinghouseReports = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.Clearinghouse);
-                ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EmailSendReceive);
-                ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EFaxSendReceive);
-                featureEnabled = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EncounterV3ReviewQueue);
+                dashboardPatientStatements = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.PatientStatements);
+                dashboardClearinghouseReports = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.Clearinghouse);
+                ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EmailSendReceive);
+                ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EFaxSendReceive);
+                featureEnabled = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EncounterV3ReviewQueue);
             }
 
             if (SystemSettingsController.HasPermission(SecurityPermission.MedicalOfficeDashboard))
@@ -1217,13 +1217,13 @@ $('#toggle_chart_button').attr('src', '{1}');
                     bool eFaxSendReceive = false;
                     bool featureEnabled = false;
 
-                    if (this.Section is Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)
+                    if (this.Section is Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)
                     {
-                        dashboardPatientStatements = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.PatientStatements);
-                        dashboardClearinghouseReports = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.Clearinghouse);
-                        emailSendReceive = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EmailSendReceive);
-                        eFaxSendReceive = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EFaxSendReceive);
-                        featureEnabled = ((Norvavo.Superbill.Windows.Tasks.Practice.General.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EncounterV3ReviewQueue);
+                        dashboardPatientStatements = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.PatientStatements);
+                        dashboardClearinghouseReports = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.Clearinghouse);
+                        emailSendReceive = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EmailSendReceive);
+                        eFaxSendReceive = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EFaxSendReceive);
+                        featureEnabled = ((Norvavo.Superbill.Windows.Tasks.Practice.PracticeController)this.Section).SoftwareFeatures.AllowFeature(Norvavo.Superbill.BrokerServer.Definition.SoftwareFeature.EncounterV3ReviewQueue);
                     }
 
                     DataRowView flaggedMessagesRow = toDoList.DefaultView.FindRows("FlaggedMessages")[0];

@@ -36,7 +36,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
                     // Runs again on every read while the address is blank, so a missing entry
                     // means a fresh lookup each time; the out argument writes straight into the
                     // cached field.
-                    new Services.PublicDirectoryServiceRepository().TryGetServiceAddressByName(REFER_A_COLLEAGUE_KEY, out referAColleagueUrl);
+                    new PublicDirectoryServiceRepository().TryGetServiceAddressByName(REFER_A_COLLEAGUE_KEY, out referAColleagueUrl);
                 }
 
 

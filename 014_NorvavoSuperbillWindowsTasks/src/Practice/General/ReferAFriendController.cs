@@ -34,7 +34,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
                 // fresh lookup each time; the out argument writes into the cached field.
                 if (String.IsNullOrWhiteSpace(referAFriendUrl))
                 {
-                    new Services.PublicDirectoryServiceRepository().TryGetServiceAddressByName(REFER_A_FRIEND_KEY, out referAFriendUrl);
+                    new PublicDirectoryServiceRepository().TryGetServiceAddressByName(REFER_A_FRIEND_KEY, out referAFriendUrl);
                 }
 
 

@@ -9,5 +9,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
             : base(practiceId)
         {
         }
+
+        /// <summary>
+        /// For Quest customers the phone call reminder choice shows only where the practice
+        /// offers phone call reminders.
+        /// </summary>
+        public void SetPhoneCallReminderVisibleStateForQuest(bool practiceOffersReminders)
+        {
+            ContactInfoCtrl.pnlEnableAutoPhoneCallReminders.Visible = practiceOffersReminders;
+        }
     }
 }
