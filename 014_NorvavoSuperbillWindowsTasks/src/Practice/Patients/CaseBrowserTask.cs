@@ -78,17 +78,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             EditIDColumnName = EDIT_ID_COLUMN_NAME;
         }
 
-        /// <summary>
-        /// The browser's search criteria (find text, topic and page) that the case summary takes.
-        /// </summary>
-        private SearchCriteria ShowAll
-        {
-            get { return _criteria; }
-        }
-
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IPatientBroker broker = BrokerFactory.GetPatientBroker();
+            // ShowAll is passed so the server can include inactive cases when the user asks for
+            // all of them.
             QueryServiceResponse result = broker.GetPatientCaseSummary(_patientID, ShowAll);
             return result;
         }
