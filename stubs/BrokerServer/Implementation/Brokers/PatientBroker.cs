@@ -250,7 +250,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable policies = Records.PolicyColumns(Store.Copy(Policy, Records.In("PatientCaseID", caseIDs), "Precedence"));
             data.Tables.Add(policies);
             data.Tables.Add(Store.Copy(Authorization, Records.In("PatientCaseID", caseIDs)));
-            data.Tables.Add(Store.Copy(CaseDates, Records.In("PatientCaseID", caseIDs)));
+            DataTable dates = Store.Copy(CaseDates, Records.In("PatientCaseID", caseIDs));
+            Store.Join(dates, "PATIENTCASEDATETYPES", "PatientCaseDateTypeID", "Name");
+            data.Tables.Add(Store.Join(dates, Case, "PatientCaseID", "PracticeID"));
             DataTable attorneys = Store.Copy(CaseAttorney, Records.In("PatientCaseID", caseIDs));
             Store.Join(attorneys, Attorney, "AttorneyID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix", "AddressLine1", "AddressLine2",
                 "City", "State", "ZipCode", "Country", "WorkPhone", "WorkPhoneExt");
@@ -387,7 +389,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The patient (PATIENT, with its providers' names), alerts, guarantor and journal.
+        /// The patient (PATIENT, with its providers' names and guids and whether its practice
+        /// offers phone call reminders), alerts, guarantor, journal, prior addresses and names.
         /// </summary>
         public QueryServiceResponse GetPatientDetail(int patientID, int practiceID)
         {
@@ -395,9 +398,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable patient = PatientDetailRows(PatientRows(Store.And(Store.Eq("PatientID", patientID), Store.Eq("PracticeID", practiceID)), Patient));
             if (patient.Rows.Count == 0)
                 return QueryRefused("The patient no longer exists.");
+            Store.Join(patient, "DOCTOR", "PrimaryProviderID", "PrimaryProviderGuid=DoctorGuid");
+            Store.Join(patient, "DOCTOR", "PrimaryCarePhysicianID", "PrimaryCarePhysicianGuid=DoctorGuid");
+            Store.Join(patient, "CALENDAROPTIONS", "PracticeID", "EnablePhonecallRemindersOption");
             var data = new DataSet();
             data.Tables.Add(patient);
-            foreach (string child in new[] { Alerts, Guarantor, Notes })
+            foreach (string child in new[] { Alerts, Guarantor, Notes, "PRIORADDRESSINFO", "PREVIOUSNAMEINFO" })
                 data.Tables.Add(Store.Copy(child, Store.Eq("PatientID", patientID)));
             return Query(Store.Editable(data));
         }
@@ -856,7 +862,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Store.Search(ReferralSource, sc, Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", ReferralSourceDomains);
         }
 
-        public GenericResponse<int> TranslatePatientGuidToPmId(Guid patientGuid) => throw Uncalled();
+        /// <summary>
+        /// The id of the patient with the guid; refused for an unknown guid.
+        /// </summary>
+        public GenericResponse<int> TranslatePatientGuidToPmId(Guid patientGuid)
+        {
+            Session();
+            DataTable found = Store.Copy(Patient, Store.Eq("PatientGuid", patientGuid));
+            return found.Rows.Count == 0 ? new GenericResponse<int>(null, "The patient no longer exists.") : new GenericResponse<int>((int)found.Rows[0]["PatientID"]);
+        }
 
         /// <summary>
         /// The patient's id in the clinical (EHR) records; refused for a patient that has none.
