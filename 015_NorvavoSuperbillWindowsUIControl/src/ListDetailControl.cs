@@ -137,10 +137,14 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             Controls.Add(button);
         }
 
+        /// <summary>
+        /// A new binding context has a current row to follow only once a list is bound.
+        /// </summary>
         protected override void OnBindingContextChanged(EventArgs e)
         {
             base.OnBindingContextChanged(e);
-            WatchPosition();
+            if (DataSource != null)
+                WatchPosition();
         }
 
         /// <summary>

@@ -173,7 +173,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPatientReferralSources(int practiceID)
         {
             Session();
-            return Query(Store.Copy("PatientReferralSource", Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", "PATIENTREFERRALSOURCE"));
+            return Query(Store.Loose(Store.Copy("PatientReferralSource", Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", "PATIENTREFERRALSOURCE")));
         }
 
         public QueryServiceResponse GetEncounterFormTypes() => CodeList("ENCOUNTERFORMTYPES");

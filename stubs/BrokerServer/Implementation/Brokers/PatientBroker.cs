@@ -505,7 +505,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A new patient (PATIENT, active, with its providers' name columns), with a guarantor, a
-        /// default case, journal notes and alerts to fill in.
+        /// default case, journal notes and alerts to fill in, and the practice's SERVICELOCATIONS.
         /// </summary>
         public CreateServiceResponse CreatePatientDetail(int practiceID)
         {
@@ -514,6 +514,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             PatientDetailRows(data.Tables[Patient]);
             data.Tables[Patient].Columns["Active"].DefaultValue = true;
             data.Tables[Patient].Columns["PracticeID"].DefaultValue = practiceID;
+            // The practice's service locations, to choose the patient's default one from.
+            data.Tables.Add(ServiceLocationBroker.LocationRows(practiceID));
             return new CreateServiceResponse(data);
         }
 

@@ -1,0 +1,146 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
+using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+
+/// <summary>
+/// The patients area's tasks (find, add and edit a patient with its guarantor, alerts, cases and
+/// policies), started through the area as its menus and screens ask for them, over the broker
+/// stand-in's seeded practice (patient 1 Thomas Reyes, his case 1 with a policy on plan 1).
+/// </summary>
+public class PatientTests
+{
+    public PatientTests()
+    {
+        Session.SignIn();
+    }
+
+    private static Tasks PatientTasks()
+    {
+        return new Tasks(new PatientsArea(Session.PracticeId));
+    }
+
+    /// <summary>The browser's grid rows, once its background load is done.</summary>
+    private static DataRowView[] Rows(GenericTaskController browser)
+    {
+        PagingGrid grid = ((AdvancedBrowserControl)browser.Control).Grid;
+        Ui.WaitFor(() => grid.DataSource is DataTable && ((DataTable)grid.DataSource).Columns.Contains("DisplayName"));
+        return ((DataTable)grid.DataSource).DefaultView.Cast<DataRowView>().ToArray();
+    }
+
+    private static DataRow StoredPatient(string lastName)
+    {
+        QueryServiceResponse found = BrokerFactory.GetPatientBroker().GetPatientSummary(Session.PracticeId,
+            new SearchCriteria { Query = lastName, QueryDomain = PatientSearchQueryDomain.PatientName.ToString(), MaxRecords = 20 });
+        Assert.True(found.Success);
+        return found.Data.Tables[0].Rows.Cast<DataRow>().SingleOrDefault();
+    }
+
+    private static DataSet StoredDetail(int patientId)
+    {
+        QueryServiceResponse detail = BrokerFactory.GetPatientBroker().GetPatientDetail(patientId, Session.PracticeId);
+        Assert.True(detail.Success);
+        return detail.Data;
+    }
+
+    /// <summary>
+    /// Writes what was typed into the records, as leaving each field does.
+    /// </summary>
+    private static void Leave(Control root)
+    {
+        foreach (Binding binding in root.DataBindings)
+            binding.WriteValue();
+        foreach (Control child in root.Controls)
+            Leave(child);
+    }
+
+    private static T Part<T>(GenericTaskController task) where T : Control
+    {
+        return Ui.All<T>(task.Control).First();
+    }
+
+    [Fact]
+    public void FindPatient()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController browser = tasks.Start("Patient Browser");
+            Assert.Contains(Rows(browser), r => (int)r["PatientID"] == 1 && r["DisplayName"].ToString().Contains("Reyes"));
+
+            AdvancedBrowserControl screen = (AdvancedBrowserControl)browser.Control;
+            screen.FindControl.Set(PatientSearchQueryDomain.PatientName.ToString(), "Reyes");
+            Ui.Find<Button>(screen.FindControl, "&Find Now").PerformClick();
+            Ui.WaitFor(() => Rows(browser).Length > 0 && Rows(browser).All(r => r["DisplayName"].ToString().Contains("Reyes")));
+            Assert.Equal(1, (int)Assert.Single(Rows(browser))["PatientID"]);
+        }
+    }
+
+    [Fact]
+    public void AddPatient()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController task = tasks.Start("Patient Detail New");
+            Assert.IsType<PatientDetailNewTask>(task);
+            PatientDetailNewGeneral general = Part<PatientDetailNewGeneral>(task);
+            general.GeneralInfoCtrl.FullName.FirstName = "Nora";
+            general.GeneralInfoCtrl.FullName.LastName = "Quill";
+            general.GeneralInfoCtrl.DOB.ObjectValue = new DateTime(1984, 6, 2);
+            general.GeneralInfoCtrl.GenderComboBox.SelectedValue = "F";
+            general.ContactInfoCtrl.Address.AddressStreetLine1 = "8 Lake Road";
+            general.ContactInfoCtrl.Address.AddressCity = "Springfield";
+            general.ContactInfoCtrl.Address.AddressState = "IL";
+            general.ContactInfoCtrl.Address.AddressZipCode = "62704";
+
+            Leave(general);
+            // Saved without a payer scenario: a warning, answered "No" to save as is.
+            var asked = Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(task.Control, "Save").PerformClick());
+            Assert.Equal(new[] { "Warning" }, asked);
+            Assert.True(task.IsClosed);
+
+            DataRow stored = StoredPatient("Quill");
+            Assert.NotNull(stored);
+            Assert.Equal(new DateTime(1984, 6, 2), (DateTime)stored["DOB"]);
+            Assert.Equal("F", stored["Gender"]);
+        }
+    }
+
+    [Fact]
+    public void EditPatientGuarantorAndAlert()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController task = tasks.Start("Patient Detail", new SimpleDetailParameters(1, true));
+            PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(task);
+            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
+            Assert.Equal("Thomas", general.GeneralInfoCtrl.FullName.FirstName);
+
+            general.GuarantorCheckbox.Checked = true;
+            general.GuarantorInfoCtrl.GuarantorName.FirstName = "Maria";
+            general.GuarantorInfoCtrl.GuarantorName.LastName = "Reyes";
+            general.GuarantorInfoCtrl.RelationshipToPatientComboBox.SelectedValue = "U";
+            ((PatientDetailControl)detail.Control).SelectTab(PatientDetailControl._ALERTS_TAB_);
+            Application.DoEvents();
+            PatientDetailAlerts alerts = Part<PatientDetailAlerts>(detail);
+            Ui.All<TextBox>(alerts).Single(t => t.Name == "AlertMessageText").Text = "Prefers morning appointments.";
+            Leave(detail.Control);
+
+            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(detail.Control, "Save").PerformClick());
+            Assert.True(detail.IsClosed);
+
+            DataSet stored = StoredDetail(1);
+            DataRow guarantor = stored.Tables["PATIENTGUARANTOR"].Rows[0];
+            Assert.Equal("Maria", guarantor["FirstName"]);
+            Assert.Equal("U", guarantor["RELATIONTOPATIENT"]);
+            Assert.True((bool)stored.Tables["PATIENT"].Rows[0]["GUARANTORDIFFERENT"]);
+            Assert.Equal("Prefers morning appointments.", stored.Tables["PATIENTALERTS"].Rows[0]["AlertMessage"]);
+        }
+    }
+}
