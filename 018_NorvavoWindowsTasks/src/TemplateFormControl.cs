@@ -75,6 +75,32 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         }
 
         /// <summary>
+        /// A binding context given to the form reaches the controls inside it that used the form's
+        /// earlier one, so their bindings follow the rows of the new context (Mono keeps, in each
+        /// child, the context the child first read).
+        /// </summary>
+        public override BindingContext BindingContext
+        {
+            get { return base.BindingContext; }
+            set
+            {
+                BindingContext old = base.BindingContext;
+                base.BindingContext = value;
+                ShareBindingContext(Controls, old, value);
+            }
+        }
+
+        private static void ShareBindingContext(Control.ControlCollection controls, BindingContext old, BindingContext value)
+        {
+            foreach (Control child in controls)
+            {
+                if (child.BindingContext == old && old != value)
+                    child.BindingContext = value;
+                ShareBindingContext(child.Controls, old, value);
+            }
+        }
+
+        /// <summary>
         /// Setting it runs EnforceSecurity, which picks the rights for editing or adding.
         /// </summary>
         public virtual bool Editing

@@ -143,4 +143,90 @@ public class PatientTests
             Assert.Equal("Prefers morning appointments.", stored.Tables["PATIENTALERTS"].Rows[0]["AlertMessage"]);
         }
     }
+
+    private static T Named<T>(Control root, string name) where T : Control
+    {
+        return Ui.All<T>(root).Single(c => c.Name == name);
+    }
+
+    private static DataRow[] StoredCases(int patientId)
+    {
+        QueryServiceResponse cases = BrokerFactory.GetPatientBroker().GetPatientCaseDetail(patientId, Session.PracticeId);
+        Assert.True(cases.Success);
+        return cases.Data.Tables["CASEDETAILS"].Rows.Cast<DataRow>().ToArray();
+    }
+
+    [Fact]
+    public void AddCaseToPatient()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(tasks.Start("Patient Detail", new SimpleDetailParameters(2, true)));
+            PatientDetailControl screen = (PatientDetailControl)detail.Control;
+            screen.SelectTab(PatientDetailControl._CASES_TAB_);
+            Application.DoEvents();
+            Ui.All<ListDetailControl>(screen).First(l => l.DataSource == screen.CasesDataSource).Add.PerformClick();
+
+            CaseDetailTask caseTask = Assert.IsType<CaseDetailTask>(tasks.Manager.CurrentTask.Task);
+            Assert.True(detail.Blocked);
+            Named<TextBox>(caseTask.Control, "NameTextbox").Text = "Back injury";
+            Named<ComboBox>(caseTask.Control, "PayerScenarioCombobox").SelectedValue = 5;
+            Leave(caseTask.Control);
+            Ui.Find<SaveButton>(caseTask.Control, "Save").PerformClick();
+            Assert.True(caseTask.IsClosed, ((CaseDetailControl)caseTask.Control).ErrorMessage);
+            Assert.False(detail.Blocked);
+            Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (string)r["Name"] == "Back injury");
+
+            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(screen, "Save").PerformClick());
+            Assert.True(detail.IsClosed);
+            DataRow stored = StoredCases(2).Single(r => (string)r["Name"] == "Back injury");
+            Assert.Equal(5, stored["PayerScenarioID"]);
+            Assert.True((int)stored["PatientCaseID"] > 0);
+        }
+    }
+
+    [Fact]
+    public void EditInsurancePolicyOfCase()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("PatientCaseID", 1);
+            parameters.Add("PatientID", 1);
+            parameters.Add("Editing", true);
+            parameters.Add("LoadData", true);
+            CaseDetailTask caseTask = Assert.IsType<CaseDetailTask>(tasks.Start("Case Detail", parameters));
+            OrderableListDetailControl policies = Ui.All<OrderableListDetailControl>(caseTask.Control).First();
+            policies.Edit.PerformClick();
+
+            InsurancePolicyDetailTaskController policy = Assert.IsType<InsurancePolicyDetailTaskController>(tasks.Manager.CurrentTask.Task);
+            InsurancePolicyDetailControl form = (InsurancePolicyDetailControl)policy.Control;
+            Assert.Equal("PHM448812", form.Policy.Text);
+            form.Policy.Text = "PHM448899";
+            Leave(form);
+            Ui.Find<SaveButton>(form, "Save").PerformClick();
+            Assert.True(policy.IsClosed);
+
+            Ui.Find<SaveButton>(caseTask.Control, "Save").PerformClick();
+            Assert.True(caseTask.IsClosed);
+            QueryServiceResponse stored = BrokerFactory.GetPatientBroker().GetInsurancePoliciesByPatientCase(1);
+            Assert.Equal("PHM448899", stored.Data.Tables[0].Rows.Cast<DataRow>().Single(r => (int)r["InsurancePolicyID"] == 1)["PolicyNumber"]);
+        }
+    }
+
+    [Fact]
+    public void PatientAccount()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("PatientID", 1);
+            parameters.Add("PatientName", "Thomas Reyes");
+            GenericTaskController account = tasks.Start("Patient History", parameters);
+            Assert.IsType<PatientHistoryTask>(account);
+            account.OnTaskActivated();
+            Assert.Equal("Patient Account - Thomas Reyes", account.Title);
+            Assert.NotEmpty(Ui.All<Control>(Ui.All<PatientHistoryGeneral>(account.Control).First().pluginPanel));
+        }
+    }
 }

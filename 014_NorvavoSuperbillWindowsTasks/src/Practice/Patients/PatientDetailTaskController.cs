@@ -368,8 +368,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 
         private void StartCaseTask(int caseId, bool editing)
         {
+            // The patients area adds the practice.
             GeneralParameters parameters = new GeneralParameters();
-            parameters.Add("PracticeID", _practiceId);
             parameters.Add("PatientID", _patientId);
             parameters.Add("PatientCaseID", caseId);
             parameters.Add("Editing", editing);

@@ -16,14 +16,20 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
     /// PatientName) in the parameters opens a patient at once.
     /// </summary>
     [TaskName("Patient History")]
-    public class PatientHistoryTask : GenericTaskController
+    public class PatientHistoryTask : GenericTaskController, ITabSwitched
     {
         private const string TITLE = "Patient Account";
+        private const string HISTORY = "History";
 
         private readonly int _practiceId;
         private readonly PatientHistoryControl _detail;
         private PatientHistoryPlugin _history;
         private int _patientId = -1;
+
+        /// <summary>
+        /// Raised when the history is shown, which loads a new patient's history once.
+        /// </summary>
+        public event EventHandler<EventArgs<string>> SelectedItemSwitched;
 
         public PatientHistoryTask(GeneralParameters parameters)
         {
@@ -59,10 +65,24 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             if (patientId <= 0)
                 return;
 
-            _history = new PatientHistoryPlugin(_practiceId, patientId, patientName);
+            _history = new PatientHistoryPlugin(_practiceId, patientId, patientName, this, HISTORY);
             AttachPluginControl(_detail.PluginPanel, _history);
-            _history.LoadSetupData();
-            _history.LoadCurrentView();
+            ShowHistory();
+        }
+
+        /// <summary>
+        /// The history's lists fill once its screen is shown (their choices bind then).
+        /// </summary>
+        private void ShowHistory()
+        {
+            if (_detail.IsHandleCreated && SelectedItemSwitched != null)
+                SelectedItemSwitched(this, new EventArgs<string>(HISTORY));
+        }
+
+        public override void OnTaskActivated()
+        {
+            base.OnTaskActivated();
+            ShowHistory();
         }
 
         private static string Name(DataRowView row)
