@@ -1,13 +1,17 @@
 using System;
+using System.Configuration;
+using System.Reflection;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Security;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controllers;
 using Xunit;
 
 /// <summary>
@@ -19,7 +23,7 @@ public class PatientTests
 {
     public PatientTests()
     {
-        Session.SignIn();
+        PracticeFixture.SignIn();
     }
 
     private static Tasks PatientTasks()
@@ -121,6 +125,10 @@ public class PatientTests
             PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(task);
             PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
             Assert.Equal("Thomas", general.GeneralInfoCtrl.FullName.FirstName);
+            // The patient's alert marked for the patient screen shows above it.
+            PatientDetailControl screen = (PatientDetailControl)detail.Control;
+            Assert.True(screen.DisplayAlertMessage);
+            Assert.Contains("penicillin", screen.AlertMessage);
 
             general.GuarantorCheckbox.Checked = true;
             general.GuarantorInfoCtrl.GuarantorName.FirstName = "Maria";
@@ -227,6 +235,143 @@ public class PatientTests
             account.OnTaskActivated();
             Assert.Equal("Patient Account - Thomas Reyes", account.Title);
             Assert.NotEmpty(Ui.All<Control>(Ui.All<PatientHistoryGeneral>(account.Control).First().pluginPanel));
+        }
+    }
+
+    [Fact]
+    public void SaveRefusesShortSsnAndPhone()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController detail = tasks.Start("Patient Detail", new SimpleDetailParameters(3, true));
+            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
+            general.GeneralInfoCtrl.SSNTextBox.Text = "12345";
+            general.ContactInfoCtrl.HomePhone.Text = "55501";
+            Leave(general);
+
+            var asked = Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(detail.Control, "Save").PerformClick());
+            Assert.Equal(new[] { "Error" }, asked);
+            Assert.False(detail.IsClosed);
+            Assert.Equal("2175550122", StoredDetail(3).Tables["PATIENT"].Rows[0]["HomePhone"]);
+        }
+    }
+
+    [Fact]
+    public void SameNameAndBirthDateAsksFirst()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController task = tasks.Start("Patient Detail New");
+            PatientDetailNewGeneral general = Part<PatientDetailNewGeneral>(task);
+            general.GeneralInfoCtrl.FullName.FirstName = "Grace";
+            general.GeneralInfoCtrl.FullName.LastName = "Lindqvist";
+            general.GeneralInfoCtrl.DOB.ObjectValue = new DateTime(1984, 11, 2);
+            general.GeneralInfoCtrl.GenderComboBox.SelectedValue = "F";
+            general.ContactInfoCtrl.Address.AddressStreetLine1 = "77 Willow Lane";
+            general.ContactInfoCtrl.Address.AddressCity = "Springfield";
+            general.ContactInfoCtrl.Address.AddressState = "IL";
+            general.ContactInfoCtrl.Address.AddressZipCode = "62702";
+            Leave(general);
+
+            // A warning; "Yes" goes back to the form and nothing is saved.
+            var asked = Dialogs.Answer(DialogResult.Yes, () => Ui.Find<SaveButton>(task.Control, "Save").PerformClick());
+            Assert.Equal(new[] { "Warning" }, asked);
+            Assert.False(task.IsClosed);
+            Assert.Single(BrokerFactory.GetPatientBroker().GetPatientSummary(Session.PracticeId,
+                new SearchCriteria { Query = "Grace", QueryDomain = PatientSearchQueryDomain.PatientName.ToString(), MaxRecords = 20 }).Data.Tables[0].Rows.Cast<DataRow>());
+        }
+    }
+
+    [Fact]
+    public void ToolbarLookup()
+    {
+        PatientsArea area = new PatientsArea(Session.PracticeId);
+        using (Tasks tasks = new Tasks(area))
+        {
+            ShortcutEntry lookup = area.Shortcuts.Single(s => s.Text == "Type a patient to find...");
+
+            // One match opens the patient; several open the browser with that search.
+            lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Reyes"));
+            Assert.IsType<PatientDetailTaskController>(tasks.Manager.CurrentTask.Task);
+
+            lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Lindqvist"));
+            GenericTaskController browser = tasks.Manager.CurrentTask.Task;
+            Assert.IsType<PatientBrowserTaskController>(browser);
+            Ui.WaitFor(() => Rows(browser).Length > 0);
+            Assert.All(Rows(browser), r => Assert.Contains("Lindqvist", r["DisplayName"].ToString()));
+        }
+    }
+
+    [Fact]
+    public void CaseWithEncountersStays()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(tasks.Start("Patient Detail", new SimpleDetailParameters(1, true)));
+            PatientDetailControl screen = (PatientDetailControl)detail.Control;
+            screen.SelectTab(PatientDetailControl._CASES_TAB_);
+            Application.DoEvents();
+            ListDetailControl cases = Ui.All<ListDetailControl>(screen).First(l => l.DataSource == screen.CasesDataSource);
+            cases.BindingManager.Position = screen.CasesDataSource.Cast<DataRowView>().ToList().FindIndex(r => (int)r["PatientCaseID"] == 1);
+
+            Assert.Single(Dialogs.Answer(DialogResult.OK, () => cases.Remove.PerformClick()));
+            Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (int)r["PatientCaseID"] == 1);
+        }
+    }
+}
+
+/// <summary>
+/// The signed-in session and the program's settings as the practice's screens read them. The
+/// sign-in keeps the session on the thread that signed in, so a test on another thread gets it
+/// again; and the test host reads its own settings file, so the settings the screens read (the
+/// application's id on journal notes, the addresses of the web pages the tasks open: the broker
+/// stand-in's, on loopback) are put into the settings the host has loaded.
+/// </summary>
+static class PracticeFixture
+{
+    private static readonly string[,] Settings =
+    {
+        { "SoftwareApplicationId", "P" },
+        { "PublicDirectory.Website.Help", "http://127.0.0.1:8086/help/" },
+        { "PublicDirectory.K3.Web.General", "http://127.0.0.1:8086/general" },
+    };
+
+    private static SecurityChecker.SecuritySession _session;
+
+    public static void SignIn()
+    {
+        Session.SignIn();
+        ISessionProvider sessions = SecurityChecker.SessionProvider;
+        if (!sessions.HasSession())
+        {
+            if (_session != null)
+                sessions.StoreSecuritySession(_session);
+            else
+                Session.Login(Session.User, Session.Password, out _);
+        }
+        _session = sessions.FetchSecuritySession();
+        UseSettings();
+    }
+
+    /// <summary>
+    /// Mono's settings system, or System.Web's once a web service client has replaced it (the
+    /// sign-in's does), keeps the host's file; the settings are added to its appSettings.
+    /// </summary>
+    private static void UseSettings()
+    {
+        object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        PropertyInfo loaded = system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance);
+        Type web = Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
+        Configuration configuration = loaded != null ? (Configuration)loaded.GetValue(system)
+            : (Configuration)web.GetMethod("OpenWebConfiguration", new[] { typeof(string) }).Invoke(null, new object[] { null });
+        KeyValueConfigurationCollection appSettings = ((AppSettingsSection)configuration.GetSection("appSettings")).Settings;
+        for (int i = 0; i < Settings.GetLength(0); i++)
+            if (appSettings[Settings[i, 0]] == null)
+                appSettings.Add(Settings[i, 0], Settings[i, 1]);
+        if (loaded == null)
+        {
+            object sections = web.GetField("sectionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            sections.GetType().GetMethod("Clear").Invoke(sections, null);
         }
     }
 }

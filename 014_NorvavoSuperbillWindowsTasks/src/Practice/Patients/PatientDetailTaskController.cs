@@ -356,6 +356,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             newCase["Active"] = true;
             newCase["StatementActive"] = true;
             newCase["EPSDTCodeID"] = 1;
+            newCase["Deletable"] = true;
             StartCaseTask(newId, false);
         }
 

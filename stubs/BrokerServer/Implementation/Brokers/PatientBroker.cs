@@ -218,7 +218,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A patient's cases as the case screens list them: with the payer scenario and the primary
-        /// and secondary policies' plans, program, ICD-10 date and copay.
+        /// and secondary policies' plans, program, ICD-10 date and copay, and whether it may go.
         /// </summary>
         private static DataTable CaseRows(string filter, string name)
         {
@@ -233,6 +233,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(cases, "SecondaryInsuranceName", typeof(string), r => Records.Plan(policy(r, 1), "PlanName"));
             Records.Fill(cases, "SecondaryInsuranceICD10Date", typeof(DateTime), r => Records.Plan(policy(r, 1), "ICD10Date"));
             Records.Fill(cases, "Copay", typeof(decimal), r => policy(r, 0) == null ? null : policy(r, 0)["Copay"]);
+            // A case that an encounter or appointment names stays.
+            Records.Fill(cases, "Deletable", typeof(bool), r => !new[] { "ENCOUNTER", "APPOINTMENT" }.Any(t => Store.Table(t).Select(Store.Eq("PatientCaseID", r["PatientCaseID"])).Length > 0));
             return Records.Fill(cases, "IsPrimaryPayerSupportAttachedDocuments", typeof(bool), r => false);
         }
 
@@ -729,7 +731,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Query(Store.Loose(answer));
         }
 
-        public QueryServiceResponse GetPatientAlert(int patientID) => throw Uncalled();
+        /// <summary>
+        /// The patient's alerts (PATIENTALERTS), with the screens each shows on.
+        /// </summary>
+        public QueryServiceResponse GetPatientAlert(int patientID)
+        {
+            Session();
+            return Query(Store.Copy(Alerts, Store.Eq("PatientID", patientID)));
+        }
 
         public QueryServiceResponse GetAttorneySummary(SearchCriteria sc)
         {
