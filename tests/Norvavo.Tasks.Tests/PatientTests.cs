@@ -6,7 +6,9 @@ using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Security;
+using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice.Payers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
@@ -32,10 +34,10 @@ public class PatientTests
     }
 
     /// <summary>The browser's grid rows, once its background load is done.</summary>
-    private static DataRowView[] Rows(GenericTaskController browser)
+    private static DataRowView[] Rows(GenericTaskController browser, string column = "DisplayName")
     {
         PagingGrid grid = ((AdvancedBrowserControl)browser.Control).Grid;
-        Ui.WaitFor(() => grid.DataSource is DataTable && ((DataTable)grid.DataSource).Columns.Contains("DisplayName"));
+        Ui.WaitFor(() => grid.DataSource is DataTable && ((DataTable)grid.DataSource).Columns.Contains(column));
         return ((DataTable)grid.DataSource).DefaultView.Cast<DataRowView>().ToArray();
     }
 
@@ -219,6 +221,37 @@ public class PatientTests
             Assert.True(caseTask.IsClosed);
             QueryServiceResponse stored = BrokerFactory.GetPatientBroker().GetInsurancePoliciesByPatientCase(1);
             Assert.Equal("PHM448899", stored.Data.Tables[0].Rows.Cast<DataRow>().Single(r => (int)r["InsurancePolicyID"] == 1)["PolicyNumber"]);
+        }
+    }
+
+    [Fact]
+    public void AddInsurancePolicy()
+    {
+        using (Tasks tasks = new Tasks(new PatientsArea(Session.PracticeId), new PayersArea { PracticeID = Session.PracticeId }))
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("PatientCaseID", 2);
+            parameters.Add("PracticeID", Session.PracticeId);
+            GenericTaskController policy = Assert.IsType<InsurancePolicyDetailNewTask>(tasks.Start("Insurance Policy Detail New", parameters));
+
+            // A new policy starts with choosing its plan.
+            policy.OnTaskActivated();
+            GenericTaskController plans = Assert.IsType<PlanSelectorTask>(tasks.Manager.CurrentTask.Task);
+            int index = Rows(plans, "PlanName").ToList().FindIndex(r => (int)r["InsuranceCompanyPlanID"] == 2);
+            ((AdvancedBrowserControl)plans.Control).Grid.SelectedIndex = index;
+            Ui.Find<Button>(plans.Control, "OK").PerformClick();
+
+            InsurancePolicyDetailControl form = (InsurancePolicyDetailControl)policy.Control;
+            Assert.Equal(2, form.InsurancePlanID);
+            form.Policy.Text = "PHM-20240";
+            Leave(form);
+            Ui.Find<SaveButton>(form, "Save").PerformClick();
+            Assert.True(policy.IsClosed);
+
+            DataRow stored = BrokerFactory.GetPatientBroker().GetInsurancePoliciesByPatientCase(2).Data.Tables[0].Rows.Cast<DataRow>()
+                .Single(r => (string)r["PolicyNumber"] == "PHM-20240");
+            Assert.Equal(2, stored["InsuranceCompanyPlanID"]);
+            Assert.Equal(2, stored["Precedence"]);
         }
     }
 
