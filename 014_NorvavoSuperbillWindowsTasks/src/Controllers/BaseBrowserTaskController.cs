@@ -90,6 +90,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
         protected SearchCriteria
             _criteria = new SearchCriteria();
+
+        /// <summary>
+        /// The search criteria under the names the browsers use: eb (read and replaced) and
+        /// ShowAll (passed to a summary query that lists every record).
+        /// </summary>
+        protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
+        protected SearchCriteria ShowAll { get { return _criteria; } }
         protected BackgroundWorker
             _backgroundDataWorker = new BackgroundWorker();
 

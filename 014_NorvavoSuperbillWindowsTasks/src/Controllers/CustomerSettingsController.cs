@@ -16,7 +16,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
     /// feature flags, loaded from the broker when first used. Most values are reached through
     /// static properties.
     /// </summary>
-    public class CustomerSettingsController
+    public partial class CustomerSettingsController
     {
         #region Private Members
 
@@ -235,9 +235,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 if (Int32.TryParse(Convert.ToString(data[0]["PartnerID"]), out ourPartnerID))
                     _partnerID = ourPartnerID;
 
-                // A null CompanyTypeID falls back to Physician. An int enum's GetHashCode returns
-                // its numeric value.
-                _companyTypeID = Convert.IsDBNull(data[0]["CompanyTypeID"]) ? CompanyType.Physician.GetHashCode() : Convert.ToInt32(data[0]["CompanyTypeID"]);
+                // A null CompanyTypeID falls back to HealthcareProvider. An int enum's GetHashCode
+                // returns its numeric value.
+                _companyTypeID = Convert.IsDBNull(data[0]["CompanyTypeID"]) ? CompanyType.HealthcareProvider.GetHashCode() : Convert.ToInt32(data[0]["CompanyTypeID"]);
                 _companyName = Convert.ToString(data[0]["CompanyName"]);
             }
         }

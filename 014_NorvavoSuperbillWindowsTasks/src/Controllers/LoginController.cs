@@ -1,3 +1,4 @@
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.BusinessRule.Engine;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Domain;

@@ -31,7 +31,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
                 Norvavo.Superbill.BrokerServer.Definition.QueryServiceResponse response = broker.GetDMSRecordTypes();
                 if (!response.Success)
                 {
-                    Norvavo.Superbill.Exceptions.ExceptionHandler.HandleServiceResponseError(response);
+                    Norvavo.Superbill.Windows.Tasks.ExceptionHandler.HandleServiceResponseError(response);
                 }
                 else
                 {
@@ -42,7 +42,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
             }
             catch (System.Exception exception)
             {
-                Norvavo.Superbill.Exceptions.ExceptionHandler.HandleException(exception);
+                Norvavo.Superbill.Windows.Tasks.ExceptionHandler.HandleException(exception);
             }
             finally
             {

@@ -7,7 +7,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
 	/// <summary>Controller uses to store data to pass on to detail screen.
 	/// <seealso cref="GeneralParameters"/>
 	/// </summary>
-		public class GeneralParameters : Norvavo.Windows.Tasks.ParametersObject, ICloneable
+		public class GeneralParameters : Norvavo.Windows.Tasks.ParametersObject, ICloneable, IEnumerable
 		{
 			/// <summary>PracticeID key in dictionary.</summary>
 			public const string PracticeID = "PracticeID";
@@ -207,6 +207,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
 				}
 
 			return key;
+		}
+
+		/// <summary>
+		/// Walks the parameters as key and value entries (lets a collection initializer fill it).
+		/// </summary>
+		public IEnumerator GetEnumerator()
+		{
+			return _parameters.GetEnumerator();
 		}
 
 		#region ICloneable Members

@@ -10,7 +10,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
     {
         UseDefault,
         WithBackground,
-        WithoutBackground
+        WithoutBackground,
+        AutoFromDefinition,
+        PrintAll
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar;
-
 namespace Norvavo.Superbill.Windows.Tasks.Domain
 {
     /// <summary>

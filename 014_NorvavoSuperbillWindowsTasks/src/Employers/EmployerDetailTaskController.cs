@@ -6,6 +6,7 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Employers.Controls;
+using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using System.Collections.Generic;
 

@@ -15,7 +15,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
         event EventHandler PracticeStopped;
 
         void NewPractice();
-        void StartPractice(int id, string taskName, ParametersObject paramsObj);
+        void StartPractice(int id, string taskName, ParametersObject paramsObj = null);
         /// <summary>
         /// A null practiceID lets the wizard run without an existing practice.
         /// </summary>

@@ -25,6 +25,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
 using Convert = System.Convert;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
 {

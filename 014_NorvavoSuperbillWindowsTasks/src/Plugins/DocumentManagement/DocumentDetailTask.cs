@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Definition.DTO.PatientStatementsService;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Extensions;

@@ -3,6 +3,7 @@ using System.Linq;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Windows.Tasks;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
 using Norvavo.Superbill.Windows.Tasks.Domain;

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Exceptions;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Extensions;

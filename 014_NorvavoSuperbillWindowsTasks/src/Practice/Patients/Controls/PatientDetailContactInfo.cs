@@ -1,3 +1,4 @@
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Upsell;
 using System;
