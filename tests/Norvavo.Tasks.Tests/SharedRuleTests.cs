@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
@@ -76,26 +75,18 @@ public class SharedRuleTests
         public string AlertMessage { get; set; }
     }
 
+    /// <summary>The seeded patient's alert shows on the screens its flags name, and not on the others.</summary>
     [Fact]
     public void PatientAlertsShowOnTheirScreens()
     {
-        var alerts = new DataTable(Tables.PatientData.PatientAlert);
-        alerts.Columns.Add("AlertMessage");
-        alerts.Columns.Add("ShowInClaimFlag", typeof(bool));
-        alerts.Columns.Add("ShowInAppointmentFlag", typeof(bool));
-        alerts.Rows.Add("Collect copay", true, false);
-        alerts.Rows.Add("Needs interpreter", true, true);
-        var data = new DataSet();
-        data.Tables.Add(alerts);
-        var response = new QueryServiceResponse(data);
+        Session.SignIn();
+        var appointment = new AlertBanner();
+        PatientAlertHelper.DisplayPatientAlerts(1, appointment, PatientAlertSource.Appointment);
+        var claim = new AlertBanner { DisplayAlertMessage = true };
+        PatientAlertHelper.DisplayPatientAlerts(1, claim, PatientAlertSource.Claim);
 
-        var claim = new AlertBanner();
-        PatientAlertHelper.DisplayPatientAlerts(claim, PatientAlertSource.Claim, response);
-        var encounter = new AlertBanner { DisplayAlertMessage = true };
-        PatientAlertHelper.DisplayPatientAlerts(encounter, PatientAlertSource.Encounter, response);
-
-        Assert.True(claim.DisplayAlertMessage);
-        Assert.Equal("Collect copay" + Environment.NewLine + "Needs interpreter", claim.AlertMessage);
-        Assert.False(encounter.DisplayAlertMessage);
+        Assert.True(appointment.DisplayAlertMessage);
+        Assert.StartsWith("Allergic to penicillin", appointment.AlertMessage);
+        Assert.False(claim.DisplayAlertMessage);
     }
 }

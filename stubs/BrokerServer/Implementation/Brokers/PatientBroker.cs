@@ -721,7 +721,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Query(Store.Loose(answer));
         }
 
-        public QueryServiceResponse GetPatientAlert(int patientID) => throw Uncalled();
+        /// <summary>
+        /// The patient's alerts (PATIENTALERTS) with the flags naming the screens that show them.
+        /// </summary>
+        public QueryServiceResponse GetPatientAlert(int patientID)
+        {
+            Session();
+            return Query(Store.Copy(Alerts, Store.Eq("PatientID", patientID)));
+        }
 
         public QueryServiceResponse GetAttorneySummary(SearchCriteria sc)
         {
