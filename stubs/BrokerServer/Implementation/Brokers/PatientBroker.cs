@@ -732,7 +732,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The patient's alerts (PATIENTALERTS), with the screens each shows on.
+        /// The patient's alerts (PATIENTALERTS) with the flags naming the screens that show them.
         /// </summary>
         public QueryServiceResponse GetPatientAlert(int patientID)
         {
