@@ -1,11 +1,8 @@
 using System;
-using System.Configuration;
-using System.Reflection;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Security;
 using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Payers;
@@ -25,7 +22,7 @@ public class PatientTests
 {
     public PatientTests()
     {
-        PracticeFixture.SignIn();
+        Session.SignIn();
     }
 
     private static Tasks PatientTasks()
@@ -349,62 +346,6 @@ public class PatientTests
 
             Assert.Single(Dialogs.Answer(DialogResult.OK, () => cases.Remove.PerformClick()));
             Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (int)r["PatientCaseID"] == 1);
-        }
-    }
-}
-
-/// <summary>
-/// The signed-in session and the program's settings as the practice's screens read them. The
-/// sign-in keeps the session on the thread that signed in, so a test on another thread gets it
-/// again; and the test host reads its own settings file, so the settings the screens read (the
-/// application's id on journal notes, the addresses of the web pages the tasks open: the broker
-/// stand-in's, on loopback) are put into the settings the host has loaded.
-/// </summary>
-static class PracticeFixture
-{
-    private static readonly string[,] Settings =
-    {
-        { "SoftwareApplicationId", "P" },
-        { "PublicDirectory.Website.Help", "http://127.0.0.1:8086/help/" },
-        { "PublicDirectory.K3.Web.General", "http://127.0.0.1:8086/general" },
-    };
-
-    private static SecurityChecker.SecuritySession _session;
-
-    public static void SignIn()
-    {
-        Session.SignIn();
-        ISessionProvider sessions = SecurityChecker.SessionProvider;
-        if (!sessions.HasSession())
-        {
-            if (_session != null)
-                sessions.StoreSecuritySession(_session);
-            else
-                Session.Login(Session.User, Session.Password, out _);
-        }
-        _session = sessions.FetchSecuritySession();
-        UseSettings();
-    }
-
-    /// <summary>
-    /// Mono's settings system, or System.Web's once a web service client has replaced it (the
-    /// sign-in's does), keeps the host's file; the settings are added to its appSettings.
-    /// </summary>
-    private static void UseSettings()
-    {
-        object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        PropertyInfo loaded = system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance);
-        Type web = Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
-        Configuration configuration = loaded != null ? (Configuration)loaded.GetValue(system)
-            : (Configuration)web.GetMethod("OpenWebConfiguration", new[] { typeof(string) }).Invoke(null, new object[] { null });
-        KeyValueConfigurationCollection appSettings = ((AppSettingsSection)configuration.GetSection("appSettings")).Settings;
-        for (int i = 0; i < Settings.GetLength(0); i++)
-            if (appSettings[Settings[i, 0]] == null)
-                appSettings.Add(Settings[i, 0], Settings[i, 1]);
-        if (loaded == null)
-        {
-            object sections = web.GetField("sectionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            sections.GetType().GetMethod("Clear").Invoke(sections, null);
         }
     }
 }

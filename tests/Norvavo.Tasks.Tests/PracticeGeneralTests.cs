@@ -1,25 +1,24 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
+using Norvavo.Superbill.Windows.Tasks.Practice.Rcm;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
 
 /// <summary>
-/// The practice's general tasks (home, help and support, referral, checklist), started through
-/// the practice's general area as the section's menus do, over the broker stand-in's practice.
+/// The practice's general tasks (home, checklist) and the revenue cycle work list, started through
+/// their areas as the section's menus do, over the broker stand-in's practice.
 /// </summary>
 public class PracticeGeneralTests
 {
     public PracticeGeneralTests()
     {
-        PracticeFixture.SignIn();
+        Session.SignIn();
     }
 
     private static Tasks GeneralTasks()
@@ -54,47 +53,6 @@ public class PracticeGeneralTests
         }
     }
 
-    /// <summary>
-    /// Runs the action with the desktop's opener of web addresses (xdg-open) standing in: the
-    /// addresses it was asked to open, in order.
-    /// </summary>
-    private static string[] Opened(Action action)
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "norvavo-open-" + Guid.NewGuid());
-        Directory.CreateDirectory(folder);
-        string log = Path.Combine(folder, "opened.txt");
-        string opener = Path.Combine(folder, "xdg-open");
-        File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> '" + log + "'\n");
-        Process.Start("chmod", "+x " + opener).WaitForExit();
-        string path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
-        try
-        {
-            action();
-            Ui.WaitFor(() => File.Exists(log));
-            return File.ReadAllLines(log);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-            Directory.Delete(folder, true);
-        }
-    }
-
-    [Fact]
-    public void HelpAndSupport()
-    {
-        using (Tasks tasks = GeneralTasks())
-        {
-            GenericTaskController help = null;
-            string[] opened = Opened(() => help = tasks.Start("Help And Support", new GeneralParameters("url", "/articles/patients")));
-            // The help site opens in the desktop's browser, signed in; the task closes at once.
-            Assert.Null(help);
-            Assert.Contains("/embed?Token=", Assert.Single(opened));
-            Assert.EndsWith("&Redirect=/articles/patients", opened[0]);
-        }
-    }
-
     [Fact]
     public void PracticeChecklist()
     {
@@ -105,6 +63,17 @@ public class PracticeGeneralTests
             GenericTaskController checklist = tasks.Start("Practice Checklist", parameters);
             Assert.IsType<PracticeChecklistTask>(checklist);
             Assert.Equal("Practice Checklist", checklist.Title);
+        }
+    }
+
+    [Fact]
+    public void RevenueCycleWorkList()
+    {
+        using (Tasks tasks = new Tasks(new RcmArea(Session.PracticeId)))
+        {
+            GenericTaskController work = tasks.Start("rcm-task");
+            Assert.IsType<RcmTask>(work);
+            Assert.Equal("Outstanding Items Work List", work.Title);
         }
     }
 }

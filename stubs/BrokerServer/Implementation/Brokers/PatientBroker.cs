@@ -653,8 +653,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A patient history view (its stored procedure name, parameters "@Name"): the transactions
-        /// (PatientHistoryTransactions: charges, payments, journal notes) of the patient, in a case
-        /// and a date range when given.
+        /// (PatientHistoryTransactions: charges, payments, journal notes) of the patient, in a case,
+        /// of a provider's encounters and in a date range when given.
         /// </summary>
         public QueryServiceResponse GetPatientHistoryData(string storedProcedure, Dictionary<string, string> parameters)
         {
@@ -662,10 +662,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             if (storedProcedure != "PatientHistoryTransactions")
                 return QueryRefused("The patient history view " + storedProcedure + " is not known.");
             Func<string, string> value = name => parameters.ContainsKey("@" + name) ? parameters["@" + name] : parameters.ContainsKey(name) ? parameters[name] : null;
-            int patientID, caseID;
+            int patientID, caseID, providerID;
             DateTime from, to;
             int.TryParse(value("PatientID"), out patientID);
             bool byCase = int.TryParse(value("PatientCaseID"), out caseID) && caseID > 0;
+            bool byProvider = int.TryParse(value("ProviderID"), out providerID) && providerID > 0;
             bool after = DateTime.TryParse(value("BeginDate"), out from), before = DateTime.TryParse(value("EndDate"), out to);
             var rows = new DataTable("PATIENTHISTORY");
             rows.Columns.Add("TransactionDate", typeof(DateTime));
@@ -677,7 +678,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             rows.Columns.Add("ClaimHasNotes", typeof(bool));
             lock (Store.Sync)
             {
-                foreach (DataRow encounter in Store.Table("ENCOUNTER").Select(Store.And(Store.Eq("PatientID", patientID), byCase ? Store.Eq("PatientCaseID", caseID) : null)))
+                foreach (DataRow encounter in Store.Table("ENCOUNTER").Select(Store.And(Store.Eq("PatientID", patientID), byCase ? Store.Eq("PatientCaseID", caseID) : null,
+                    byProvider ? Store.Eq("DoctorID", providerID) : null)))
                     foreach (DataRow line in Store.Table("ENCOUNTERPROCEDURES").Select(Store.Eq("EncounterID", encounter["EncounterID"])))
                     {
                         DataRow code = Records.Find("PROCEDURECODEDICTIONARY", line["ProcedureCodeDictionaryID"]);
