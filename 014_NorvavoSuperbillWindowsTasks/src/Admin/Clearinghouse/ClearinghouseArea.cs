@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims;

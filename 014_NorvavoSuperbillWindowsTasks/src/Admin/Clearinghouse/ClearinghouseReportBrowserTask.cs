@@ -33,6 +33,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse
         protected const string EDIT_ID_COLUMN_NAME = "ClearinghouseResponseID";
         protected Norvavo.Superbill.Windows.UI.Controls.FindControl _findControl;
         protected Button _markAsReviewed;
+        /// <summary>
+        /// The base's Edit button (shown as View), under the name this browser uses.
+        /// </summary>
+        private Button _edit { get { return _editButton; } }
         private Infragistics.Win.UltraWinGrid.SelectedRowsCollection _selectedRows;
 
         protected const string Message_InvalidClearinghouseLogin = "Sorry, the system could not login to the clearinghouse. Please check to make sure the username and password are set correctly and try again.";

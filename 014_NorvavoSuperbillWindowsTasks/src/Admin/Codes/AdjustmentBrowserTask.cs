@@ -22,6 +22,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             "Are you sure you want to delete {0}?" ;
         private const string DELETE_COLUMN_NAME = "Description";
         private const string EDIT_ID_COLUMN_NAME = "AdjustmentCode" ;
+
+        /// <summary>
+        /// The browser's search criteria (the base's), under the name this browser uses.
+        /// </summary>
+        private SearchCriteria _currentCriteria { get { return CurrentCriteria; } }
         
         /// <summary>
         /// Default constructor

@@ -38,6 +38,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 		/// </summary>
 		private readonly string _NorvavoOwnedRecord = AppearanceManager.RebrandString("Sorry you can't merge Insurance Plans owned by Norvavo.");
 
+		/// <summary>
+		/// The browser's search criteria (the base's), under the name this browser uses.
+		/// </summary>
+		private SearchCriteria EditBackground { get { return CurrentCriteria; } }
+
 		#endregion Fields
 
 		/// <summary>

@@ -20,6 +20,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security
         private const string DELETE_COLUMN_NAME = "UserRoleName";
         private const string EDIT_ID_COLUMN_NAME = "UserRoleID";
 
+        /// <summary>
+        /// The browser's search criteria (the base's), under the name this browser uses.
+        /// </summary>
+        private SearchCriteria m_searchParams { get { return CurrentCriteria; } }
+
         public UserRoleBrowserTask()
         {
             // Summary data loads asynchronously here; the selector subclass switches this off.

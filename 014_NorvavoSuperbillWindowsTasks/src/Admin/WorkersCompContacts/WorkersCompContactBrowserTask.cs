@@ -31,6 +31,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts
         private const string EDIT_TASK_NAME = "Workers Comp Contact Detail";
         private const int PAGE_SIZE = 20;
 
+        /// <summary>
+        /// The browser's search criteria (the base's), under the name this browser uses.
+        /// </summary>
+        private SearchCriteria _searchQuery { get { return CurrentCriteria; } }
+
         #endregion
 
         public WorkersCompContactBrowserTask(GeneralParameters parameters)

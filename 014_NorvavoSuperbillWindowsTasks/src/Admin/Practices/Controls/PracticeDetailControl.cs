@@ -12,6 +12,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Practices.Controls
 {
     public class PracticeDetailControl : BaseDetailControl
 	{
+        /// <summary>
+        /// Values of the practice's Metrics column (shown as the Metrics check box).
+        /// </summary>
+        public enum Metrics
+        {
+            AllowPracticeMetrics = 1
+        }
+
         #region Private fields
         private PracticeDetailGeneral _generalControl;
         private Button _toggleDNISButton;
