@@ -47,12 +47,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The customer (CustomerTable) with the lists its screen offers, its clearinghouse
-        /// connection (ClearinghouseConnectionTable) and its cancellation answers.
+        /// connection (ClearinghouseConnectionTable) and its cancellation answers; for a new
+        /// customer (no record) the never-null columns of the empty table have their defaults.
         /// </summary>
         public QueryServiceResponse GetCustomerDetail(int customerID)
         {
             Session();
             DataSet data = Store.Get(Customer, customerID);
+            Tables.SetNotNullableDefaults(data.Tables[0]);
             foreach (string list in new[] { "DemographicMarketingSourceTable", "DemographicNumOfEmployeesTable", "DemographicNumOfUsersTable", "DemographicNumOfPhysiciansTable", "DemographicAnnualCompanyRevenueTable" })
                 data.Tables.Add(Store.Copy(list));
             object connection = Store.Value(Customer, customerID, "ClearinghouseConnectionID");
