@@ -47,13 +47,16 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The customer (CustomerTable) with the lists its screen offers, its clearinghouse
-        /// connection (ClearinghouseConnectionTable) and its cancellation answers; for a new
-        /// customer (no record) the never-null columns of the empty table have their defaults.
+        /// connection (ClearinghouseConnectionTable, its name also on the customer) and its
+        /// cancellation answers; for a new customer (no record) the never-null columns of the empty
+        /// table have their defaults. The customer database's password is not kept (empty).
         /// </summary>
         public QueryServiceResponse GetCustomerDetail(int customerID)
         {
             Session();
             DataSet data = Store.Get(Customer, customerID);
+            Store.Join(data.Tables[0], Connection, "ClearinghouseConnectionID", "ClearinghouseConnectionName");
+            data.Tables[0].Columns.Add("DatabasePassword", typeof(string));
             Tables.SetNotNullableDefaults(data.Tables[0]);
             foreach (string list in new[] { "DemographicMarketingSourceTable", "DemographicNumOfEmployeesTable", "DemographicNumOfUsersTable", "DemographicNumOfPhysiciansTable", "DemographicAnnualCompanyRevenueTable" })
                 data.Tables.Add(Store.Copy(list));

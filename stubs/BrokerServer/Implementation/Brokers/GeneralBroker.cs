@@ -115,13 +115,17 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetInsurancePrograms() => CodeList("INSURANCEPROGRAMS");
 
         /// <summary>
-        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code.
+        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code: a list the
+        /// client adds its blank "none" entry to.
         /// </summary>
         public QueryServiceResponse GetAdjustments()
         {
             Session();
-            DataTable adjustments = Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS");
-            adjustments.Columns.Add("Code", typeof(string), "AdjustmentCode");
+            DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
+            adjustments.Columns.Add("Code", typeof(string));
+            foreach (DataRow row in adjustments.Rows)
+                row["Code"] = row["AdjustmentCode"];
+            adjustments.AcceptChanges();
             return Query(adjustments);
         }
 

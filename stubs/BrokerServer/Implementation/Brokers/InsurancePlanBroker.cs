@@ -86,14 +86,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         internal static QueryServiceResponse CompanySummary(SearchCriteria sc, int? practiceID, string reviewCode, string showCode)
         {
             Session();
-            DataTable companies = Store.Copy(Company, null, null, "INSURANCECOMPANIES");
+            DataTable companies = Store.Join(Store.Copy(Company, null, null, "INSURANCECOMPANIES"), "PRACTICE", "CreatedPracticeID", "CreatorPractice=Name");
             return Store.Search(Store.Deletable(companies, Company), sc, Scope(practiceID, reviewCode, showCode), "InsuranceCompanyName", CompanyDomains);
         }
 
         internal static QueryServiceResponse PlanSummary(SearchCriteria sc, int? practiceID, string reviewCode, string showCode)
         {
             Session();
-            DataTable plans = Store.Join(Store.Copy(Plan, null, null, "INSURANCEPLANS"), Company, "InsuranceCompanyID", PlanCompanyColumns);
+            DataTable plans = Store.Join(Store.Join(Store.Copy(Plan, null, null, "INSURANCEPLANS"), Company, "InsuranceCompanyID", PlanCompanyColumns), "PRACTICE", "CreatedPracticeID", "CreatorPractice=Name");
             return Store.Search(Store.Deletable(plans, Plan), sc, Scope(practiceID, reviewCode, showCode), "InsuranceCompanyName, PlanName", PlanDomains);
         }
 

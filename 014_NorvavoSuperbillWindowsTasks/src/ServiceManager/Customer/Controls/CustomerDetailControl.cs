@@ -64,7 +64,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer.Controls
 
             SaveButton saveButton = new SaveButton();
             saveButton.Text = "Save";
-            saveButton.Click += delegate { Raise(Save); };
+            saveButton.Click += Event_Save;
             Button cancelButton = new Button();
             cancelButton.Text = "Cancel";
             cancelButton.Click += Event_Cancel;
@@ -244,6 +244,19 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer.Controls
             {
                 box.Text = Convert.ToString(history[0][column]);
             }
+        }
+
+        /// <summary>
+        /// Ends the edit of the customer's row (a new customer's row joins its table) before the
+        /// task saves it.
+        /// </summary>
+        private void Event_Save(object sender, EventArgs e)
+        {
+            if (_customerDV != null)
+            {
+                ((CurrencyManager)BindingContext[_customerDV]).EndCurrentEdit();
+            }
+            Raise(Save);
         }
 
         private void Event_Cancel(object sender, EventArgs e)

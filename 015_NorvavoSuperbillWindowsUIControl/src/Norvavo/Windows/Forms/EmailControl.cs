@@ -35,6 +35,15 @@ namespace Norvavo.Windows.Forms
             set { _text.Text = value; }
         }
 
+        /// <summary>
+        /// The address in the box: the screens bind and read the control's Text.
+        /// </summary>
+        public override string Text
+        {
+            get { return _text.Text; }
+            set { _text.Text = value; }
+        }
+
         public int MaxLength
         {
             get { return _text.MaxLength; }

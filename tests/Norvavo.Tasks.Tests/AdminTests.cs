@@ -1,0 +1,456 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
+using Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse;
+using Norvavo.Superbill.Windows.Tasks.Admin.Invoicing;
+using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
+using Norvavo.Superbill.Windows.Tasks.Admin.Security;
+using Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts;
+using Norvavo.Windows.Forms;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+
+/// <summary>
+/// The Admin area's screens (codes, security, practices, account management, payers, workers'
+/// compensation offices, clearinghouse reports, invoicing), started through their areas as the
+/// program's menus start them, over the broker stand-in.
+/// </summary>
+public class AdminTests
+{
+    public AdminTests()
+    {
+        Session.SignIn();
+    }
+
+
+    /// <summary>Starts the task; no message box may show while it opens.</summary>
+    public static GenericTaskController Open(Tasks tasks, string name, ParametersObject parameters = null)
+    {
+        GenericTaskController task = null;
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => task = tasks.Start(name, parameters)));
+        Assert.NotNull(task);
+        return task;
+    }
+
+    /// <summary>Presses the button with the text; answers the captions of the message boxes it showed.</summary>
+    public static List<string> Press(Control root, string text, DialogResult answer = DialogResult.OK)
+    {
+        Button button = Ui.Find<Button>(root, text);
+        Assert.True(button != null, "no button " + text);
+        return Messages(answer, () => button.PerformClick());
+    }
+
+    /// <summary>
+    /// Runs the action; each message box or dialog it opens is closed with the answer. Answers
+    /// their captions and texts ("caption: text").
+    /// </summary>
+    public static List<string> Messages(DialogResult answer, Action action)
+    {
+        var shown = new List<string>();
+        using (var timer = new Timer { Interval = 100 })
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    string message = text != null ? (string)text.GetValue(form)
+                        : string.Join(" ", Ui.All<Control>(form).Where(c => c is Label || c is TextBox).Select(c => c.Text));
+                    shown.Add(form.Text + ": " + message);
+                    form.DialogResult = answer;
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+        }
+        return shown;
+    }
+
+    /// <summary>A field of the object (a control of a screen), by its path of field names.</summary>
+    public static T Field<T>(object owner, string path)
+    {
+        object value = owner;
+        foreach (string name in path.Split('.'))
+        {
+            FieldInfo field = null;
+            for (Type type = value.GetType(); field == null && type != null; type = type.BaseType)
+                field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Assert.True(field != null, "no field " + name);
+            value = field.GetValue(value);
+        }
+        return (T)value;
+    }
+
+    /// <summary>Types the text into the field and leaves it, which writes it to the field's data.</summary>
+    public static void Type(Control field, string text)
+    {
+        if (text != null)
+            field.Text = text;
+        foreach (Binding binding in field.DataBindings)
+            binding.WriteValue();
+    }
+
+    /// <summary>Fills the address box's lines and leaves it.</summary>
+    public static void Address(AutoAddressControl address, string street, string city, string state, string zip)
+    {
+        address.AddressStreetLine1 = street;
+        address.AddressCity = city;
+        address.AddressState = state;
+        address.AddressZipCode = zip;
+        Type(address, null);
+    }
+
+    public static DataRowView[] Rows(GenericTaskController browser)
+    {
+        PagingGrid grid = Ui.All<PagingGrid>(browser.Control).First();
+        Ui.WaitFor(() => grid.DataSource is DataView || grid.DataSource is DataTable && ((DataTable)grid.DataSource).TableName.Length > 0);
+        DataView rows = grid.DataSource as DataView ?? ((DataTable)grid.DataSource).DefaultView;
+        return rows.Cast<DataRowView>().ToArray();
+    }
+
+    /// <summary>Searches the browser as a user does (topic and text, Find Now) and selects the first row found.</summary>
+    public static DataRowView Select(GenericTaskController browser, string topic, string text, string column)
+    {
+        AdvancedBrowserControl screen = (AdvancedBrowserControl)browser.Control;
+        Rows(browser);
+        screen.FindControl.Set(topic, text);
+        Ui.Find<Button>(screen.FindControl, "&Find Now").PerformClick();
+        Ui.WaitFor(() => Rows(browser).Length > 0 && Rows(browser).All(r => r[column].ToString().Contains(text)));
+        screen.Grid.SelectedIndex = 0;
+        return Rows(browser)[0];
+    }
+
+    /// <summary>
+    /// The area in a section whose setup gives the tasks these behaviours (the program's
+    /// application setup: task elements with behaviour parameters).
+    /// </summary>
+    public static GenericAreaController WithSetup(GenericAreaController area, string tasks)
+    {
+        var setup = new XmlDocument();
+        setup.LoadXml("<section>" + tasks + "</section>");
+        area.Section = new GenericSectionController(setup.DocumentElement);
+        return area;
+    }
+
+    /// <summary>The address the task's web page opens.</summary>
+    public static string PageAddress(GenericTaskController task)
+    {
+        return Field<string>(Field<object>(task, "_detail"), "_url");
+    }
+
+    public static GenericTaskController Current(Tasks tasks)
+    {
+        return tasks.Manager.CurrentTask.Task;
+    }
+
+    [Fact]
+    public void Procedures()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Procedure Browser");
+            Assert.Equal("Find Procedure", browser.Title);
+            Select(browser, "ProcedureCode", "99213", "ProcedureCode");
+            Assert.Empty(Press(browser.Control, "Open..."));
+
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("Edit Procedure", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general.LocalNameText"), "Office visit, level 3");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Office visit, level 3", BrokerFactory.GetProcedureBroker().GetProcedureDetail(1).Data.Tables["PROCEDURE"].Rows[0]["Description"]);
+
+            Assert.Empty(Press(browser.Control, "New..."));
+            detail = Current(tasks);
+            Assert.Equal("New Procedure", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general.ProcedureCodeText"), "97110");
+            Type(Field<TextBox>(detail.Control, "_general.ProcedureCodeCPTTextBox"), "97110");
+            Type(Field<TextBox>(detail.Control, "_general.OfficialNameText"), "Therapeutic exercises");
+            Type(Field<TextBox>(detail.Control, "_general.DefaultUnitText"), "2");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            DataRow stored = Select(browser, "ProcedureCode", "97110", "ProcedureCode").Row;
+            Assert.Equal("Therapeutic exercises", stored["ProcedureName"]);
+            Assert.True((int)stored["ProcedureCodeDictionaryID"] > 5);
+        }
+    }
+
+    [Fact]
+    public void Diagnoses()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Diagnosis Browser");
+            Select(browser, "DiagnosisCode", "J06.9", "DiagnosisCode");
+            Assert.Empty(Press(browser.Control, "Open..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("Edit ICD-10 Diagnosis", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general._localNameBox"), "Common cold");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Common cold", BrokerFactory.GetDiagnosisBroker().GetICD10DiagnosisDetail(3).Data.Tables[0].Rows[0]["Description"]);
+
+            Assert.Empty(Press(browser.Control, "New..."));
+            detail = Current(tasks);
+            Assert.Equal("New ICD-10 Diagnosis", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general._codeBox"), "M54.5");
+            Type(Field<TextBox>(detail.Control, "_general._officialNameBox"), "Low back pain");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Low back pain", Select(browser, "DiagnosisCode", "M54.5", "DiagnosisCode")["DiagnosisName"]);
+        }
+    }
+
+    [Fact]
+    public void Modifiers()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Modifier Browser");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("New Procedure Modifier", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_codeBox"), "50");
+            Type(Field<TextBox>(detail.Control, "_nameBox"), "Bilateral procedure");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+
+            Select(browser, "All", "Bilateral", "ModifierName");
+            Assert.Empty(Press(browser.Control, "Open..."));
+            detail = Current(tasks);
+            Assert.Equal("Edit Procedure Modifier", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_nameBox"), "Bilateral procedure, same session");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.Equal("Bilateral procedure, same session", BrokerFactory.GetMedicalCodeBroker().GetProcedureModifierDetail("50").Data.Tables[0].Rows[0]["ModifierName"]);
+        }
+    }
+
+    [Fact]
+    public void Adjustments()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Adjustment Browser");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("New Adjustment", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general.AdjustmentCode"), "WRITEOFF");
+            Type(Field<TextBox>(detail.Control, "_general.Description"), "Small balance write-off");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+
+            Select(browser, "AdjustmentCode", "WRITEOFF", "AdjustmentCode");
+            Assert.Single(Press(browser.Control, "Delete", DialogResult.Yes));
+            Assert.Equal(0, BrokerFactory.GetMedicalCodeBroker().GetAdjustmentSummary(new SearchCriteria { QueryDomain = "AdjustmentCode", Query = "WRITEOFF", MaxRecords = 20 }).Data.Tables[0].Rows.Count);
+        }
+    }
+
+    [Fact]
+    public void ProcedureCategories()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Procedure Code Category Browser Task");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("New Procedure Category", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_nameBox"), "Physical therapy");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            DataRow category = Select(browser, "ProcedureCodeCategoryName", "Physical therapy", "ProcedureCodeCategoryName").Row;
+
+            // A procedure takes the category from the category selector.
+            GenericTaskController procedure = Open(tasks, "Procedure Detail", new SimpleDetailParameters(2, true));
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Field<Button>(procedure.Control, "_general._selectProcedureCategory").PerformClick()));
+            GenericTaskController selector = Current(tasks);
+            Assert.IsType<ProcedureCodeCategorySelectorTask>(selector);
+            Select(selector, "ProcedureCodeCategoryName", "Physical therapy", "ProcedureCodeCategoryName");
+            Assert.Empty(Press(selector.Control, "OK"));
+            Assert.Empty(Press(procedure.Control, "Save"));
+            Assert.Equal(category["ProcedureCodeCategoryID"], BrokerFactory.GetProcedureBroker().GetProcedureDetail(2).Data.Tables["PROCEDURE"].Rows[0]["ProcedureCodeCategoryID"]);
+        }
+    }
+
+    [Fact]
+    public void UserRoles()
+    {
+        using (var tasks = new Tasks(new SecurityArea()))
+        {
+            GenericTaskController browser = Open(tasks, "User Role Browser Task");
+            Assert.Contains(Rows(browser), r => (string)r["UserRoleName"] == "Biller");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("New User Role", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general.UserRoleName"), "Office assistant");
+            Type(Field<TextBox>(detail.Control, "_general.Description"), "Files documents and answers the phone");
+            ComboBox dashboard = Field<ComboBox>(detail.Control, "_general.DashboardTypeList");
+            dashboard.SelectedValue = 1;
+            Type(dashboard, null);
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+
+            DataRow role = Select(browser, "UserRoleName", "Office assistant", "UserRoleName").Row;
+            Assert.Equal(1, role["DashboardTypeID"]);
+            Assert.Equal(1, role["CustomerID"]);
+        }
+    }
+
+    [Fact]
+    public void SecurityPolicy()
+    {
+        var area = WithSetup(new SecurityArea(), "<task name='Security Policy Options'><parameter type='behavior' name='application'>Norvavo</parameter></task>");
+        using (var tasks = new Tasks(area))
+        {
+            GenericTaskController options = Open(tasks, "Security Policy Options");
+            NumericUpDown days = Field<NumericUpDown>(options.Control, "_general.PasswordExpirationDays");
+            Assert.Equal(90, days.Value);
+            days.Value = 120;
+            Type(days, days.Text);
+            Assert.Empty(Press(options.Control, "Save"));
+            Assert.True(options.IsClosed);
+            Assert.Equal(120, BrokerFactory.GetAuthenticationBroker().GetSecuritySettings().Data.Tables["SECURITYSETTING"].Rows[0]["PasswordExpirationDays"]);
+        }
+    }
+
+    [Fact]
+    public void UserAccountPages()
+    {
+        using (var tasks = new Tasks(new SecurityArea()))
+        {
+            GenericTaskController accounts = Open(tasks, "user-account-ehr", new GeneralParameters());
+            Assert.Equal("User Accounts", accounts.Title);
+            Assert.Contains("redirectTo=/admin-ui/#/user-accounts", PageAddress(accounts));
+            GenericTaskController twoFactor = Open(tasks, "Two Factor Authentication");
+            Assert.Contains("redirectTo=/admin-ui/#/two-factor-authentication", PageAddress(twoFactor));
+        }
+    }
+
+    [Fact]
+    public void WorkersCompensationOffices()
+    {
+        using (var tasks = new Tasks(new WorkersCompContactArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Workers Comp Contact Browser");
+            Assert.Contains(Rows(browser), r => (string)r["OfficeName"] == "Illinois Workers' Compensation Commission");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("New Workers' Compensation Office", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_workersCompView.OfficeName"), "Springfield Claims Office");
+            Address(Field<AutoAddressControl>(detail.Control, "_workersCompView.Address"), "300 Capitol Avenue", "Springfield", "IL", "62701");
+            Type(Field<TextBox>(detail.Control, "_workersCompView.Phone"), "(217) 555-0140");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+
+            DataRow office = Select(browser, "OfficeName", "Springfield Claims", "OfficeName").Row;
+            Assert.Equal("2175550140", office["WorkPhone"]);
+            Assert.Equal("62701", office["ZipCode"]);
+            Assert.Single(Press(browser.Control, "Delete", DialogResult.Yes));
+            Assert.DoesNotContain(Rows(browser), r => (string)r["OfficeName"] == "Springfield Claims Office");
+        }
+    }
+
+    [Fact]
+    public void ClearinghouseReports()
+    {
+        using (var tasks = new Tasks(new ClearinghouseArea(Norvavo.Superbill.Windows.Tasks.Controllers.BaseTaskController.NO_PRACTICE_SET)))
+        {
+            GenericTaskController browser = Open(tasks, "Company Clearinghouse Report Browser");
+            Assert.Equal("Find Clearinghouse Report", browser.Title);
+            DataRowView report = Rows(browser).First(r => (string)r["ResponseTypeName"] == "Electronic Remittance");
+            Assert.Equal("Lakeside Family Practice", report["PracticeName"]);
+            // Bulk review is a feature switch that is off: only View is offered.
+            Assert.False(Ui.Find<Button>(browser.Control, "Mark as Reviewed").Visible);
+            ((AdvancedBrowserControl)browser.Control).Grid.SelectedIndex = Array.IndexOf(Rows(browser), report);
+            Assert.Empty(Press(browser.Control, "View"));
+            Assert.Equal("ClearinghouseReportDetailTask", Current(tasks).GetType().Name);
+        }
+    }
+
+    [Fact]
+    public void InvoiceHistory()
+    {
+        var invoices = new InvoiceHistoryTask(Session.PracticeId);
+        Assert.Equal("Invoice History", invoices.Title);
+        Assert.Contains("redirectTo=/invoice-history-ui/", PageAddress(invoices));
+        Assert.Equal("PDF Files|*.pdf", Field<object>(invoices, "_detail").GetType().GetProperty("Browser").GetValue(Field<object>(invoices, "_detail")).GetType().GetProperty("SaveDownloadFileFilter").GetValue(Field<object>(invoices, "_detail").GetType().GetProperty("Browser").GetValue(Field<object>(invoices, "_detail"))));
+    }
+
+    /// <summary>A payer record (INSURANCECOMPANY or INSURANCEPLAN) shared by every practice, made through the broker.</summary>
+    private static int NewPayer(bool plan, string name, Action<DataRow> fill = null)
+    {
+        IInsurancePlanBroker broker = BrokerFactory.GetInsurancePlanBroker();
+        DataSet data = (plan ? broker.CreateInsurancePlanDetail() : broker.CreateInsuranceCompanyDetail()).BlankData;
+        DataRow row = data.Tables[0].NewRow();
+        row[plan ? "PlanName" : "InsuranceCompanyName"] = name;
+        row["ReviewCode"] = "R";
+        row["AddressLine1"] = "400 Commerce Drive";
+        row["City"] = "Peoria";
+        row["State"] = "IL";
+        row["ZipCode"] = "61602";
+        if (fill != null)
+            fill(row);
+        data.Tables[0].Rows.Add(row);
+        UpdateServiceResponse saved = plan ? broker.UpdateInsurancePlanDetail(data) : broker.UpdateInsuranceCompanyDetail(data);
+        Assert.True(saved.Success, saved.ViolationMessage);
+        return saved.GeneratedID;
+    }
+
+    /// <summary>Picks the rows found for the text into the merge selection and presses Merge.</summary>
+    private static GenericTaskController Merge(Tasks tasks, GenericTaskController browser, string topic, string text, string column)
+    {
+        AdvancedBrowserControl screen = (AdvancedBrowserControl)browser.Control;
+        int found = Rows(browser).Length;
+        Select(browser, topic, text, column);
+        for (int i = 0; i < Rows(browser).Length; i++)
+        {
+            screen.Grid.SelectedIndex = i;
+            Assert.Empty(Press(browser.Control, "Add to Selection"));
+        }
+        Assert.Empty(Press(browser.Control, "Merge"));
+        return Current(tasks);
+    }
+
+    [Fact]
+    public void MergeInsuranceCompanies()
+    {
+        int kept = NewPayer(false, "Riverbend Health Plan", r => r["EClaimsAccepts"] = false);
+        int merged = NewPayer(false, "Riverbend Health Plan Inc", r => r["EClaimsAccepts"] = false);
+        int plan = NewPayer(true, "Riverbend Gold", r => r["InsuranceCompanyID"] = merged);
+        using (var tasks = new Tasks(new PayersArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Insurance Company Merge Browser Admin");
+            GenericTaskController detail = Merge(tasks, browser, "Name", "Riverbend Health", "InsuranceCompanyName");
+            Assert.Equal("Merge Insurance Company Details", detail.Title);
+            Assert.Equal(kept, Rows(detail)[0]["InsuranceCompanyID"]);
+            Assert.Empty(Press(detail.Control, "OK"));
+            Assert.True(detail.IsClosed);
+        }
+        Assert.False(BrokerFactory.GetInsurancePlanBroker().GetInsuranceCompanyDetail(merged, Session.PracticeId).Success);
+        Assert.Equal(kept, BrokerFactory.GetInsurancePlanBroker().GetInsurancePlanDetail(plan).Data.Tables[0].Rows[0]["InsuranceCompanyID"]);
+    }
+
+    [Fact]
+    public void MergeInsurancePlans()
+    {
+        int kept = NewPayer(true, "Lakeview Silver", r => r["InsuranceCompanyID"] = 1);
+        int merged = NewPayer(true, "Lakeview Silver PPO", r => r["InsuranceCompanyID"] = 1);
+        using (var tasks = new Tasks(new PayersArea()))
+        {
+            GenericTaskController browser = Open(tasks, "Insurance Plan Merge Browser Admin");
+            GenericTaskController detail = Merge(tasks, browser, "PlanName", "Lakeview Silver", "PlanName");
+            Assert.Empty(Press(detail.Control, "OK"));
+            Assert.True(detail.IsClosed);
+        }
+        Assert.False(BrokerFactory.GetInsurancePlanBroker().GetInsurancePlanDetail(merged).Success);
+        Assert.True(BrokerFactory.GetInsurancePlanBroker().GetInsurancePlanDetail(kept).Success);
+    }
+}
