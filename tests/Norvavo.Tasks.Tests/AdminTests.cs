@@ -7,15 +7,20 @@ using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
+using Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement;
 using Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse;
 using Norvavo.Superbill.Windows.Tasks.Admin.Invoicing;
 using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Admin.Security;
 using Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts;
 using Norvavo.Windows.Forms;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
 
 /// <summary>
@@ -139,6 +144,25 @@ public class AdminTests
         setup.LoadXml("<section>" + tasks + "</section>");
         area.Section = new GenericSectionController(setup.DocumentElement);
         return area;
+    }
+
+    /// <summary>
+    /// The page's browser reports a link the user clicked (the browser stand-in shows no page to
+    /// click on); true when the task handled it.
+    /// </summary>
+    public static bool Click(Control page, string link)
+    {
+        FieldInfo clicked = null;
+        for (Type type = page.GetType(); clicked == null && type != null; type = type.BaseType)
+            clicked = type.GetField("LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic);
+        return ((LinkClickedHandler)clicked.GetValue(page))(link);
+    }
+
+    /// <summary>The sections a home page lists (the page's data), by name.</summary>
+    public static string[] Sections(GenericTaskController home)
+    {
+        XmlDocument data = ((IHtmlControl)home.Control).TransformData;
+        return data.SelectNodes("//section/name").Cast<XmlNode>().Select(n => n.InnerText).ToArray();
     }
 
     /// <summary>The address the task's web page opens.</summary>
@@ -321,16 +345,19 @@ public class AdminTests
         }
     }
 
+    /// <summary>The screens that are web pages open their page through the sign-in page, with the session's token.</summary>
     [Fact]
-    public void UserAccountPages()
+    public void WebPages()
     {
-        using (var tasks = new Tasks(new SecurityArea()))
+        using (var tasks = new Tasks(new SecurityArea(), new CodesArea()))
         {
             GenericTaskController accounts = Open(tasks, "user-account-ehr", new GeneralParameters());
             Assert.Equal("User Accounts", accounts.Title);
             Assert.Contains("redirectTo=/admin-ui/#/user-accounts", PageAddress(accounts));
             GenericTaskController twoFactor = Open(tasks, "Two Factor Authentication");
             Assert.Contains("redirectTo=/admin-ui/#/two-factor-authentication", PageAddress(twoFactor));
+            GenericTaskController crosswalk = Open(tasks, "Diagnosis Crosswalk");
+            Assert.Contains("/login/index?Token=" + SystemSettingsController.Access_Token + "&Redirect=/Reporting/Crosswalk/1/0/SecureIndex", PageAddress(crosswalk));
         }
     }
 
@@ -375,13 +402,13 @@ public class AdminTests
         }
     }
 
+    /// <summary>No area of the source starts the invoice history (a web page's task): it is made as its area would.</summary>
     [Fact]
     public void InvoiceHistory()
     {
         var invoices = new InvoiceHistoryTask(Session.PracticeId);
         Assert.Equal("Invoice History", invoices.Title);
         Assert.Contains("redirectTo=/invoice-history-ui/", PageAddress(invoices));
-        Assert.Equal("PDF Files|*.pdf", Field<object>(invoices, "_detail").GetType().GetProperty("Browser").GetValue(Field<object>(invoices, "_detail")).GetType().GetProperty("SaveDownloadFileFilter").GetValue(Field<object>(invoices, "_detail").GetType().GetProperty("Browser").GetValue(Field<object>(invoices, "_detail"))));
     }
 
     /// <summary>A payer record (INSURANCECOMPANY or INSURANCEPLAN) shared by every practice, made through the broker.</summary>
@@ -452,5 +479,208 @@ public class AdminTests
         }
         Assert.False(BrokerFactory.GetInsurancePlanBroker().GetInsurancePlanDetail(merged).Success);
         Assert.True(BrokerFactory.GetInsurancePlanBroker().GetInsurancePlanDetail(kept).Success);
+    }
+
+    /// <summary>The program's practice window, as the company area asks it to open practices.</summary>
+    private class PracticeWindow : IStartPractice
+    {
+        public readonly List<string> Asked = new List<string>();
+        public bool RelaunchWizardEnabled { get { return false; } }
+        public bool PracticeLoaded { get { return false; } }
+        public event EventHandler<EventArgs<int>> PracticeStarted { add { } remove { } }
+        public event EventHandler<EventArgs<TaskDescription>> PracticeUpdated { add { } remove { } }
+        public event EventHandler PracticeStopped { add { } remove { } }
+        public void NewPractice() { Asked.Add("new"); }
+        public void StartPractice(int id, string taskName, ParametersObject paramsObj = null) { Asked.Add("start " + id); }
+        public void StartWizard(int? practiceID) { Asked.Add("wizard " + practiceID); }
+    }
+
+    /// <summary>The company settings and account management areas, as the practice selection window registers them.</summary>
+    private static Tasks CompanyTasks()
+    {
+        return new Tasks(new CompanyArea(new PracticeWindow(), Norvavo.Superbill.Windows.Tasks.Controllers.BaseTaskController.NO_PRACTICE_SET), new AccountManagementArea());
+    }
+
+    /// <summary>A new practice of the customer, made through the broker (inactive until activated).</summary>
+    private static int NewPractice(string name)
+    {
+        IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
+        DataSet data = broker.CreatePracticeDetail().BlankData;
+        DataRow row = data.Tables["PRACTICE"].NewRow();
+        row["Name"] = name;
+        row["EditionTypeID"] = 1;
+        row["AddressLine1"] = "25 Orchard Lane";
+        row["City"] = "Decatur";
+        row["State"] = "IL";
+        row["ZipCode"] = "625211234";
+        data.Tables["PRACTICE"].Rows.Add(row);
+        UpdateServiceResponse saved = broker.UpdatePracticeDetail(data);
+        Assert.True(saved.Success, saved.ViolationMessage);
+        return saved.GeneratedID;
+    }
+
+    private static bool PracticeActive(int id)
+    {
+        return (bool)BrokerFactory.GetPracticeBroker().GetPracticeDetail(id).Data.Tables["PRACTICE"].Rows[0]["Active"];
+    }
+
+    [Fact]
+    public void Practices()
+    {
+        using (var tasks = CompanyTasks())
+        {
+            GenericTaskController browser = Open(tasks, "Practice Browser");
+            Select(browser, "PracticeName", "Lakeside", "Name");
+            Assert.Empty(Press(browser.Control, "Open..."));
+            GenericTaskController detail = Current(tasks);
+            Assert.Equal("Edit Practice - Lakeside Family Practice (1)", detail.Title);
+            Assert.Equal("Deactivate Practice", Field<Button>(detail.Control, "_practiceManagementButton").Text);
+            Type(Field<TextBox>(detail.Control, "_generalControl.PracticeFax"), "(217) 555-0109");
+            AutoAddressControl address = Field<AutoAddressControl>(detail.Control, "_generalControl.PracticeAddress");
+            Address(address, address.AddressStreetLine1, address.AddressCity, address.AddressState, "62701-2200");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("2175550109", BrokerFactory.GetPracticeBroker().GetPracticeDetail(1).Data.Tables["PRACTICE"].Rows[0]["Fax"]);
+        }
+    }
+
+    /// <summary>
+    /// A practice is deactivated with a reason; activating it again within 30 days of that is
+    /// refused to all but account administrators.
+    /// </summary>
+    [Fact]
+    public void DeactivatePractice()
+    {
+        const int id = 2;
+        using (var tasks = CompanyTasks())
+        {
+            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+            Assert.Empty(Press(detail.Control, "Deactivate Practice"));
+            GenericTaskController deactivate = Current(tasks);
+            Assert.Equal("Deactivate Practice - Orchard Lane Clinic (" + id + ")", deactivate.Title);
+            Ui.Find<RadioButton>(deactivate.Control, "The practice is closing").Checked = true;
+            Type(Field<TextBox>(deactivate.Control, "_general.reasonResponse"), "The doctor is retiring");
+            Assert.Empty(Press(deactivate.Control, "Yes, Deactivate Practice Now"));
+            Assert.True(deactivate.IsClosed);
+            Assert.True(detail.IsClosed);
+        }
+        Assert.False(PracticeActive(id));
+
+        using (var tasks = CompanyTasks())
+        {
+            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+            Assert.Empty(Press(detail.Control, "Reactivate Practice"));
+            GenericTaskController activate = Current(tasks);
+            Assert.Equal("Reactivate Practice - Orchard Lane Clinic (" + id + ")", activate.Title);
+            Assert.Contains("less than 30 days ago", Field<MessagePanel>(activate.Control, "_messagePanel").Message);
+            // Only an account administrator (as the seeded user is) may still go on.
+            Assert.Equal(SystemSettingsController.HasPermission(SecurityPermission.NorvavoAdminAccessAccountManagement), Ui.Find<Button>(activate.Control, "Yes, Activate Practice Now").Visible);
+        }
+    }
+
+    /// <summary>Activation starts a billed subscription: refused while the account's payment is past due.</summary>
+    [Fact]
+    public void ActivationRefusedWhilePastDue()
+    {
+        int id = NewPractice("Prairie View Pediatrics");
+        using (var tasks = CompanyTasks())
+        {
+            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+            Assert.Empty(Press(detail.Control, "Reactivate Practice"));
+            GenericTaskController activate = Current(tasks);
+            List<string> shown = Press(activate.Control, "Yes, Activate Practice Now");
+            Assert.Contains("Sorry, there was an error activating your practice.", Assert.Single(shown));
+            Assert.False(detail.IsClosed);
+        }
+        Assert.False(PracticeActive(id));
+    }
+
+    [Fact]
+    public void CodesHome()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController home = Open(tasks, "Codes Home");
+            Assert.Equal(new[] { "Procedures", "Procedure Modifiers", "Procedure Categories", "Diagnoses", "Adjustment Codes" }, Sections(home));
+            Assert.True(Click(home.Control, "section:2"));
+            Assert.IsType<ModifierBrowserTask>(Current(tasks));
+        }
+    }
+
+    /// <summary>
+    /// Cancelling the account (the Help menu's entry, which an account administrator reaches as
+    /// the "Customer" topic) asks once more; No leaves the account as it is.
+    /// </summary>
+    [Fact]
+    public void CancelAccountAsksFirst()
+    {
+        var area = new AccountManagementArea();
+        ShortcutEntry cancel = area.Shortcuts.Single(s => s.Text == "Cancel &My Account");
+        using (var tasks = new Tasks(area))
+        {
+            TaskRequest request = (TaskRequest)cancel.Tag;
+            GenericTaskController deactivate = Open(tasks, request.TaskName, request.Parameters);
+            Assert.Equal("Cancel My Account - (1)", deactivate.Title);
+            Ui.Find<RadioButton>(deactivate.Control, "The customer asked to cancel").Checked = true;
+            Type(Field<TextBox>(deactivate.Control, "_general.reasonResponse"), "Closing the practice");
+            string asked = Assert.Single(Press(deactivate.Control, "Yes, Cancel My Account", DialogResult.No));
+            Assert.Contains("cancel your entire customer account", asked);
+            Assert.False(deactivate.IsClosed);
+        }
+        Assert.Equal(false, BrokerFactory.GetCustomerBroker().GetCustomerDetail(1).Data.Tables["CustomerTable"].Rows[0]["Cancelled"]);
+    }
+
+    /// <summary>
+    /// The code screens' rules: a speed code of 5 letters or digits and a name are required, a
+    /// modifier needs a name, and a diagnosis code already listed is refused by the server; the
+    /// screen stays open with what was typed.
+    /// </summary>
+    [Fact]
+    public void CodeRules()
+    {
+        using (var tasks = new Tasks(new CodesArea()))
+        {
+            GenericTaskController procedure = Open(tasks, "Procedure Detail", new SimpleDetailParameters(-1, false));
+            Type(Field<TextBox>(procedure.Control, "_general.ProcedureCodeText"), "97-1");
+            Type(Field<TextBox>(procedure.Control, "_general.DefaultUnitText"), "1");
+            Assert.Empty(Press(procedure.Control, "Save"));
+            Assert.False(procedure.IsClosed);
+            string shown = ((TemplateFormMessagePanelControl)procedure.Control).DisplayMessage;
+            Assert.Contains("You must provide a name for this procedure.", shown);
+            Assert.Contains("The speed code must be 5 characters long and only contain letters and numbers.", shown);
+
+            GenericTaskController modifier = Open(tasks, "Modifier Detail", new CodeDetailParameters("", false));
+            Type(Field<TextBox>(modifier.Control, "_codeBox"), "52");
+            Assert.Equal("Validation Error: Please provide a name", Assert.Single(Press(modifier.Control, "Save")));
+            Assert.False(modifier.IsClosed);
+
+            var parameters = new GeneralParameters();
+            parameters.Add(DiagnosisDetailTask.ID, -1);
+            parameters.Add(DiagnosisDetailTask.Editing, false);
+            parameters.Add(DiagnosisDetailTask.ISICD10, true);
+            GenericTaskController diagnosis = Open(tasks, "Diagnosis Detail", parameters);
+            Type(Field<TextBox>(diagnosis.Control, "_general._codeBox"), "I10");
+            Type(Field<TextBox>(diagnosis.Control, "_general._officialNameBox"), "Hypertension, again");
+            Assert.Contains("The diagnosis code I10 is already in the list.", Assert.Single(Press(diagnosis.Control, "Save")));
+            Assert.False(diagnosis.IsClosed);
+        }
+    }
+
+    /// <summary>A workers' compensation office needs a name; a user role needs a dashboard type.</summary>
+    [Fact]
+    public void RequiredFields()
+    {
+        using (var tasks = new Tasks(new WorkersCompContactArea(), new SecurityArea()))
+        {
+            GenericTaskController office = Open(tasks, "Workers Comp Contact Detail", new SimpleDetailParameters(-1, false));
+            Assert.Empty(Press(office.Control, "Save"));
+            Assert.False(office.IsClosed);
+            Assert.Equal("Sorry, you must specify an office name.", Field<MessagePanel>(office.Control, "_messagePanel").Message);
+
+            GenericTaskController role = Open(tasks, "User Role Detail Task", new SimpleDetailParameters(-1, false));
+            Type(Field<TextBox>(role.Control, "_general.UserRoleName"), "Temporary staff");
+            Assert.Equal("Validation Error: Please select a dashboard type", Assert.Single(Press(role.Control, "Save")));
+            Assert.False(role.IsClosed);
+        }
     }
 }

@@ -124,4 +124,45 @@ public class ServiceManagerTests
             Assert.Equal(clearinghouse.SelectedValue, payer["ClearinghouseID"]);
         }
     }
+
+    [Fact]
+    public void ClearinghouseHome()
+    {
+        using (var tasks = new Tasks(new ClearinghouseArea()))
+        {
+            GenericTaskController home = Open(tasks, "Clearinghouse Home Task");
+            Assert.Equal(new[] { "Electronic Payer Connections", "Clearinghouse Connections" }, Sections(home));
+            Assert.True(Click(home.Control, "section:2"));
+            Assert.IsType<ClearinghouseConnectionBrowserTask>(Current(tasks));
+        }
+    }
+
+    /// <summary>
+    /// A new customer needs a company name, a type and a contact e-mail address; a clearinghouse
+    /// connection needs its submitter and receiver. Nothing is stored until they are given.
+    /// </summary>
+    [Fact]
+    public void RequiredFields()
+    {
+        using (var tasks = new Tasks(new CustomerArea(), new ClearinghouseArea()))
+        {
+            int customers = BrokerFactory.GetCustomerBroker().GetCustomerSummary(new SearchCriteria { MaxRecords = 100 }).Data.Tables[0].Rows.Count;
+            GenericTaskController customer = Open(tasks, "Customer Detail", new SimpleDetailParameters(-1, false));
+            Type(Field<TextBox>(customer.Control, "_general.CustomerName"), "Riverside Therapy");
+            Type(Field<EmailControl>(customer.Control, "_general.ContactEmail"), "front desk at riverside");
+            Assert.Empty(Press(customer.Control, "Save"));
+            Assert.False(customer.IsClosed);
+            Assert.Equal("Customer Type needs to be selected on Account tab.\nContact email address needs to be filled out on the General tab, in the format xxx@yyy.zzz.\n",
+                Field<Label>(customer.Control, "_message").Text);
+            Assert.Equal(customers, BrokerFactory.GetCustomerBroker().GetCustomerSummary(new SearchCriteria { MaxRecords = 100 }).Data.Tables[0].Rows.Count);
+
+            GenericTaskController connection = Open(tasks, "Clearinghouse Connection Detail", new SimpleDetailParameters(-1, false));
+            Type(Field<TextBox>(connection.Control, "_general.ClearinghouseConnectionName"), "Valley EDI");
+            string shown = Assert.Single(Press(connection.Control, "Save"));
+            Assert.Contains("Submitter Name needs to be filled out.", shown);
+            Assert.Contains("Receiver ETIN needs to be filled out.", shown);
+            Assert.DoesNotContain("Clearinghouse Connection Name", shown);
+            Assert.False(connection.IsClosed);
+        }
+    }
 }

@@ -117,7 +117,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// Saves the practice; a new one belongs to the signed-in customer and gets a guid.
+        /// Saves the practice; a new one belongs to the signed-in customer and gets a guid. Whether
+        /// a practice is active is account management's (a billed subscription): a new practice is
+        /// saved inactive and a saved one keeps its state.
         /// </summary>
         public UpdateServiceResponse UpdatePracticeDetail(DataSet data)
         {
@@ -129,7 +131,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 row["CreatedUserID"] = session.UserId;
                 if (row["PracticeGuid"] == DBNull.Value || (Guid)row["PracticeGuid"] == Guid.Empty)
                     row["PracticeGuid"] = Guid.NewGuid();
+                row["Active"] = false;
             }
+            foreach (DataRow row in practice == null ? new DataRow[0] : practice.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Modified))
+                row["Active"] = Store.Value(Practice, row["PracticeID", DataRowVersion.Original], "Active") ?? false;
             return new UpdateServiceResponse(Store.Save(data, Practice));
         }
 
