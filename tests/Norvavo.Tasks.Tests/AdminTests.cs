@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
 using Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement;
 using Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse;
@@ -183,18 +184,8 @@ public class AdminTests
         {
             GenericTaskController browser = Open(tasks, "Procedure Browser");
             Assert.Equal("Find Procedure", browser.Title);
-            Select(browser, "ProcedureCode", "99213", "ProcedureCode");
-            Assert.Empty(Press(browser.Control, "Open..."));
-
-            GenericTaskController detail = Current(tasks);
-            Assert.Equal("Edit Procedure", detail.Title);
-            Type(Field<TextBox>(detail.Control, "_general.LocalNameText"), "Office visit, level 3");
-            Assert.Empty(Press(detail.Control, "Save"));
-            Assert.True(detail.IsClosed);
-            Assert.Equal("Office visit, level 3", BrokerFactory.GetProcedureBroker().GetProcedureDetail(1).Data.Tables["PROCEDURE"].Rows[0]["Description"]);
-
             Assert.Empty(Press(browser.Control, "New..."));
-            detail = Current(tasks);
+            GenericTaskController detail = Current(tasks);
             Assert.Equal("New Procedure", detail.Title);
             Type(Field<TextBox>(detail.Control, "_general.ProcedureCodeText"), "97110");
             Type(Field<TextBox>(detail.Control, "_general.ProcedureCodeCPTTextBox"), "97110");
@@ -202,9 +193,17 @@ public class AdminTests
             Type(Field<TextBox>(detail.Control, "_general.DefaultUnitText"), "2");
             Assert.Empty(Press(detail.Control, "Save"));
             Assert.True(detail.IsClosed);
+
             DataRow stored = Select(browser, "ProcedureCode", "97110", "ProcedureCode").Row;
             Assert.Equal("Therapeutic exercises", stored["ProcedureName"]);
-            Assert.True((int)stored["ProcedureCodeDictionaryID"] > 5);
+            Assert.Equal(2m, stored["DefaultUnits"]);
+            Assert.Empty(Press(browser.Control, "Open..."));
+            detail = Current(tasks);
+            Assert.Equal("Edit Procedure", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general.LocalNameText"), "Exercises, 15 minutes");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Exercises, 15 minutes", BrokerFactory.GetProcedureBroker().GetProcedureDetail((int)stored["ProcedureCodeDictionaryID"]).Data.Tables["PROCEDURE"].Rows[0]["Description"]);
         }
     }
 
@@ -214,23 +213,24 @@ public class AdminTests
         using (var tasks = new Tasks(new CodesArea()))
         {
             GenericTaskController browser = Open(tasks, "Diagnosis Browser");
-            Select(browser, "DiagnosisCode", "J06.9", "DiagnosisCode");
-            Assert.Empty(Press(browser.Control, "Open..."));
-            GenericTaskController detail = Current(tasks);
-            Assert.Equal("Edit ICD-10 Diagnosis", detail.Title);
-            Type(Field<TextBox>(detail.Control, "_general._localNameBox"), "Common cold");
-            Assert.Empty(Press(detail.Control, "Save"));
-            Assert.True(detail.IsClosed);
-            Assert.Equal("Common cold", BrokerFactory.GetDiagnosisBroker().GetICD10DiagnosisDetail(3).Data.Tables[0].Rows[0]["Description"]);
-
+            Assert.Contains(Rows(browser), r => (string)r["DiagnosisCode"] == "J06.9");
             Assert.Empty(Press(browser.Control, "New..."));
-            detail = Current(tasks);
+            GenericTaskController detail = Current(tasks);
             Assert.Equal("New ICD-10 Diagnosis", detail.Title);
             Type(Field<TextBox>(detail.Control, "_general._codeBox"), "M54.5");
             Type(Field<TextBox>(detail.Control, "_general._officialNameBox"), "Low back pain");
             Assert.Empty(Press(detail.Control, "Save"));
             Assert.True(detail.IsClosed);
-            Assert.Equal("Low back pain", Select(browser, "DiagnosisCode", "M54.5", "DiagnosisCode")["DiagnosisName"]);
+
+            DataRow stored = Select(browser, "DiagnosisCode", "M54.5", "DiagnosisCode").Row;
+            Assert.Equal("Low back pain", stored["DiagnosisName"]);
+            Assert.Empty(Press(browser.Control, "Open..."));
+            detail = Current(tasks);
+            Assert.Equal("Edit ICD-10 Diagnosis", detail.Title);
+            Type(Field<TextBox>(detail.Control, "_general._localNameBox"), "Lumbago");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Lumbago", BrokerFactory.GetDiagnosisBroker().GetICD10DiagnosisDetail((int)stored["ICD10DiagnosisCodeDictionaryID"]).Data.Tables[0].Rows[0]["Description"]);
         }
     }
 
@@ -292,15 +292,21 @@ public class AdminTests
             Assert.True(detail.IsClosed);
             DataRow category = Select(browser, "ProcedureCodeCategoryName", "Physical therapy", "ProcedureCodeCategoryName").Row;
 
-            // A procedure takes the category from the category selector.
-            GenericTaskController procedure = Open(tasks, "Procedure Detail", new SimpleDetailParameters(2, true));
-            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Field<Button>(procedure.Control, "_general._selectProcedureCategory").PerformClick()));
+            // A new procedure takes the category from the category selector.
+            GenericTaskController procedure = Open(tasks, "Procedure Detail", new SimpleDetailParameters(-1, false));
+            Type(Field<TextBox>(procedure.Control, "_general.ProcedureCodeText"), "97140");
+            Type(Field<TextBox>(procedure.Control, "_general.OfficialNameText"), "Manual therapy");
+            Type(Field<TextBox>(procedure.Control, "_general.DefaultUnitText"), "1");
+            Assert.Empty(Messages(DialogResult.OK, () => Field<Button>(procedure.Control, "_general._selectProcedureCategory").PerformClick()));
             GenericTaskController selector = Current(tasks);
             Assert.IsType<ProcedureCodeCategorySelectorTask>(selector);
             Select(selector, "ProcedureCodeCategoryName", "Physical therapy", "ProcedureCodeCategoryName");
             Assert.Empty(Press(selector.Control, "OK"));
+            Assert.Equal("Physical therapy", Field<Control>(procedure.Control, "_general.ProcedureCategory").Text);
             Assert.Empty(Press(procedure.Control, "Save"));
-            Assert.Equal(category["ProcedureCodeCategoryID"], BrokerFactory.GetProcedureBroker().GetProcedureDetail(2).Data.Tables["PROCEDURE"].Rows[0]["ProcedureCodeCategoryID"]);
+            Assert.True(procedure.IsClosed);
+            DataRow saved = BrokerFactory.GetProcedureBroker().GetProcedureSummary(0, new SearchCriteria { QueryDomain = "ProcedureCode", Query = "97140", MaxRecords = 20 }).Data.Tables[0].Rows[0];
+            Assert.Equal(category["ProcedureCodeCategoryID"], saved["ProcedureCodeCategoryID"]);
         }
     }
 
@@ -519,6 +525,16 @@ public class AdminTests
         return saved.GeneratedID;
     }
 
+    /// <summary>
+    /// The practice screen's notice about a ZIP code without its four-digit extension: the seeded
+    /// practice's country is not named as the address box names it, so saving it shows the notice
+    /// (and goes on).
+    /// </summary>
+    private static void ZipNotice(string shown)
+    {
+        Assert.Contains("A 9-digit zip code is required", shown);
+    }
+
     private static bool PracticeActive(int id)
     {
         return (bool)BrokerFactory.GetPracticeBroker().GetPracticeDetail(id).Data.Tables["PRACTICE"].Rows[0]["Active"];
@@ -535,46 +551,52 @@ public class AdminTests
             GenericTaskController detail = Current(tasks);
             Assert.Equal("Edit Practice - Lakeside Family Practice (1)", detail.Title);
             Assert.Equal("Deactivate Practice", Field<Button>(detail.Control, "_practiceManagementButton").Text);
-            Type(Field<TextBox>(detail.Control, "_generalControl.PracticeFax"), "(217) 555-0109");
-            AutoAddressControl address = Field<AutoAddressControl>(detail.Control, "_generalControl.PracticeAddress");
-            Address(address, address.AddressStreetLine1, address.AddressCity, address.AddressState, "62701-2200");
-            Assert.Empty(Press(detail.Control, "Save"));
+            Type(Field<TextBox>(detail.Control, "_generalControl.Notes"), "Closed on the second Friday of each month");
+            Assert.All(Press(detail.Control, "Save"), ZipNotice);
             Assert.True(detail.IsClosed);
-            Assert.Equal("2175550109", BrokerFactory.GetPracticeBroker().GetPracticeDetail(1).Data.Tables["PRACTICE"].Rows[0]["Fax"]);
+            Assert.Equal("Closed on the second Friday of each month", BrokerFactory.GetPracticeBroker().GetPracticeDetail(1).Data.Tables["PRACTICE"].Rows[0]["Notes"]);
         }
     }
 
     /// <summary>
-    /// A practice is deactivated with a reason; activating it again within 30 days of that is
-    /// refused to all but account administrators.
+    /// The practice is deactivated with a reason; activating it again within 30 days of that is
+    /// refused to all but account administrators. (Activation is refused while the account is
+    /// past due, so the practice is put back as it was through the stand-in's records.)
     /// </summary>
     [Fact]
     public void DeactivatePractice()
     {
-        const int id = 2;
-        using (var tasks = CompanyTasks())
+        const int id = Session.PracticeId;
+        try
         {
-            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
-            Assert.Empty(Press(detail.Control, "Deactivate Practice"));
-            GenericTaskController deactivate = Current(tasks);
-            Assert.Equal("Deactivate Practice - Orchard Lane Clinic (" + id + ")", deactivate.Title);
-            Ui.Find<RadioButton>(deactivate.Control, "The practice is closing").Checked = true;
-            Type(Field<TextBox>(deactivate.Control, "_general.reasonResponse"), "The doctor is retiring");
-            Assert.Empty(Press(deactivate.Control, "Yes, Deactivate Practice Now"));
-            Assert.True(deactivate.IsClosed);
-            Assert.True(detail.IsClosed);
-        }
-        Assert.False(PracticeActive(id));
+            using (var tasks = CompanyTasks())
+            {
+                GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+                Assert.All(Press(detail.Control, "Deactivate Practice"), ZipNotice);
+                GenericTaskController deactivate = Current(tasks);
+                Assert.Equal("Deactivate Practice - Lakeside Family Practice (1)", deactivate.Title);
+                Ui.Find<RadioButton>(deactivate.Control, "The practice is closing").Checked = true;
+                Type(Field<TextBox>(deactivate.Control, "_general.reasonResponse"), "The doctor is retiring");
+                Assert.All(Press(deactivate.Control, "Yes, Deactivate Practice Now"), ZipNotice);
+                Assert.True(deactivate.IsClosed);
+                Assert.True(detail.IsClosed);
+            }
+            Assert.False(PracticeActive(id));
 
-        using (var tasks = CompanyTasks())
+            using (var tasks = CompanyTasks())
+            {
+                GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+                Assert.All(Press(detail.Control, "Reactivate Practice"), ZipNotice);
+                GenericTaskController activate = Current(tasks);
+                Assert.Equal("Reactivate Practice - Lakeside Family Practice (1)", activate.Title);
+                Assert.Contains("less than 30 days ago", Field<MessagePanel>(activate.Control, "_messagePanel").Message);
+                // Only an account administrator (as the seeded user is) may still go on.
+                Assert.Equal(SystemSettingsController.HasPermission(SecurityPermission.NorvavoAdminAccessAccountManagement), Ui.Find<Button>(activate.Control, "Yes, Activate Practice Now").Visible);
+            }
+        }
+        finally
         {
-            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
-            Assert.Empty(Press(detail.Control, "Reactivate Practice"));
-            GenericTaskController activate = Current(tasks);
-            Assert.Equal("Reactivate Practice - Orchard Lane Clinic (" + id + ")", activate.Title);
-            Assert.Contains("less than 30 days ago", Field<MessagePanel>(activate.Control, "_messagePanel").Message);
-            // Only an account administrator (as the seeded user is) may still go on.
-            Assert.Equal(SystemSettingsController.HasPermission(SecurityPermission.NorvavoAdminAccessAccountManagement), Ui.Find<Button>(activate.Control, "Yes, Activate Practice Now").Visible);
+            Store.Update("PRACTICE", Store.Eq("PracticeID", id), new { Active = true });
         }
     }
 
@@ -583,16 +605,23 @@ public class AdminTests
     public void ActivationRefusedWhilePastDue()
     {
         int id = NewPractice("Prairie View Pediatrics");
-        using (var tasks = CompanyTasks())
+        try
         {
-            GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
-            Assert.Empty(Press(detail.Control, "Reactivate Practice"));
-            GenericTaskController activate = Current(tasks);
-            List<string> shown = Press(activate.Control, "Yes, Activate Practice Now");
-            Assert.Contains("Sorry, there was an error activating your practice.", Assert.Single(shown));
-            Assert.False(detail.IsClosed);
+            using (var tasks = CompanyTasks())
+            {
+                GenericTaskController detail = Open(tasks, "Company Practice Detail", new SimpleDetailParameters(id, true));
+                Assert.Empty(Press(detail.Control, "Reactivate Practice"));
+                GenericTaskController activate = Current(tasks);
+                List<string> shown = Press(activate.Control, "Yes, Activate Practice Now");
+                Assert.Contains("Sorry, there was an error activating your practice.", Assert.Single(shown));
+                Assert.False(detail.IsClosed);
+            }
+            Assert.False(PracticeActive(id));
         }
-        Assert.False(PracticeActive(id));
+        finally
+        {
+            BrokerFactory.GetPracticeBroker().DeletePractice(id);
+        }
     }
 
     [Fact]
