@@ -18,6 +18,7 @@ using Norvavo.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
@@ -207,9 +208,20 @@ public class AdminTests
         }
     }
 
+    /// <summary>
+    /// The diagnosis lists the diagnosis browser waits for: an encounters area loads them in the
+    /// background when a practice opens (PracticeController.StartPractice), as here.
+    /// </summary>
+    private static void LoadDiagnosisLists()
+    {
+        var encounters = new EncountersArea(Session.PracticeId);
+        typeof(EncountersArea).GetMethod("LoadLookupData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(encounters, null);
+    }
+
     [Fact]
     public void Diagnoses()
     {
+        LoadDiagnosisLists();
         using (var tasks = new Tasks(new CodesArea()))
         {
             GenericTaskController browser = Open(tasks, "Diagnosis Browser");
