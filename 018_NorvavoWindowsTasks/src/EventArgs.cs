@@ -15,6 +15,7 @@ namespace Norvavo.Windows.Tasks
         public T Data
         {
             get { return _data; }
+            set { _data = value; }
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Leadtools
         int Width { get; }
         int Height { get; }
         int BitsPerPixel { get; }
+        Size ImageSize { get; }
         IRasterImage CloneAll();
     }
 
@@ -24,6 +25,14 @@ namespace Leadtools
             _bitmap = bitmap;
         }
 
+        /// <summary>
+        /// A copy of another image.
+        /// </summary>
+        public RasterImage(IRasterImage image)
+            : this(From(image.CloneAll()).Bitmap)
+        {
+        }
+
         internal Bitmap Bitmap
         {
             get { return _bitmap; }
@@ -37,6 +46,7 @@ namespace Leadtools
         public int Width { get { return _bitmap.Width; } }
         public int Height { get { return _bitmap.Height; } }
         public int BitsPerPixel { get { return Image.GetPixelFormatSize(_bitmap.PixelFormat); } }
+        public Size ImageSize { get { return _bitmap.Size; } }
 
         /// <summary>
         /// A copy of the same depth.

@@ -1,9 +1,10 @@
-// Stands in for the HTTP services the client reaches by address at sign-in and start: the public directory,
-// the OAuth sign-in service, the update check and the news feed. Plain answers on loopback.
+// Stands in for the HTTP services the client reaches by address: the public directory, the OAuth sign-in
+// service, the update check, the news feed and the document store. Plain answers on loopback.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Security;
 using System.Text;
 using System.Threading;
@@ -20,16 +21,31 @@ namespace Norvavo.Superbill.BrokerServer.Host
         private static readonly HashSet<string> _refreshTokens = new HashSet<string>();
 
         /// <summary>
+        /// The document store's files by key, in memory (confirmed or not).
+        /// </summary>
+        private static readonly Dictionary<Guid, byte[]> _files = new Dictionary<Guid, byte[]>();
+
+        /// <summary>
         /// Serves, under httpBase:
         /// GET directory/NAME: the address of service NAME (SERVICEADDRESS records), as plain text;
         /// POST oauth/xml/asynconeway/AuthenticateRequest: tokens for the seeded user's name and
         /// password (or a refresh token it gave), 401 otherwise;
         /// POST oauth/xml/oneway/IsValidTokenRequest: whether it gave the access token;
         /// GET autoupdate?version=V: a manifest whose current version is V (no update);
-        /// GET news: an RSS feed with no items; GET help...: a blank page.
+        /// GET news: an RSS feed with no items; GET help...: a blank page;
+        /// dms/[global/]OPERATION/KEY: the document store, as DMSBroker.GetDMSUrl addresses it (Dms).
+        /// Port 0 takes a free port. Answers the base address it serves at (also Store.HttpBase).
         /// </summary>
-        public static void Start(string httpBase)
+        public static string Start(string httpBase)
         {
+            var address = new Uri(httpBase);
+            if (address.Port == 0)
+            {
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                httpBase = new UriBuilder(address) { Port = ((IPEndPoint)free.LocalEndpoint).Port }.Uri.ToString();
+                free.Stop();
+            }
             var listener = new HttpListener();
             listener.Prefixes.Add(httpBase.EndsWith("/") ? httpBase : httpBase + "/");
             listener.Start();
@@ -49,6 +65,8 @@ namespace Norvavo.Superbill.BrokerServer.Host
             });
             thread.IsBackground = true;
             thread.Start();
+            Store.HttpBase = httpBase;
+            return Store.HttpBase;
         }
 
         private static void Answer(HttpListenerContext context, string basePath)
@@ -57,9 +75,15 @@ namespace Norvavo.Superbill.BrokerServer.Host
             string path = request.Url.AbsolutePath.Substring(Math.Min(basePath.Length, request.Url.AbsolutePath.Length));
             int status = 200;
             string type = "text/xml", body;
+            byte[] bytes = null;
             try
             {
-                if (path.StartsWith("directory/"))
+                if (path.StartsWith("dms/"))
+                {
+                    type = "application/octet-stream";
+                    body = Dms(request, path.Substring("dms/".Length), out bytes, out status);
+                }
+                else if (path.StartsWith("directory/"))
                 {
                     body = Store.ServiceAddress(Uri.UnescapeDataString(path.Substring("directory/".Length)));
                     type = "text/plain";
@@ -99,12 +123,66 @@ namespace Norvavo.Superbill.BrokerServer.Host
                 status = 400;
                 body = "";
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            if (bytes == null)
+            {
+                bytes = Encoding.UTF8.GetBytes(body);
+                type += "; charset=utf-8";
+            }
             context.Response.StatusCode = status;
-            context.Response.ContentType = type + "; charset=utf-8";
+            context.Response.ContentType = type;
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>
+        /// The document store (part 010's PhysicalDocumentAccess speaks it): PUT add/KEY[&amp;filename=NAME]
+        /// keeps the body under a new key and answers "KEY,null" (no content descriptor); PUT
+        /// confirm/KEY (the file's record type and id, as XML) and GET delete/KEY answer "OK";
+        /// GET retrieve/KEY answers the file. An unknown key is 404 with its reason.
+        /// </summary>
+        private static string Dms(HttpListenerRequest request, string path, out byte[] file, out int status)
+        {
+            file = null;
+            status = 200;
+            if (path.StartsWith("global/"))
+                path = path.Substring("global/".Length);
+            string[] parts = path.Split('&')[0].Split('/');
+            Guid key;
+            if (parts.Length != 2 || !Guid.TryParse(parts[1], out key))
+            {
+                status = 400;
+                return "";
+            }
+            lock (_files)
+            {
+                if (parts[0] == "add" && request.HttpMethod == "PUT")
+                {
+                    var body = new MemoryStream();
+                    request.InputStream.CopyTo(body);
+                    key = Guid.NewGuid();
+                    _files[key] = body.ToArray();
+                    return key.ToString("D") + ",null";
+                }
+                if (!_files.ContainsKey(key))
+                {
+                    status = 404;
+                    return "The document store has no file " + key.ToString("D") + ".";
+                }
+                if (parts[0] == "retrieve")
+                {
+                    file = _files[key];
+                    return "";
+                }
+                if (parts[0] == "delete")
+                    _files.Remove(key);
+                else if (parts[0] != "confirm")
+                {
+                    status = 400;
+                    return "";
+                }
+                return "OK";
+            }
         }
 
         private static string Authenticate(XmlDocument request, out int status)

@@ -70,19 +70,34 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 GC.KeepAlive(Data);
         }
 
+        private static string _httpBase;
+
+        /// <summary>
+        /// The base address of the host's HTTP stand-ins, ending in "/": the address they were
+        /// started at, else the "HttpBase" setting, else http://127.0.0.1:8086/.
+        /// </summary>
+        public static string HttpBase
+        {
+            get
+            {
+                string httpBase = _httpBase ?? ConfigurationManager.AppSettings["HttpBase"];
+                if (string.IsNullOrEmpty(httpBase))
+                    httpBase = "http://127.0.0.1:8086/";
+                return httpBase.EndsWith("/") ? httpBase : httpBase + "/";
+            }
+            set { _httpBase = value; }
+        }
+
         /// <summary>
         /// The address of a service the client reaches by name (SERVICEADDRESS), with {HttpBase}
-        /// replaced by the "HttpBase" setting (the host's HTTP stand-ins); null for an unknown name.
+        /// replaced by HttpBase (the host's HTTP stand-ins); null for an unknown name.
         /// </summary>
         public static string ServiceAddress(string name)
         {
             DataTable found = Copy("SERVICEADDRESS", Eq("Name", name));
             if (found.Rows.Count == 0)
                 return null;
-            string httpBase = ConfigurationManager.AppSettings["HttpBase"];
-            if (string.IsNullOrEmpty(httpBase))
-                httpBase = "http://127.0.0.1:8086/";
-            return ((string)found.Rows[0]["Address"]).Replace("{HttpBase}", httpBase.EndsWith("/") ? httpBase : httpBase + "/");
+            return ((string)found.Rows[0]["Address"]).Replace("{HttpBase}", HttpBase);
         }
 
         /// <summary>

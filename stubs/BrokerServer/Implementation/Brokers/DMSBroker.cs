@@ -1,7 +1,6 @@
 // Stands in for the broker server's DMSBroker (serves IDMSBroker from the in-memory Store).
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Linq;
 using Norvavo.Superbill.BrokerServer.Definition;
@@ -27,12 +26,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The document store's address for an operation on a file: the "DMS" service address, else
-        /// "dms/" at the host's HttpBase setting.
+        /// "dms/" at the host's HTTP stand-ins (which serve it).
         /// </summary>
         private static QueryServiceResponse Url(string scope, DMSOperation operation, Guid guid)
         {
             Session();
-            string root = Store.ServiceAddress("DMS") ?? (ConfigurationManager.AppSettings["HttpBase"] ?? "http://127.0.0.1:8086/").TrimEnd('/') + "/dms/";
+            string root = Store.ServiceAddress("DMS") ?? Store.HttpBase + "dms/";
             var url = new DataTable("DMSUrl");
             url.Columns.Add("Url", typeof(string));
             url.Rows.Add(root + scope + operation.ToString().ToLowerInvariant() + "/" + guid.ToString("D"));
@@ -43,12 +42,13 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetGlobalDMSUrl(DMSOperation operation, Guid guid) => Url("global/", operation, guid);
 
         /// <summary>
-        /// Documents (DocumentList) with their number of pages and first file's extension.
+        /// Documents (DocumentList) with their number of pages, size and first file's extension.
         /// </summary>
         private static DataTable DocumentRows(string filter, string name)
         {
             DataTable documents = Store.Copy(Document, filter, "CreatedDate DESC", name);
             Records.Fill(documents, "PageCount", typeof(int), r => Store.Table(FileInfo).Select(Store.Eq("DMSDocumentID", r["DMSDocumentID"])).Sum(f => f["PageCount"] is int ? (int)f["PageCount"] : 1));
+            Records.Fill(documents, "SizeInBytes", typeof(decimal), r => Store.Table(FileInfo).Select(Store.Eq("DMSDocumentID", r["DMSDocumentID"])).Sum(f => f["SizeInBytes"] is decimal ? (decimal)f["SizeInBytes"] : 0m));
             Records.Fill(documents, "Ext", typeof(string), r => Store.Table(FileInfo).Select(Store.Eq("DMSDocumentID", r["DMSDocumentID"]), "SortOrder").Select(f => f["Ext"]).FirstOrDefault());
             return Store.Loose(documents);
         }
