@@ -832,6 +832,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
+        /// Adds a button (or separator) of the subclass's own to the browser's button bar.
+        /// </summary>
+        protected void AddButton(Control button)
+        {
+            _browser.AddButton(button);
+        }
+
+        /// <summary>
         /// Base version returns null. Override it to run the query. PopulateBrowser calls it on the
         /// worker thread when _getDataAsync is set.
         /// </summary>

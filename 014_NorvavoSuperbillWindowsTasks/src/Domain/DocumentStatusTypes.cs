@@ -24,6 +24,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
     public enum DocumentStatusTypes { 
         New = 1,
         Processed = 2,
-        Error = 3
+        Error = 3,
+        // the name the process screen stores an attached (processed) document under
+        Archived = Processed
     }
 }

@@ -14,6 +14,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
         public const string SortOrder = "SortOrder";
 
         /// <summary>
+        /// The status of a new document's page (PageStatusTypes.Normal).
+        /// </summary>
+        public const PageStatusTypes Active = PageStatusTypes.Normal;
+
+        /// <summary>
         /// Returns the page status view, or null when the service fails or an exception is handled.
         /// </summary>
         public static System.Data.DataView GetPageStatusTypes()

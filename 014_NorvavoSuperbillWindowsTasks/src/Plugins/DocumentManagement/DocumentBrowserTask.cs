@@ -19,6 +19,7 @@ using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Windows.Tasks;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.UI.Controllers;
+using Norvavo.Windows.UI.Controls.Tasks;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 {

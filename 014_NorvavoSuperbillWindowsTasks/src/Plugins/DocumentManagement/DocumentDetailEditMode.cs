@@ -19,7 +19,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
     public enum DocumentDetailAddMode
     {
         Attached,
-        Unattached
+        Unattached,
+        // the names the detail and scan tasks read Attached by (a document added to a record's list)
+        AttachingDocument = Attached,
+        FromList = Attached
     }
 
     /// <summary>
@@ -30,6 +33,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
     {
         Download,
         UploadNewDocument,
-        UploadExistingDocument
+        UploadExistingDocument,
+        // the name the transfer task reads Download by
+        DownloadOriginalDocument = Download
     }
 }

@@ -12,6 +12,7 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Plugins.Task.Controls;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
 
 namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
 {
