@@ -57,24 +57,29 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(tasks, "TASKSTATUS", "TaskStatusID", "TaskStatusDescription");
             Store.Join(tasks, "TASKPRIORITY", "Priority", "PriorityDescription");
             Records.Fill(tasks, "RecordTypeCaption", typeof(string), r => r["RecordTypeID"] is int && (int)r["RecordTypeID"] > 0 && (int)r["RecordTypeID"] < RecordTypes.Length ? RecordTypes[(int)r["RecordTypeID"]] : null);
-            return Store.Loose(Records.Fill(tasks, "UserName", typeof(string), r =>
-            {
-                DataRow user = Records.Find("USERS", r["UserID"]);
-                return user == null ? null : user["FirstName"] + " " + user["LastName"];
-            }));
+            return Store.Loose(UserNames(tasks));
         }
+
+        /// <summary>
+        /// The assigned user's name (UserName) of each task.
+        /// </summary>
+        private static DataTable UserNames(DataTable tasks) => Records.Fill(tasks, "UserName", typeof(string), r =>
+        {
+            DataRow user = Records.Find("USERS", r["UserID"]);
+            return user == null ? null : user["FirstName"] + " " + user["LastName"];
+        });
 
         public CreateServiceResponse CreateTask() => throw Uncalled();
 
         /// <summary>
-        /// The task (Task; none for a new one) with the lists its screen offers: Priority, Status
-        /// and Type.
+        /// The task (Task, with its assigned user's name; none for a new one) with the lists its
+        /// screen offers: Priority, Status and Type.
         /// </summary>
         public QueryServiceResponse GetTask(int taskID)
         {
             Session();
             var data = new DataSet();
-            data.Tables.Add(Store.Copy(Task, Store.Eq("TaskID", taskID)));
+            data.Tables.Add(UserNames(Store.Copy(Task, Store.Eq("TaskID", taskID))));
             Store.Editable(data);
             data.Tables.Add(Store.Loose(Store.Copy("TASKPRIORITY", null, "Priority", "Priority")));
             data.Tables.Add(Store.Loose(Store.Copy("TASKSTATUS", null, "TaskStatusID", "Status")));
@@ -121,13 +126,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The practice's tasks assigned to the user (-1: to nobody, 0: anyone), of the record type
-        /// and task type (0: any), due as chosen, that match the search.
+        /// The practice's tasks assigned to the user (-1: to nobody, 0: anyone, below -1: to the
+        /// user of the negated id or nobody), of the record type and task type (0: any), due as
+        /// chosen, that match the search.
         /// </summary>
         public QueryServiceResponse GetTaskSummary(int practiceID, int userID, int recordTypeID, int taskTypeID, int dueDate, SearchCriteria sc)
         {
             Session();
-            string user = userID == -1 ? "UserID IS NULL" : userID > 0 ? Store.Eq("UserID", userID) : null;
+            string user = userID == -1 ? "UserID IS NULL" : userID > 0 ? Store.Eq("UserID", userID) : userID < -1 ? "(" + Store.Eq("UserID", -userID) + " OR UserID IS NULL)" : null;
             return Store.Search(TaskRows(Store.And(Store.Eq("PracticeID", practiceID), user, recordTypeID > 0 ? Store.Eq("RecordTypeID", recordTypeID) : null,
                 taskTypeID > 0 ? Store.Eq("TaskTypeID", taskTypeID) : null, Due(dueDate))), sc, null, "DueDate, TaskID", Domains);
         }

@@ -78,8 +78,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task.Controls
                 _taskCM = (CurrencyManager)BindingContext[view];
                 Bind(_general.SubjectEdit, "Text", "Subject");
                 Bind(_general.DueDateEdit, "ObjectValue", "DueDate");
-                Bind(_general.CommentEdit, "Text", "Comment", "Comments", "Notes");
-                Bind(_general.AssignedToEdit, "Text", "AssignedToName", "AssignedUserName");
+                Bind(_general.CommentEdit, "Text", "Description");
+                Bind(_general.AssignedToEdit, "Text", "UserName");
                 _task.ColumnChanged += delegate { _dirty = true; };
             }
         }
@@ -109,13 +109,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task.Controls
         }
 
         /// <summary>
-        /// The kinds of record a task can be about, "(none)" first.
+        /// The kinds of record a task can be about, "(none)" first (-1, as the task keeps a task
+        /// about no record).
         /// </summary>
         public List<RecordType> CreateRelatedTo()
         {
             return new List<RecordType>
             {
-                new RecordType(0, "(none)"),
+                new RecordType(-1, "(none)"),
                 new RecordType(1, "Patient"),
                 new RecordType(2, "Encounter"),
                 new RecordType(3, "Appointment"),
@@ -199,14 +200,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task.Controls
             _general.SubjectEdit.Focus();
         }
 
-        private string UserColumn
-        {
-            get
-            {
-                if (_task != null && _task.Columns.Contains("AssignedToUserID")) return "AssignedToUserID";
-                return "AssignedUserID";
-            }
-        }
+        /// <summary>
+        /// The task's column of the assigned user (its name is UserName).
+        /// </summary>
+        private const string UserColumn = "UserID";
 
         private void Bind(Control control, string property, params string[] columns)
         {
