@@ -223,5 +223,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Configuration
         {
             get { return (string)this["extension"]; }
         }
+
+        /// <summary>The first bytes of such a file, as BitConverter writes them ("4D-5A").</summary>
+        [ConfigurationProperty("signature", DefaultValue = "")]
+        public string Signature
+        {
+            get { return (string)this["signature"]; }
+        }
     }
 }

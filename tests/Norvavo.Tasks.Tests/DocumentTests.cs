@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.DocumentManagementServer.Client;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Windows.Tasks;
+using Xunit;
+
+/// <summary>
+/// Documents: the document tasks, which the seeded practice is refused (it holds no document
+/// features), and the document store the transfer task reaches through part 010's client.
+/// </summary>
+public class DocumentTests
+{
+    private static GeneralParameters Parameters(params object[] pairs)
+    {
+        var parameters = new GeneralParameters();
+        for (int i = 0; i < pairs.Length; i += 2)
+            parameters.Add((string)pairs[i], pairs[i + 1]);
+        return parameters;
+    }
+
+    /// <summary>
+    /// Each document job started as the program starts it: upload, browse and scan from the
+    /// Documents menu (Add Document from File, Find Documents, Add Document from Scanner); view,
+    /// download and process as a record's document list and the viewer ask for them. The menu is
+    /// on the practice, and the practice's feature check refuses every one of them.
+    /// </summary>
+    [Theory]
+    [InlineData("Document Detail", "Add Document from &File...")]
+    [InlineData("Document Browser", "Find &Documents...")]
+    [InlineData("Document Scan", "Add Document from &Scanner...")]
+    [InlineData("Document Scan Detail", null)]
+    [InlineData("Document Transfer", null)]
+    [InlineData("Document Process", null)]
+    public void DocumentJobIsRefusedToThePracticeWithoutDocumentFeatures(string taskName, string menuEntry)
+    {
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        var permissions = new SecurityPermissions(SecurityPermission.AllPermsDocuments);
+
+        if (menuEntry != null)
+            practice.Shortcuts.Single(s => s.Text == menuEntry).Invoke();
+        else if (taskName == "Document Scan Detail")
+            practice.SwitchTo(new TaskRequest(taskName, Parameters("RecordType", DMSRecordType.Patient, "RecordId", 1, "EditPermissions", permissions, "PracticeID", Session.PracticeId, "DMSDocumentId", 1)));
+        else if (taskName == "Document Transfer")
+            practice.SwitchTo(new TaskRequest(taskName, Parameters("TransferMode", DocumentTransferMode.Download, "DocumentName", "Referral letter", "FileRequestInfo", new ArrayList())));
+        else
+            practice.SwitchTo(new TaskRequest(taskName, Parameters("ParameterPracticeID", Session.PracticeId, "ParameterDmsDocumentID", 1)));
+
+        Assert.DoesNotContain(practice.TaskList, t => t.Name == taskName);
+    }
+
+    /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>
+    private static DataSet Upload(string path, out bool completed)
+    {
+        DataSet document = new DMSClient().GetDocumentDetail(-1);
+        DataRow row = document.Tables["Document"].NewRow();
+        row["DocumentName"] = Path.GetFileName(path);
+        row["DocumentTypeID"] = (int)DocumentType.File;
+        row["DocumentStatusTypeID"] = (int)DocumentStatusTypes.New;
+        row["PracticeID"] = Session.PracticeId;
+        document.Tables["Document"].Rows.Add(row);
+        DataRow file = document.Tables["DocumentFileInfo"].NewRow();
+        file["DMSDocumentID"] = row["DMSDocumentID"];
+        file["PageStatusTypeID"] = (int)PageStatusTypes.Normal;
+        file["SortOrder"] = 1;
+        document.Tables["DocumentFileInfo"].Rows.Add(file);
+
+        var upload = new DocumentUploadCommand();
+        bool done = false;
+        upload.UploadDocumentComplete += (sender, e) => { done = e.Completed; };
+        upload.AddDocument(document, new ArrayList { FileRequestInfo.CreateFileUploadRequestInfo((int)row["DMSDocumentID"], (int)file["DMSFileInfoID"], null, path) });
+        Ui.WaitFor(() => done);
+        completed = done;
+        return document;
+    }
+
+    private static DataRow SavedFile(string name)
+    {
+        DataTable documents = new DMSClient().GetDocumentList(Session.PracticeId, 0, new SearchCriteria { QueryDomain = "Name", Query = name, MaxRecords = 5 }, "", "").Data.Tables[0];
+        return new DMSClient().GetDocumentDetail((int)documents.Rows[0]["DMSDocumentID"]).Tables["DocumentFileInfo"].Rows[0];
+    }
+
+    [Fact]
+    public void UploadedFileIsListedWithItsSizeAndDownloadsTheSame()
+    {
+        PracticeSection.Open();
+        string path = Path.Combine(Path.GetTempPath(), "referral-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(path, "%PDF-1.4 referral from Dr. Okafor");
+        bool completed;
+        Upload(path, out completed);
+        DataRow file = SavedFile(Path.GetFileName(path));
+        string target = Path.GetTempFileName();
+
+        var download = new DocumentDownloadCommand(false);
+        DownloadDocumentCompleteEventArgs downloaded = null;
+        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
+        download.GetDocument(new ArrayList { FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target) });
+
+        Assert.True(completed);
+        Assert.Equal(new FileInfo(path).Length, (decimal)file["SizeInBytes"]);
+        Assert.True(downloaded.Completed);
+        Assert.Equal(File.ReadAllText(path), File.ReadAllText(target));
+    }
+
+    [Fact]
+    public void RemovedDocumentTakesItsFileOutOfTheStore()
+    {
+        PracticeSection.Open();
+        string path = Path.Combine(Path.GetTempPath(), "card-" + Guid.NewGuid().ToString("N") + ".tiff");
+        File.WriteAllBytes(path, new byte[] { 0x49, 0x49, 0x2A, 0x00 });
+        bool completed;
+        Upload(path, out completed);
+        DataRow file = SavedFile(Path.GetFileName(path));
+
+        Assert.True(new DMSClient().RemoveDocument(DMSRecordType.Patient, 0, (int)file["DMSDocumentID"]));
+
+        Assert.Throws<System.Net.WebException>(() => new DMSClient().GetDocument((Guid)file["DMSFileInfoKey"]));
+        Assert.Throws<ApplicationException>(() => new DMSClient().GetDocumentDetail((int)file["DMSDocumentID"]));
+    }
+}

@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Host;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2;
+using Norvavo.Windows.Forms;
+using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controls.Tasks;
+using Xunit;
+
+/// <summary>
+/// The seeded practice opened as the program opens it: the report menus brought up to date, the
+/// practice section (PracticeController) made and its default task started, which opens the only
+/// practice and registers its areas (their feature checks included); every message box it shows
+/// is answered OK. The host's HTTP stand-ins (the document store) run on a free loopback port.
+/// </summary>
+static class PracticeSection
+{
+    private static PracticeController _practice;
+
+    public static PracticeController Open()
+    {
+        Session.SignIn();
+        if (_practice == null)
+        {
+            HttpStandIns.Start("http://127.0.0.1:0/");
+            new ReportMenuConfig().UpdateReportMenuConfig();
+            var setup = new XmlDocument();
+            setup.LoadXml("<section default=\"\" />");
+            Dialogs.Answer(DialogResult.OK, () =>
+            {
+                _practice = new PracticeController(setup.DocumentElement, Session.User, new ShortcutEntry("Open Practice...", null, Shortcut.None), delegate { });
+                _practice.StartDefaultTask(false);
+            });
+        }
+        return _practice;
+    }
+
+    /// <summary>
+    /// Starts the task as a menu or screen asks for it; answers the task it started (shown on a
+    /// form), or null when the practice refused it.
+    /// </summary>
+    public static GenericTaskController Start(string taskName, ParametersObject parameters)
+    {
+        PracticeController practice = Open();
+        practice.CloseAllTasks();
+        int before = practice.TaskList.Count;
+        Dialogs.Answer(DialogResult.OK, () => practice.SwitchTo(new TaskRequest(taskName, parameters)));
+        if (practice.TaskList.Count == before || practice.CurrentTask.Name != taskName)
+            return null;
+        GenericTaskController task = practice.CurrentTask.Task;
+        Ui.Show(task.Control);
+        return task;
+    }
+}
+
+/// <summary>
+/// To-do tasks (the Tasks menu), the patient account history plug-in and the HTML5 pages of the
+/// Tasks menu, on the seeded practice.
+/// </summary>
+public class PluginTests
+{
+    private static DataRow Task(int taskId)
+    {
+        return BrokerFactory.GetTaskBroker().GetTask(taskId).Data.Tables["Task"].Rows.Cast<DataRow>().SingleOrDefault();
+    }
+
+    private static DataRow[] Saved(string subject)
+    {
+        return BrokerFactory.GetTaskBroker().GetTasks(Session.PracticeId, 3, 0, 0).Data.Tables[0].Select("Subject = '" + subject + "'");
+    }
+
+    /// <summary>New Task... as the Tasks menu starts it, with the subject typed.</summary>
+    private static GenericTaskController NewTask(string subject)
+    {
+        GenericTaskController detail = PracticeSection.Start("User Task Detail", new SimpleDetailParameters(-1, false));
+        Assert.NotNull(detail);
+        Type(Named<TextBox>(detail.Control, "SubjectEdit"), subject);
+        return detail;
+    }
+
+    /// <summary>Types the text into the field and leaves it, as a user tabbing on does.</summary>
+    private static void Type(Control field, string text)
+    {
+        Enter(field, () => field.Text = text);
+    }
+
+    /// <summary>Goes to the field, changes it and leaves it (the change is then taken).</summary>
+    private static void Enter(Control field, Action change)
+    {
+        field.FindForm().Activate();
+        field.Focus();
+        change();
+        Application.DoEvents();
+        field.FindForm().SelectNextControl(field, true, true, true, true);
+        Application.DoEvents();
+    }
+
+    private static List<string> Save(GenericTaskController detail)
+    {
+        return Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(detail.Control, "Save").PerformClick());
+    }
+
+    [Fact]
+    public void NewTaskIsSavedWithItsSubjectAsNotStarted()
+    {
+        string subject = "Call back about the referral " + Guid.NewGuid().ToString("N");
+        GenericTaskController detail = NewTask(subject);
+
+        Save(detail);
+
+        Assert.True(detail.IsClosed);
+        DataRow saved = Saved(subject).Single();
+        Assert.Equal(Session.PracticeId, saved["PracticeID"]);
+        Assert.Equal("Not started", saved["TaskStatusDescription"]);
+        Assert.Equal(DBNull.Value, saved["RecordTypeID"]);
+    }
+
+    [Fact]
+    public void TaskAssignedByTheUsersNameIsSavedForThatUser()
+    {
+        string subject = "Scan the new insurance cards " + Guid.NewGuid().ToString("N");
+        GenericTaskController detail = NewTask(subject);
+        LookupBox assignedTo = Named<LookupBox>(detail.Control, "AssignedToEdit");
+
+        Type(assignedTo, "Miller");
+        Save(detail);
+
+        Assert.Equal("Dana Miller", Saved(subject).Single()["UserName"]);
+    }
+
+    [Fact]
+    public void CompletedTaskLeavesTheOpenTasksAndKeepsWhenItWasDone()
+    {
+        string subject = "Send the statement copy " + Guid.NewGuid().ToString("N");
+        Save(NewTask(subject));
+        int taskId = (int)Saved(subject).Single()["TaskID"];
+        GenericTaskController detail = PracticeSection.Start("User Task Detail", new SimpleDetailParameters(taskId, true));
+        ComboBox status = Named<ComboBox>(detail.Control, "StatusEdit");
+
+        Enter(status, () => status.SelectedValue = 3);
+        Save(detail);
+
+        Assert.NotEqual(DBNull.Value, Task(taskId)["CompletedDate"]);
+        Assert.Empty(BrokerFactory.GetTaskBroker().GetTasks(Session.PracticeId, 1, 0, 0).Data.Tables[0].Select("TaskID = " + taskId));
+    }
+
+    [Fact]
+    public void TaskIsNotSavedWithoutASubjectOrWithAUserNobodyIsCalled()
+    {
+        GenericTaskController detail = NewTask("");
+        LookupBox assignedTo = Named<LookupBox>(detail.Control, "AssignedToEdit");
+        Type(assignedTo, "Nobody Here");
+
+        Save(detail);
+
+        Assert.False(detail.IsClosed);
+        string shown = string.Join("\n", Ui.All<Label>(detail.Control).Where(l => l.Visible).Select(l => l.Text));
+        Assert.Contains("Please specify Subject.", shown);
+        Assert.Contains("The assigned to user was not found", shown);
+        detail.Close();
+    }
+
+    [Fact]
+    public void TaskRelatedToAPatientNeedsThePatientChosen()
+    {
+        GenericTaskController detail = NewTask("Check the address");
+        ComboBox relatedTo = Named<ComboBox>(detail.Control, "RelatedToEdit");
+        Enter(relatedTo, () => relatedTo.SelectedValue = 1);
+
+        Save(detail);
+
+        Assert.False(detail.IsClosed);
+        Assert.Contains(Ui.All<Label>(detail.Control), l => l.Text.Contains("If this task is related to a patient, then you must select the patient by clicking the Patient... button."));
+        detail.Close();
+    }
+
+    [Fact]
+    public void FindTasksListsTheOpenTasksOfTheChosenUserAndDueDate()
+    {
+        string subject = "Follow up on the lab result " + Guid.NewGuid().ToString("N");
+        Save(NewTask(subject));
+        GenericTaskController browser = PracticeSection.Start("User Task Browser", new SimpleDetailParameters(-1, false));
+        ComboBox due = Named<ComboBox>(browser.Control, "DueDateEdit"), user = Named<ComboBox>(browser.Control, "AssignedToUserEdit");
+
+        DataRowView[] todayOrOverdue = Tasks.Rows(browser);
+        DataRowView[] allOpen = Tasks.Rows(browser, () => due.SelectedValue = 5);
+        DataRowView[] anybodys = Tasks.Rows(browser, () => user.SelectedValue = 0);
+
+        Assert.DoesNotContain(todayOrOverdue, r => subject.Equals(r["Subject"]));
+        Assert.Contains(allOpen, r => subject.Equals(r["Subject"]));
+        Assert.All(allOpen, r => Assert.Equal(DBNull.Value, r["UserID"]));
+        Assert.Contains(anybodys, r => "Dana Miller".Equals(r["UserName"]));
+        Assert.All(anybodys, r => Assert.NotEqual("Completed", r["TaskStatusDescription"]));
+    }
+
+    /// <summary>View Patient Account as the Patients menu starts it, with the patient's name or id typed.</summary>
+    private static Control PatientAccount(string name)
+    {
+        Control account = PracticeSection.Start("Patient History", new GeneralParameters()).Control;
+        Type(Ui.All<LookupBox>(account).First(), name);
+        return account;
+    }
+
+    private static T Named<T>(Control root, string name) where T : Control
+    {
+        return Ui.All<T>(root).Single(c => c.Name == name);
+    }
+
+    [Fact]
+    public void PatientAccountShowsThePatientsTransactions()
+    {
+        Control account = PatientAccount("Reyes");
+
+        DataRowView[] rows = ((DataView)Ui.All<GridBasic>(account).Single().DataSource).Cast<DataRowView>().ToArray();
+        Assert.NotEmpty(rows);
+        Assert.Contains(rows, r => "Encounter".Equals(r["Type"]));
+    }
+
+    [Fact]
+    public void NoteAddedForTheStatementIsKeptAndAnEmptyNoteIsRefused()
+    {
+        Control account = PatientAccount("2");
+        string note = "Called about the balance " + Guid.NewGuid().ToString("N");
+        Named<Button>(account, "AddNote").PerformClick();
+        Named<CheckBox>(account, "AddNoteToStatementCheckBox").Checked = true;
+
+        List<string> refused = Dialogs.Answer(DialogResult.OK, () => Named<Button>(account, "OkAddNote").PerformClick());
+        Named<TextBox>(account, "Note").Text = note;
+        Named<Button>(account, "OkAddNote").PerformClick();
+
+        Assert.Single(refused);
+        Assert.Equal(note, Named<Label>(account, "StatementNote").Text);
+        Assert.Equal(note, BrokerFactory.GetPatientBroker().GetPatientHistoryDetail(2, false).Data.Tables[0].Rows[0]["LastPatientStatementNotes"]);
+    }
+
+    [Fact]
+    public void NewMessagePageOpensInTheBrowserThroughTheSignOnLink()
+    {
+        var parameters = new GeneralParameters();
+        parameters.Add("CreateNewMessageWithtoutReference", true);
+        GenericTaskController messages = PracticeSection.Start("messages-task", parameters);
+        GenericHtml5Control browser = Ui.All<GenericHtml5Control>(messages.Control).Single();
+        string address = null;
+        browser.BeforeBrowse += (sender, request, type, redirect) => { address = request.Url; return false; };
+
+        // New Message... chosen again: the running page is signed on to and sent to a new message.
+        PracticeSection.Open().SwitchTo(new TaskRequest("messages-task", parameters));
+
+        Assert.StartsWith(Norvavo.Superbill.BrokerServer.Implementation.Store.HttpBase + "login-ui/api/Login/sso?accessToken=", address);
+        Assert.EndsWith("&pm=True&redirectTo=/messages-ui/#/newmessage", address);
+    }
+}
