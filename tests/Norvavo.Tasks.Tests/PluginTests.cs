@@ -15,6 +15,10 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
 
+// The report menus are kept in a folder named by the entry assembly's title (the program's exe;
+// here this test assembly, which the fixture makes the entry assembly).
+[assembly: System.Reflection.AssemblyTitle("Norvavo.Tasks.Tests")]
+
 /// <summary>
 /// The seeded practice opened as the program opens it: the report menus brought up to date, the
 /// practice section (PracticeController) made and its default task started, which opens the only
