@@ -7,20 +7,20 @@ using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Implementation;
-using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
 using Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement;
 using Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse;
+using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
 using Norvavo.Superbill.Windows.Tasks.Admin.Invoicing;
 using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Admin.Security;
 using Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts;
-using Norvavo.Windows.Forms;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
 using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
@@ -37,12 +37,11 @@ public class AdminTests
         Session.SignIn();
     }
 
-
     /// <summary>Starts the task; no message box may show while it opens.</summary>
     public static GenericTaskController Open(Tasks tasks, string name, ParametersObject parameters = null)
     {
         GenericTaskController task = null;
-        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => task = tasks.Start(name, parameters)));
+        Assert.Empty(Messages(DialogResult.OK, () => task = tasks.Start(name, parameters)));
         Assert.NotNull(task);
         return task;
     }
@@ -116,6 +115,7 @@ public class AdminTests
         Type(address, null);
     }
 
+    /// <summary>The rows of the screen's grid, once its (background) load is done.</summary>
     public static DataRowView[] Rows(GenericTaskController browser)
     {
         PagingGrid grid = Ui.All<PagingGrid>(browser.Control).First();
@@ -173,6 +173,7 @@ public class AdminTests
         return Field<string>(Field<object>(task, "_detail"), "_url");
     }
 
+    /// <summary>The task the task manager shows now.</summary>
     public static GenericTaskController Current(Tasks tasks)
     {
         return tasks.Manager.CurrentTask.Task;
@@ -406,7 +407,7 @@ public class AdminTests
     [Fact]
     public void ClearinghouseReports()
     {
-        using (var tasks = new Tasks(new ClearinghouseArea(Norvavo.Superbill.Windows.Tasks.Controllers.BaseTaskController.NO_PRACTICE_SET)))
+        using (var tasks = new Tasks(new ClearinghouseArea(BaseTaskController.NO_PRACTICE_SET)))
         {
             GenericTaskController browser = Open(tasks, "Company Clearinghouse Report Browser");
             Assert.Equal("Find Clearinghouse Report", browser.Title);
@@ -516,7 +517,7 @@ public class AdminTests
     /// <summary>The company settings and account management areas, as the practice selection window registers them.</summary>
     private static Tasks CompanyTasks()
     {
-        return new Tasks(new CompanyArea(new PracticeWindow(), Norvavo.Superbill.Windows.Tasks.Controllers.BaseTaskController.NO_PRACTICE_SET), new AccountManagementArea());
+        return new Tasks(new CompanyArea(new PracticeWindow(), BaseTaskController.NO_PRACTICE_SET), new AccountManagementArea());
     }
 
     /// <summary>A new practice of the customer, made through the broker (inactive until activated).</summary>
