@@ -48,6 +48,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Upsell
         }
 
         /// <summary>
+        /// The billing-company check under the name the patient and appointment screens use.
+        /// </summary>
+        public static bool IsGarvebexCustomer()
+        {
+            return IsBilcoCustomer();
+        }
+
+        /// <summary>
         /// True when at least one provider in the cached customer-product table holds product type
         /// 3. A missing or empty table gives false.
         /// </summary>
@@ -208,9 +216,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Upsell
 
 
         /// <summary>
-        /// Logical AND over all entries. An empty array gives true, and a null array throws.
+        /// Logical AND over all entries. An empty array gives true, and a null array throws. The
+        /// conditions come as an array or one by one.
         /// </summary>
-        public static bool EvalConditions(bool[] conditions)
+        public static bool EvalConditions(params bool[] conditions)
         {
             var c = conditions.GetEnumerator();
 

@@ -261,7 +261,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 
 			// set appointment control's TimeSlotInterval based on the slotInterval Setting
 			int timeSlotInterval = 0;
-			AppointmentDetailBaseTask.SetDefaultAppointmentOptions(ref timeSlotInterval);
+			base.SetDefaultAppointmentOptions(ref timeSlotInterval);
 			_appointmentControl.TimeSlotIntervalMinutes = timeSlotInterval;
 
 			// register control events

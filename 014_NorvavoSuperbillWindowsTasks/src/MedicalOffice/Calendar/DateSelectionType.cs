@@ -8,6 +8,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         Day,
         Week,
         Workweek,
-        Month
+        Month,
+        /// <summary>The calendar view before a selection type is first set: no view shown.</summary>
+        None
     }
 }

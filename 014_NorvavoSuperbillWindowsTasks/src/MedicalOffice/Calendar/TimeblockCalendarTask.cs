@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 
 using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controllers;
 
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
 

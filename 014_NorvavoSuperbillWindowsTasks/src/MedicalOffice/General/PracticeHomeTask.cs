@@ -25,6 +25,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Extensions;
 using Convert = System.Convert;
+using Norvavo.Superbill.Windows.Tasks.Configuration;
 
 namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
 {
@@ -109,7 +110,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
 
             // _control is chosen once, at construction, from whichever field is set at that
             // moment.
-            _control = _html5Control != null ? (IGenericHtmlControl)_html5Control : (IGenericHtmlControl)_htmlControl;
+            _control = _html5Control != null ? (GenericControl)_html5Control : (GenericControl)_htmlControl;
             _reportsAllowed = SystemSettingsController.HasAnyPermission(SystemSettingsController.ReportPermissions);
             _dashboardReportsAllowed = SystemSettingsController.HasPermission(SecurityPermission.Reports);
             _enterContactInfoAllowed = SystemSettingsController.HasPermission(SecurityPermission.PracticeDetailModify);

@@ -11,7 +11,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
     /// their own type and then calls the protected Clone(NorvavoAppointmentBase) to copy the shared
     /// fields.
     /// </summary>
-    public abstract class NorvavoAppointmentBase : ICloneable
+    public abstract class NorvavoAppointmentBase : AppointmentBase, ICloneable
     {
         #region Properties
 
@@ -80,6 +80,17 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
             set
             {
                 _startDate = value;
+            }
+        }
+
+        /// <summary>
+        /// StartDate (local time) in UTC.
+        /// </summary>
+        public override DateTime StartDateTime
+        {
+            get
+            {
+                return StartDate.ToUniversalTime();
             }
         }
 

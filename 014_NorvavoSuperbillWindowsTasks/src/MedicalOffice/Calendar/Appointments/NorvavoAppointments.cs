@@ -151,6 +151,14 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
             return loaded;
         }
 
+        /// <summary>
+        /// The stored entries, in no set order.
+        /// </summary>
+        public IEnumerator<NorvavoAppointmentBase> GetEnumerator()
+        {
+            return _appointments.Values.GetEnumerator();
+        }
+
         public List<NorvavoAppointmentBase> GetAppointmentsByDate(DateTime begin, DateTime end)
         {
             List<NorvavoAppointmentBase> appointments = new List<NorvavoAppointmentBase>();

@@ -49,6 +49,15 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
             set;
         }
 
+        /// <summary>
+        /// The case's referral code; the batch eligibility check counts a case once only when it
+        /// has one.
+        /// </summary>
+        public string ReferralCode {
+            get;
+            set;
+        }
+
         public override string AppointmentText {
             get {
                 return _patientName + DisplayText(false);

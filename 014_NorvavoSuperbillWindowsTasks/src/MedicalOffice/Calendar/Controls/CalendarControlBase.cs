@@ -310,11 +310,11 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
         {
             get
             {
-                return _control.CalendarInfo.DaysOfWeek[DayOfWeek.Sunday].WorkDayStartTime;
+                return _control.CalendarInfo.DaysOfWeek[System.DayOfWeek.Sunday].WorkDayStartTime;
             }
             set
             {
-                foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+                foreach (System.DayOfWeek day in Enum.GetValues(typeof(System.DayOfWeek)))
                 {
                     // Only hour and minute are kept, on a fixed date with zero seconds. Every
                     // weekday gets the same time, so the getter can read Sunday.
@@ -329,11 +329,11 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
         {
             get
             {
-                return _control.CalendarInfo.DaysOfWeek[DayOfWeek.Sunday].WorkDayEndTime;
+                return _control.CalendarInfo.DaysOfWeek[System.DayOfWeek.Sunday].WorkDayEndTime;
             }
             set
             {
-                foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+                foreach (System.DayOfWeek day in Enum.GetValues(typeof(System.DayOfWeek)))
                 {
                     _control.CalendarInfo.DaysOfWeek[day].WorkDayEndTime = new DateTime(1, 1, 1, value.Hour, value.Minute, 0);
                 }
