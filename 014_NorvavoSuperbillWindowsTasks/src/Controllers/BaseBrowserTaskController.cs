@@ -97,6 +97,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
         protected SearchCriteria ShowAll { get { return _criteria; } }
+        /// <summary>The search criteria under the name the appointment browser uses (read and replaced).</summary>
+        protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } }
         protected BackgroundWorker
             _backgroundDataWorker = new BackgroundWorker();
 
