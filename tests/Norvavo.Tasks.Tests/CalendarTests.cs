@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar;
+using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments;
+using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls;
+using Norvavo.Superbill.Windows.Tasks.MedicalOffice.General;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controls.Tasks;
+using Xunit;
+
+// The practice's report menu lives under the entry assembly's title, as the program's does under its own.
+[assembly: AssemblyTitle("Norvavo.Tasks.Tests")]
+
+/// <summary>
+/// The medical office: the calendar's jobs (appointments, time blocks, recurrences, reasons and
+/// locations) and its home pages, in the broker stand-in's practice opened as the main window
+/// opens it. The stand-in's practice holds no licensed software feature, so every calendar task
+/// (each carries its feature restriction) is refused there; the rules its screens hold are tested
+/// over the records the appointment broker answers.
+/// </summary>
+public class CalendarTests
+{
+    public CalendarTests()
+    {
+        Session.SignIn();
+    }
+
+    /// <summary>
+    /// The practice section as the main window starts it: PracticeController, then its default
+    /// task, which opens the customer's only practice. Message boxes it shows are answered OK.
+    /// </summary>
+    private static PracticeController OpenPractice()
+    {
+        string title = ((AssemblyTitleAttribute)Assembly.GetEntryAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0]).Title;
+        string reports = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Norvavo", title, "Reports");
+        Directory.CreateDirectory(reports);
+        if (!File.Exists(Path.Combine(reports, "ReportMenuData.xml")))
+            File.WriteAllText(Path.Combine(reports, "ReportMenuData.xml"), "<MenuStructure />");
+
+        XmlDocument setup = new XmlDocument();
+        setup.LoadXml("<section default=\"\" />");
+        PracticeController practice = null;
+        Dialogs.Answer(DialogResult.OK, () =>
+        {
+            practice = new PracticeController(setup.DocumentElement, Session.User, new ShortcutEntry("&Open Practice...", null, Shortcut.None), () => { });
+            practice.StartDefaultTask(false);
+        });
+        Assert.True(practice.PracticeLoaded);
+        return practice;
+    }
+
+    private static void Close(PracticeController practice)
+    {
+        foreach (TaskDescription running in practice.TaskList.ToList())
+            running.Task.Close();
+    }
+
+    private static GeneralParameters Parameters(params object[] pairs)
+    {
+        GeneralParameters parameters = new GeneralParameters();
+        for (int i = 0; i < pairs.Length; i += 2)
+            parameters.Add((string)pairs[i], pairs[i + 1]);
+        return parameters;
+    }
+
+    /// <summary>
+    /// Each calendar job, from the menus and from the screens that ask for it: nothing opens, since
+    /// each task's feature restriction is refused for the practice.
+    /// </summary>
+    [Theory]
+    [InlineData("appointments")]
+    [InlineData("time blocks")]
+    [InlineData("recurrences")]
+    [InlineData("reasons")]
+    [InlineData("locations")]
+    public void CalendarJobsAreRefusedWithoutTheirFeatures(string job)
+    {
+        var menus = new Dictionary<string, string[]>
+        {
+            { "appointments", new[] { "&New Appointment...", "&Find Appointment...", "&Daily Calendar", "Wee&kly Calendar", "&Workweek Calendar", "&Monthly Calendar", "&Print Encounter Forms" } },
+            { "time blocks", new[] { "Daily &Timeblock Calendar", "Week&ly Timeblock Calendar", "Workw&eek Timeblock Calendar" } },
+            { "recurrences", new string[0] },
+            { "reasons", new[] { "Appointment &Reasons" } },
+            { "locations", new[] { "&Daily Calendar" } },
+        };
+        var requests = new Dictionary<string, TaskRequest[]>
+        {
+            { "appointments", new[] { new TaskRequest("Appointment Selector", Parameters("Practice ID", Session.PracticeId, "Search Criteria", new SearchCriteria())) } },
+            { "time blocks", new[] { new TaskRequest("Timeblock Detail", Parameters("TimeblockID", 1, "Editing", true)) } },
+            // an occurrence of the weekly staff meeting and of the morning clinic, opened from the calendar
+            { "recurrences", new[] { new TaskRequest("Appointment Details", Parameters("AppointmentID", 3, "Editing", true, "Recurring", true, "StartDate", new DateTime(2024, 1, 23, 12, 0, 0), "EndDate", new DateTime(2024, 1, 23, 13, 0, 0))),
+                new TaskRequest("Timeblock Detail", Parameters("TimeblockID", 1, "Editing", true, "Recurring", true, "StartDate", new DateTime(2024, 1, 16, 8, 0, 0))) } },
+            { "reasons", new[] { new TaskRequest("Appointment Reason Details", new SimpleDetailParameters(1, true)) } },
+            // the service locations a practice's time block takes appointments at
+            { "locations", new[] { new TaskRequest("Timeblock Detail", Parameters("TimeblockID", 1, "Editing", true)) } },
+        };
+
+        PracticeController practice = OpenPractice();
+        try
+        {
+            int before = practice.TaskList.Count;
+            foreach (string menu in menus[job])
+                Dialogs.Answer(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == menu).Invoke());
+            foreach (TaskRequest request in requests[job])
+                Dialogs.Answer(DialogResult.OK, () => practice.SwitchTo(request));
+
+            Assert.Equal(before, practice.TaskList.Count);
+            Assert.DoesNotContain(practice.TaskList, t => t.Task.GetType().Namespace == typeof(AppointmentsArea).Namespace);
+            foreach (Type task in typeof(AppointmentsArea).Assembly.GetTypes().Where(t => t.Namespace == typeof(AppointmentsArea).Namespace && t.IsDefined(typeof(TaskNameAttribute), false)))
+            {
+                var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(task, typeof(SoftwareFeatureRestrictionAttribute));
+                if (restriction != null)
+                    Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
+            }
+        }
+        finally
+        {
+            Close(practice);
+        }
+    }
+
+    /// <summary>
+    /// The page's browser reports a link the user clicked (the browser stand-ins show no page to
+    /// click on); true when the task handled it.
+    /// </summary>
+    private static bool Click(Control page, string link)
+    {
+        var handler = (LinkClickedHandler)typeof(GenericHtmlControl).GetField("LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+        return handler(link);
+    }
+
+    /// <summary>The page's data: the "links" rows the home page is drawn from, by id.</summary>
+    private static Dictionary<string, XmlElement> Links(GenericTaskController home)
+    {
+        XmlDocument data = ((GenericHtmlControl)home.Control).TransformData;
+        return data.SelectNodes("/dashboard/links").Cast<XmlElement>().ToDictionary(l => l["id"].InnerText);
+    }
+
+    /// <summary>
+    /// The medical office's practice home: its to-do list from the dashboard broker and its
+    /// workflow links, which open their tasks. The to-do rows of unlicensed features (scheduled
+    /// appointments, draft, rejected and mobile encounters) are left out.
+    /// </summary>
+    [Fact]
+    public void MedicalOfficePracticeHome()
+    {
+        PracticeController practice = OpenPractice();
+        try
+        {
+            practice.SwitchTo(new TaskRequest("Medical Office Practice Home"));
+            PracticeHomeTask home = Assert.IsType<PracticeHomeTask>(practice.CurrentTask.Task);
+            Assert.Equal("Practice Home", home.Title);
+
+            Dictionary<string, XmlElement> links = Links(home);
+            DataTable toDo = BrokerFactory.GetDashboardBroker().GetDashboardMedicalOffice(Session.PracticeId, SystemSettingsController.UserId).ToDoList;
+            foreach (string id in new[] { "newpatient", "findpatient", "scheduleappointment", "dailycalendar", "newencounter", "practicesettings" })
+                Assert.Equal("workflow", links[id]["section"].InnerText);
+            Assert.Equal((bool)toDo.Select("TodoType = 'NeedProviders'")[0]["Show"], links.ContainsKey("enterproviders"));
+            foreach (string unlicensed in new[] { "scheduledappointments", "draftencounters", "rejectedencounters", "mobileencounters" })
+                Assert.False(links.ContainsKey(unlicensed));
+
+            Assert.True(Click(home.Control, "section:findpatient"));
+            Ui.WaitFor(() => practice.CurrentTask.Task is PatientBrowserTaskController);
+        }
+        finally
+        {
+            Close(practice);
+        }
+    }
+
+    /// <summary>
+    /// The medical office's practice selection lists the customer's practices; choosing one
+    /// closes the page.
+    /// </summary>
+    [Fact]
+    public void MedicalOfficePracticeSelection()
+    {
+        PracticeController practice = OpenPractice();
+        try
+        {
+            practice.SwitchTo(new TaskRequest("MedicalOffice Home"));
+            MedicalOfficeHomeTask selection = Assert.IsType<MedicalOfficeHomeTask>(practice.CurrentTask.Task);
+            Assert.Equal("Select Practice to Open", selection.Title);
+
+            XmlDocument data = ((IHtmlControl)selection.Control).TransformData;
+            Assert.Equal(Session.PracticeName, data.SelectSingleNode("//PRACTICES[PracticeID='1']/Name").InnerText);
+
+            Assert.False(Click(selection.Control, "companysettings:"));
+            Assert.True(Click(selection.Control, "practice://1/"));
+            Assert.True(selection.IsClosed);
+        }
+        finally
+        {
+            Close(practice);
+        }
+    }
+
+    /// <summary>
+    /// The recurrence rules of the appointment screens, over the weekly staff meeting the broker
+    /// holds: its summary, its last occurrence, its first, and the errors of incomplete patterns.
+    /// </summary>
+    [Fact]
+    public void RecurrenceRules()
+    {
+        DataSet detail = BrokerFactory.GetAppointmentBroker().GetAppointmentDetail(3, Session.PracticeId).Data;
+        DataRow meeting = detail.Tables["Appointment"].Rows[0];
+        DataRow weekly = detail.Tables["AppointmentRecurrence"].Rows[0];
+        DateTime start = (DateTime)meeting["StartDate"];
+
+        // every Tuesday, twelve times from Tuesday 16 January 2024
+        Assert.Empty(AppointmentHelper.GetRecurrenceErrors(weekly, start));
+        Assert.Equal(new DateTime(2024, 4, 2, 12, 0, 0), AppointmentHelper.GetEndDateFromOccurrences(start, start, weekly));
+        Assert.Equal(start.Date, AppointmentHelper.GetStartDateFromRecurrence(start, weekly));
+        weekly["RangeEndDate"] = new DateTime(2024, 4, 2);
+        Assert.StartsWith("Occurs every Tuesday effective " + start.ToShortDateString() + " until " + new DateTime(2024, 4, 2).ToShortDateString(), AppointmentHelper.CreateRecurrenceString(meeting, weekly));
+
+        // every other week on Monday and Thursday: the first is the Thursday after a Tuesday start
+        weekly["WeeklyNumWeeks"] = 2;
+        weekly["WeeklyOnTuesday"] = false;
+        weekly["WeeklyOnMonday"] = weekly["WeeklyOnThursday"] = true;
+        weekly["RangeEndOccurrences"] = 3;
+        Assert.Equal(new DateTime(2024, 1, 18), AppointmentHelper.GetStartDateFromRecurrence(start, weekly));
+        Assert.Equal(new DateTime(2024, 2, 1, 12, 0, 0), AppointmentHelper.GetEndDateFromOccurrences(start, start, weekly));
+
+        // no day, no count, an end before the start: the pattern is refused and the dates kept
+        weekly["WeeklyOnMonday"] = weekly["WeeklyOnThursday"] = false;
+        weekly["RangeEndOccurrences"] = DBNull.Value;
+        Assert.Equal(new[] { "When choosing weekly recurrences you need to select at least one day for the recurrence.", "You need to enter the number of occurrences." },
+            AppointmentHelper.GetRecurrenceErrors(weekly, start));
+        Assert.Equal(start, AppointmentHelper.GetEndDateFromOccurrences(start, start, weekly));
+        Assert.Equal("", AppointmentHelper.CreateRecurrenceString(meeting, weekly));
+        weekly["WeeklyOnFriday"] = true;
+        weekly["RangeType"] = AppointmentHelper.RangeEndByDate;
+        weekly["RangeEndDate"] = start.AddDays(-1);
+        Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
+    }
+
+    /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>
+    private static List<NorvavoAppointmentBase> Entries(NorvavoAppointments appointments)
+    {
+        var entries = new List<NorvavoAppointmentBase>();
+        foreach (NorvavoAppointmentBase entry in appointments)
+            entries.Add(entry);
+        return entries;
+    }
+
+    /// <summary>
+    /// The calendar's entries for a day, made from the appointment broker's answer: one per
+    /// appointment and resource, patient appointments named by their patient, each day loaded once,
+    /// a second load of the same rows adding nothing.
+    /// </summary>
+    [Fact]
+    public void CalendarEntriesFromTheBroker()
+    {
+        DateTime day = new DateTime(2024, 1, 15);
+        DataTable dates = new DataTable();
+        dates.Columns.Add("StartDate", typeof(DateTime));
+        dates.Columns.Add("EndDate", typeof(DateTime));
+        dates.Rows.Add(day, day);
+        DataSet data = BrokerFactory.GetAppointmentBroker().GetAppointmentsByDate(Session.PracticeId, 1, 1, -1, dates, false, false, true).Data;
+        DataHelper.EnsureNameAvailable(data.Tables["Patient"].DefaultView, "PatientName", DataHelper.NameExpression);
+        DataHelper.EnsureNameAvailable(data.Tables["Doctors"].DefaultView, "Name", DataHelper.DoctorNameExpression);
+
+        ResourceInfo harper = new ResourceInfo("Ellen Harper", 1, 1);
+        NorvavoAppointments calendar = new NorvavoAppointments(new NorvavoAppointmentFactory());
+        calendar.AddAppointments(data.Tables["Appointment"], day, day, harper);
+        calendar.AddAppointments(data.Tables["Appointment"], day, day, harper);
+
+        NorvavoAppointmentBase visit = Assert.Single(Entries(calendar));
+        Assert.Equal(1, visit.ID);
+        Assert.Equal("P", visit.AppointmentType);
+        Assert.Equal(new DateTime(2024, 1, 15, 9, 0, 0), visit.StartDate);
+        Assert.Equal(visit.StartDate.ToUniversalTime(), visit.StartDateTime);
+        Assert.Contains("Reyes", visit.AppointmentTextAbbreviated);
+        Assert.Contains("Office visit", visit.AppointmentText);
+        Assert.Equal(Color.FromArgb(-4144960), visit.Color);
+        Assert.Same(harper, visit.Resource);
+
+        Assert.True(calendar.CheckForDatesLoaded(day, day.AddHours(12)));
+        Assert.False(calendar.CheckForDatesLoaded(day, day.AddDays(1)));
+        Assert.Single(calendar.GetAppointmentsByDate(day.AddHours(9), day.AddHours(10)));
+        Assert.Empty(calendar.GetAppointmentsByDate(day.AddHours(9).AddMinutes(15), day.AddHours(10)));
+        calendar.ClearAppointments();
+        Assert.Equal(0, calendar.Count);
+        Assert.False(calendar.CheckForDatesLoaded(day, day));
+    }
+
+    /// <summary>
+    /// The time blocks the calendar draws behind a resource's appointments, with their legend: one
+    /// item per distinct block, the legend asking for a redraw once per change.
+    /// </summary>
+    [Fact]
+    public void TimeblocksAndTheirLegend()
+    {
+        DataTable dates = new DataTable();
+        dates.Columns.Add("StartDate", typeof(DateTime));
+        dates.Columns.Add("EndDate", typeof(DateTime));
+        dates.Rows.Add(new DateTime(2024, 1, 15), new DateTime(2024, 1, 17));
+        DataTable blocks = BrokerFactory.GetAppointmentBroker().GetTimeblocksByDate(Session.PracticeId, 1, 1, dates, false).Data.Tables["Timeblock"];
+
+        var legend = new SortedDictionary<TimeblockLegendItem, TimeblockLegendItem>();
+        NorvavoLegendTimeblocks timeblocks = new NorvavoLegendTimeblocks(new NorvavoTimeblockFactory(), legend);
+        Assert.True(timeblocks.RequiresRefresh);
+        Assert.False(timeblocks.RequiresRefresh);
+        timeblocks.AddAppointments(blocks, new DateTime(2024, 1, 15), new DateTime(2024, 1, 17), new ResourceInfo("Ellen Harper", 1, 1));
+
+        // the morning clinic, every weekday: Monday to Wednesday
+        Assert.Equal(3, timeblocks.Count);
+        Assert.All(Entries(timeblocks), b => Assert.True(b.RecurringAppointment));
+        Assert.Equal(new[] { "1-" + new DateTime(2024, 1, 15).ToShortDateString(), "1-" + new DateTime(2024, 1, 16).ToShortDateString(), "1-" + new DateTime(2024, 1, 17).ToShortDateString() },
+            Entries(timeblocks).Select(b => b.UniqueID).OrderBy(u => u).ToArray());
+        Assert.Equal("Morning clinic", Assert.Single(legend).Key.Name);
+        Assert.True(timeblocks.RequiresRefresh);
+
+        timeblocks.RemoveAppointment(Entries(timeblocks)[0].UniqueID);
+        Assert.Single(legend);
+        Assert.False(timeblocks.RequiresRefresh);
+        timeblocks.ClearAppointments();
+        Assert.Empty(legend);
+        Assert.True(timeblocks.RequiresRefresh);
+    }
+}
