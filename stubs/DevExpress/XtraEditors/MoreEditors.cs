@@ -167,6 +167,37 @@ namespace DevExpress.XtraEditors
             get { return _items; }
         }
 
+        /// <summary>
+        /// The checked items' values, in list order.
+        /// </summary>
+        public new CheckedValueCollection CheckedItems
+        {
+            get { return new CheckedValueCollection(this); }
+        }
+
+        /// <summary>
+        /// The selected item's value; a value given selects the item holding it (none when no item does).
+        /// </summary>
+        public new object SelectedValue
+        {
+            get
+            {
+                CheckedListBoxItem item = SelectedItem as CheckedListBoxItem;
+                return item != null ? item.Value : SelectedItem;
+            }
+            set
+            {
+                int found = -1;
+                for (int i = 0; i < base.Items.Count && found < 0; i++)
+                {
+                    CheckedListBoxItem item = base.Items[i] as CheckedListBoxItem;
+                    if (item != null && Equals(item.Value, value))
+                        found = i;
+                }
+                SelectedIndex = found;
+            }
+        }
+
         public bool HotTrackItems { get; set; }
 
         public bool ShowToolTips { get; set; }
@@ -189,6 +220,34 @@ namespace DevExpress.XtraEditors
                     ice.NewValue = ice.CurrentValue;
             }
             base.OnItemCheck(ice);
+        }
+    }
+
+    /// <summary>
+    /// The values of a CheckedListBoxControl's checked items.
+    /// </summary>
+    public class CheckedValueCollection
+    {
+        private readonly CheckedListBox _owner;
+
+        internal CheckedValueCollection(CheckedListBox owner)
+        {
+            _owner = owner;
+        }
+
+        public int Count
+        {
+            get { return _owner.CheckedIndices.Count; }
+        }
+
+        public object this[int index]
+        {
+            get
+            {
+                object item = _owner.Items[_owner.CheckedIndices[index]];
+                CheckedListBoxItem checkedItem = item as CheckedListBoxItem;
+                return checkedItem != null ? checkedItem.Value : item;
+            }
         }
     }
 

@@ -470,7 +470,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// The calendar of a resource (all resources for -1 or defaultAllResources) at a location
         /// (all for 0 or less) between the dates: the appointments, one per occurrence, their
         /// patients, resources and providers (with the relations the calendar follows), and when
-        /// asked the resource list and the resource's time blocks.
+        /// asked the lists the calendar offers (resources, service locations, statuses) and the
+        /// resource's time blocks.
         /// </summary>
         public QueryServiceResponse GetAppointmentsByDate(int practiceID, int appointmentResourceTypeID, int resourceID, int serviceLocationID, DataTable dates, bool loadResources, bool defaultAllResources, bool loadTimeblocks)
         {
@@ -496,7 +497,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             data.Relations.Add("AppointmentToResourceRelation", appointments.Columns["AppointmentID"], resources.Columns["AppointmentID"], false);
             data.Relations.Add("DoctorRelation", resources.Columns["DoctorID"], doctors.Columns["DoctorID"], false);
             if (loadResources)
+            {
                 data.Tables.Add(Store.Loose(ResourceList(practiceID)));
+                data.Tables.Add(ServiceLocationBroker.LocationRows(practiceID));
+                data.Tables.Add(Store.Loose(Store.Copy(Status)));
+            }
             if (loadTimeblocks)
                 AddTimeblocks(data, practiceID, appointmentResourceTypeID, one ? resourceID : -1, from, to);
             return Query(data);

@@ -155,7 +155,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The payer scenarios (PAYERSCENARIO) as PAYERSCENARIOS, with the id as Code and the name
-        /// as Description.
+        /// as Description; a list the client may add its own rows to (an "All" entry, say).
         /// </summary>
         public QueryServiceResponse GetPayerScenarios()
         {
@@ -163,9 +163,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable scenarios = Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS");
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
-            scenarios.Columns.Add("Code", typeof(int), "PayerScenarioID");
-            scenarios.Columns.Add("Description", typeof(string), "Name");
-            return Query(scenarios);
+            Records.Fill(scenarios, "Code", typeof(int), r => r["PayerScenarioID"]);
+            Records.Fill(scenarios, "Description", typeof(string), r => r["Name"]);
+            return Query(Store.Loose(scenarios));
         }
 
         public QueryServiceResponse GetPayerScenarioTypes() => CodeList("PAYERSCENARIOTYPES");
