@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -21,13 +20,10 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
 
-// The practice's report menu lives under the entry assembly's title, as the program's does under its own.
-[assembly: AssemblyTitle("Norvavo.Tasks.Tests")]
-
 /// <summary>
 /// The medical office: the calendar's jobs (appointments, time blocks, recurrences, reasons and
-/// locations) and its home pages, in the broker stand-in's practice opened as the main window
-/// opens it. The stand-in's practice holds no licensed software feature, so every calendar task
+/// locations) and its home pages, in the broker stand-in's practice opened as the program opens it
+/// (PracticeSection). The stand-in's practice holds no licensed software feature, so every calendar task
 /// (each carries its feature restriction) is refused there; the rules its screens hold are tested
 /// over the records the appointment broker answers.
 /// </summary>
@@ -36,36 +32,6 @@ public class CalendarTests
     public CalendarTests()
     {
         Session.SignIn();
-    }
-
-    /// <summary>
-    /// The practice section as the main window starts it: PracticeController, then its default
-    /// task, which opens the customer's only practice. Message boxes it shows are answered OK.
-    /// </summary>
-    private static PracticeController OpenPractice()
-    {
-        string title = ((AssemblyTitleAttribute)Assembly.GetEntryAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0]).Title;
-        string reports = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Norvavo", title, "Reports");
-        Directory.CreateDirectory(reports);
-        if (!File.Exists(Path.Combine(reports, "ReportMenuData.xml")))
-            File.WriteAllText(Path.Combine(reports, "ReportMenuData.xml"), "<MenuStructure />");
-
-        XmlDocument setup = new XmlDocument();
-        setup.LoadXml("<section default=\"\" />");
-        PracticeController practice = null;
-        Dialogs.Answer(DialogResult.OK, () =>
-        {
-            practice = new PracticeController(setup.DocumentElement, Session.User, new ShortcutEntry("&Open Practice...", null, Shortcut.None), () => { });
-            practice.StartDefaultTask(false);
-        });
-        Assert.True(practice.PracticeLoaded);
-        return practice;
-    }
-
-    private static void Close(PracticeController practice)
-    {
-        foreach (TaskDescription running in practice.TaskList.ToList())
-            running.Task.Close();
     }
 
     private static GeneralParameters Parameters(params object[] pairs)
@@ -108,27 +74,21 @@ public class CalendarTests
             { "locations", new[] { new TaskRequest("Timeblock Detail", Parameters("TimeblockID", 1, "Editing", true)) } },
         };
 
-        PracticeController practice = OpenPractice();
-        try
-        {
-            int before = practice.TaskList.Count;
-            foreach (string menu in menus[job])
-                Dialogs.Answer(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == menu).Invoke());
-            foreach (TaskRequest request in requests[job])
-                Dialogs.Answer(DialogResult.OK, () => practice.SwitchTo(request));
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        int before = practice.TaskList.Count;
+        foreach (string menu in menus[job])
+            Dialogs.Answer(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == menu).Invoke());
+        foreach (TaskRequest request in requests[job])
+            Dialogs.Answer(DialogResult.OK, () => practice.SwitchTo(request));
 
-            Assert.Equal(before, practice.TaskList.Count);
-            Assert.DoesNotContain(practice.TaskList, t => t.Task.GetType().Namespace == typeof(AppointmentsArea).Namespace);
-            foreach (Type task in typeof(AppointmentsArea).Assembly.GetTypes().Where(t => t.Namespace == typeof(AppointmentsArea).Namespace && t.IsDefined(typeof(TaskNameAttribute), false)))
-            {
-                var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(task, typeof(SoftwareFeatureRestrictionAttribute));
-                if (restriction != null)
-                    Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
-            }
-        }
-        finally
+        Assert.Equal(before, practice.TaskList.Count);
+        Assert.DoesNotContain(practice.TaskList, t => t.Task.GetType().Namespace == typeof(AppointmentsArea).Namespace);
+        foreach (Type task in typeof(AppointmentsArea).Assembly.GetTypes().Where(t => t.Namespace == typeof(AppointmentsArea).Namespace && t.IsDefined(typeof(TaskNameAttribute), false)))
         {
-            Close(practice);
+            var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(task, typeof(SoftwareFeatureRestrictionAttribute));
+            if (restriction != null)
+                Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
         }
     }
 
@@ -157,28 +117,19 @@ public class CalendarTests
     [Fact]
     public void MedicalOfficePracticeHome()
     {
-        PracticeController practice = OpenPractice();
-        try
-        {
-            practice.SwitchTo(new TaskRequest("Medical Office Practice Home"));
-            PracticeHomeTask home = Assert.IsType<PracticeHomeTask>(practice.CurrentTask.Task);
-            Assert.Equal("Practice Home", home.Title);
+        PracticeHomeTask home = Assert.IsType<PracticeHomeTask>(PracticeSection.Start("Medical Office Practice Home", null));
+        Assert.Equal("Practice Home", home.Title);
 
-            Dictionary<string, XmlElement> links = Links(home);
-            DataTable toDo = BrokerFactory.GetDashboardBroker().GetDashboardMedicalOffice(Session.PracticeId, SystemSettingsController.UserId).ToDoList;
-            foreach (string id in new[] { "newpatient", "findpatient", "scheduleappointment", "dailycalendar", "newencounter", "practicesettings" })
-                Assert.Equal("workflow", links[id]["section"].InnerText);
-            Assert.Equal((bool)toDo.Select("TodoType = 'NeedProviders'")[0]["Show"], links.ContainsKey("enterproviders"));
-            foreach (string unlicensed in new[] { "scheduledappointments", "draftencounters", "rejectedencounters", "mobileencounters" })
-                Assert.False(links.ContainsKey(unlicensed));
+        Dictionary<string, XmlElement> links = Links(home);
+        DataTable toDo = BrokerFactory.GetDashboardBroker().GetDashboardMedicalOffice(Session.PracticeId, SystemSettingsController.UserId).ToDoList;
+        foreach (string id in new[] { "newpatient", "findpatient", "scheduleappointment", "dailycalendar", "newencounter", "practicesettings" })
+            Assert.Equal("workflow", links[id]["section"].InnerText);
+        Assert.Equal((bool)toDo.Select("TodoType = 'NeedProviders'")[0]["Show"], links.ContainsKey("enterproviders"));
+        foreach (string unlicensed in new[] { "scheduledappointments", "draftencounters", "rejectedencounters", "mobileencounters" })
+            Assert.False(links.ContainsKey(unlicensed));
 
-            Assert.True(Click(home.Control, "section:findpatient"));
-            Ui.WaitFor(() => practice.CurrentTask.Task is PatientBrowserTaskController);
-        }
-        finally
-        {
-            Close(practice);
-        }
+        Assert.True(Click(home.Control, "section:findpatient"));
+        Ui.WaitFor(() => PracticeSection.Open().CurrentTask.Task is PatientBrowserTaskController);
     }
 
     /// <summary>
@@ -188,24 +139,15 @@ public class CalendarTests
     [Fact]
     public void MedicalOfficePracticeSelection()
     {
-        PracticeController practice = OpenPractice();
-        try
-        {
-            practice.SwitchTo(new TaskRequest("MedicalOffice Home"));
-            MedicalOfficeHomeTask selection = Assert.IsType<MedicalOfficeHomeTask>(practice.CurrentTask.Task);
-            Assert.Equal("Select Practice to Open", selection.Title);
+        MedicalOfficeHomeTask selection = Assert.IsType<MedicalOfficeHomeTask>(PracticeSection.Start("MedicalOffice Home", null));
+        Assert.Equal("Select Practice to Open", selection.Title);
 
-            XmlDocument data = ((IHtmlControl)selection.Control).TransformData;
-            Assert.Equal(Session.PracticeName, data.SelectSingleNode("//PRACTICES[PracticeID='1']/Name").InnerText);
+        XmlDocument data = ((IHtmlControl)selection.Control).TransformData;
+        Assert.Equal(Session.PracticeName, data.SelectSingleNode("//PRACTICES[PracticeID='1']/Name").InnerText);
 
-            Assert.False(Click(selection.Control, "companysettings:"));
-            Assert.True(Click(selection.Control, "practice://1/"));
-            Assert.True(selection.IsClosed);
-        }
-        finally
-        {
-            Close(practice);
-        }
+        Assert.False(Click(selection.Control, "companysettings:"));
+        Assert.True(Click(selection.Control, "practice://1/"));
+        Assert.True(selection.IsClosed);
     }
 
     /// <summary>
