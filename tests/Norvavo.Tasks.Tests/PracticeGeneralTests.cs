@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Rcm;
@@ -74,6 +77,36 @@ public class PracticeGeneralTests
             GenericTaskController work = tasks.Start("rcm-task");
             Assert.IsType<RcmTask>(work);
             Assert.Equal("Outstanding Items Work List", work.Title);
+        }
+    }
+
+    [Fact]
+    public void OpenPractice()
+    {
+        // The practice section as the main window starts it: the practice list, then the one
+        // practice there is opened, with its areas and its home page, and no error shown.
+        XmlDocument configuration = new XmlDocument();
+        configuration.LoadXml("<section default=\"Business Office Select Practice Dashboard\" />");
+        PracticeController practice = null;
+        var shown = Dialogs.Answer(DialogResult.OK, () =>
+        {
+            practice = new PracticeController(configuration.DocumentElement, Session.User,
+                new ShortcutEntry("&Open Practice...", delegate { }, Shortcut.None), delegate { });
+            practice.StartDefaultTask(false);
+        });
+        try
+        {
+            Assert.Empty(shown);
+            Assert.True(practice.PracticeLoaded);
+            Assert.Equal(Session.PracticeId, SystemSettingsController.CurrentPracticeId);
+            Assert.Contains(practice.TaskList, t => t.Task is PracticeHomeTaskController);
+
+            practice.SwitchTo(new TaskRequest("Patient Browser"));
+            Assert.IsType<PatientBrowserTaskController>(practice.CurrentTask.Task);
+        }
+        finally
+        {
+            practice.CloseAllTasks();
         }
     }
 }
