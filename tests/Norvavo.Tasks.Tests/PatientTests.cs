@@ -120,34 +120,35 @@ public class PatientTests
     {
         using (Tasks tasks = PatientTasks())
         {
-            GenericTaskController task = tasks.Start("Patient Detail", new SimpleDetailParameters(1, true));
+            GenericTaskController task = tasks.Start("Patient Detail", new SimpleDetailParameters(2, true));
             PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(task);
-            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
-            Assert.Equal("Thomas", general.GeneralInfoCtrl.FullName.FirstName);
-            // The patient's alert marked for the patient screen shows above it.
             PatientDetailControl screen = (PatientDetailControl)detail.Control;
-            Assert.True(screen.DisplayAlertMessage);
-            Assert.Contains("penicillin", screen.AlertMessage);
+            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
+            Assert.Equal("Grace", general.GeneralInfoCtrl.FullName.FirstName);
+            Assert.False(screen.DisplayAlertMessage);
 
             general.GuarantorCheckbox.Checked = true;
-            general.GuarantorInfoCtrl.GuarantorName.FirstName = "Maria";
-            general.GuarantorInfoCtrl.GuarantorName.LastName = "Reyes";
+            general.GuarantorInfoCtrl.GuarantorName.FirstName = "Henrik";
+            general.GuarantorInfoCtrl.GuarantorName.LastName = "Lindqvist";
             general.GuarantorInfoCtrl.RelationshipToPatientComboBox.SelectedValue = "U";
-            ((PatientDetailControl)detail.Control).SelectTab(PatientDetailControl._ALERTS_TAB_);
+            screen.SelectTab(PatientDetailControl._ALERTS_TAB_);
             Application.DoEvents();
             PatientDetailAlerts alerts = Part<PatientDetailAlerts>(detail);
             Ui.All<TextBox>(alerts).Single(t => t.Name == "AlertMessageText").Text = "Prefers morning appointments.";
+            Ui.All<CheckBox>(alerts).Single(c => c.Name == "ShowInAppointment").Checked = true;
             Leave(detail.Control);
 
-            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(detail.Control, "Save").PerformClick());
+            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(screen, "Save").PerformClick());
             Assert.True(detail.IsClosed);
 
-            DataSet stored = StoredDetail(1);
+            DataSet stored = StoredDetail(2);
             DataRow guarantor = stored.Tables["PATIENTGUARANTOR"].Rows[0];
-            Assert.Equal("Maria", guarantor["FirstName"]);
+            Assert.Equal("Henrik", guarantor["FirstName"]);
             Assert.Equal("U", guarantor["RELATIONTOPATIENT"]);
             Assert.True((bool)stored.Tables["PATIENT"].Rows[0]["GUARANTORDIFFERENT"]);
-            Assert.Equal("Prefers morning appointments.", stored.Tables["PATIENTALERTS"].Rows[0]["AlertMessage"]);
+            DataRow alert = Assert.Single(stored.Tables["PATIENTALERTS"].Rows.Cast<DataRow>());
+            Assert.Equal("Prefers morning appointments.", alert["AlertMessage"]);
+            Assert.True((bool)alert["ShowInAppointmentFlag"]);
         }
     }
 
@@ -322,7 +323,10 @@ public class PatientTests
 
             // One match opens the patient; several open the browser with that search.
             lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Reyes"));
-            Assert.IsType<PatientDetailTaskController>(tasks.Manager.CurrentTask.Task);
+            PatientDetailControl reyes = (PatientDetailControl)Assert.IsType<PatientDetailTaskController>(tasks.Manager.CurrentTask.Task).Control;
+            // His alert marked for the patient screen shows above it.
+            Assert.True(reyes.DisplayAlertMessage);
+            Assert.StartsWith("Allergic to penicillin", reyes.AlertMessage);
 
             lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Lindqvist"));
             GenericTaskController browser = tasks.Manager.CurrentTask.Task;

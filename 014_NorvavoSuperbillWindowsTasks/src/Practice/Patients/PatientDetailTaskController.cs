@@ -154,6 +154,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             {
                 Cursor.Current = Cursors.WaitCursor;
                 _detail.EndJournalNotesEdit();
+                foreach (DataRow alert in data.Tables["PATIENTALERTS"].Select(string.Empty, string.Empty, DataViewRowState.Added))
+                {
+                    if (Convert.ToString(alert["AlertMessage"]).Trim().Length == 0)
+                        alert.Delete();
+                }
                 UpdateServiceResponse response = BrokerFactory.GetPatientBroker().UpdatePatientDetail(data, true);
                 if (!response.Success)
                 {
@@ -203,6 +208,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             if (_usePatientDemographic)
                 _detail.Pronouns = _generalData;
             _detail.CasesColumns = ColumnData("Patient Cases");
+
+            // A patient without an alert gets a blank one to fill in; left blank, it is not saved.
+            DataTable alerts = _patientData.Tables["PATIENTALERTS"];
+            if (alerts.Rows.Count == 0)
+            {
+                DataRow alert = alerts.NewRow();
+                alert["PatientID"] = _patientId;
+                alerts.Rows.Add(alert);
+            }
 
             _detail.Data = _patientData;
             _detail.CaseData = _patientData;
