@@ -14,6 +14,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
         public const string SortOrder = "SortOrder";
 
         /// <summary>
+        /// The status of a new document's page (PageStatusTypes.Normal).
+        /// </summary>
+        public const PageStatusTypes Active = PageStatusTypes.Normal;
+
+        /// <summary>
         /// Returns the page status view, or null when the service fails or an exception is handled.
         /// </summary>
         public static System.Data.DataView GetPageStatusTypes()
@@ -29,7 +34,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
                 Norvavo.Superbill.BrokerServer.Definition.QueryServiceResponse response = broker.GetPageStatusTypes();
                 if (!response.Success)
                 {
-                    Norvavo.Superbill.Exceptions.ExceptionHandler.HandleServiceResponseError(response);
+                    Norvavo.Superbill.Windows.Tasks.ExceptionHandler.HandleServiceResponseError(response);
                 }
                 else
                 {
@@ -40,7 +45,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
             }
             catch (System.Exception exception)
             {
-                Norvavo.Superbill.Exceptions.ExceptionHandler.HandleException(exception);
+                Norvavo.Superbill.Windows.Tasks.ExceptionHandler.HandleException(exception);
             }
             finally
             {

@@ -115,13 +115,17 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetInsurancePrograms() => CodeList("INSURANCEPROGRAMS");
 
         /// <summary>
-        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code.
+        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code: a list the
+        /// client adds its blank "none" entry to.
         /// </summary>
         public QueryServiceResponse GetAdjustments()
         {
             Session();
-            DataTable adjustments = Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS");
-            adjustments.Columns.Add("Code", typeof(string), "AdjustmentCode");
+            DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
+            adjustments.Columns.Add("Code", typeof(string));
+            foreach (DataRow row in adjustments.Rows)
+                row["Code"] = row["AdjustmentCode"];
+            adjustments.AcceptChanges();
             return Query(adjustments);
         }
 
@@ -164,7 +168,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The payer scenarios (PAYERSCENARIO) as PAYERSCENARIOS, with the id as Code and the name
-        /// as Description.
+        /// as Description; a list the client may add its own rows to (an "All" entry, say).
         /// </summary>
         public QueryServiceResponse GetPayerScenarios()
         {
@@ -172,9 +176,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable scenarios = Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS");
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
-            scenarios.Columns.Add("Code", typeof(int), "PayerScenarioID");
-            scenarios.Columns.Add("Description", typeof(string), "Name");
-            return Query(scenarios);
+            Records.Fill(scenarios, "Code", typeof(int), r => r["PayerScenarioID"]);
+            Records.Fill(scenarios, "Description", typeof(string), r => r["Name"]);
+            return Query(Store.Loose(scenarios));
         }
 
         public QueryServiceResponse GetPayerScenarioTypes() => CodeList("PAYERSCENARIOTYPES");
@@ -182,7 +186,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPatientReferralSources(int practiceID)
         {
             Session();
-            return Query(Store.Copy("PatientReferralSource", Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", "PATIENTREFERRALSOURCE"));
+            return Query(Store.Loose(Store.Copy("PatientReferralSource", Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", "PATIENTREFERRALSOURCE")));
         }
 
         public QueryServiceResponse GetEncounterFormTypes() => CodeList("ENCOUNTERFORMTYPES");
