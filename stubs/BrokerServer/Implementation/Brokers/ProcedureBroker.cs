@@ -109,7 +109,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetProcedureTemplateSummary(int practiceID)
         {
             Session();
-            return Query(Store.Copy("EncounterTemplate", Store.And(Store.Eq("PracticeID", practiceID), "Active = true"), "Name", "PROCEDURETEMPLATES"));
+            return Query(Store.Loose(Store.Copy("EncounterTemplate", Store.And(Store.Eq("PracticeID", practiceID), "Active = true"), "Name", "PROCEDURETEMPLATES")));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetProcedureCategorySummary(int templateID)
         {
             Session();
-            return Query(Store.Copy("TemplateProcedureCategories", templateID > 0 ? Store.Eq("EncounterTemplateID", templateID) : null, "Name", "PROCEDURECATEGORIES"));
+            return Query(Store.Loose(Store.Copy("TemplateProcedureCategories", templateID > 0 ? Store.Eq("EncounterTemplateID", templateID) : null, "Name", "PROCEDURECATEGORIES")));
         }
 
         public QueryServiceResponse GetProcedureSummary(int active, SearchCriteria sc)
