@@ -115,5 +115,18 @@ namespace Crownwood.Magic.Controls
             get { return Text; }
             set { Text = value; }
         }
+
+        /// <summary>
+        /// Whether the page is the one shown; setting true shows it.
+        /// </summary>
+        public bool Selected
+        {
+            get { return Parent is System.Windows.Forms.TabControl && ((System.Windows.Forms.TabControl)Parent).SelectedTab == this; }
+            set
+            {
+                if (value && Parent is System.Windows.Forms.TabControl)
+                    ((System.Windows.Forms.TabControl)Parent).SelectedTab = this;
+            }
+        }
     }
 }

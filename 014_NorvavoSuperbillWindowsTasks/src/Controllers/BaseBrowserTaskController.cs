@@ -215,6 +215,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             get { return _criteria; }
         }
 
+        /// <summary>
+        /// The current search criteria, under the names some browsers read them by.
+        /// </summary>
+        protected SearchCriteria SearchString
+        {
+            get { return _criteria; }
+        }
+
+        protected SearchCriteria _searchValues
+        {
+            get { return _criteria; }
+        }
+
         public int CurrentPracticeID
         {
             get { return _practiceId; }

@@ -12,6 +12,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
        [Description("Billing Services Provider")]
        BillingServicesProvider = 2,
        [Description("Other")]
-       Other = 3
+       Other = 3,
+       [Description("Support")]
+       NorvavoSupport = 4
     }
 }

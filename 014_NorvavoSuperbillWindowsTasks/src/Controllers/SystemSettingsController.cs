@@ -185,6 +185,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
+        /// The permission named (a SecurityPermission name, any case); false for a name that is
+        /// none.
+        /// </summary>
+        public static bool HasPermission(string permissionName)
+        {
+            SecurityPermission permission;
+            return Enum.TryParse(permissionName, true, out permission) && Enum.IsDefined(typeof(SecurityPermission), permission) && HasPermission(permission);
+        }
+
+        /// <summary>
         /// True when the user has every one of the permissions (so also for none).
         /// </summary>
         public static bool HasPermission(SecurityPermissions permissions)

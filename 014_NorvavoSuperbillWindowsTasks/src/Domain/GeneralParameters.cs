@@ -12,6 +12,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
 			/// <summary>PracticeID key in dictionary.</summary>
 			public const string PracticeID = "PracticeID";
 
+			/// <summary>Keys of the practice and of the provider browser's doctor and active filters.</summary>
+			public const string PracticeIDParam = "PracticeID";
+			public const string DoctorFilterType = "DoctorFilterType";
+			public const string ActiveFilterType = "ActiveFilterType";
+
 			/// <summary>Data store.</summary>
 			private Hashtable _parameters;
 

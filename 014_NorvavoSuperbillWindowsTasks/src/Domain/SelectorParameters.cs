@@ -95,6 +95,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
 			// The practice id is left out of the hash; the initial search text is added to it.
 			this.__Data = this.Topic + "|" + this.Id.ToString() + "|" + _initial;
 		}
+
+		/// <summary>Constructor for a selection that no record id goes with (the id is 0).</summary>
+		public InitialStringSelectorParameters(int practiceId, string initial, string topic)
+			: this(practiceId, initial, topic, 0)
+		{
+		}
 	}
 
 	/// <summary>Parameter object to specify the topic and the id of the topic to select, as well as an initial search based on a integer value.</summary>

@@ -17,15 +17,24 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
     /// collects the values to send to the report.
     /// </summary>
     /// <remarks>
-    /// A parameter element names its editor in "type" (Date, Textbox, Selector, or Patient for
-    /// the patient selector) and its settings in parameterName, text, default, ignoreValue,
-    /// description, permission, enabledBasedOn, enabledBasedOnValue, filterBasedOn, and for
-    /// selectors selectorTask, selectorField and selectorDisplayField. Elements of other types
-    /// are skipped.
+    /// A parameter element names its editor in "type" (Date, Textbox, ComboBox, Selector, or
+    /// Patient for the patient selector) and its settings in parameterName, text, default,
+    /// ignoreValue, description, permission, enabledBasedOn, enabledBasedOnValue, filterBasedOn,
+    /// for selectors selectorTask, selectorField and selectorDisplayField, and for a ComboBox its
+    /// choices as child elements &lt;item value="..." text="..."/&gt;. The types CustomDate and
+    /// CustomDateRange (attributes text and default, a ReportDateType or ReportDateRangeType name)
+    /// choose the kind of date that fills the Date parameters: a range the first and last of them,
+    /// a single date the last one; the current parameters give their default under the type's
+    /// name. Elements of other types are skipped.
     /// </remarks>
     public class ReportParametersBaseTask : GenericTaskController
     {
         private const string PATIENT_SELECTOR_TASK = "Patient Selector";
+
+        /// <summary>
+        /// The export type of a report shown or printed in the viewer (not saved to a file).
+        /// </summary>
+        protected const string EXPORT_TYPE_VIEW = "VIEW";
 
         protected int _practiceID;
         protected int _reportID;
@@ -48,6 +57,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         protected ReportParameterContainer _parametersContainer;
 
         /// <summary>
+        /// The latest date the date parameters allow (the practice's report closing date).
+        /// </summary>
+        protected DateTime MaxDate = DateTime.MaxValue;
+
+        /// <summary>
         /// Raised when a patient is picked for a Patient parameter, with the parameter name and
         /// patient ID in an EventArgs of Hashtable.
         /// </summary>
@@ -65,6 +79,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 if (element == null)
                     continue;
 
+                string type = element.GetAttribute("type");
+                if (type == "CustomDate" || type == "CustomDateRange")
+                {
+                    BaseReportCustomDateSetting dateType = type == "CustomDate"
+                        ? (BaseReportCustomDateSetting)new ReportCustomDateSetting(element.GetAttribute("text"))
+                        : new ReportCustomDateRangeSetting(element.GetAttribute("text"));
+                    dateType.Name = string.Format("{0:D3}{1}", index++, type);
+                    dateType.DefaultValue = _currentParameters != null && _currentParameters.ContainsKey(type)
+                        ? Convert.ToString(_currentParameters[type]) : element.GetAttribute("default");
+                    _parametersContainer.AddParameter(dateType);
+                    continue;
+                }
+
                 BaseReportSettingsParameterCtrl control = CreateParameterControl(element);
                 if (control == null)
                     continue;
@@ -79,18 +106,33 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 control.Description = element.GetAttribute("description");
                 control.ControlText = element.GetAttribute("text");
                 control.ValidationError += (sender, e) => OnValidationError(e.Data);
+                if (control is ReportDateSetting)
+                    ((ReportDateSetting)control).MaxDate = MaxDate;
 
-                string defaultValue = element.GetAttribute("default");
-                if (_currentParameters != null && _currentParameters.ContainsKey(control.ParameterName))
-                {
-                    object current = _currentParameters[control.ParameterName];
-                    defaultValue = current is DateTime ? ((DateTime)current).ToString("s") : Convert.ToString(current);
-                }
-                control.DefaultValue = defaultValue;
+                control.DefaultValue = CurrentValue(control.ParameterName) ?? element.GetAttribute("default");
 
                 _parametersContainer.AddParameter(control);
             }
             UpdateDateRangeControlReferences();
+
+            // The kind of date filled the dates; values the caller gave for them win.
+            foreach (Control control in _parametersContainer.Controls)
+            {
+                ReportDateSetting date = control as ReportDateSetting;
+                if (date != null && CurrentValue(date.ParameterName) != null)
+                    date.DefaultValue = CurrentValue(date.ParameterName);
+            }
+        }
+
+        /// <summary>
+        /// The value chosen so far for a parameter, as a default's text; null when there is none.
+        /// </summary>
+        private string CurrentValue(string parameterName)
+        {
+            if (_currentParameters == null || !_currentParameters.ContainsKey(parameterName))
+                return null;
+            object current = _currentParameters[parameterName];
+            return current is DateTime ? ((DateTime)current).ToString("s") : Convert.ToString(current);
         }
 
         private BaseReportSettingsParameterCtrl CreateParameterControl(XmlElement element)
@@ -101,6 +143,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     return new ReportDateSetting(true);
                 case "Textbox":
                     return new ReportTextboxSettings();
+                case "ComboBox":
+                    var comboBox = new ReportComboBoxSetting();
+                    foreach (XmlElement item in element.GetElementsByTagName("item"))
+                        comboBox.AddItem(item.GetAttribute("value"), item.GetAttribute("text"));
+                    return comboBox;
                 case "Selector":
                 case "Patient":
                     var selector = new ReportSelectorSetting();
@@ -164,7 +211,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         /// <summary>
         /// Takes the date range from the date parameters: with two or more, the first is the start
         /// and the last the end; a single date is the end. The end date runs to the end of its
-        /// day.
+        /// day. A kind-of-date choice (CustomDate, CustomDateRange) is tied to these dates.
         /// </summary>
         protected void UpdateDateRangeControlReferences()
         {
@@ -179,6 +226,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
             _toDateKey = dates.Count > 0 ? ((ReportDateSetting)dates[dates.Count - 1]).ParameterName : string.Empty;
             if (dates.Count > 0)
                 ((ReportDateSetting)dates[dates.Count - 1]).EndOfDay = true;
+
+            ReportDateSetting fromDate = dates.Count > 1 ? (ReportDateSetting)dates[0] : null;
+            ReportDateSetting toDate = dates.Count > 0 ? (ReportDateSetting)dates[dates.Count - 1] : null;
+            foreach (Control control in _parametersContainer.Controls)
+            {
+                if (control is ReportCustomDateRangeSetting)
+                    ((ReportCustomDateRangeSetting)control).SetDateControls(fromDate, toDate);
+                else if (control is ReportCustomDateSetting)
+                    ((ReportCustomDateSetting)control).SetDateControls(null, toDate);
+            }
         }
 
         /// <summary>

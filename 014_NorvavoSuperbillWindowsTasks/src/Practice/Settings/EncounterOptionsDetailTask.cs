@@ -12,6 +12,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
     using Norvavo.Superbill.Windows.UI.Controls;
     using Norvavo.Windows.Forms;
     using Norvavo.Windows.Tasks;
+    using Norvavo.Windows.UI.Controllers;
 
     /// <summary>
     /// Task that edits one practice's encounter defaults, saves them through the encounter broker

@@ -17,6 +17,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
     using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
     using Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5;
     using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
+    using Norvavo.Superbill.Windows.UI.Controls;
     using Norvavo.Superbill.Windows.UI.Controls.Forms;
     using Norvavo.Windows;
 

@@ -60,8 +60,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.TextPrinting {
             if (lines[lines.Length - 1] == "") _totalLines = lines.Length - 1;
             else _totalLines = lines.Length;
 
-            _offsetLeft = _settings.GeneralLeftOffset;
-            _offsetTop = _settings.GeneralTopOffset;
+            _offsetLeft = (float)_settings.GeneralLeftOffset;
+            _offsetTop = (float)_settings.GeneralTopOffset;
         }
         #endregion
 
