@@ -18,7 +18,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
     /// Reports: the menu (REPORTCATEGORY with REPORTPERMISSION, REPORT), and each report computed
     /// from the records when rendered, by its ReportPath: "/Payments Summary", "/Charges Summary",
     /// "/AR Aging Summary", "/Patient Balance Summary", "/Claims Status Summary". The viewer's
-    /// parameters are PracticeID, BeginDate and EndDate (or AsOfDate for the aging). Rendered as
+    /// parameters are PracticeID, BeginDate and EndDate (or AsOfDate for the aging), and for the
+    /// payments PayerTypeCode (I, P or O; none for all). REPORT.ReportParameters holds each
+    /// report's parameter XML in the viewer's format (see the client's ReportParametersBaseTask). Rendered as
     /// HTML ("HTML4.0", "MHTML"), CSV, Excel (an HTML table), PDF; printing pages ("IMAGE", an
     /// EMF renderer) is a plain stand-in: blank pages, as many as the report needs.
     /// </summary>
@@ -99,22 +101,47 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             var modified = new DataTable("ReportMenu");
             modified.Columns.Add("ReportMenuLastModifiedDate", typeof(DateTime));
-            modified.Rows.Add(Store.Copy("REPORTMENU").Compute("MAX(LastModified)", null));
+            modified.Rows.Add(MenuModified());
             return Query(modified);
         }
 
-        public QueryServiceResponse GetReportMenuStructure(string softwareApplicationId) => ReportMenu("Structure");
+        public QueryServiceResponse GetReportMenuStructure(string softwareApplicationId) => ReportMenu();
 
-        public QueryServiceResponse GetReportMenuData(string softwareApplicationId) => ReportMenu("Data");
+        public QueryServiceResponse GetReportMenuData(string softwareApplicationId) => ReportMenu();
+
+        private static DateTime MenuModified()
+        {
+            return (DateTime)Store.Copy("REPORTMENU").Compute("MAX(LastModified)", null);
+        }
 
         /// <summary>
-        /// The report menu's XML of that kind (REPORTMENU).
+        /// The reports menu, built from the categories and reports (REPORTCATEGORY, REPORT):
+        /// MenuStructure, stamped with the menu's last change, holding a ReportCategory per
+        /// category and a Report per report (ID, names, task, permission and path); all belong to
+        /// the practice menu (IsPracticeSpecific 1). The structure and the data are one document.
         /// </summary>
-        private static QueryServiceResponse ReportMenu(string kind)
+        private static QueryServiceResponse ReportMenu()
         {
             Session();
             var document = new XmlDocument { XmlResolver = null };
-            document.LoadXml((string)Store.Copy("REPORTMENU", Store.Eq("Kind", kind)).Rows[0]["Xml"]);
+            XmlElement root = (XmlElement)document.AppendChild(document.CreateElement("MenuStructure"));
+            root.SetAttribute("ReportMenuLastModifiedDate", MenuModified().ToString("s", CultureInfo.InvariantCulture));
+            foreach (DataRow category in Store.Copy("REPORTCATEGORY", null, "SortOrder").Rows)
+            {
+                XmlElement menu = (XmlElement)root.AppendChild(document.CreateElement("ReportCategory"));
+                menu.SetAttribute("ID", Convert.ToString(category["ReportCategoryID"]));
+                menu.SetAttribute("Name", (string)category["Name"]);
+                menu.SetAttribute("MenuName", (string)category["Name"]);
+                menu.SetAttribute("IsPracticeSpecific", "1");
+                foreach (DataRow report in Store.Copy("REPORT", Store.Eq("ReportCategoryID", category["ReportCategoryID"]), "SortOrder").Rows)
+                {
+                    XmlElement item = (XmlElement)menu.AppendChild(document.CreateElement("Report"));
+                    foreach (string column in new[] { "Name", "MenuName", "TaskName", "PermissionValue", "ReportPath" })
+                        item.SetAttribute(column, Convert.ToString(report[column]));
+                    item.SetAttribute("ID", Convert.ToString(report["ReportID"]));
+                    item.SetAttribute("IsPracticeSpecific", "1");
+                }
+            }
             return new QueryServiceResponse(document);
         }
 
@@ -195,7 +222,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             {
                 case "Payments Summary":
                     report = Table("Payments Summary", "Payer Type", "Payment Method", "Payments:int", "Amount:decimal", "Applied:decimal", "Unapplied:decimal");
-                    foreach (var group in PaymentBroker.Payments(ofPractice).Select().Where(p => Within(p["PostingDate"], begin, end)).GroupBy(p => new { Type = (string)p["PayerType"], Method = Convert.ToString(p["PaymentMethodCode"]) }).OrderBy(g => g.Key.Type))
+                    string payerType = parameters == null ? null : parameters["PayerTypeCode"] as string;
+                    foreach (var group in PaymentBroker.Payments(Store.And(ofPractice, string.IsNullOrEmpty(payerType) ? null : Store.Eq("PayerTypeCode", payerType))).Select().Where(p => Within(p["PostingDate"], begin, end)).GroupBy(p => new { Type = (string)p["PayerType"], Method = Convert.ToString(p["PaymentMethodCode"]) }).OrderBy(g => g.Key.Type))
                         report.Rows.Add(group.Key.Type, group.Key.Method, group.Count(), group.Sum(p => ClaimBroker.Amount(p["PaymentAmount"])), group.Sum(p => ClaimBroker.Amount(p["AppliedPaymentAmount"])), group.Sum(p => ClaimBroker.Amount(p["UnappliedAmount"])));
                     return report;
                 case "Charges Summary":
