@@ -17,7 +17,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
     /// <summary>
     /// Reports: the menu (REPORTCATEGORY with REPORTPERMISSION, REPORT), and each report computed
     /// from the records when rendered, by its ReportPath: "/Payments Summary", "/Charges Summary",
-    /// "/AR Aging Summary", "/Patient Balance Summary", "/Claims Status Summary". The viewer's
+    /// "/AR Aging Summary", "/Patient Balance Summary", "/Claims Status Summary", "/Master Audit Log" (the
+    /// sign-ins and lock changes of the practice's customer). The viewer's
     /// parameters are PracticeID, BeginDate and EndDate (or AsOfDate for the aging), and for the
     /// payments PayerTypeCode (I, P or O; none for all). REPORT.ReportParameters holds each
     /// report's parameter XML in the viewer's format (see the client's ReportParametersBaseTask). Rendered as
@@ -257,6 +258,16 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                     report = Table("Claims Status Summary", "Status", "Claims:int", "Charges:decimal", "Balance:decimal");
                     foreach (var group in ClaimBroker.Claims(ofPractice).Select().Where(c => Within(c["DateOfService"], begin, end)).GroupBy(c => Convert.ToString(c["Status"])).OrderBy(g => g.Key))
                         report.Rows.Add(group.Key, group.Count(), group.Sum(c => (decimal)c["Charges"]), group.Sum(c => (decimal)c["Balance"]));
+                    return report;
+                case "Master Audit Log":
+                    report = Table("Master Audit Log", "Date", "User", "Action");
+                    object customer = practice == null ? null : Store.Value("PRACTICE", Convert.ToInt32(practice, CultureInfo.InvariantCulture), "CustomerID");
+                    var entries = Store.Copy("USERSESSION", Store.And(Store.Eq("CustomerID", customer), ofPractice == null ? null : "PracticeID IS NULL OR " + ofPractice)).Select()
+                        .Select(r => new { Date = r["CreatedDate"], User = Convert.ToString(Store.Value("USERS", r["UserID"], "UserName")), Action = "Signed in" })
+                        .Concat(Store.Copy("USERLOCKAUDIT").Select().Select(r => new { Date = r["AuditDate"], User = Convert.ToString(r["UserName"]), Action = r["Action"] + " by " + r["ModifiedBy"] }))
+                        .Where(e => Within(e.Date, begin, end)).OrderBy(e => (DateTime)e.Date);
+                    foreach (var entry in entries)
+                        report.Rows.Add(((DateTime)entry.Date).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture), entry.User, entry.Action);
                     return report;
                 default:
                     return null;
