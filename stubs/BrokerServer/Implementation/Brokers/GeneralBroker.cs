@@ -101,7 +101,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPracticeDetail(int practiceID)
         {
             DataTable practice = Store.Copy("PRACTICE", Store.And(Store.Eq("PracticeID", practiceID), Store.Eq("CustomerID", Session().CustomerId)), null, "PRACTICEDETAILS");
-            return practice.Rows.Count == 0 ? QueryRefused("The practice no longer exists.") : Query(practice);
+            return practice.Rows.Count == 0 ? QueryRefused("The practice no longer exists.") : Query(Store.Join(practice, "CustomerTable", "CustomerID", "CompanyName"));
         }
 
         public QueryServiceResponse GetAdjustmentReasons() => CodeList("ADJUSTMENTREASONS");

@@ -22,6 +22,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
         protected BaseReportCustomDateSetting(Type dateTypes, string text) : base(Orientation.Horizontal)
         {
             AutoSize = true;
+            ControlSortOrder = ControlSpacingSortOrder.None;
             _label = new Label { AutoSize = true, Text = text, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
             _dateType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
             foreach (object dateType in Enum.GetValues(dateTypes))
