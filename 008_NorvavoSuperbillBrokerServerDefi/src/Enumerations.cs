@@ -128,20 +128,22 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         External = 1,
         Anyone = 2,
         IndividualOnly = 3,
-        Provider = 4,
         None = 5,
         OnlyRenderingProviders = 6,
         Primary = 7,
         ReferringOnly = 8,
         AnyProvider = 9,
-        ReferringProvider = 10,
-        Doctor = 11,
         Referring = 12,
         AllRendering = 13,
-        Referral = 14,
-        InternalProvider = 15,
-        ReferringPhysician = 16,
-        SuperbillOnly = 17
+        SuperbillOnly = 17,
+        // The kind of a provider record: its External flag, 0 for the practice's own and 1 for a
+        // referring physician (a new provider's flag is set from it, and read back into it).
+        Provider = Internal,
+        Doctor = Internal,
+        InternalProvider = Internal,
+        ReferringProvider = External,
+        Referral = External,
+        ReferringPhysician = External
     }
 
     /// <summary>

@@ -39,14 +39,17 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             { "TaxonomyCodeClassification", new[] { "TaxonomyCodeClassification" } },
         };
 
+        private static readonly string[] OwnProviders = { "Internal", "Provider", "Doctor", "InternalProvider", "IndividualOnly", "AllRendering", "OnlyRenderingProviders" };
+        private static readonly string[] ReferringProviders = { "External", "ReferringProvider", "Referral", "ReferringPhysician", "Referring", "ReferringOnly" };
+
         /// <summary>
         /// The practice's providers (DOCTORS) with their display names, of the kind the filters name
-        /// (DoctorFilterType: Internal/Provider, External; ActiveFilterType: Active, Inactive).
+        /// (DoctorFilterType: the practice's own providers, e.g. Internal, Doctor or AllRendering,
+        /// or referring ones, e.g. External or Referring; ActiveFilterType: Active, Inactive).
         /// </summary>
         internal static DataTable DoctorRows(int practiceID, string doctorFilter, string activeFilter)
         {
-            string kind = doctorFilter == "Internal" || doctorFilter == "Provider" || doctorFilter == "IndividualOnly" ? "External = false"
-                : doctorFilter == "External" ? "External = true" : null;
+            string kind = OwnProviders.Contains(doctorFilter) ? "External = false" : ReferringProviders.Contains(doctorFilter) ? "External = true" : null;
             string active = activeFilter == "Active" || activeFilter == "ActiveOnly" ? "Active = true" : activeFilter == "Inactive" ? "Active = false" : null;
             DataTable doctors = Store.Copy(Doctor, Store.And(Store.Eq("PracticeID", practiceID), kind, active), "LastName, FirstName", "DOCTORS");
             Records.Fill(doctors, "DisplayName", typeof(string), Records.DoctorName);
@@ -84,35 +87,78 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             if (doctor.Rows.Count == 0)
                 return QueryRefused("The provider no longer exists.");
             var data = new DataSet();
-            data.Tables.Add(doctor);
+            data.Tables.Add(Described(doctor));
             data.Tables.Add(Users(session.CustomerId));
             data.Tables.Add(Settings(Store.Copy(ClaimsSettings, Store.Eq("DoctorID", doctorID))));
             return Query(Store.Editable(data));
         }
 
         /// <summary>
-        /// The customer's users (no password columns), with their email as Email.
+        /// The provider with the specialty's name as the screen shows it (TaxonomyDescription, as
+        /// the taxonomy selector gives it) and the linked user's name (UserName); neither is saved.
+        /// </summary>
+        private static DataTable Described(DataTable doctor)
+        {
+            doctor.Columns.Add("TaxonomyDescription", typeof(string));
+            doctor.Columns.Add("UserName", typeof(string));
+            foreach (DataRow row in doctor.Rows)
+            {
+                object name = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomySpecialtyName");
+                object classification = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomyCodeClassification");
+                row["TaxonomyDescription"] = name == null ? (object)DBNull.Value : name + (classification == null ? "" : " -- " + classification);
+                row["UserName"] = row["UserID"] == DBNull.Value ? null : Store.Value("USERS", row["UserID"], "UserName");
+            }
+            doctor.AcceptChanges();
+            return doctor;
+        }
+
+        /// <summary>
+        /// The users a provider can be linked to, as the user list shows them: a first entry with
+        /// no user (Id null), then the customer's active users (Id, DisplayName "Last, First
+        /// (user name)", their email as Email; no password columns).
         /// </summary>
         private static DataTable Users(int customerID)
         {
             DataTable users = new DataTable("USERS");
-            users.Columns.Add("UserID", typeof(int));
+            users.Columns.Add("Id", typeof(int));
+            users.Columns.Add("DisplayName", typeof(string));
             users.Columns.Add("UserName", typeof(string));
             users.Columns.Add("FirstName", typeof(string));
             users.Columns.Add("LastName", typeof(string));
             users.Columns.Add("Email", typeof(string));
+            users.Rows.Add(null, "(no user)", null, null, null, null);
             lock (Store.Sync)
                 foreach (DataRow link in Store.Table("USERCUSTOMER").Select(Store.Eq("CustomerID", customerID)))
                 {
                     DataRow user = Records.Find("USERS", link["UserID"]);
                     if (user != null && true.Equals(user["Active"]))
-                        users.Rows.Add(user["UserID"], user["UserName"], user["FirstName"], user["LastName"], user["EmailAddress"]);
+                        users.Rows.Add(user["UserID"], user["LastName"] + ", " + user["FirstName"] + " (" + user["UserName"] + ")", user["UserName"], user["FirstName"], user["LastName"], user["EmailAddress"]);
                 }
             return users;
         }
 
+        /// <summary>
+        /// A provider saved with the new-user entry (UserID -1) gets a new user account of the
+        /// customer, named by the provider's email, with no role (no permissions), linked to the
+        /// practice.
+        /// </summary>
+        private static void NewUsers(DataTable doctors, int customerID)
+        {
+            foreach (DataRow doctor in doctors.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && (-1).Equals(r["UserID"])))
+            {
+                string email = Convert.ToString(doctor["EmailAddress"]);
+                int user = Store.Add("USERS", new { UserName = email, EmailAddress = email, FirstName = doctor["FirstName"], LastName = doctor["LastName"], UserGUID = Guid.NewGuid(), Active = true, PasswordExpired = true });
+                Store.Add("USERCUSTOMER", new { UserID = user, CustomerID = customerID });
+                Store.Add("USERPRACTICE", new { UserID = user, PracticeID = doctor["PracticeID"] });
+                doctor["UserID"] = user;
+            }
+        }
+
         private static DataTable Settings(DataTable settings)
         {
+            // New settings bill with the group and individual NPI and with the EIN (1 in both lists).
+            settings.Columns["ClaimSettingsNPITypeID"].DefaultValue = 1;
+            settings.Columns["ClaimSettingsTaxIDTypeID"].DefaultValue = 1;
             Store.Join(settings, "INSURANCECOMPANY", "InsuranceCompanyID", "InsuranceCompanyName");
             return Store.Join(settings, "SERVICELOCATIONS", "LocationID", "LocationName=Name");
         }
@@ -124,6 +170,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             var session = Session();
             DataSet data = Store.Blank(Doctor, ClaimsSettings);
+            Described(data.Tables[Doctor]);
             Settings(data.Tables[ClaimsSettings]);
             data.Tables[Doctor].Columns["PracticeID"].DefaultValue = practiceID;
             data.Tables.Add(Users(session.CustomerId));
@@ -137,15 +184,20 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// </summary>
         public UpdateServiceResponse UpdateDoctorDetail(DataSet data)
         {
-            Session();
+            var session = Session();
             DataTable doctors = data.Tables[Doctor];
             if (doctors != null)
+            {
+                if (doctors.Rows.Cast<DataRow>().Any(r => r.RowState != DataRowState.Deleted && (-1).Equals(r["UserID"]) && !Convert.ToString(r["EmailAddress"]).Contains("@")))
+                    return new UpdateServiceResponse(null, "Error: User account could not be created at this time: the provider has no email address.");
+                NewUsers(doctors, session.CustomerId);
                 foreach (DataRow added in doctors.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Added))
                 {
                     added["DoctorGuid"] = Guid.NewGuid();
                     if (true.Equals(added["External"]))
                         added["Active"] = true;
                 }
+            }
             return new UpdateServiceResponse(Store.Save(data, Doctor, ClaimsSettings));
         }
 

@@ -86,7 +86,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetEncounterTemplateSummary(int practiceID)
         {
             Session();
-            return Query(Store.Copy(Template, Store.Eq("PracticeID", practiceID), "Name", "EncounterTemplates"));
+            return Query(Store.Loose(Store.Copy(Template, Store.Eq("PracticeID", practiceID), "Name", "EncounterTemplates")));
         }
 
         public QueryServiceResponse GetEncounterTemplateSummary(int practiceID, SearchCriteria sc)

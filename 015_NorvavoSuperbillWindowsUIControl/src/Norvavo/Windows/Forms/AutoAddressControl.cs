@@ -121,11 +121,15 @@ namespace Norvavo.Windows.Forms
 
         /// <summary>
         /// Checks that the ZIP code has nine digits (ZIP+4). On success the response is the code
-        /// written as 12345-6789; otherwise it fails with the nine-digit error message.
+        /// written as 12345-6789; otherwise it fails with the nine-digit error message. An address
+        /// without a ZIP code (an optional address left empty) has nothing to check: it succeeds
+        /// with an empty response.
         /// </summary>
         public GenericResponse<string> ValidateZip4()
         {
             string digits = _zip.Replace("-", string.Empty).Replace(" ", string.Empty);
+            if (digits.Length == 0)
+                return new GenericResponse<string>(string.Empty);
             bool valid = digits.Length == 9;
             foreach (char c in digits)
                 valid &= char.IsDigit(c);
