@@ -239,12 +239,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         }
 
         /// <summary>
-        /// Shows a correction a parameter control made, e.g. a date moved back to the latest one
-        /// allowed.
+        /// A correction a parameter control made, e.g. a date moved back to the latest one allowed:
+        /// the control already shows the corrected value; the viewer also shows the message in
+        /// its message panel.
         /// </summary>
         protected virtual void OnValidationError(string errorMessage)
         {
-            MessageBoxHelper.ShowInformation(errorMessage);
         }
 
         /// <summary>

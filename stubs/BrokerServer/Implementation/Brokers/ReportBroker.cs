@@ -174,7 +174,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// A user's saved report (ReportCustomization: the report and its parameters as JSON).
+        /// A user's saved report (ReportCustomization: the report, its parameters as JSON and its
+        /// time frame: a date kind, or NONE for the dates it keeps).
         /// </summary>
         public QueryServiceResponse GetReportCustomization(int practiceId, int userId, int reportCustomizationId)
         {

@@ -40,6 +40,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
         protected BaseReportSettingsParameterCtrl(bool withDescription) : base(Orientation.Horizontal)
         {
             AutoSize = true;
+            // The caption, editor and description are laid out in the order they are added.
+            ControlSortOrder = ControlSpacingSortOrder.None;
             if (withDescription)
             {
                 _description = new Label { AutoSize = true };
