@@ -26,6 +26,21 @@ namespace Norvavo.Superbill.Windows.Tasks
         }
 
         /// <summary>
+        /// Addresses given at start (the program's "PublicDirectoryOverride.NAME=ADDRESS"
+        /// arguments): they are used for their names in place of the settings and the directory.
+        /// </summary>
+        public static void SetOverrides(IDictionary<string, string> overrides)
+        {
+            lock (_addresses)
+            {
+                foreach (KeyValuePair<string, string> address in overrides)
+                {
+                    _addresses[address.Key] = address.Value;
+                }
+            }
+        }
+
+        /// <summary>
         /// False, with a null address, when neither the settings nor the directory know the name
         /// or the directory cannot be reached; the failure is logged silently.
         /// </summary>

@@ -13,6 +13,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             Included = 1,
             ExcludedWithUpsell = 2,
             ExcludedHidden = 3,
+            // the names the main window's menu check gives them
+            IsDisabled = ExcludedWithUpsell,
+            IsHidden = ExcludedHidden,
         }
 
         /// <summary>

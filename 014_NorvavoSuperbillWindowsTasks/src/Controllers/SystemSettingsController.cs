@@ -216,6 +216,20 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
+        /// True when the user has at least one of the named permissions; unknown names count as
+        /// not held.
+        /// </summary>
+        public static bool HasAnyPermission(IEnumerable<string> permissions)
+        {
+            foreach (string name in permissions)
+            {
+                SecurityPermission permission;
+                if (Enum.TryParse(name, true, out permission) && HasPermission(permission)) return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Reads the customer's security settings for the user from the broker: password policy,
         /// lockout contact and idle lock. A failed read keeps the defaults.
         /// </summary>
