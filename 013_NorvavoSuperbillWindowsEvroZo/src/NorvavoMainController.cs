@@ -499,6 +499,16 @@ namespace Norvavo.Superbill.Windows.EvroZo
 				new ShortcutLocation("menubar", "practice")
 			));
 
+			// The patients and encounters areas put their items in these menus but register no
+			// entry for the menus themselves, and a menu without one stays hidden.
+			RegisterShortcut(new ShortcutEntry("Pat&ients", null, Shortcut.None,
+				new ShortcutLocation("menubar", "patients")
+			));
+
+			RegisterShortcut(new ShortcutEntry("&Encounters", null, Shortcut.None,
+				new ShortcutLocation("menubar", "encounters")
+			));
+
 			RegisterShortcut(new ShortcutEntry("&Lock", new EventHandler(Event_Lockout), ShortcutEntry.UniversalHotkey("practice-lockout"),
 				new ShortcutLocation("menubar", "practice", "lockout")
 			));
