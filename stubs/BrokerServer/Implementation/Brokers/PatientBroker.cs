@@ -218,7 +218,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A patient's cases as the case screens list them: with the payer scenario and the primary
-        /// and secondary policies' plans, program, ICD-10 date and copay.
+        /// and secondary policies' plans, program, ICD-10 date and copay, and whether it may go.
         /// </summary>
         private static DataTable CaseRows(string filter, string name)
         {
@@ -233,6 +233,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(cases, "SecondaryInsuranceName", typeof(string), r => Records.Plan(policy(r, 1), "PlanName"));
             Records.Fill(cases, "SecondaryInsuranceICD10Date", typeof(DateTime), r => Records.Plan(policy(r, 1), "ICD10Date"));
             Records.Fill(cases, "Copay", typeof(decimal), r => policy(r, 0) == null ? null : policy(r, 0)["Copay"]);
+            // A case that an encounter or appointment names stays.
+            Records.Fill(cases, "Deletable", typeof(bool), r => !new[] { "ENCOUNTER", "APPOINTMENT" }.Any(t => Store.Table(t).Select(Store.Eq("PatientCaseID", r["PatientCaseID"])).Length > 0));
             return Records.Fill(cases, "IsPrimaryPayerSupportAttachedDocuments", typeof(bool), r => false);
         }
 
@@ -250,7 +252,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable policies = Records.PolicyColumns(Store.Copy(Policy, Records.In("PatientCaseID", caseIDs), "Precedence"));
             data.Tables.Add(policies);
             data.Tables.Add(Store.Copy(Authorization, Records.In("PatientCaseID", caseIDs)));
-            data.Tables.Add(Store.Copy(CaseDates, Records.In("PatientCaseID", caseIDs)));
+            DataTable dates = Store.Copy(CaseDates, Records.In("PatientCaseID", caseIDs));
+            Store.Join(dates, "PATIENTCASEDATETYPES", "PatientCaseDateTypeID", "Name");
+            data.Tables.Add(Store.Join(dates, Case, "PatientCaseID", "PracticeID"));
             DataTable attorneys = Store.Copy(CaseAttorney, Records.In("PatientCaseID", caseIDs));
             Store.Join(attorneys, Attorney, "AttorneyID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix", "AddressLine1", "AddressLine2",
                 "City", "State", "ZipCode", "Country", "WorkPhone", "WorkPhoneExt");
@@ -387,7 +391,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The patient (PATIENT, with its providers' names), alerts, guarantor and journal.
+        /// The patient (PATIENT, with its providers' names and guids and whether its practice
+        /// offers phone call reminders), alerts, guarantor, journal, prior addresses and names.
         /// </summary>
         public QueryServiceResponse GetPatientDetail(int patientID, int practiceID)
         {
@@ -395,9 +400,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable patient = PatientDetailRows(PatientRows(Store.And(Store.Eq("PatientID", patientID), Store.Eq("PracticeID", practiceID)), Patient));
             if (patient.Rows.Count == 0)
                 return QueryRefused("The patient no longer exists.");
+            Store.Join(patient, "DOCTOR", "PrimaryProviderID", "PrimaryProviderGuid=DoctorGuid");
+            Store.Join(patient, "DOCTOR", "PrimaryCarePhysicianID", "PrimaryCarePhysicianGuid=DoctorGuid");
+            Store.Join(patient, "CALENDAROPTIONS", "PracticeID", "EnablePhonecallRemindersOption");
             var data = new DataSet();
             data.Tables.Add(patient);
-            foreach (string child in new[] { Alerts, Guarantor, Notes })
+            foreach (string child in new[] { Alerts, Guarantor, Notes, "PRIORADDRESSINFO", "PREVIOUSNAMEINFO" })
                 data.Tables.Add(Store.Copy(child, Store.Eq("PatientID", patientID)));
             return Query(Store.Editable(data));
         }
@@ -499,7 +507,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A new patient (PATIENT, active, with its providers' name columns), with a guarantor, a
-        /// default case, journal notes and alerts to fill in.
+        /// default case, journal notes and alerts to fill in, and the practice's SERVICELOCATIONS.
         /// </summary>
         public CreateServiceResponse CreatePatientDetail(int practiceID)
         {
@@ -508,6 +516,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             PatientDetailRows(data.Tables[Patient]);
             data.Tables[Patient].Columns["Active"].DefaultValue = true;
             data.Tables[Patient].Columns["PracticeID"].DefaultValue = practiceID;
+            // The practice's service locations, to choose the patient's default one from.
+            data.Tables.Add(ServiceLocationBroker.LocationRows(practiceID));
             return new CreateServiceResponse(data);
         }
 
@@ -643,8 +653,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A patient history view (its stored procedure name, parameters "@Name"): the transactions
-        /// (PatientHistoryTransactions: charges, payments, journal notes) of the patient, in a case
-        /// and a date range when given.
+        /// (PatientHistoryTransactions: charges, payments, journal notes) of the patient, in a case,
+        /// of a provider's encounters and in a date range when given.
         /// </summary>
         public QueryServiceResponse GetPatientHistoryData(string storedProcedure, Dictionary<string, string> parameters)
         {
@@ -652,10 +662,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             if (storedProcedure != "PatientHistoryTransactions")
                 return QueryRefused("The patient history view " + storedProcedure + " is not known.");
             Func<string, string> value = name => parameters.ContainsKey("@" + name) ? parameters["@" + name] : parameters.ContainsKey(name) ? parameters[name] : null;
-            int patientID, caseID;
+            int patientID, caseID, providerID;
             DateTime from, to;
             int.TryParse(value("PatientID"), out patientID);
             bool byCase = int.TryParse(value("PatientCaseID"), out caseID) && caseID > 0;
+            bool byProvider = int.TryParse(value("ProviderID"), out providerID) && providerID > 0;
             bool after = DateTime.TryParse(value("BeginDate"), out from), before = DateTime.TryParse(value("EndDate"), out to);
             var rows = new DataTable("PATIENTHISTORY");
             rows.Columns.Add("TransactionDate", typeof(DateTime));
@@ -667,7 +678,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             rows.Columns.Add("ClaimHasNotes", typeof(bool));
             lock (Store.Sync)
             {
-                foreach (DataRow encounter in Store.Table("ENCOUNTER").Select(Store.And(Store.Eq("PatientID", patientID), byCase ? Store.Eq("PatientCaseID", caseID) : null)))
+                foreach (DataRow encounter in Store.Table("ENCOUNTER").Select(Store.And(Store.Eq("PatientID", patientID), byCase ? Store.Eq("PatientCaseID", caseID) : null,
+                    byProvider ? Store.Eq("DoctorID", providerID) : null)))
                     foreach (DataRow line in Store.Table("ENCOUNTERPROCEDURES").Select(Store.Eq("EncounterID", encounter["EncounterID"])))
                     {
                         DataRow code = Records.Find("PROCEDURECODEDICTIONARY", line["ProcedureCodeDictionaryID"]);
@@ -863,7 +875,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Store.Search(ReferralSource, sc, Store.Eq("PracticeID", practiceID), "PatientReferralSourceCaption", ReferralSourceDomains);
         }
 
-        public GenericResponse<int> TranslatePatientGuidToPmId(Guid patientGuid) => throw Uncalled();
+        /// <summary>
+        /// The id of the patient with the guid; refused for an unknown guid.
+        /// </summary>
+        public GenericResponse<int> TranslatePatientGuidToPmId(Guid patientGuid)
+        {
+            Session();
+            DataTable found = Store.Copy(Patient, Store.Eq("PatientGuid", patientGuid));
+            return found.Rows.Count == 0 ? new GenericResponse<int>(null, "The patient no longer exists.") : new GenericResponse<int>((int)found.Rows[0]["PatientID"]);
+        }
 
         /// <summary>
         /// The patient's id in the clinical (EHR) records; refused for a patient that has none.
