@@ -1,5 +1,6 @@
 // Stands in for Belikov.GenuineChannels' "gtcp" client channel: maps gtcp:// URLs to tcp:// and hands each call on to
-// .NET remoting's own TcpClientChannel; a call that cannot reach the server fails with OperationException.
+// .NET remoting's own TcpClientChannel; a call that cannot reach the server fails with OperationException. Objects
+// the client hands to the server (a broadcast receiver) are reached back through a TCP server channel on loopback.
 // Declared in a remoting configuration file as
 // <channel type="Belikov.GenuineChannels.GenuineTcp.GTcpClientChannel, GenuineChannels" />
 using System;
@@ -10,21 +11,23 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Messaging;
+using System.Runtime.Serialization.Formatters;
 using Belikov.GenuineChannels.DotNetRemotingLayer;
 using Belikov.GenuineChannels.Security;
 using Belikov.GenuineChannels.TransportContext;
 
 namespace Belikov.GenuineChannels.GenuineTcp
 {
-	public class GTcpClientChannel : IChannelSender, ITransportContextProvider, ITransportContext
+	public class GTcpClientChannel : IChannelSender, IChannelReceiver, ITransportContextProvider, ITransportContext
 	{
 		private const string _SCHEME = "gtcp://";
 
 		private readonly TcpClientChannel _tcpChannel;
+		private readonly TcpServerChannel _callbacks;
 		private readonly string _name = "gtcp";
 		private readonly IKeyStore _keyStore = new KeyStore();
 
-		public GTcpClientChannel(IDictionary properties, IClientChannelSinkProvider sinkProvider)
+		public GTcpClientChannel(IDictionary properties, IClientChannelSinkProvider sinkProvider, IServerChannelSinkProvider serverSinkProvider)
 		{
 			if (properties != null && properties["name"] != null)
 				_name = (string)properties["name"];
@@ -35,6 +38,26 @@ namespace Belikov.GenuineChannels.GenuineTcp
 				last = last.Next;
 			last.Next = new OperationSinkProvider();
 			_tcpChannel = new TcpClientChannel(properties ?? new Hashtable(), provider);
+			// gtcp calls back over the client's own connection; here the client's objects listen on a free loopback port.
+			var callbacks = new Hashtable { { "name", _name + "-callbacks" }, { "port", 0 }, { "bindTo", "127.0.0.1" }, { "machineName", "127.0.0.1" } };
+			_callbacks = new TcpServerChannel(callbacks, serverSinkProvider ?? new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full });
+		}
+
+		public object ChannelData { get { return _callbacks.ChannelData; } }
+
+		public string[] GetUrlsForUri(string objectURI)
+		{
+			return _callbacks.GetUrlsForUri(objectURI);
+		}
+
+		public void StartListening(object data)
+		{
+			_callbacks.StartListening(data);
+		}
+
+		public void StopListening(object data)
+		{
+			_callbacks.StopListening(data);
 		}
 
 		public string ChannelName { get { return _name; } }

@@ -25,6 +25,8 @@ namespace Norvavo.Superbill.BrokerServer.Host
             var formatter = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
             var properties = new Hashtable { { "name", "broker-server" }, { "port", port }, { "bindTo", IPAddress.Loopback.ToString() } };
             ChannelServices.RegisterChannel(new TcpServerChannel(properties, formatter), false);
+            // A client's objects (its broadcast receiver) reach the server as references back to the client.
+            ChannelServices.RegisterChannel(new TcpClientChannel(new Hashtable { { "name", "broker-server-callbacks" } }, null), false);
             foreach (Type type in typeof(BrokerBase).Assembly.GetTypes())
             {
                 if (type.IsAbstract || !typeof(BrokerBase).IsAssignableFrom(type))
