@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
+using Infragistics.Win.UltraWinGrid;
 
 namespace Norvavo.Superbill.Windows.UI.Controls
 {
@@ -10,7 +11,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
     /// Grid whose columns come from a columns element, one column child per grid column:
     /// field (the bound member), title (header, the field when missing), width, format, and type
     /// ("checkbox" for a tick box, "link" for clickable text, otherwise plain text). Ticking a box
-    /// raises ColumnValueChanged; clicking link text raises LinkClicked.
+    /// raises ColumnValueChanged; clicking link text raises LinkClicked; double-clicking a row
+    /// raises DoubleClick with the cell (DoubleClickCellEventArgs).
     /// </summary>
     public class GridBasic : UserControl
     {
@@ -34,7 +36,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             _grid.CellContentClick += Grid_CellContentClick;
             _grid.SelectionChanged += delegate { if (SelectedRowChanged != null) SelectedRowChanged(this, EventArgs.Empty); };
             _grid.KeyDown += Grid_KeyDown;
-            _grid.CellDoubleClick += delegate(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) OnDoubleClick(EventArgs.Empty); };
+            _grid.CellDoubleClick += delegate(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) OnDoubleClick(new DoubleClickCellEventArgs(new UltraGridRow(_grid.Rows[e.RowIndex].DataBoundItem, e.RowIndex), e.ColumnIndex < 0 ? string.Empty : _grid.Columns[e.ColumnIndex].DataPropertyName)); };
             Controls.Add(_grid);
             ActiveControl = _grid;
         }
@@ -89,9 +91,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             return null;
         }
 
-        public BindingManagerBase BindingManager
+        public CurrencyManager BindingManager
         {
-            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource]; }
+            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource] as CurrencyManager; }
         }
 
         public int SelectedIndex

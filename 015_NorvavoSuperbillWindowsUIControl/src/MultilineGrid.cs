@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinGrid;
 
 namespace Norvavo.Superbill.Windows.UI.Controls
 {
@@ -9,7 +12,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
     /// The grid of the detail forms and payment lists: a GridBasic whose rows can be shown in bold
     /// (BoldField names a true/false column), whose header clicks ask the owner to sort (it sets
     /// SortedColumn and SortOrder, raises AfterSortChanged and leaves the sorting to the owner),
-    /// and whose tick box columns can be ticked all at once from their header.
+    /// whose tick box columns can be ticked all at once from their header, and whose rows the owner
+    /// can make bold one by one (Rows[i].CellAppearance.FontData.Bold).
     /// </summary>
     public class MultilineGrid : GridBasic
     {
@@ -100,6 +104,26 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         }
 
         /// <summary>
+        /// The grid's rows in the order shown; each keeps its appearance until the rows are bound
+        /// again.
+        /// </summary>
+        public IList<UltraGridRow> Rows
+        {
+            get
+            {
+                List<UltraGridRow> rows = new List<UltraGridRow>();
+                foreach (DataGridViewRow row in InnerGrid.Rows)
+                {
+                    UltraGridRow shown = row.Tag as UltraGridRow;
+                    if (shown == null || shown.ListObject != row.DataBoundItem)
+                        row.Tag = shown = new UltraGridRow(row.DataBoundItem, row.Index);
+                    rows.Add(shown);
+                }
+                return rows;
+            }
+        }
+
+        /// <summary>
         /// Selects the row at the bound list's current position.
         /// </summary>
         public void UpdateSelect()
@@ -116,11 +140,17 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 
         private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            if (_boldField.Length == 0 || e.RowIndex < 0)
+            if (e.RowIndex < 0)
                 return;
-            DataRowView row = InnerGrid.Rows[e.RowIndex].DataBoundItem as DataRowView;
-            if (row == null || !row.DataView.Table.Columns.Contains(_boldField) || !(row[_boldField] is bool) || !(bool)row[_boldField])
-                return;
+            UltraGridRow shown = InnerGrid.Rows[e.RowIndex].Tag as UltraGridRow;
+            if (shown == null || shown.CellAppearance.FontData.Bold != DefaultableBoolean.True)
+            {
+                if (_boldField.Length == 0)
+                    return;
+                DataRowView row = InnerGrid.Rows[e.RowIndex].DataBoundItem as DataRowView;
+                if (row == null || !row.DataView.Table.Columns.Contains(_boldField) || !(row[_boldField] is bool) || !(bool)row[_boldField])
+                    return;
+            }
             if (_boldFont == null)
                 _boldFont = new Font(InnerGrid.Font, FontStyle.Bold);
             e.CellStyle.Font = _boldFont;

@@ -47,6 +47,14 @@ namespace Norvavo.Windows.Tasks
         }
 
         /// <summary>
+        /// The tasks this area started that are still open, in the order they were started.
+        /// </summary>
+        public List<TaskDescription> RunningTasks
+        {
+            get { return _runningTasks; }
+        }
+
+        /// <summary>
         /// Set when the section registers the area; the area's shortcuts join the section's.
         /// </summary>
         public virtual GenericSectionController Section

@@ -12,6 +12,11 @@ namespace Norvavo.Windows.Tasks
         /// </summary>
         protected bool _editing;
 
+        public bool Editing
+        {
+            get { return _editing; }
+        }
+
         /// <summary>
         /// The topic of the Edit or New HelpTopicId attribute that fits the mode, else the base topic.
         /// </summary>

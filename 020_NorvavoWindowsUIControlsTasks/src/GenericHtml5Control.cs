@@ -16,7 +16,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         /// Returns null instead of throwing when the browser control cannot be built. The exception
         /// goes to exceptionHandler if one is given, so callers must check the result for null.
         /// </summary>
-        public static GenericHtml5Control NewInstance(Action<Exception> exceptionHandler)
+        public static GenericHtml5Control NewInstance(Action<Exception> exceptionHandler = null)
         {
             try{
                 return new CefHtml5Control();

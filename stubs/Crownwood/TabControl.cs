@@ -1,6 +1,6 @@
 // Stand-in for Crownwood.Magic.Controls.TabControl and TabPage: a Windows Forms TabControl whose tab
-// headers can be hidden, whose unselected titles take their own colour, and which reports a change of
-// page through a public OnSelectionChanged hook and the SelectionChanged event.
+// headers can be hidden, whose unselected titles take their own colour, whose pages are found by title,
+// and which reports a change of page through a public OnSelectionChanged hook and the SelectionChanged event.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -31,6 +31,7 @@ namespace Crownwood.Magic.Controls
         private VisualAppearance _appearance = VisualAppearance.MultiDocument;
         private HideTabsModes _hideTabsMode = HideTabsModes.ShowAlways;
         private Color _textInactiveColor = Color.Empty;
+        private Crownwood.Magic.Collections.TabPageCollection _pages;
 
         public TabControl()
         {
@@ -78,6 +79,11 @@ namespace Crownwood.Magic.Controls
             set { _textInactiveColor = value; Invalidate(); }
         }
 
+        public new Crownwood.Magic.Collections.TabPageCollection TabPages
+        {
+            get { return _pages ?? (_pages = new Crownwood.Magic.Collections.TabPageCollection(this)); }
+        }
+
         public new TabPage SelectedTab
         {
             get { return base.SelectedTab as TabPage; }
@@ -114,6 +120,56 @@ namespace Crownwood.Magic.Controls
         {
             get { return Text; }
             set { Text = value; }
+        }
+
+        /// <summary>
+        /// Whether the page is its tab control's selected page; setting it selects the page.
+        /// </summary>
+        public bool Selected
+        {
+            get
+            {
+                System.Windows.Forms.TabControl owner = Parent as System.Windows.Forms.TabControl;
+                return owner != null && owner.SelectedTab == this;
+            }
+            set
+            {
+                System.Windows.Forms.TabControl owner = Parent as System.Windows.Forms.TabControl;
+                if (value && owner != null)
+                    owner.SelectedTab = this;
+            }
+        }
+    }
+}
+
+namespace Crownwood.Magic.Collections
+{
+    using Crownwood.Magic.Controls;
+
+    /// <summary>
+    /// The tab control's pages; a page is found by its title.
+    /// </summary>
+    public class TabPageCollection : System.Windows.Forms.TabControl.TabPageCollection
+    {
+        public TabPageCollection(System.Windows.Forms.TabControl owner)
+            : base(owner)
+        {
+        }
+
+        /// <summary>
+        /// The page with this title, or null.
+        /// </summary>
+        public new TabPage this[string title]
+        {
+            get
+            {
+                foreach (System.Windows.Forms.TabPage page in this)
+                {
+                    if (page.Text == title)
+                        return page as TabPage;
+                }
+                return null;
+            }
         }
     }
 }

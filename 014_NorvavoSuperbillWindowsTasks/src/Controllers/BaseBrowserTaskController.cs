@@ -221,6 +221,27 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
+        /// The browser control: its find control, grid and buttons.
+        /// </summary>
+        public AdvancedBrowserControl Browser
+        {
+            get { return _browser; }
+        }
+
+        /// <summary>
+        /// The Edit (Open...) button once AddButtons has added it, else null; ea is its other name.
+        /// </summary>
+        protected Button EditButton
+        {
+            get { return _editButton; }
+        }
+
+        protected Button ea
+        {
+            get { return _editButton; }
+        }
+
+        /// <summary>
         /// Copies paging and query into a parameter bag under the keys "QueryDomain" and "Query". A
         /// new object is built on every read, so changes made to it do not affect _criteria.
         /// </summary>

@@ -93,7 +93,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// (a path of fields such as "_general.Type") with the data, showing its NameField and
         /// holding its ValueField.
         /// </summary>
-        public void PerformComplexBinding(Enum list, DataView data)
+        public void PerformComplexBinding(Enum list, object data)
         {
             FieldInfo member = list.GetType().GetField(list.ToString());
             if (member == null) return;

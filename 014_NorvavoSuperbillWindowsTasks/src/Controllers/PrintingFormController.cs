@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// <returns>
         /// A value indicating whether the batch print operation succeeded.
         /// </returns>
-        public bool PrintDocumentBatch(int documentBatchID, int practiceID, out Dictionary<int, Exception> errors, out PrintDocumentBatchStatistics stats, int claimType, string orderByColumn)
+        public bool PrintDocumentBatch(int documentBatchID, int practiceID, out Dictionary<int, Exception> errors, out PrintDocumentBatchStatistics stats, int claimType, string orderByColumn = "")
         {
             return this.PrintDocumentBatch(documentBatchID, practiceID, out errors, out stats, claimType, orderByColumn, null);
         }

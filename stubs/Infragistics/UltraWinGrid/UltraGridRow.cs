@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinGrid rows: a grid row over its bound list object, its cells
-// by column key, and the collection of selected rows a grid reports.
+// by column key, the collection of selected rows a grid reports, and the double-clicked cell's event.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,9 +13,25 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly CellsCollection _cells;
 
         public UltraGridRow(object listObject)
+            : this(listObject, -1)
+        {
+        }
+
+        public UltraGridRow(object listObject, int index)
         {
             _listObject = listObject;
+            _index = index;
             _cells = new CellsCollection(this);
+        }
+
+        private readonly int _index;
+
+        /// <summary>
+        /// The row's position in its grid; -1 when the grid did not give one.
+        /// </summary>
+        public int Index
+        {
+            get { return _index; }
         }
 
         public object ListObject
@@ -68,6 +84,11 @@ namespace Infragistics.Win.UltraWinGrid
             _key = key;
         }
 
+        public UltraGridRow Row
+        {
+            get { return _row; }
+        }
+
         public object Value
         {
             get
@@ -85,6 +106,24 @@ namespace Infragistics.Win.UltraWinGrid
         public string Text
         {
             get { return Convert.ToString(Value); }
+        }
+    }
+
+    /// <summary>
+    /// A grid's double click on a cell: the cell, through which its row.
+    /// </summary>
+    public class DoubleClickCellEventArgs : EventArgs
+    {
+        private readonly UltraGridCell _cell;
+
+        public DoubleClickCellEventArgs(UltraGridRow row, string key)
+        {
+            _cell = new UltraGridCell(row, key);
+        }
+
+        public UltraGridCell Cell
+        {
+            get { return _cell; }
         }
     }
 

@@ -6,6 +6,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
     public enum PaymentSource
     {
         Insurance,
-        Other
+        Other,
+        /// <summary>
+        /// The navigation plugin's name for Insurance: payments on encounters billed to a payer.
+        /// </summary>
+        Medical = Insurance
     }
 }

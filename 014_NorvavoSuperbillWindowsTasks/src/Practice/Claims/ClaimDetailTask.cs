@@ -231,7 +231,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
         private void InitTransactionPane()
         {
-            _transactionPanePlugin = new Controls.ClaimTransactionPanePlugin(_practiceID, _ClosingDT, isEditable: true);
+            _transactionPanePlugin = new Controls.ClaimTransactionPanePlugin(_practiceID, _ClosingDT, Browser: true);
             _transactionPanePlugin.UpdateClaimInfo = TransactionPaneTask_UpdateClaimInfo;
             _transactionPanePlugin.TransactionPanePlugin_TransactionApplied = TransactionPaneTask_TransactionApplied;
 
@@ -317,24 +317,24 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             else
             {
                 _transactionControl.SetMode(
-                    _editing: false,
-                    _printEnabled: !showPrintClaim,
-                    _claimNoResponse: showClaimNoResponse || showClaimPending,
-                    _claimDenied: showClaimDenied,
-                    _claimCollectible: showCollectible,
-                    _claimUncollectible: showModifyCollections);
+                    bulkMode: false,
+                    settledClaimMode: !showPrintClaim,
+                    noResponseOrPendingMode: showClaimNoResponse || showClaimPending,
+                    denialMode: showClaimDenied,
+                    unCollectibleMode: showCollectible,
+                    collectibleMode: showModifyCollections);
             }
 
             _transactionsMenuHelper.UpdateActionsContextMenu(
-                CurrentClaimNumber: 1,
-                printClaimsMenuEnabled: showPayment,
-                noResponseMenuEnabled: showClaimNoResponse,
-                pendingMenuEnabled: showClaimPending,
+                numRows: 1,
+                _completedSelected: showPayment,
+                _noResponseSelected: showClaimNoResponse,
+                _pendingSelected: showClaimPending,
                 assignedToPatient: assignedToPatient,
-                submitClaimsMenuEnabled: hasRecordPayment,
-                deniedMenuEnabled: showClaimDenied,
-                collectibleMenuEnabled: showCollectible,
-                unCollectibleMenuEnabled: showModifyCollections);
+                _printPermission: hasRecordPayment,
+                _deniedSelected: showClaimDenied,
+                _unCollectibleSelected: showCollectible,
+                _collectibleSelected: showModifyCollections);
         }
 
         private void RefreshTransactionPane()
@@ -416,7 +416,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 reasonData = reasonResponse.Data.Tables[0];
             }
 
-            _paymentTransactionPlugin = new Plugins.Payment.PaymentTransactionPlugin(remarksData, reasonData, _editable: true);
+            _paymentTransactionPlugin = new Plugins.Payment.PaymentTransactionPlugin(remarksData, reasonData, claimDetail: true);
             _paymentTransactionPlugin.ClaimDetailMode = true;
             _paymentTransactionPlugin.ClaimID = _claimID;
             _paymentTransactionPlugin.RemoveUnassociatedERAs = true;

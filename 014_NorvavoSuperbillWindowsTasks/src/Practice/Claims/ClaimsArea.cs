@@ -233,7 +233,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.ClearinghouseERADetailTask":                    
                     GeneralParameters par2 = request.Parameters as GeneralParameters;                    
-                    controller = new ClearinghouseERADetailTask(par2);
+                    controller = new ClearinghouseERADetailTask(par2, this);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.PatientStatementsSubmitWizardTask":
                     controller = new PatientStatementsSubmitWizardTask(_practiceId, _canSendPatientStatements);

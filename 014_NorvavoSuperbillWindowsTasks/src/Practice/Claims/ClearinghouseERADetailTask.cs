@@ -51,6 +51,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         private bool _isPayerRoutedToTrizetto;
         private bool _practiceSpecific = true;
 
+        /// <summary>
+        /// The area that started the task; its clearinghouse report browser is refreshed after an
+        /// ERA moves to another practice.
+        /// </summary>
+        private GenericAreaController _area;
+
+        public ClearinghouseERADetailTask(GeneralParameters parameters, GenericAreaController area)
+            : this(parameters)
+        {
+            _area = area;
+        }
+
         public ClearinghouseERADetailTask(GeneralParameters parameters)
         {
             // ClearinghouseReportID and PracticeSpecific must be present in the parameters, and

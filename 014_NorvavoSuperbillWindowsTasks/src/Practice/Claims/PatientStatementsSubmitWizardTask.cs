@@ -22,8 +22,10 @@ using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Norvavo.Windows.UI.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Advertising;
+using Norvavo.Platform.CmdSendPatientStatementInstaMed;
 using Newtonsoft.Json;
 using Norvavo.Superbill.Windows.Tasks.PatientPaymentPortal;
+using Norvavo.Superbill.Windows.Tasks.Practice.Claims.BatchStatementsMembers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 
 namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims

@@ -10,6 +10,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
     {
         public readonly Label PatientName = new Label();
         public readonly Label ServiceDate = new Label();
+        public new readonly Label Location = new Label();
         public readonly Label Code = new Label();
         public readonly Label Modifier = new Label();
         public readonly Label ClaimName = new Label();
@@ -26,6 +27,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             LabeledRows rows = new LabeledRows(this);
             rows.Add("Patient:", PatientName);
             rows.Add("Service date:", ServiceDate);
+            rows.Add("Location:", Location);
             rows.Add("Procedure:", Code);
             rows.Add("Modifier:", Modifier);
             rows.Add("Description:", ClaimName);

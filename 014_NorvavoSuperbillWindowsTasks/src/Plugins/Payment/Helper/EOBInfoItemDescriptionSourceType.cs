@@ -7,6 +7,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
     {
         None,
         Code,
-        ReasonCode
+        ReasonCode,
+        Unknown
     }
 }

@@ -29,7 +29,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
             return balance;
         }
 
-        public static Boolean IsGreaterThan(Decimal amount1, Decimal amount2)
+        public static Boolean IsGreaterThan(this Decimal amount1, Decimal amount2)
         {
             // Example: IsGreaterThan(10.004, 10) returns false for a listed customer and true for
             // everyone else.

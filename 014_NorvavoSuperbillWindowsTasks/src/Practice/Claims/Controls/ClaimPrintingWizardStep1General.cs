@@ -5,7 +5,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;
-
+    using Norvavo.Superbill.DataAccess.Accessors.Enums;
 
     #endregion
 

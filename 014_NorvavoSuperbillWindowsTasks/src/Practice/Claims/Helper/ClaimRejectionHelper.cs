@@ -36,7 +36,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
             IClaimBroker claimBroker,
             bool isServerSideParsingEnabled,
             string text,
-            ClaimRejectionSource claimRejectionSource)
+            ClaimRejectionSource claimRejectionSource = ClaimRejectionSource.ClaimTransaction)
         {
             // With server-side parsing the broker matches the text. Otherwise every support URL is
             // fetched and the local ClaimRejectionCodeSupport library does the matching.

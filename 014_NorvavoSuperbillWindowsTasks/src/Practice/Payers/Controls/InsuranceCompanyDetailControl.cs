@@ -89,6 +89,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
         private int _previousClearinghouseID = 0;
         private bool _clearinghouseChanging = false;
 
+        /// <summary>
+        /// Raised by the Delete button, shown for an existing payer.
+        /// </summary>
+        public event EventHandler Delete;
+        private Button _deleteButton = new Button();
+
         //added for the tests
         public System.EventHandler SelectTabPage;
         public System.EventHandler InsuranceCompanyNameValidated;
@@ -400,6 +406,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
             _tabs.BringToFront();
 
             this.MessagePadding = new Padding(0, 0, 0, 5);
+
+            _deleteButton.Text = "Delete";
+            _deleteButton.Click += delegate { if (Delete != null) Delete(this, EventArgs.Empty); };
+            AddButton(_deleteButton);
         }
 
         /// <summary>
@@ -488,6 +498,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
             // These are set before base.EnforceSecurity so the clearinghouse controls follow
             // ReadOnly even though they are enabled elsewhere by selection.
             _saveButton.Enabled = !this.ReadOnly;
+            _deleteButton.Visible = this.Editing;
+            _deleteButton.Enabled = SystemSettingsController.HasPermission(_useSharedData ? SecurityPermission.DeleteSharedInsuranceCompany : SecurityPermission.DeleteInsuranceCompany);
             _electronicClaimsAdmin.ClearinghouseCombobox.Enabled = !this.ReadOnly;
             _electronicClaimsAdmin.ClearinghousePayerButton.Enabled = !this.ReadOnly;
             _electronicClaimsAdmin.ClearinghousePayer.Enabled = !this.ReadOnly;
