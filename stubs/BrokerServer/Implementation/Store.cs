@@ -537,6 +537,36 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return rows;
         }
 
+        /// <summary>
+        /// Makes an answer's tables editable as the client edits them: keys count down (Growable)
+        /// and never-null columns get their defaults.
+        /// </summary>
+        public static DataSet Editable(DataSet data)
+        {
+            foreach (DataTable table in data.Tables)
+            {
+                Growable(table);
+                Tables.SetNotNullableDefaults(table);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// A list answer as a plain query fills it: no key, every column may be null and written,
+        /// so the client can add its own rows (a "None" entry, say) and columns.
+        /// </summary>
+        public static DataTable Loose(DataTable table)
+        {
+            table.PrimaryKey = null;
+            table.Constraints.Clear();
+            foreach (DataColumn column in table.Columns)
+            {
+                column.AllowDBNull = true;
+                column.ReadOnly = false;
+            }
+            return table;
+        }
+
         private static IDictionary<string, object> Fields(object fields)
         {
             return fields as IDictionary<string, object>
