@@ -96,9 +96,12 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             }
         }
 
-        public BindingManagerBase BindingManager
+        /// <summary>
+        /// The currency manager of the list bound to the grid; null while no list is bound.
+        /// </summary>
+        public CurrencyManager BindingManager
         {
-            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource]; }
+            get { return _grid.DataSource == null ? null : BindingContext[_grid.DataSource] as CurrencyManager; }
         }
 
         public virtual bool ReadOnly
@@ -134,10 +137,14 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             Controls.Add(button);
         }
 
+        /// <summary>
+        /// A new binding context has a current row to follow only once a list is bound.
+        /// </summary>
         protected override void OnBindingContextChanged(EventArgs e)
         {
             base.OnBindingContextChanged(e);
-            WatchPosition();
+            if (DataSource != null)
+                WatchPosition();
         }
 
         /// <summary>
