@@ -157,6 +157,14 @@ namespace Crownwood.Magic.Collections
         }
 
         /// <summary>
+        /// The page at the index (a Crownwood page: the callers add no other kind).
+        /// </summary>
+        public new TabPage this[int index]
+        {
+            get { return base[index] as TabPage; }
+        }
+
+        /// <summary>
         /// The page with this title, or null.
         /// </summary>
         public new TabPage this[string title]

@@ -216,9 +216,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Upsell
 
 
         /// <summary>
-        /// Logical AND over all entries. An empty array gives true, and a null array throws.
+        /// Logical AND over all entries. An empty array gives true, and a null array throws. The
+        /// conditions come as an array or one by one.
         /// </summary>
-        public static bool EvalConditions(bool[] conditions)
+        public static bool EvalConditions(params bool[] conditions)
         {
             var c = conditions.GetEnumerator();
 
