@@ -177,10 +177,6 @@ namespace Crownwood.Magic.Collections
                         return page as TabPage;
                 }
                 return null;
-        /// Whether the page is the one shown; setting true shows it.
-            get { return Parent is System.Windows.Forms.TabControl && ((System.Windows.Forms.TabControl)Parent).SelectedTab == this; }
-                if (value && Parent is System.Windows.Forms.TabControl)
-                    ((System.Windows.Forms.TabControl)Parent).SelectedTab = this;
             }
         }
     }
