@@ -97,6 +97,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
         protected SearchCriteria ShowAll { get { return _criteria; } }
+        protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } } // TRY-ONLY
         protected BackgroundWorker
             _backgroundDataWorker = new BackgroundWorker();
 
