@@ -114,6 +114,20 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 history.Columns.Add(flag, typeof(bool)).DefaultValue = false;
             history.Columns.Add("IsPosted", typeof(bool)).DefaultValue = true;
             history.Columns.Add("IsDeletable", typeof(bool), "ClaimTransactionTypeCode <> 'CST'");
+            // What the transaction descriptions name: the claim's encounter and case, the payer
+            // (its kind, precedence, plan and company), the kind of batch billed in and the ERA
+            // a payment came from.
+            Store.Join(history, Claim, "ClaimID", "EncounterProcedureID");
+            Store.Join(history, "ENCOUNTERPROCEDURES", "EncounterProcedureID", "EncounterID");
+            Store.Join(history, "ENCOUNTER", "EncounterID", "PatientCaseID");
+            Store.Join(history, "INSURANCEPOLICIES", "InsurancePolicyID", "InsuranceCompanyPlanID", "Precedence");
+            Store.Join(history, InsurancePlanBroker.Plan, "InsuranceCompanyPlanID", "PlanName", "InsuranceCompanyID");
+            Store.Join(history, InsurancePlanBroker.Company, "InsuranceCompanyID", "InsuranceCompanyName");
+            Store.Join(history, BillBroker.Bill, "BillID", "BillBatchID");
+            Store.Join(history, BillBroker.Batch, "BillBatchID", "BatchType=BillBatchTypeCode");
+            Store.Join(history, PaymentBroker.Payment, "PaymentID", "PayerTypeCode", "ClearinghouseResponseID");
+            history.Columns.Add("InsPolicyID", typeof(int), "InsurancePolicyID");
+            history.Columns.Add("Type", typeof(string), "IIF(PayerTypeCode IS NOT NULL, PayerTypeCode, IIF(InsurancePolicyID IS NULL, 'P', 'I'))");
             foreach (DataRow row in history.Rows)
             {
                 string name;
@@ -353,7 +367,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                             uncollectible.Rows.Add(claimID, closed ? 0 : 1);
                             break;
                         case ClaimFollowUpTransaction fup:
-                            Post(claimID, "FUP", date, notes: fup.Notes);
+                            Store.Update(Transactions, Store.Eq("ClaimTransactionID", Post(claimID, "FUP", date, notes: fup.Notes)), new { FollowUpDate = fup.FollowUpDate });
                             Store.Update(Claim, Store.Eq("ClaimID", claimID), new { FollowUpDate = fup.FollowUpDate });
                             break;
                         case ClaimMemoTransaction _: Post(claimID, "MEM", date, notes: transaction.Notes); break;
@@ -452,6 +466,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 }
                 options.Rows.Add(claim["ClaimID"], "0", "Patient", "Patient", claim["AssignedInsurancePolicyID"] != DBNull.Value, DBNull.Value, DBNull.Value, 0, "", "");
             }
+            // Where a payment or an adjustment may leave the claim: with any of its payers.
+            options.Columns.Add("PaymentOption", typeof(bool)).DefaultValue = true;
+            options.Columns.Add("AdjustmentOption", typeof(bool)).DefaultValue = true;
+            foreach (DataRow option in options.Rows)
+                option["PaymentOption"] = option["AdjustmentOption"] = true;
             return options;
         }
 

@@ -24,6 +24,26 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// A code list with its columns also under other names ("Name=Column"); without a key, as
+        /// the screens add a blank "none" entry to it.
+        /// </summary>
+        private static QueryServiceResponse CodeListAs(string table, params string[] names)
+        {
+            Session();
+            DataTable codes = Store.Copy(table);
+            codes.PrimaryKey = null;
+            foreach (string[] name in names.Select(n => n.Split('=')))
+            {
+                codes.Columns[name[1]].AllowDBNull = true;
+                codes.Columns.Add(name[0], codes.Columns[name[1]].DataType);
+                foreach (DataRow row in codes.Rows)
+                    row[name[0]] = row[name[1]];
+            }
+            codes.AcceptChanges();
+            return Query(codes);
+        }
+
+        /// <summary>
         /// The columns each collection category search topic searches.
         /// </summary>
         private static readonly Dictionary<string, string[]> CollectionCategoryDomains = new Dictionary<string, string[]>
@@ -134,7 +154,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPaymentMethodTypeCodes() => throw Uncalled();
         public QueryServiceResponse GetPaymentTypes() => throw Uncalled();
         public QueryServiceResponse GetPlacesOfService() => CodeList("PLACESOFSERVICE");
-        public QueryServiceResponse GetProcedureModifiers() => CodeList("PROCEDUREMODIFIERS");
+        /// <summary>
+        /// The modifiers under the code list's names and as the claim screen reads them (Code and
+        /// Description, the modifier's short name).
+        /// </summary>
+        public QueryServiceResponse GetProcedureModifiers() => CodeListAs("PROCEDUREMODIFIERS", "Code=ProcedureModifierCode", "Description=ModifierName");
         public QueryServiceResponse GetProviderSpecialties() => CodeList("PROVIDERSPECIALTIES");
         public QueryServiceResponse GetRelationshipCodes() => CodeList("RELATIONSHIPS");
         public QueryServiceResponse GetServiceTypeCodes() => CodeList("SERVICETYPECODES");
@@ -204,7 +228,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         public QueryServiceResponse GetEDINoteReferenceTypes() => CodeList("EDINOTEREFERENCETYPES");
-        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeList("EDISERVICENOTEREFERENCETYPES");
+        /// <summary>
+        /// Also as the claim screen reads them: Code and Definition.
+        /// </summary>
+        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeListAs("EDISERVICENOTEREFERENCETYPES", "Code=EDIServiceNoteReferenceCode", "Definition=Description");
 
         public QueryServiceResponse GetPatientHistorySetup()
         {

@@ -313,7 +313,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 			_menuControl.Height = _control.Height;
 
 			// The menu panel's visibility follows the inserted control through VisibleChanged. The
-			// panel starts hidden.
+			// panel starts hidden, and so does the control: showing it then changes its own state
+			// and raises VisibleChanged on every runtime.
+			_control.Visible = false;
 			_control.VisibleChanged += Event_UpdateMenuVisibility;
 			_control.BackColor = Controller.Instance.GetNamedColor(Colors.ContentBack);
 		}
