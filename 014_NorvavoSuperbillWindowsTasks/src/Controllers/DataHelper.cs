@@ -16,7 +16,7 @@ using System.Data;
 
 namespace Norvavo.Superbill.Windows.Tasks.Controllers
 {
-	public class DataHelper
+	public static class DataHelper
 	{
 		public const string SeparatorDashes = "--------------------------";
 
@@ -69,7 +69,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 		/// Gives non-nullable columns a typed default so new rows can be added before every field
 		/// is filled in.
 		/// </summary>
-		public static void SetNotNullableDefaults(DataTable table)
+		public static void SetNotNullableDefaults(this DataTable table)
 		{
 			if (table == null)
 			{

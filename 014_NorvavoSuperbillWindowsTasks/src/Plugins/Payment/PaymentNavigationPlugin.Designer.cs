@@ -820,6 +820,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
 			_patientBindingSource.PositionChanged += new System.EventHandler(PatientBindingSource_PositionChanged);
 
+			// Over a payment with no patients yet, a child list may lack the relation's columns
+			// (so under Mono) and cannot be wired or sorted; this runs again once patients are
+			// added.
+			if (_patientBindingSource.Count == 0)
+			{
+				return;
+			}
+
 			_encounterBindingSource.DataSource = _patientBindingSource;
 			_encounterBindingSource.DataMember = "PatientsToEncounters";
 			_encounterBindingSource.Filter = "IsDeleted = 0";

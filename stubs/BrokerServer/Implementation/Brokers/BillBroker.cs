@@ -386,8 +386,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             responses.Columns.Add("ClearinghouseReportID", typeof(int), "ClearinghouseResponseID");
             responses.Columns.Add("PaymentID", typeof(int));
             responses.Columns.Add("FileContents", typeof(string));
+            // The report screens' heading and comments (the notes kept with the report).
+            responses.Columns.Add("Title", typeof(string), "ResponseTypeName + ' - ' + FileName");
+            responses.Columns.Add("Comments", typeof(string));
             foreach (DataRow response in responses.Rows)
             {
+                response["Comments"] = response["Notes"];
                 response["PaymentID"] = Store.Copy(PaymentBroker.Payment, Store.Eq("ClearinghouseResponseID", response["ClearinghouseResponseID"])).Select().Select(p => p["PaymentID"]).FirstOrDefault() ?? DBNull.Value;
                 response["FileContents"] = (int)response["ResponseType"] == EraType ? Segments((string)response["X12Text"]) : response["X12Text"];
             }
@@ -395,7 +399,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return responses;
         }
 
-        private static string Segments(string x12)
+        /// <summary>
+        /// An X12 text as XML, an element per segment with its elements (ISA01, ...), as the ERA
+        /// stylesheet reads it.
+        /// </summary>
+        internal static string Segments(string x12)
         {
             var document = new XmlDocument();
             XmlElement root = (XmlElement)document.AppendChild(document.CreateElement("x12"));

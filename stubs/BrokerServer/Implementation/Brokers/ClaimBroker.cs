@@ -204,7 +204,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                     if (Store.Table(Claim).Select(Store.Eq("EncounterProcedureID", line["EncounterProcedureID"])).Length > 0)
                         continue;
                     int id = Store.Add(Claim, new { PracticeID = encounter["PracticeID"], EncounterProcedureID = line["EncounterProcedureID"], PatientID = encounter["PatientID"], AssignedInsurancePolicyID = policy == null ? DBNull.Value : policy["InsurancePolicyID"], CreatedDate = DateTime.Now });
-                    Post(id, "CST", DateTime.Today);
+                    Post(id, "CST", DateTime.Today, Amount(line["ServiceUnitCount"]) * Amount(line["ServiceChargeAmount"]));
                     created.Add(id);
                 }
             }

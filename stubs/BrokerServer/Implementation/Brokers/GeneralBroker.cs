@@ -30,11 +30,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static QueryServiceResponse CodeListAs(string table, params string[] names)
         {
             Session();
-            DataTable codes = Store.Copy(table);
-            codes.PrimaryKey = null;
+            DataTable codes = Store.Loose(Store.Copy(table));
             foreach (string[] name in names.Select(n => n.Split('=')))
             {
-                codes.Columns[name[1]].AllowDBNull = true;
                 codes.Columns.Add(name[0], codes.Columns[name[1]].DataType);
                 foreach (DataRow row in codes.Rows)
                     row[name[0]] = row[name[1]];
@@ -184,11 +182,18 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPayerScenarios()
         {
             Session();
-            DataTable scenarios = Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS");
+            // A list the screens add an "all" entry to: loose, Code and Description plain copies.
+            DataTable scenarios = Store.Loose(Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS"));
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
-            scenarios.Columns.Add("Code", typeof(int), "PayerScenarioID");
-            scenarios.Columns.Add("Description", typeof(string), "Name");
+            scenarios.Columns.Add("Code", typeof(int));
+            scenarios.Columns.Add("Description", typeof(string));
+            foreach (DataRow scenario in scenarios.Rows)
+            {
+                scenario["Code"] = scenario["PayerScenarioID"];
+                scenario["Description"] = scenario["Name"];
+            }
+            scenarios.AcceptChanges();
             return Query(scenarios);
         }
 

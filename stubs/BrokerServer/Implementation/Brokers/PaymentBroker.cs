@@ -40,17 +40,18 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The payments that match the filter with their payer (PayerID, PayerName "name (id)",
         /// PayerType, the patient's or plan's name) and amounts: applied (payment transactions),
-        /// refunded and capitated (with counts), and what is left unapplied.
+        /// adjusted with it, refunded and capitated (with counts), and what is left unapplied.
         /// </summary>
         internal static DataTable Payments(string filter, string name = Payment)
         {
             DataTable payments = Store.Copy(Payment, filter, "PostingDate DESC, PaymentID DESC", name);
             Store.Join(payments, "PATIENT", "PatientPayerID", "PayerFirstName=FirstName", "PayerLastName=LastName");
             Store.Join(payments, InsurancePlanBroker.Plan, "InsurancePayerID", "InsurancePayerName=PlanName");
+            Store.Join(payments, "PAYMENTAUTHORIZATION", "PaymentAuthorizationID", "AuthorizationNumber", "Success");
             foreach (string column in new[] { "PatientPayerName", "PayerName", "PayerType", "PaymentCategoryName" })
                 payments.Columns.Add(column, typeof(string));
             payments.Columns.Add("PayerID", typeof(int));
-            foreach (string column in new[] { "AppliedPaymentAmount", "UnpostedAppliedPaymentAmount", "RefundsTotalAmount", "CapitatedTotalAmount", "UnappliedAmount", "TotalUnappliedAmount" })
+            foreach (string column in new[] { "AppliedPaymentAmount", "UnpostedAppliedPaymentAmount", "AdjustmentsTotalAmount", "RefundsTotalAmount", "CapitatedTotalAmount", "UnappliedAmount", "TotalUnappliedAmount" })
                 payments.Columns.Add(column, typeof(decimal));
             payments.Columns.Add("RefundsCount", typeof(int));
             payments.Columns.Add("CapitatedCount", typeof(int));
@@ -68,6 +69,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 DataRow[] capitated = Store.Copy(CapitatedAccountBroker.AccountPayments, Store.Eq("PaymentID", id)).Select();
                 decimal refunded = refunds.Sum(r => ClaimBroker.Amount(r["RefundAmount"])), capitation = capitated.Sum(r => ClaimBroker.Amount(r["CapitatedAmount"]));
                 payment["AppliedPaymentAmount"] = applied;
+                payment["AdjustmentsTotalAmount"] = Store.Copy(ClaimBroker.Transactions, Store.And(Store.Eq("PaymentID", id), "ClaimTransactionTypeCode = 'ADJ'")).Select().Sum(t => ClaimBroker.Amount(t["Amount"]));
                 payment["UnpostedAppliedPaymentAmount"] = 0m;
                 payment["RefundsTotalAmount"] = refunded;
                 payment["RefundsCount"] = refunds.Length;
@@ -136,7 +138,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable claims = ClaimBroker.Claims("ClaimID IN (" + string.Join(",", ClaimIDs(encounterIDs).DefaultIfEmpty(0)) + ")");
             int[] claimIDs = claims.Select().Select(c => (int)c["ClaimID"]).ToArray();
             string ofClaims = "ClaimID IN (" + string.Join(",", claimIDs.DefaultIfEmpty(0)) + ")";
-            data.Tables.AddRange(new[] { patients, encounters, ServiceLines(claims), Detail(claims), ClaimBroker.History(ofClaims), Flags(Store.Copy(PaymentClaims, Store.And(Store.Eq("PaymentID", paymentID), ofClaims))), ClaimBroker.Options(claimIDs) });
+            data.Tables.AddRange(new[] { patients, encounters, ServiceLines(claims, paymentID), Detail(claims), ClaimBroker.History(ofClaims), Flags(Store.Copy(PaymentClaims, Store.And(Store.Eq("PaymentID", paymentID), ofClaims))), ClaimBroker.Options(claimIDs) });
             return Finish(data, claimIDs);
         }
 
@@ -150,6 +152,26 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             payers.Columns["DisplayPrecedence"].ColumnName = "Precedence";
             foreach (DataRow patient in payers.Select("InsurancePolicyID IS NULL"))
                 payers.Rows.Remove(patient);
+            // For the EOB screen's payer list: the company's default adjustment, and what the
+            // plan's contract expects to allow for the line (its fee times the units) and to pay
+            // of it (less the policy's copay); for the transaction list, the payer's policy and kind.
+            Store.Join(payers, InsurancePlanBroker.Plan, "InsuranceCompanyPlanID", "InsuranceCompanyID");
+            Store.Join(payers, InsurancePlanBroker.Company, "InsuranceCompanyID", "DefaultAdjustmentCode");
+            payers.Columns.Add("InsPolicyID", typeof(int), "InsurancePolicyID");
+            payers.Columns.Add("Type", typeof(string), "'I'");
+            payers.Columns.Add("ExpectedAllowed", typeof(decimal));
+            payers.Columns.Add("ExpectedReimbursement", typeof(decimal));
+            DataTable claims = ClaimBroker.Claims("ClaimID IN (" + string.Join(",", claimIDs.DefaultIfEmpty(0)) + ")");
+            foreach (DataRow payer in payers.Rows)
+            {
+                DataRow claim = claims.Rows.Find(payer["ClaimID"]);
+                decimal? fee = claim == null ? null : ContractFee(payer["InsuranceCompanyPlanID"], claim["ProcedureCodeDictionaryID"]);
+                if (fee == null)
+                    continue;
+                decimal allowed = fee.Value * Math.Max(1m, ClaimBroker.Amount(claim["ServiceUnitCount"]));
+                payer["ExpectedAllowed"] = allowed;
+                payer["ExpectedReimbursement"] = Math.Max(0m, allowed - ClaimBroker.Amount(Store.Value("INSURANCEPOLICIES", payer["InsurancePolicyID"], "Copay")));
+            }
             var last = new DataTable("LASTCLAIMTRANSACTIONIDS");
             last.Columns.Add("ClaimID", typeof(int));
             last.Columns.Add("ClaimTransactionID", typeof(int));
@@ -176,6 +198,22 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return data;
         }
 
+        /// <summary>
+        /// The fee of the procedure in the plan's active contract, if it has one.
+        /// </summary>
+        private static decimal? ContractFee(object planID, object procedureID)
+        {
+            foreach (DataRow link in Store.Copy("CONTRACTPLAN", Store.Eq("InsuranceCompanyPlanID", planID)).Rows)
+            {
+                if (!true.Equals(Store.Value("CONTRACT", link["ContractID"], "Active")))
+                    continue;
+                DataRow fee = Store.Copy("CONTRACTFEE", Store.And(Store.Eq("ContractID", link["ContractID"]), Store.Eq("ProcedureCodeDictionaryID", procedureID), "ISNULL(Modifier, '') = ''")).Rows.Cast<DataRow>().FirstOrDefault();
+                if (fee != null)
+                    return ClaimBroker.Amount(fee["StandardFee"]);
+            }
+            return null;
+        }
+
         private static DataColumn Column(DataTable rows, string name, Type type)
         {
             return rows.Columns.Contains(name) ? rows.Columns[name] : rows.Columns.Add(name, type);
@@ -186,7 +224,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// </summary>
         private static DataTable Flags(DataTable rows)
         {
+            // The screen adds rows of its own (EOBs of new lines): never-null columns get defaults.
             Store.Growable(rows);
+            Tables.SetNotNullableDefaults(rows);
             foreach (string flag in new[] { "IsNew", "IsModified", "IsDeleted", "IsSelected", "HasErrors" })
             {
                 if (!rows.Columns.Contains(flag))
@@ -204,9 +244,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// Claims as the payment screen lists them: a line per claim with its charge (OrigAmount),
-        /// what was received and adjusted, and the balance left.
+        /// what was received and adjusted, the balance left, and what this payment paid of it
+        /// (TotalPayment).
         /// </summary>
-        private static DataTable ServiceLines(DataTable claims)
+        private static DataTable ServiceLines(DataTable claims, int paymentID)
         {
             DataTable lines = Flags(claims.DefaultView.ToTable("SERVICELINES", false, "ClaimID", "PatientID", "EncounterID", "DateOfService", "Receipts", "Balance", "AssignedInsurancePolicyID", "InsuranceCompanyPlanID"));
             lines.Columns.Add("ProcedureID", typeof(int));
@@ -214,8 +255,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             lines.Columns.Add("ProcedureModifier", typeof(string));
             lines.Columns.Add("ProcedureCodeDictionary", typeof(int));
             lines.Columns.Add("IsDraft", typeof(bool)).DefaultValue = false;
-            foreach (string column in new[] { "OrigAmount", "Payment", "Adjustment", "OtherAdjustment", "ExternalPayment", "ExternalAdjustment", "PatRespAmount" })
+            foreach (string column in new[] { "OrigAmount", "Payment", "Adjustment", "OtherAdjustment", "ExternalPayment", "ExternalAdjustment", "PatRespAmount", "TotalPayment", "UnpostedPayment", "UnpostedAdjustment" })
                 lines.Columns.Add(column, typeof(decimal)).DefaultValue = 0m;
+            // Whether the payment's unposted amounts include the line (the screen keeps it).
+            lines.Columns.Add("Included", typeof(bool)).DefaultValue = false;
             foreach (DataRow line in lines.Rows)
             {
                 DataRow claim = claims.Rows.Cast<DataRow>().First(c => c["ClaimID"].Equals(line["ClaimID"]));
@@ -226,8 +269,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["ExternalPayment"] = claim["Receipts"];
                 line["ExternalAdjustment"] = claim["Adjustments"];
                 line["PatRespAmount"] = claim["AssignedInsurancePolicyID"] == DBNull.Value ? claim["Balance"] : 0m;
-                foreach (string column in new[] { "Payment", "Adjustment", "OtherAdjustment" })
+                foreach (string column in new[] { "Payment", "Adjustment", "OtherAdjustment", "TotalPayment", "UnpostedPayment", "UnpostedAdjustment" })
                     line[column] = 0m;
+                line["Included"] = false;
+                line["TotalPayment"] = Store.Copy(ClaimBroker.Transactions, Store.And(Store.Eq("ClaimID", line["ClaimID"]), Store.Eq("PaymentID", paymentID), "ClaimTransactionTypeCode = 'PAY'")).Select().Sum(t => ClaimBroker.Amount(t["Amount"]));
                 line["IsDraft"] = false;
             }
             return lines;
@@ -247,6 +292,19 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(detail, "DOCTOR", "DoctorID", "ProviderPrefix=Prefix", "ProviderFirstName=FirstName", "ProviderMiddleName=MiddleName", "ProviderLastName=LastName", "ProviderSuffix=Suffix", "ProviderDegree=Degree");
             foreach (string part in new[] { "Prefix", "FirstName", "MiddleName", "LastName", "Suffix", "Degree" })
                 detail.Columns.Add("Referring" + part, typeof(string));
+            // The line as the EOB screen's details show it, and the policy it is billed to.
+            Store.Join(detail, "ENCOUNTERPROCEDURES", "EncounterProcedureID", "Modifier=ProcedureModifier1", "LineNote=EDIServiceNote", "EncounterDiagnosisID1", "EncounterDiagnosisID2", "EncounterDiagnosisID3", "EncounterDiagnosisID4");
+            Store.Join(detail, "SERVICELOCATIONS", "ServiceLocationID", "Location=Name");
+            Store.Join(detail, "INSURANCEPOLICIES", "AssignedInsurancePolicyID", "CopayAmount=Copay");
+            detail.Columns.Add("SelectedInsPolicyID", typeof(int), "AssignedInsurancePolicyID");
+            detail.Columns.Add("ServiceDate", typeof(DateTime), "DateOfService");
+            detail.Columns.Add("Name", typeof(string), "ProcedureName");
+            detail.Columns.Add("UnitCharge", typeof(decimal), "ServiceChargeAmount");
+            detail.Columns.Add("TotalCharges", typeof(decimal), "Charges");
+            detail.Columns.Add("Diagnoses", typeof(string));
+            foreach (DataRow line in detail.Rows)
+                line["Diagnoses"] = string.Join(", ", Enumerable.Range(1, 4).Select(i => Store.Value("ENCOUNTERDIAGNOSES", line["EncounterDiagnosisID" + i], "DiagnosisCode")).Where(c => c != null));
+            detail.AcceptChanges();
             return detail;
         }
 
@@ -307,7 +365,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 payment.Columns.Add(column.Split(':')[0], column.EndsWith(":decimal") ? typeof(decimal) : column.EndsWith(":int") ? typeof(int) : column.EndsWith(":date") ? typeof(DateTime) : typeof(string));
             string date = segments.Where(s => s[0] == "DTM" && s.Length > 2 && s[1] == "405").Select(s => s[2]).FirstOrDefault();
             payment.Rows.Add(Decimal(Element("BPR", 2)), plan == null ? DBNull.Value : plan["InsuranceCompanyPlanID"], plan == null ? payerName : plan["PlanName"],
-                date == null ? (object)DBNull.Value : DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), clearinghouseResponseID, plan == null ? "The payer " + payerName + " is not a plan of this practice." : "", Element("TRN", 2) ?? "", "ERA from " + payerName);
+                date == null ? (object)DBNull.Value : DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), clearinghouseResponseID, plan == null ? BillBroker.Segments((string)text) : (object)DBNull.Value, Element("TRN", 2) ?? "", "ERA from " + payerName);
 
             var encounterIDs = new List<int>();
             DataTable lines = era.Tables.Add("Claims");
@@ -459,6 +517,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             DataSet blank = Store.Blank(Payment);
             DataTable payment = blank.Tables[0];
+            // A new payment is posted today unless the screen says otherwise.
+            payment.Columns["PostingDate"].DefaultValue = DateTime.Today;
             blank.Tables.Remove(payment);
             DataTable computed = Payments("false");
             foreach (DataColumn column in computed.Columns)

@@ -443,7 +443,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             Session();
             DataRow[] payments = Store.Copy("PAYMENT", Store.Eq("PracticeID", practiceID)).Rows.Cast<DataRow>().ToArray();
-            HashSet<int> applied = new HashSet<int>(Store.Copy("CLAIMTRANSACTION", "PaymentID IS NOT NULL").Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PaymentID"])));
+            HashSet<int> applied = new HashSet<int>(Store.Copy(ClaimBroker.Transactions, "PaymentID IS NOT NULL").Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PaymentID"])));
             int unapplied = payments.Count(p => !applied.Contains(Convert.ToInt32(p["PaymentID"])));
             var counts = new DataTable("PaymentCounts");
             foreach (string column in new[] { "UnappliedAllPayments", "UnappliedOfficePayments", "UnappliedOnlinePayments", "AllPayments", "AllOfficePayments", "AllOnlinePayments" })
