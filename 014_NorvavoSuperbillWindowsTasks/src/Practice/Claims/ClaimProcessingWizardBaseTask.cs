@@ -504,29 +504,30 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             #region ---- post assembler processing / comm initializations ----
 
             ProcessClaimsDelegate process = new ProcessClaimsDelegate(this.ProcessClaims);
-            // ProcessClaims runs on a thread-pool thread through the delegate's BeginInvoke, so
-            // the UI stays responsive; ExecuteProcessClaimsFinished runs on that worker thread
-            // when it completes.
-            process.BeginInvoke(ExecuteProcessClaimsFinished, null);
+            // ProcessClaims runs on a thread-pool thread, so the UI stays responsive;
+            // ExecuteProcessClaimsFinished runs on that worker thread when it completes, and an
+            // exception from ProcessClaims stops it. A queued work item carries the call
+            // context's signed-in session to that thread (a delegate's BeginInvoke does not under
+            // Mono).
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate
+            {
+                process();
+                ExecuteProcessClaimsFinished();
+            });
 
             #endregion
         }
         delegate void ProcessClaimsDelegate();
         
-        private void ExecuteProcessClaimsFinished(IAsyncResult r)
+        private void ExecuteProcessClaimsFinished()
         {
-            // The delegate is recovered from the AsyncResult so that EndInvoke can be called;
-            // EndInvoke rethrows any exception ProcessClaims raised on the thread-pool thread, and
-            // that exception stops StateToStep3 from running.
-            ProcessClaimsDelegate process = (ProcessClaimsDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)r).AsyncDelegate;
-            process.EndInvoke(r);
-
             // ParentForm is null once the wizard's form has gone, so Invoke is skipped;
-            // Control.Invoke needs a live handle to marshal StateToStep3 back onto the UI thread.
+            // Control.Invoke needs a live handle to marshal StateToStep3 back onto the UI thread:
+            // the wizard's, as step 3's page has none until shown (Mono then runs it here).
             if (_step3.ParentForm != null)
             {
                 MethodInvoker method = new MethodInvoker(StateToStep3);
-                this._step3.Invoke(method);
+                this._wizard.Invoke(method);
             }
         }
 

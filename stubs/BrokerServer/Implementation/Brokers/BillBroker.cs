@@ -525,22 +525,23 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The batch's documents (its active bills) with the patient, appointment, location and
-        /// provider the printing screen shows (DocumentBatchDetail).
+        /// The batch's documents (its active bills) with the patient's name parts, appointment,
+        /// location and provider the printing screen shows (DocumentBatchDetail).
         /// </summary>
         public QueryServiceResponse GetDocumentsByBatch(int documentBatchID, int practiceID)
         {
             Session();
             DataTable documents = Store.Copy(Bill, Store.And(Store.Eq("BillBatchID", documentBatchID), "Active = true"), "BillID", "DocumentBatchDetail");
             documents.Columns.Add("DocumentID", typeof(int), "BillID");
-            foreach (string column in new[] { "PatientName", "ServiceLocationName", "ProviderName", "DocumentParameters" })
+            // The patient's name parts: the printing screen makes the name from them.
+            Store.Join(documents, "PATIENT", "PatientID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix");
+            foreach (string column in new[] { "ServiceLocationName", "ProviderName", "DocumentParameters" })
                 documents.Columns.Add(column, typeof(string));
             documents.Columns.Add("AppointmentStartTime", typeof(DateTime));
             documents.Columns.Add("AppointmentEndTime", typeof(DateTime));
             foreach (DataRow document in documents.Rows)
             {
                 DataRow claim = BillClaims((int)document["BillID"]).FirstOrDefault();
-                document["PatientName"] = claim == null ? "" : claim["PatientName"];
                 if (claim == null)
                     continue;
                 document["ProviderName"] = Store.Value("DOCTOR", claim["DoctorID"] == DBNull.Value ? (object)0 : claim["DoctorID"], "LastName") ?? "";

@@ -1,0 +1,298 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>
+/// The claims area's tasks (claim detail and its transactions, the claim submission wizards,
+/// rejection messages, patient statements), started through the claims area as its menus and
+/// screens ask for them, over the broker stand-in's seeded practice (claims 1 and 2 of patient
+/// 1 on plan 1, claim 3 of patient 2 on plan 2).
+/// </summary>
+public class ClaimTests
+{
+    private readonly ITestOutputHelper _out;
+    public ClaimTests(ITestOutputHelper output)
+    {
+        _out = output;
+        ClaimsFixture.Open();
+    }
+
+    private static Tasks ClaimTasks()
+    {
+        return new Tasks(new ClaimsArea(1, Session.PracticeId, Session.User, true, true));
+    }
+
+    /// <summary>The claim's transactions as stored.</summary>
+    private static DataRow[] StoredTransactions(int claimId)
+    {
+        QueryServiceResponse detail = BrokerFactory.GetClaimBroker().GetClaimDetail(claimId, Session.PracticeId);
+        Assert.True(detail.Success);
+        return detail.Data.Tables["CLAIMTRANSACTIONS"].Rows.Cast<DataRow>().ToArray();
+    }
+
+    /// <summary>Opens the claim screen's Action... menu and picks the item.</summary>
+    private static void Action(GenericTaskController claim, string item)
+    {
+        Ui.Find<Button>(claim.Control, "Action...").PerformClick();
+        ContextMenuStrip menu = claim.Control.ContextMenuStrip;
+        ToolStripItem found = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == item);
+        Assert.True(found.Enabled, item + " is not offered");
+        int clicks = 0; found.Click += delegate { clicks++; };
+        found.PerformClick();
+        Assert.True(clicks > 0, "clicks=" + clicks + " avail=" + found.Available + " vis=" + found.Visible + " menuvis=" + menu.Visible);
+        menu.Close();
+        Application.DoEvents();
+    }
+
+    /// <summary>Shows the screen's tab with the title, as clicking it does.</summary>
+    private static void Tab(GenericTaskController task, string title)
+    {
+        Ui.All<Crownwood.Magic.Controls.TabControl>(task.Control).First(t => t.TabPages[title] != null).TabPages[title].Selected = true;
+        Application.DoEvents();
+    }
+
+    /// <summary>Writes what was entered into the record, as leaving the field does.</summary>
+    private static void Leave(Control control)
+    {
+        foreach (Binding binding in control.DataBindings)
+            binding.WriteValue();
+    }
+
+    private static T Shown<T>(Control root, string name) where T : Control
+    {
+        return Ui.All<T>(root).Single(c => c.Name == name && c.Visible);
+    }
+
+    private static DataRow StoredClaim(int claimId)
+    {
+        return BrokerFactory.GetClaimBroker().GetClaimDetail(claimId, Session.PracticeId).Data.Tables["CLAIM"].Rows[0];
+    }
+
+    /// <summary>
+    /// As Dialogs.Answer, for windows a task shows from its worker thread: the answer is given on
+    /// the window's own thread.
+    /// </summary>
+    private static System.Collections.Generic.List<string> AnswerFromAnyThread(DialogResult answer, Action action)
+    {
+        var captions = new System.Collections.Generic.List<string>();
+        using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !captions.Contains(f.Text)).ToList())
+                {
+                    captions.Add(form.Text);
+                    form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = answer; });
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+        }
+        return captions;
+    }
+
+    /// <summary>Waits until the wizard shows its last step (its Finish button, shown as OK).</summary>
+    private static void WaitForFinish(GenericTaskController wizard)
+    {
+        Ui.WaitFor(() => Ui.All<Button>(wizard.Control).Any(b => b.Text == "OK" && b.Visible));
+    }
+
+    /// <summary>
+    /// The claim screen lists the claim's history as the payment screens word it, and a note
+    /// posted from its Action menu is stored with the claim and listed.
+    /// </summary>
+    [Fact]
+    public void ClaimDetailPostsANote()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            Assert.Equal("Edit Claim (1) - Reyes, Thomas  (1)", claim.Title);
+            MultilineGrid history = Ui.All<MultilineGrid>(claim.Control).Single(g => g.Name == "TransactionsGrid");
+            Assert.Contains(((DataView)history.DataSource).Cast<DataRowView>(), t => t["TransactionDescription"].ToString().StartsWith("Submitted electronic claim to primary insurance: Prairie Health Mutual"));
+
+            Action(claim, "Note");
+            Shown<TextBox>(claim.Control, "_txtMemo").Text = "Called the payer about the claim";
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+
+            Assert.Contains(StoredTransactions(1), t => (string)t["ClaimTransactionTypeCode"] == "MEM" && (string)t["Notes"] == "Called the payer about the claim");
+            Assert.Contains(((DataView)history.DataSource).Cast<DataRowView>(), t => t["TransactionDescription"].ToString() == "Called the payer about the claim.");
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+
+    /// <summary>
+    /// The electronic claims wizard sends every claim ready for a payer that takes them: each
+    /// gets a bill in a new electronic batch and a "Billed" transaction, and waits on the payer.
+    /// </summary>
+    [Fact]
+    public void SubmitElectronicClaims()
+    {
+        // A claim to send: claim 1 is billed again (Rebill), as its screen's action does.
+        BrokerFactory.GetClaimBroker().ProcessClaimTransactions(new System.Collections.Generic.List<int> { 1 }, new ClaimTransaction[] { new ClaimRebillTransaction { PracticeID = Session.PracticeId, PostingDate = DateTime.Today } });
+        DataRow[] ready = BrokerFactory.GetClaimBroker().GetClaimSummary(Session.PracticeId, "ReadyForInsuranceElectronicOnly", new SearchCriteria { MaxRecords = 100, QueryDomain = "All", Query = "" }, "", "").Data.Tables[0].Rows.Cast<DataRow>().ToArray();
+        Assert.Contains(ready, c => (int)c["ClaimID"] == 1);
+
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController wizard = tasks.Start("Submit Electronic Claims Wizard");
+            // Claim 1 was sent before: the wizard asks whether to send it again (Send All).
+            var asked = AnswerFromAnyThread(DialogResult.Yes, () =>
+            {
+                Ui.Find<Button>(wizard.Control, "Submit Claims").PerformClick();
+                WaitForFinish(wizard);
+            });
+            Assert.Contains("Possible Duplicate Claims", asked);
+            Ui.Find<Button>(wizard.Control, "OK").PerformClick();
+            Assert.True(wizard.IsClosed);
+        }
+        foreach (DataRow claim in ready)
+        {
+            int id = (int)claim["ClaimID"];
+            Assert.Equal("Pending Insurance", StoredClaim(id)["Status"]);
+            Assert.Contains(StoredTransactions(id), t => (string)t["ClaimTransactionTypeCode"] == "BLL" && (string)t["BatchType"] == "E" && ((DateTime)t["PostingDate"]).Date == DateTime.Today);
+        }
+    }
+
+    /// <summary>
+    /// A claim kept off electronic billing, marked so on its screen (Details: "Do not send this
+    /// claim electronically", saved): encounter 3's claim (approving the encounter makes it).
+    /// </summary>
+    private static int PaperClaim(Tasks tasks)
+    {
+        BrokerFactory.GetEncounterBroker().ApproveEncounter(3);
+        int claimId = (int)BrokerFactory.GetClaimBroker().GetClaimSummary(Session.PracticeId, "All", new SearchCriteria { MaxRecords = 10, QueryDomain = "EncounterID", Query = "3" }, "", "").Data.Tables[0].Rows[0]["ClaimID"];
+        BrokerFactory.GetClaimBroker().ProcessClaimTransactions(new System.Collections.Generic.List<int> { claimId }, new ClaimTransaction[] { new ClaimRebillTransaction { PracticeID = Session.PracticeId, PostingDate = DateTime.Today } });
+
+        GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(claimId, true));
+        Tab(claim, "Details");
+        CheckBox paperOnly = Ui.All<CheckBox>(claim.Control).Single(c => c.Text == "Do not send this claim electronically");
+        paperOnly.Checked = true;
+        Leave(paperOnly);
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(claim.Control, "Save").PerformClick()));
+        Assert.True(claim.IsClosed);
+        Assert.Equal(true, StoredClaim(claimId)["NonElectronicOverrideFlag"]);
+        Assert.Equal("Ready to Send", StoredClaim(claimId)["Status"]);
+        return claimId;
+    }
+
+    /// <summary>
+    /// Prints the paper claims (the printer asked for is accepted; none prints here, so the
+    /// claims are listed as failed) and finishes with the answer given to "did they print?".
+    /// </summary>
+    private static void PrintAndAnswer(Tasks tasks, string answer)
+    {
+        GenericTaskController wizard = tasks.Start("Claim Printing Wizard");
+        Assert.Contains("Print", AnswerFromAnyThread(DialogResult.OK, () =>
+        {
+            Ui.Find<Button>(wizard.Control, "Print Claims").PerformClick();
+            WaitForFinish(wizard);
+        }));
+        Ui.Find<RadioButton>(wizard.Control, answer).Checked = true;
+        Ui.Find<Button>(wizard.Control, "OK").PerformClick();
+        Assert.True(wizard.IsClosed);
+    }
+
+    /// <summary>
+    /// The paper claims wizard prints the claims ready for paper; confirmed as printed, each is
+    /// billed in a paper batch and waits on the payer.
+    /// </summary>
+    [Fact]
+    public void PrintPaperClaims()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            int claimId = PaperClaim(tasks);
+            PrintAndAnswer(tasks, "The claims printed, mark them as submitted.");
+
+            Assert.Equal("Pending Insurance", StoredClaim(claimId)["Status"]);
+            Assert.Contains(StoredTransactions(claimId), t => (string)t["ClaimTransactionTypeCode"] == "BLL" && (string)t["BatchType"] == "P" && ((DateTime)t["PostingDate"]).Date == DateTime.Today);
+        }
+    }
+
+    /// <summary>
+    /// Claims that did not print are not billed: the batch is denied and they stay ready.
+    /// </summary>
+    [Fact]
+    public void UnprintedPaperClaimsStayReady()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            int claimId = PaperClaim(tasks);
+            int billed = StoredTransactions(claimId).Count(t => (string)t["ClaimTransactionTypeCode"] == "BLL");
+            PrintAndAnswer(tasks, "The claims did not print.");
+
+            Assert.Equal("Ready to Send", StoredClaim(claimId)["Status"]);
+            Assert.Equal(billed, StoredTransactions(claimId).Count(t => (string)t["ClaimTransactionTypeCode"] == "BLL"));
+        }
+    }
+
+    /// <summary>
+    /// A claim the clearinghouse rejected offers "Fix Rejection": the rejection's text
+    /// is read for codes the support pages know (A3 here), and the popup shows it with its help.
+    /// </summary>
+    [Fact]
+    public void ViewClaimRejectionReason()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(3, true));
+            Ui.Find<Button>(claim.Control, "Fix Rejection").PerformClick();
+            Form popup = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "HtmlContentPopup");
+            Assert.Equal("Lakeside Family Practice, ID: 1", popup.Text);
+            popup.Close();
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+
+            // A claim the clearinghouse took has no rejection to show.
+            claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            Assert.Null(Ui.Find<Button>(claim.Control, "Fix Rejection"));
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+}
+
+/// <summary>
+/// The practice opened as the program opens it for the claims screens: signed in
+/// (PracticeFixture), with the program's payment setting, and the practice's eligibility
+/// tracking option recorded as PracticeController.StartPractice records it.
+/// </summary>
+static class ClaimsFixture
+{
+    public static void Open()
+    {
+        PracticeFixture.SignIn();
+        AppSetting("Debug.PaymentDisplayBusinessRules", "False");
+        Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncountersArea.EligibilityTrackingFeatureEnabledPractices[Session.PracticeId] =
+            Norvavo.Superbill.Windows.Tasks.Controllers.CustomerSettingsController.IsFeatureEnabled(Session.PracticeId, "dark-feature.kmb.patient-eligibility-tracking");
+    }
+
+    /// <summary>
+    /// Adds a setting of the program's configuration to the host's (see PracticeFixture).
+    /// </summary>
+    private static void AppSetting(string key, string value)
+    {
+        object system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        PropertyInfo loaded = system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance);
+        Type web = Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
+        System.Configuration.Configuration configuration = loaded != null ? (System.Configuration.Configuration)loaded.GetValue(system)
+            : (System.Configuration.Configuration)web.GetMethod("OpenWebConfiguration", new[] { typeof(string) }).Invoke(null, new object[] { null });
+        var settings = ((System.Configuration.AppSettingsSection)configuration.GetSection("appSettings")).Settings;
+        if (settings[key] == null)
+            settings.Add(key, value);
+        if (loaded == null)
+        {
+            object sections = web.GetField("sectionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            sections.GetType().GetMethod("Clear").Invoke(sections, null);
+        }
+    }
+}
