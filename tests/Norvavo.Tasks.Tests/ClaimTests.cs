@@ -277,6 +277,34 @@ static class ClaimsFixture
     }
 
     /// <summary>
+    /// As Dialogs.Answer, answering on each window's own thread (a task may show one from its
+    /// worker thread); returns each window's caption and text, "caption: text".
+    /// </summary>
+    public static System.Collections.Generic.List<string> Answer(DialogResult answer, Action action)
+    {
+        var shown = new System.Collections.Generic.List<string>();
+        var answered = new System.Collections.Generic.HashSet<Form>();
+        using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !answered.Contains(f)).ToList())
+                {
+                    answered.Add(form);
+                    // A message box draws its text (under Mono it keeps it in msgbox_text).
+                    FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    shown.Add(form.Text + ": " + (message != null ? (string)message.GetValue(form) : string.Join(" ", Ui.All<Label>(form).Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)))));
+                    form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = answer; });
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+        }
+        return shown;
+    }
+
+    /// <summary>
     /// Adds a setting of the program's configuration to the host's (see PracticeFixture).
     /// </summary>
     private static void AppSetting(string key, string value)

@@ -138,8 +138,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetAdjustments()
         {
             Session();
-            DataTable adjustments = Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS");
-            adjustments.Columns.Add("Code", typeof(string), "AdjustmentCode");
+            // A list the screens add a "none" entry to: loose, Code a plain copy of the code.
+            DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
+            adjustments.Columns.Add("Code", typeof(string));
+            foreach (DataRow adjustment in adjustments.Rows)
+                adjustment["Code"] = adjustment["AdjustmentCode"];
+            adjustments.AcceptChanges();
             return Query(adjustments);
         }
 
