@@ -1,12 +1,11 @@
 using System;
-using System.Configuration;
-using System.Reflection;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
-using Norvavo.Superbill.Security;
+using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice.Payers;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
@@ -23,7 +22,7 @@ public class PatientTests
 {
     public PatientTests()
     {
-        PracticeFixture.SignIn();
+        Session.SignIn();
     }
 
     private static Tasks PatientTasks()
@@ -32,10 +31,10 @@ public class PatientTests
     }
 
     /// <summary>The browser's grid rows, once its background load is done.</summary>
-    private static DataRowView[] Rows(GenericTaskController browser)
+    private static DataRowView[] Rows(GenericTaskController browser, string column = "DisplayName")
     {
         PagingGrid grid = ((AdvancedBrowserControl)browser.Control).Grid;
-        Ui.WaitFor(() => grid.DataSource is DataTable && ((DataTable)grid.DataSource).Columns.Contains("DisplayName"));
+        Ui.WaitFor(() => grid.DataSource is DataTable && ((DataTable)grid.DataSource).Columns.Contains(column));
         return ((DataTable)grid.DataSource).DefaultView.Cast<DataRowView>().ToArray();
     }
 
@@ -121,34 +120,35 @@ public class PatientTests
     {
         using (Tasks tasks = PatientTasks())
         {
-            GenericTaskController task = tasks.Start("Patient Detail", new SimpleDetailParameters(1, true));
+            GenericTaskController task = tasks.Start("Patient Detail", new SimpleDetailParameters(2, true));
             PatientDetailTaskController detail = Assert.IsType<PatientDetailTaskController>(task);
-            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
-            Assert.Equal("Thomas", general.GeneralInfoCtrl.FullName.FirstName);
-            // The patient's alert marked for the patient screen shows above it.
             PatientDetailControl screen = (PatientDetailControl)detail.Control;
-            Assert.True(screen.DisplayAlertMessage);
-            Assert.Contains("penicillin", screen.AlertMessage);
+            PatientDetailGeneral general = Part<PatientDetailGeneral>(detail);
+            Assert.Equal("Grace", general.GeneralInfoCtrl.FullName.FirstName);
+            Assert.False(screen.DisplayAlertMessage);
 
             general.GuarantorCheckbox.Checked = true;
-            general.GuarantorInfoCtrl.GuarantorName.FirstName = "Maria";
-            general.GuarantorInfoCtrl.GuarantorName.LastName = "Reyes";
+            general.GuarantorInfoCtrl.GuarantorName.FirstName = "Henrik";
+            general.GuarantorInfoCtrl.GuarantorName.LastName = "Lindqvist";
             general.GuarantorInfoCtrl.RelationshipToPatientComboBox.SelectedValue = "U";
-            ((PatientDetailControl)detail.Control).SelectTab(PatientDetailControl._ALERTS_TAB_);
+            screen.SelectTab(PatientDetailControl._ALERTS_TAB_);
             Application.DoEvents();
             PatientDetailAlerts alerts = Part<PatientDetailAlerts>(detail);
             Ui.All<TextBox>(alerts).Single(t => t.Name == "AlertMessageText").Text = "Prefers morning appointments.";
+            Ui.All<CheckBox>(alerts).Single(c => c.Name == "ShowInAppointment").Checked = true;
             Leave(detail.Control);
 
-            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(detail.Control, "Save").PerformClick());
+            Dialogs.Answer(DialogResult.No, () => Ui.Find<SaveButton>(screen, "Save").PerformClick());
             Assert.True(detail.IsClosed);
 
-            DataSet stored = StoredDetail(1);
+            DataSet stored = StoredDetail(2);
             DataRow guarantor = stored.Tables["PATIENTGUARANTOR"].Rows[0];
-            Assert.Equal("Maria", guarantor["FirstName"]);
+            Assert.Equal("Henrik", guarantor["FirstName"]);
             Assert.Equal("U", guarantor["RELATIONTOPATIENT"]);
             Assert.True((bool)stored.Tables["PATIENT"].Rows[0]["GUARANTORDIFFERENT"]);
-            Assert.Equal("Prefers morning appointments.", stored.Tables["PATIENTALERTS"].Rows[0]["AlertMessage"]);
+            DataRow alert = Assert.Single(stored.Tables["PATIENTALERTS"].Rows.Cast<DataRow>());
+            Assert.Equal("Prefers morning appointments.", alert["AlertMessage"]);
+            Assert.True((bool)alert["ShowInAppointmentFlag"]);
         }
     }
 
@@ -223,6 +223,37 @@ public class PatientTests
     }
 
     [Fact]
+    public void AddInsurancePolicy()
+    {
+        using (Tasks tasks = new Tasks(new PatientsArea(Session.PracticeId), new PayersArea { PracticeID = Session.PracticeId }))
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("PatientCaseID", 2);
+            parameters.Add("PracticeID", Session.PracticeId);
+            GenericTaskController policy = Assert.IsType<InsurancePolicyDetailNewTask>(tasks.Start("Insurance Policy Detail New", parameters));
+
+            // A new policy starts with choosing its plan.
+            policy.OnTaskActivated();
+            GenericTaskController plans = Assert.IsType<PlanSelectorTask>(tasks.Manager.CurrentTask.Task);
+            int index = Rows(plans, "PlanName").ToList().FindIndex(r => (int)r["InsuranceCompanyPlanID"] == 2);
+            ((AdvancedBrowserControl)plans.Control).Grid.SelectedIndex = index;
+            Ui.Find<Button>(plans.Control, "OK").PerformClick();
+
+            InsurancePolicyDetailControl form = (InsurancePolicyDetailControl)policy.Control;
+            Assert.Equal(2, form.InsurancePlanID);
+            form.Policy.Text = "PHM-20240";
+            Leave(form);
+            Ui.Find<SaveButton>(form, "Save").PerformClick();
+            Assert.True(policy.IsClosed);
+
+            DataRow stored = BrokerFactory.GetPatientBroker().GetInsurancePoliciesByPatientCase(2).Data.Tables[0].Rows.Cast<DataRow>()
+                .Single(r => (string)r["PolicyNumber"] == "PHM-20240");
+            Assert.Equal(2, stored["InsuranceCompanyPlanID"]);
+            Assert.Equal(2, stored["Precedence"]);
+        }
+    }
+
+    [Fact]
     public void PatientAccount()
     {
         using (Tasks tasks = PatientTasks())
@@ -292,7 +323,10 @@ public class PatientTests
 
             // One match opens the patient; several open the browser with that search.
             lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Reyes"));
-            Assert.IsType<PatientDetailTaskController>(tasks.Manager.CurrentTask.Task);
+            PatientDetailControl reyes = (PatientDetailControl)Assert.IsType<PatientDetailTaskController>(tasks.Manager.CurrentTask.Task).Control;
+            // His alert marked for the patient screen shows above it.
+            Assert.True(reyes.DisplayAlertMessage);
+            Assert.StartsWith("Allergic to penicillin", reyes.AlertMessage);
 
             lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Lindqvist"));
             GenericTaskController browser = tasks.Manager.CurrentTask.Task;
@@ -316,62 +350,6 @@ public class PatientTests
 
             Assert.Single(Dialogs.Answer(DialogResult.OK, () => cases.Remove.PerformClick()));
             Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (int)r["PatientCaseID"] == 1);
-        }
-    }
-}
-
-/// <summary>
-/// The signed-in session and the program's settings as the practice's screens read them. The
-/// sign-in keeps the session on the thread that signed in, so a test on another thread gets it
-/// again; and the test host reads its own settings file, so the settings the screens read (the
-/// application's id on journal notes, the addresses of the web pages the tasks open: the broker
-/// stand-in's, on loopback) are put into the settings the host has loaded.
-/// </summary>
-static class PracticeFixture
-{
-    private static readonly string[,] Settings =
-    {
-        { "SoftwareApplicationId", "P" },
-        { "PublicDirectory.Website.Help", "http://127.0.0.1:8086/help/" },
-        { "PublicDirectory.K3.Web.General", "http://127.0.0.1:8086/general" },
-    };
-
-    private static SecurityChecker.SecuritySession _session;
-
-    public static void SignIn()
-    {
-        Session.SignIn();
-        ISessionProvider sessions = SecurityChecker.SessionProvider;
-        if (!sessions.HasSession())
-        {
-            if (_session != null)
-                sessions.StoreSecuritySession(_session);
-            else
-                Session.Login(Session.User, Session.Password, out _);
-        }
-        _session = sessions.FetchSecuritySession();
-        UseSettings();
-    }
-
-    /// <summary>
-    /// Mono's settings system, or System.Web's once a web service client has replaced it (the
-    /// sign-in's does), keeps the host's file; the settings are added to its appSettings.
-    /// </summary>
-    private static void UseSettings()
-    {
-        object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        PropertyInfo loaded = system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance);
-        Type web = Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
-        Configuration configuration = loaded != null ? (Configuration)loaded.GetValue(system)
-            : (Configuration)web.GetMethod("OpenWebConfiguration", new[] { typeof(string) }).Invoke(null, new object[] { null });
-        KeyValueConfigurationCollection appSettings = ((AppSettingsSection)configuration.GetSection("appSettings")).Settings;
-        for (int i = 0; i < Settings.GetLength(0); i++)
-            if (appSettings[Settings[i, 0]] == null)
-                appSettings.Add(Settings[i, 0], Settings[i, 1]);
-        if (loaded == null)
-        {
-            object sections = web.GetField("sectionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            sections.GetType().GetMethod("Clear").Invoke(sections, null);
         }
     }
 }

@@ -97,7 +97,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
         protected SearchCriteria ShowAll { get { return _criteria; } }
-        protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } } // TRY-ONLY
+        /// <summary>The search criteria under the name the appointment browser uses (read and replaced).</summary>
+        protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } }
         protected BackgroundWorker
             _backgroundDataWorker = new BackgroundWorker();
 
@@ -223,43 +224,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             get { return _criteria; }
         }
 
-        /// <summary>
-        /// The current search criteria, under the names some browsers read them by.
-        /// </summary>
-        protected SearchCriteria SearchString
-        {
-            get { return _criteria; }
-        }
-
-        protected SearchCriteria _searchValues
-        {
-            get { return _criteria; }
-        }
-
         public int CurrentPracticeID
         {
             get { return _practiceId; }
-        }
-
-        /// <summary>
-        /// The browser control: its find control, grid and buttons.
-        /// </summary>
-        public AdvancedBrowserControl Browser
-        {
-            get { return _browser; }
-        }
-
-        /// <summary>
-        /// The Edit (Open...) button once AddButtons has added it, else null; ea is its other name.
-        /// </summary>
-        protected Button EditButton
-        {
-            get { return _editButton; }
-        }
-
-        protected Button ea
-        {
-            get { return _editButton; }
         }
 
         /// <summary>

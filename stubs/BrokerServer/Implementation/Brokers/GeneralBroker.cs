@@ -133,16 +133,24 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetInsurancePrograms() => CodeList("INSURANCEPROGRAMS");
 
         /// <summary>
-        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code.
+        /// The adjustment codes (ADJUSTMENT) as ADJUSTMENTS, with the code also as Code: a list the
+        /// client adds its blank "none" entry to.
         /// </summary>
         public QueryServiceResponse GetAdjustments()
         {
             Session();
+<<<<<<< ours
             // A list the screens add a "none" entry to: loose, Code a plain copy of the code.
             DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
             adjustments.Columns.Add("Code", typeof(string));
             foreach (DataRow adjustment in adjustments.Rows)
                 adjustment["Code"] = adjustment["AdjustmentCode"];
+=======
+            DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
+            adjustments.Columns.Add("Code", typeof(string));
+            foreach (DataRow row in adjustments.Rows)
+                row["Code"] = row["AdjustmentCode"];
+>>>>>>> theirs
             adjustments.AcceptChanges();
             return Query(adjustments);
         }
@@ -181,7 +189,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The payer scenarios (PAYERSCENARIO) as PAYERSCENARIOS, with the id as Code and the name
-        /// as Description.
+        /// as Description; a list the client may add its own rows to (an "All" entry, say).
         /// </summary>
         public QueryServiceResponse GetPayerScenarios()
         {
@@ -190,6 +198,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable scenarios = Store.Loose(Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS"));
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
+<<<<<<< ours
             scenarios.Columns.Add("Code", typeof(int));
             scenarios.Columns.Add("Description", typeof(string));
             foreach (DataRow scenario in scenarios.Rows)
@@ -199,6 +208,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             }
             scenarios.AcceptChanges();
             return Query(scenarios);
+=======
+            Records.Fill(scenarios, "Code", typeof(int), r => r["PayerScenarioID"]);
+            Records.Fill(scenarios, "Description", typeof(string), r => r["Name"]);
+            return Query(Store.Loose(scenarios));
+>>>>>>> theirs
         }
 
         public QueryServiceResponse GetPayerScenarioTypes() => CodeList("PAYERSCENARIOTYPES");
