@@ -218,7 +218,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Configuration
 
     public class UploadDocumentRestrictedElement : ConfigurationElement
     {
-        public string Signature { get { return ""; } } // TRY-ONLY
 
         [ConfigurationProperty("extension", IsRequired = true)]
         public string Extension

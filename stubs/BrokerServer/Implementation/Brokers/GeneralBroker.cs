@@ -139,18 +139,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetAdjustments()
         {
             Session();
-<<<<<<< ours
-            // A list the screens add a "none" entry to: loose, Code a plain copy of the code.
-            DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
-            adjustments.Columns.Add("Code", typeof(string));
-            foreach (DataRow adjustment in adjustments.Rows)
-                adjustment["Code"] = adjustment["AdjustmentCode"];
-=======
             DataTable adjustments = Store.Loose(Store.Copy("ADJUSTMENT", null, "AdjustmentCode", "ADJUSTMENTS"));
             adjustments.Columns.Add("Code", typeof(string));
             foreach (DataRow row in adjustments.Rows)
                 row["Code"] = row["AdjustmentCode"];
->>>>>>> theirs
             adjustments.AcceptChanges();
             return Query(adjustments);
         }
@@ -198,21 +190,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable scenarios = Store.Loose(Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS"));
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
-<<<<<<< ours
-            scenarios.Columns.Add("Code", typeof(int));
-            scenarios.Columns.Add("Description", typeof(string));
-            foreach (DataRow scenario in scenarios.Rows)
-            {
-                scenario["Code"] = scenario["PayerScenarioID"];
-                scenario["Description"] = scenario["Name"];
-            }
-            scenarios.AcceptChanges();
-            return Query(scenarios);
-=======
             Records.Fill(scenarios, "Code", typeof(int), r => r["PayerScenarioID"]);
             Records.Fill(scenarios, "Description", typeof(string), r => r["Name"]);
             return Query(Store.Loose(scenarios));
->>>>>>> theirs
         }
 
         public QueryServiceResponse GetPayerScenarioTypes() => CodeList("PAYERSCENARIOTYPES");

@@ -734,11 +734,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-<<<<<<< ours
-        /// The patient's alerts (PATIENTALERTS), with the screens each shows on.
-=======
         /// The patient's alerts (PATIENTALERTS) with the flags naming the screens that show them.
->>>>>>> theirs
         /// </summary>
         public QueryServiceResponse GetPatientAlert(int patientID)
         {
