@@ -224,9 +224,43 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             get { return _criteria; }
         }
 
+        /// <summary>
+        /// The current search criteria, under the names some browsers read them by.
+        /// </summary>
+        protected SearchCriteria SearchString
+        {
+            get { return _criteria; }
+        }
+
+        protected SearchCriteria _searchValues
+        {
+            get { return _criteria; }
+        }
+
         public int CurrentPracticeID
         {
             get { return _practiceId; }
+        }
+
+        /// <summary>
+        /// The browser control: its find control, grid and buttons.
+        /// </summary>
+        public AdvancedBrowserControl Browser
+        {
+            get { return _browser; }
+        }
+
+        /// <summary>
+        /// The Edit (Open...) button once AddButtons has added it, else null; ea is its other name.
+        /// </summary>
+        protected Button EditButton
+        {
+            get { return _editButton; }
+        }
+
+        protected Button ea
+        {
+            get { return _editButton; }
         }
 
         /// <summary>
