@@ -9,7 +9,6 @@ using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// The claims area's tasks (claim detail and its transactions, the claim submission wizards,
@@ -19,10 +18,8 @@ using Xunit.Abstractions;
 /// </summary>
 public class ClaimTests
 {
-    private readonly ITestOutputHelper _out;
-    public ClaimTests(ITestOutputHelper output)
+    public ClaimTests()
     {
-        _out = output;
         ClaimsFixture.Open();
     }
 
@@ -48,7 +45,7 @@ public class ClaimTests
         Assert.True(found.Enabled, item + " is not offered");
         int clicks = 0; found.Click += delegate { clicks++; };
         found.PerformClick();
-        Assert.True(clicks > 0, "clicks=" + clicks + " avail=" + found.Available + " vis=" + found.Visible + " menuvis=" + menu.Visible);
+        Assert.Equal(1, clicks);
         menu.Close();
         Application.DoEvents();
     }
@@ -262,16 +259,15 @@ public class ClaimTests
 }
 
 /// <summary>
-/// The practice opened as the program opens it for the claims screens: signed in
-/// (PracticeFixture), with the program's payment setting, and the practice's eligibility
-/// tracking option recorded as PracticeController.StartPractice records it.
+/// The practice opened as the program opens it for the claims screens: signed in (Session),
+/// and the practice's eligibility tracking option recorded as PracticeController.StartPractice
+/// records it.
 /// </summary>
 static class ClaimsFixture
 {
     public static void Open()
     {
-        PracticeFixture.SignIn();
-        AppSetting("Debug.PaymentDisplayBusinessRules", "False");
+        Session.SignIn();
         Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncountersArea.EligibilityTrackingFeatureEnabledPractices[Session.PracticeId] =
             Norvavo.Superbill.Windows.Tasks.Controllers.CustomerSettingsController.IsFeatureEnabled(Session.PracticeId, "dark-feature.kmb.patient-eligibility-tracking");
     }
@@ -302,25 +298,5 @@ static class ClaimsFixture
             timer.Stop();
         }
         return shown;
-    }
-
-    /// <summary>
-    /// Adds a setting of the program's configuration to the host's (see PracticeFixture).
-    /// </summary>
-    private static void AppSetting(string key, string value)
-    {
-        object system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        PropertyInfo loaded = system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance);
-        Type web = Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
-        System.Configuration.Configuration configuration = loaded != null ? (System.Configuration.Configuration)loaded.GetValue(system)
-            : (System.Configuration.Configuration)web.GetMethod("OpenWebConfiguration", new[] { typeof(string) }).Invoke(null, new object[] { null });
-        var settings = ((System.Configuration.AppSettingsSection)configuration.GetSection("appSettings")).Settings;
-        if (settings[key] == null)
-            settings.Add(key, value);
-        if (loaded == null)
-        {
-            object sections = web.GetField("sectionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            sections.GetType().GetMethod("Clear").Invoke(sections, null);
-        }
     }
 }
