@@ -218,6 +218,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Configuration
 
     public class UploadDocumentRestrictedElement : ConfigurationElement
     {
+
         [ConfigurationProperty("extension", IsRequired = true)]
         public string Extension
         {

@@ -386,8 +386,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             responses.Columns.Add("ClearinghouseReportID", typeof(int), "ClearinghouseResponseID");
             responses.Columns.Add("PaymentID", typeof(int));
             responses.Columns.Add("FileContents", typeof(string));
+            // The report screens' heading and comments (the notes kept with the report).
+            responses.Columns.Add("Title", typeof(string), "ResponseTypeName + ' - ' + FileName");
+            responses.Columns.Add("Comments", typeof(string));
             foreach (DataRow response in responses.Rows)
             {
+                response["Comments"] = response["Notes"];
                 response["PaymentID"] = Store.Copy(PaymentBroker.Payment, Store.Eq("ClearinghouseResponseID", response["ClearinghouseResponseID"])).Select().Select(p => p["PaymentID"]).FirstOrDefault() ?? DBNull.Value;
                 response["FileContents"] = (int)response["ResponseType"] == EraType ? Segments((string)response["X12Text"]) : response["X12Text"];
             }
@@ -395,7 +399,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return responses;
         }
 
-        private static string Segments(string x12)
+        /// <summary>
+        /// An X12 text as XML, an element per segment with its elements (ISA01, ...), as the ERA
+        /// stylesheet reads it.
+        /// </summary>
+        internal static string Segments(string x12)
         {
             var document = new XmlDocument();
             XmlElement root = (XmlElement)document.AppendChild(document.CreateElement("x12"));
@@ -517,22 +525,23 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The batch's documents (its active bills) with the patient, appointment, location and
-        /// provider the printing screen shows (DocumentBatchDetail).
+        /// The batch's documents (its active bills) with the patient's name parts, appointment,
+        /// location and provider the printing screen shows (DocumentBatchDetail).
         /// </summary>
         public QueryServiceResponse GetDocumentsByBatch(int documentBatchID, int practiceID)
         {
             Session();
             DataTable documents = Store.Copy(Bill, Store.And(Store.Eq("BillBatchID", documentBatchID), "Active = true"), "BillID", "DocumentBatchDetail");
             documents.Columns.Add("DocumentID", typeof(int), "BillID");
-            foreach (string column in new[] { "PatientName", "ServiceLocationName", "ProviderName", "DocumentParameters" })
+            // The patient's name parts: the printing screen makes the name from them.
+            Store.Join(documents, "PATIENT", "PatientID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix");
+            foreach (string column in new[] { "ServiceLocationName", "ProviderName", "DocumentParameters" })
                 documents.Columns.Add(column, typeof(string));
             documents.Columns.Add("AppointmentStartTime", typeof(DateTime));
             documents.Columns.Add("AppointmentEndTime", typeof(DateTime));
             foreach (DataRow document in documents.Rows)
             {
                 DataRow claim = BillClaims((int)document["BillID"]).FirstOrDefault();
-                document["PatientName"] = claim == null ? "" : claim["PatientName"];
                 if (claim == null)
                     continue;
                 document["ProviderName"] = Store.Value("DOCTOR", claim["DoctorID"] == DBNull.Value ? (object)0 : claim["DoctorID"], "LastName") ?? "";

@@ -24,6 +24,24 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// A code list with its columns also under other names ("Name=Column"); without a key, as
+        /// the screens add a blank "none" entry to it.
+        /// </summary>
+        private static QueryServiceResponse CodeListAs(string table, params string[] names)
+        {
+            Session();
+            DataTable codes = Store.Loose(Store.Copy(table));
+            foreach (string[] name in names.Select(n => n.Split('=')))
+            {
+                codes.Columns.Add(name[0], codes.Columns[name[1]].DataType);
+                foreach (DataRow row in codes.Rows)
+                    row[name[0]] = row[name[1]];
+            }
+            codes.AcceptChanges();
+            return Query(codes);
+        }
+
+        /// <summary>
         /// The columns each collection category search topic searches.
         /// </summary>
         private static readonly Dictionary<string, string[]> CollectionCategoryDomains = new Dictionary<string, string[]>
@@ -173,7 +191,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPayerScenarios()
         {
             Session();
-            DataTable scenarios = Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS");
+            // A list the screens add an "all" entry to: loose, Code and Description plain copies.
+            DataTable scenarios = Store.Loose(Store.Copy("PAYERSCENARIO", null, "Name", "PAYERSCENARIOS"));
             if (scenarios.Columns.Contains("Description"))
                 scenarios.Columns["Description"].ColumnName = "ScenarioDescription";
             Records.Fill(scenarios, "Code", typeof(int), r => r["PayerScenarioID"]);
@@ -217,7 +236,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         public QueryServiceResponse GetEDINoteReferenceTypes() => CodeList("EDINOTEREFERENCETYPES");
-        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeList("EDISERVICENOTEREFERENCETYPES");
+        /// <summary>
+        /// Also as the claim screen reads them: Code and Definition.
+        /// </summary>
+        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeListAs("EDISERVICENOTEREFERENCETYPES", "Code=EDIServiceNoteReferenceCode", "Definition=Description");
 
         public QueryServiceResponse GetPatientHistorySetup()
         {
