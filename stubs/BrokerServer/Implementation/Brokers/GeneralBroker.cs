@@ -239,7 +239,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// Also as the claim screen reads them: Code and Definition.
         /// </summary>
-        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeListAs("EDISERVICENOTEREFERENCETYPES", "Code=EDIServiceNoteReferenceCode", "Definition=Description");
+        public QueryServiceResponse GetEDIServiceNoteReferenceTypes() => CodeListAs("EDISERVICENOTEREFERENCETYPES");
 
         public QueryServiceResponse GetPatientHistorySetup()
         {
