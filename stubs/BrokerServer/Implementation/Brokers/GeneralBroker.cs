@@ -157,15 +157,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPaymentTypes() => throw Uncalled();
         public QueryServiceResponse GetPlacesOfService() => CodeList("PLACESOFSERVICE");
         /// <summary>
-        /// The modifiers as the encounter and claim screens list them: Code and Description.
+        /// The modifiers as the encounter and claim screens list them: Code and Description, loose
+        /// (the claim screen adds a blank "none" entry).
         /// </summary>
-        public QueryServiceResponse GetProcedureModifiers()
-        {
-            Session();
-            DataTable list = Store.Copy("PROCEDUREMODIFIERS");
-            Records.Fill(list, "Code", typeof(string), r => r["ProcedureModifierCode"]);
-            return Query(Records.Fill(list, "Description", typeof(string), r => r["ModifierName"]));
-        }
+        public QueryServiceResponse GetProcedureModifiers() => CodeListAs("PROCEDUREMODIFIERS", "Code=ProcedureModifierCode", "Description=ModifierName");
         public QueryServiceResponse GetProviderSpecialties() => CodeList("PROVIDERSPECIALTIES");
         public QueryServiceResponse GetRelationshipCodes() => CodeList("RELATIONSHIPS");
         public QueryServiceResponse GetServiceTypeCodes() => CodeList("SERVICETYPECODES");
