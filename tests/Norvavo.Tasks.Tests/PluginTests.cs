@@ -258,7 +258,10 @@ public class PluginTests
         // New Message... chosen again: the running page is signed on to and sent to a new message.
         PracticeSection.Open().SwitchTo(new TaskRequest("messages-task", parameters));
 
-        Assert.StartsWith(Norvavo.Superbill.BrokerServer.Implementation.Store.HttpBase + "login-ui/api/Login/sso?accessToken=", address);
+        // The web apps' address as the service registry gave it when first asked (HttpBase then).
+        string webApps;
+        Assert.True(Norvavo.Superbill.Windows.Tasks.ServiceRegistryRepository.GetInstance().TryGetCachedServiceEndpoint("GalvatronWebappBase", out webApps));
+        Assert.StartsWith(webApps + "login-ui/api/Login/sso?accessToken=", address);
         Assert.EndsWith("&pm=True&redirectTo=/messages-ui/#/newmessage", address);
     }
 }

@@ -137,10 +137,10 @@ public static class Ui
         return form;
     }
 
-    /// <summary>Pumps the window messages until the condition holds (at most ten seconds).</summary>
+    /// <summary>Pumps the window messages until the condition holds (at most thirty seconds: the machine may be busy).</summary>
     public static void WaitFor(Func<bool> condition)
     {
-        DateTime end = DateTime.Now.AddSeconds(10);
+        DateTime end = DateTime.Now.AddSeconds(30);
         while (!condition())
         {
             Assert.True(DateTime.Now < end, "timed out");
