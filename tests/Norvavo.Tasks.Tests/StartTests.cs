@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
+using Norvavo.Superbill.Windows.EvroZo;
+using Norvavo.Superbill.Windows.Tasks.Forms.Administration;
+using Xunit;
+
+/// <summary>
+/// The start (part 013): the splash's steps (update check, sign-in, access and time-zone checks)
+/// run by its StateManager against the broker stand-in, then the main window built from the
+/// application setup.
+/// </summary>
+public class StartTests
+{
+    /// <summary>
+    /// Runs the splash's StateManager, its controls hosted as the splash hosts them, and signs in
+    /// on its sign-in screen. Returns the captions of the message boxes answered OK.
+    /// </summary>
+    private static List<string> Splash(string password, out NorvavoAppController.StateManager splash)
+    {
+        Session.EntryAssembly();
+        // Main's default appearance (the application's name, icon and logos), set before the splash.
+        typeof(NorvavoAppController).GetMethod("ConfigureDefaultAppearance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
+        BrokerFactory.SetInstance(new LocalBrokerFactory());
+        var states = new NorvavoAppController.StateManager();
+        bool exited = false;
+        List<string> messages;
+        using (var form = new Form { Width = 500, Height = 300, ShowInTaskbar = false })
+        {
+            states.ControlChanged += delegate { form.Controls.Clear(); form.Controls.Add(states.Control); };
+            states.Exited += delegate { exited = true; };
+            form.Show();
+            states.Run();
+            Ui.WaitFor(() => states.Control is LoginSplashControl);
+            var login = (LoginSplashControl)states.Control;
+            login.Username = Session.User;
+            login.Password = password;
+            messages = Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(login, "Sign In").PerformClick());
+        }
+        splash = states;
+        Assert.Equal(password == Session.Password, exited);
+        return messages;
+    }
+
+    [Fact]
+    public void SignedInTheMainWindowOpensWithTheSetupsMenus()
+    {
+        NorvavoAppController.StateManager splash;
+        // Billing is unpaid: the past-due notice shows once.
+        Assert.Equal(new[] { "Sign In" }, Splash(Session.Password, out splash));
+        Assert.Equal(DialogResult.OK, splash.Result);
+
+        // As Main goes on: the application controller makes the main controller, which opens the
+        // practice's window for the signed-in user.
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => new NorvavoAppController()));
+        Form window = Application.OpenForms.Cast<Form>().Single(f => f.Text == Session.PracticeName + " ID: 0001 - Norvavo");
+        string[] menus = Ui.All<MenuStrip>(window).SelectMany(m => m.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
+        Assert.Equal(new[] { "Practice", "Patients", "Appointments", "Encounters", "Documents", "Tasks", "Reports", "Settings", "Window", "Help" },
+            menus.Select(m => m.Replace("&", "")).Take(10));
+        window.Hide();
+    }
+
+    [Fact]
+    public void WrongPasswordStopsAtTheSplash()
+    {
+        NorvavoAppController.StateManager splash;
+        Assert.Equal(new[] { "Sign In Error" }, Splash("not the password", out splash));
+        Assert.Equal(DialogResult.Cancel, splash.Result);
+        Assert.IsType<LoginSplashControl>(splash.Control);
+    }
+}
