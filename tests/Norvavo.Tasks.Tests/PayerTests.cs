@@ -128,7 +128,8 @@ public class PayerTests
         {
             GenericTaskController detail = tasks.Start("Insurance Company Detail", new SimpleDetailParameters(1, true));
             var asked = ClaimsFixture.Answer(DialogResult.Yes, () => Ui.Find<Button>(detail.Control, "Delete").PerformClick());
-            Assert.Equal(new[] { ": You cannot remove Prairie Health Mutual because there are other records associated with this insurance company." }, asked);
+            // Under the application's name as its caption (empty until the start has set it).
+            Assert.EndsWith(": You cannot remove Prairie Health Mutual because there are other records associated with this insurance company.", Assert.Single(asked));
             Assert.Equal("Prairie Health Mutual", StoredCompany(1)["InsuranceCompanyName"]);
             Dialogs.Answer(DialogResult.Yes, () => detail.Close());
         }
