@@ -235,6 +235,8 @@ public class PatientTests
             // A new policy starts with choosing its plan.
             policy.OnTaskActivated();
             GenericTaskController plans = Assert.IsType<PlanSelectorTask>(tasks.Manager.CurrentTask.Task);
+            // The selector's grid may show its (empty) columns before its rows have come back.
+            Ui.WaitFor(() => Rows(plans, "PlanName").Any(r => (int)r["InsuranceCompanyPlanID"] == 2));
             int index = Rows(plans, "PlanName").ToList().FindIndex(r => (int)r["InsuranceCompanyPlanID"] == 2);
             ((AdvancedBrowserControl)plans.Control).Grid.SelectedIndex = index;
             Ui.Find<Button>(plans.Control, "OK").PerformClick();

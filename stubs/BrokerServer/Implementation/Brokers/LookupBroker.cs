@@ -15,12 +15,13 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         
         /// <summary>
-        /// The procedure codes (PROCEDURECODEDICTIONARY) for the encounter lookups.
+        /// The procedure codes (PROCEDURECODEDICTIONARY) for the encounter lookups, loose: the
+        /// client puts the practice's procedure macros among them as rows of their own.
         /// </summary>
         public QueryServiceResponse GetProcedureAndMacros(long ProcedureRowVersion, long MacroCodeDictionary, int PracticeID)
         {
             Session();
-            return Query(Store.Copy("PROCEDURECODEDICTIONARY", null, "ProcedureCode"));
+            return Query(Store.Loose(Store.Copy("PROCEDURECODEDICTIONARY", null, "ProcedureCode")));
         }
 
         public QueryServiceResponse GetDiagnosisCodeDictionary(long RowVersion, bool loadicd10codes = false) => throw Uncalled();

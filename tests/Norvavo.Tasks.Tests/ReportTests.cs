@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Windows.Tasks;
+using Xunit;
+using static AdminTests;
+
+/// <summary>
+/// The report viewer over the broker stand-in's records: a report from the Reports menu with its
+/// dates, a saved report opened from the saved reports page, and the closing date that ends a
+/// report's date range. Each report is computed by the stand-in (ReportBroker) from the seeded
+/// payments: 100.00 from the insurance on 2024-02-05 and a 25.00 copay on 2024-01-15.
+/// </summary>
+public class ReportTests
+{
+    public ReportTests()
+    {
+        PracticeSection.Open();
+    }
+
+    /// <summary>The report's page once the viewer has rendered it (the file it shows).</summary>
+    private static string Page(GenericTaskController viewer)
+    {
+        string shown = null;
+        Ui.WaitFor(() => (shown = Field<string>(viewer, "_tempReportFile")) != "" && File.Exists(shown));
+        return File.ReadAllText(shown);
+    }
+
+    /// <summary>The Total row's cell of the report's page, by column (0 is the row's label).</summary>
+    private static string Total(string page, int column)
+    {
+        string row = page.Substring(page.IndexOf("<tr><td>Total</td>", StringComparison.Ordinal));
+        return row.Split(new[] { "<td" }, StringSplitOptions.None)[column + 1].Split('>')[1].Split('<')[0];
+    }
+
+    /// <summary>The report as the Reports menu starts it, with the dates a drill-down passes.</summary>
+    private static GenericTaskController Report(string menu, DateTime begin, DateTime end)
+    {
+        PracticeController practice = PracticeSection.Open();
+        TaskRequest request = (TaskRequest)practice.Shortcuts.First(s => s.Text == menu).Tag;
+        var menuParameters = (GeneralParameters)request.Parameters;
+        var parameters = new GeneralParameters();
+        parameters.Add("ReportId", menuParameters["ReportId"]);
+        parameters.Add("ReportName", menuParameters["ReportName"]);
+        parameters.Add("ReportOverrideParameters", new Hashtable { { "BeginDate", begin }, { "EndDate", end } });
+        GenericTaskController viewer = PracticeSection.Start(request.TaskName, parameters);
+        Assert.NotNull(viewer);
+        return viewer;
+    }
+
+    /// <summary>The payments report over 2024: its total is the seeded payments' sum.</summary>
+    [Fact]
+    public void PaymentsReportTotalsTheSeededPayments()
+    {
+        GenericTaskController viewer = Report("Payments Summary", new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+        Assert.Equal("Payments Summary", viewer.Title);
+        string page = Page(viewer);
+        Assert.Equal("2", Total(page, 2));
+        Assert.Equal("125.00", Total(page, 3));
+        decimal seeded = Store.Copy("PAYMENT", Store.Eq("PracticeID", Session.PracticeId)).Rows.Cast<System.Data.DataRow>().Sum(r => (decimal)r["PaymentAmount"]);
+        Assert.Equal(seeded.ToString("#,0.00"), Total(page, 3));
+    }
+
+    /// <summary>
+    /// A saved report ("Insurance payments of 2024") opened from the saved reports page runs with
+    /// its parameters: the insurance payment only.
+    /// </summary>
+    [Fact]
+    public void SavedReportOpensWithItsParameters()
+    {
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        practice.Shortcuts.First(s => s.Text == "Sa&ved Reports").Invoke();
+        GenericTaskController saved = practice.CurrentTask.Task;
+        Assert.Equal("SavedReportsTask", saved.GetType().Name);
+        dynamic page = Field<object>(saved, "_detail");
+        Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/1")));
+
+        GenericTaskController viewer = practice.CurrentTask.Task;
+        Ui.Show(viewer.Control);
+        Assert.Equal("Payments Summary", viewer.Title);
+        string shown = Page(viewer);
+        Assert.Contains("<td>Insurance</td>", shown);
+        Assert.DoesNotContain("<td>Patient</td>", shown);
+        Assert.Equal("100.00", Total(shown, 3));
+    }
+
+    /// <summary>
+    /// A report's dates end at the practice's report closing date: a range past it is corrected
+    /// to end there (and the viewer says so), so only the payments up to it are counted.
+    /// </summary>
+    [Fact]
+    public void DateRangePastTheClosingDateIsCorrected()
+    {
+        Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = new DateTime(2024, 1, 31) });
+        try
+        {
+            GenericTaskController viewer = Report("Payments Summary", new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+            string page = Page(viewer);
+            Assert.Equal("25.00", Total(page, 3));
+            Assert.Contains("adjusted to end on the Report Closing Date", Field<object>(viewer, "_reportViewer").GetType().GetProperty("ErrorMessage").GetValue(Field<object>(viewer, "_reportViewer")).ToString());
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = DBNull.Value });
+        }
+    }
+}

@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
+using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+using static AdminTests;
+
+/// <summary>
+/// The practice's settings (providers, referring providers, service locations, contracts and
+/// fees, procedure macros, encounter forms, the provider's user account, the report options),
+/// each started from the practice's menus as the program starts them (PracticeSection), over the
+/// broker stand-in's seeded practice.
+/// </summary>
+public class SettingsTests : IDisposable
+{
+    public SettingsTests()
+    {
+        PracticeSection.Open();
+    }
+
+    /// <summary>The practice's screens of the test are closed.</summary>
+    public void Dispose()
+    {
+        PracticeSection.Open().CloseAllTasks();
+    }
+
+    /// <summary>Picks the practice menu's entry; answers the task it opened, shown.</summary>
+    public static GenericTaskController Menu(string text)
+    {
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        Assert.Empty(Messages(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == text).Invoke()));
+        return Now();
+    }
+
+    /// <summary>The task the practice shows now (put on a form when it is new).</summary>
+    public static GenericTaskController Now()
+    {
+        GenericTaskController task = PracticeSection.Open().CurrentTask.Task;
+        if (task.Control.Parent == null)
+            Ui.Show(task.Control);
+        return task;
+    }
+
+    private static DataRow Doctor(int id)
+    {
+        return BrokerFactory.GetDoctorBroker().GetDoctorDetail(id, true).Data.Tables[0].Rows[0];
+    }
+
+    /// <summary>Picks the specialty through the "..." selector, as a user does.</summary>
+    private static void Specialty(GenericTaskController provider, string name)
+    {
+        Assert.Empty(Messages(DialogResult.OK, () => Field<Button>(provider, "_detail._general.SpecialtyBtn").PerformClick()));
+        GenericTaskController selector = Now();
+        Select(selector, "All", name, "SpecialtyName");
+        Assert.Empty(Press(selector.Control, "OK"));
+    }
+
+    /// <summary>New User... asks for the e-mail of the account to make; answered with this one.</summary>
+    private static List<string> NewUser(GenericTaskController provider, string email)
+    {
+        var asked = new List<string>();
+        using (var timer = new Timer { Interval = 100 })
+        {
+            timer.Tick += delegate
+            {
+                foreach (CreateNewUserFromEmail prompt in Application.OpenForms.OfType<CreateNewUserFromEmail>().Where(f => f.Visible).ToList())
+                {
+                    asked.Add(prompt.Text);
+                    prompt.EmailAddress = email;
+                    prompt.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            Field<Button>(provider, "_detail._general.AddNewUser").PerformClick();
+            timer.Stop();
+        }
+        return asked;
+    }
+
+    /// <summary>
+    /// A provider found in the Providers browser is edited and given a new user account made
+    /// from an e-mail address (the save asks to confirm the account); found again with both.
+    /// </summary>
+    [Fact]
+    public void ProviderEditedWithNewUserAccount()
+    {
+        GenericTaskController browser = Menu("&Providers");
+        Assert.Equal(2, Select(browser, "DoctorName", "Bell", "DisplayDoctorName")["DoctorID"]);
+        Assert.Empty(Press(browser.Control, "Open..."));
+        GenericTaskController detail = Now();
+        Assert.Contains("Marcus", detail.Title);
+        Type(Field<TextBox>(detail, "_detail._general.DegreeBox"), "PA");
+        Type(Field<TextBox>(detail, "_detail._general.MobilePhone"), "(217) 555-0179");
+        Assert.Equal(new[] { "Create New User" }, NewUser(detail, "mbell.pa@lakeside.test"));
+        List<string> asked = Press(detail.Control, "Save", DialogResult.Yes);
+        Assert.Equal(2, asked.Count);
+        Assert.Contains("A new user account will be automatically created", asked[0]);
+        Assert.Contains("The Claim Settings for this provider have changed", asked[1]);
+        Assert.True(detail.IsClosed);
+
+        DataRow found = Select(browser, "DoctorName", "Bell", "DisplayDoctorName").Row;
+        DataRow stored = Doctor(2);
+        Assert.Equal("PA", stored["Degree"]);
+        Assert.Equal("2175550179", stored["MobilePhone"]);
+        DataRow user = Store.Copy("USERS", Store.Eq("UserID", stored["UserID"])).Rows.Cast<DataRow>().Single();
+        Assert.Equal("mbell.pa@lakeside.test", user["EmailAddress"]);
+        Assert.Equal("Bell", user["LastName"]);
+    }
+
+    /// <summary>
+    /// A new provider is a billed subscription: Continue... (after the account is confirmed)
+    /// goes to its activation, and the provider is stored only once activated; declining leaves
+    /// nothing stored.
+    /// </summary>
+    [Fact]
+    public void NewProviderGoesToActivation()
+    {
+        GenericTaskController browser = Menu("&Providers");
+        Assert.Empty(Press(browser.Control, "New..."));
+        GenericTaskController detail = Now();
+        Assert.Equal("New Provider", detail.Title);
+        ProviderDetailGeneral general = Field<ProviderDetailGeneral>(detail, "_detail._general");
+        general.NameControl.FirstName = "Iris";
+        general.NameControl.LastName = "Okafor";
+        Type(general.NameControl, null);
+        Type(general.WorkPhone, "(217) 555-0177");
+        Specialty(detail, "Internal Medicine");
+        NewUser(detail, "iokafor@lakeside.test");
+
+        Assert.Contains("A new user account will be automatically created", Assert.Single(Press(detail.Control, "Continue...", DialogResult.Yes)));
+        GenericTaskController activate = Now();
+        Assert.Equal("Activate Provider - Iris Okafor", activate.Title);
+        Assert.Empty(Press(activate.Control, "No, Don't Activate Provider"));
+        Assert.False(detail.IsClosed);
+        Assert.Equal(0, BrokerFactory.GetDoctorBroker().GetDoctorSummary(Session.PracticeId, new SearchCriteria { QueryDomain = "DoctorName", Query = "Okafor", MaxRecords = 20 }, "All", "All").Data.Tables[0].Rows.Count);
+    }
+
+    /// <summary>A provider needs a last name: refused without, nothing saved.</summary>
+    [Fact]
+    public void ProviderWithoutRequiredFieldsIsRefused()
+    {
+        GeneralParameters edit = new GeneralParameters();
+        edit.Add("ProviderID", 2);
+        edit.Add("Editing", true);
+        GenericTaskController detail = PracticeSection.Start("Provider Detail", edit);
+        ProviderDetailGeneral general = Field<ProviderDetailGeneral>(detail, "_detail._general");
+        general.NameControl.LastName = "";
+        Type(general.NameControl, null);
+        Assert.Empty(Press(detail.Control, "Save"));
+        Assert.False(detail.IsClosed);
+        string shown = Field<ProviderDetailControl>(detail, "_detail").ErrorMessage;
+        Assert.Contains("The provider last name needs to be provided.", shown);
+        Assert.Equal("Bell", Doctor(2)["LastName"]);
+    }
+
+    /// <summary>A referring physician is added from its menu entry and found with Find Referring Physicians.</summary>
+    [Fact]
+    public void ReferringPhysicianAddedAndFound()
+    {
+        GenericTaskController detail = Menu("New &Referring Physician...");
+        ProviderDetailGeneral general = Field<ProviderDetailGeneral>(detail, "_detail._general");
+        general.NameControl.FirstName = "Ada";
+        general.NameControl.LastName = "Brennan";
+        Type(general.NameControl, null);
+        Type(general.WorkPhone, "(217) 555-0190");
+        Type(general.NPI, "1467560003");
+        // Saving a provider's record asks to confirm, as its claims may change.
+        Assert.Contains("The Claim Settings for this provider have changed", Assert.Single(Press(detail.Control, "Save", DialogResult.Yes)));
+        Assert.True(detail.IsClosed, Field<ProviderDetailControl>(detail, "_detail").ErrorMessage);
+
+        GenericTaskController browser = Menu("&Find Referring Physicians...");
+        DataRow found = Select(browser, "DoctorName", "Brennan", "DisplayDoctorName").Row;
+        DataRow stored = Doctor((int)found["DoctorID"]);
+        Assert.True((bool)stored["External"]);
+        Assert.Equal("1467560003", stored["NPI"]);
+    }
+
+    /// <summary>A service location is added (name, address, place of service, time zone), found and renamed.</summary>
+    [Fact]
+    public void ServiceLocationAddedAndEdited()
+    {
+        GenericTaskController browser = Menu("Service &Locations");
+        Assert.Empty(Press(browser.Control, "New..."));
+        GenericTaskController detail = Now();
+        ServiceLocationDetailGeneral general = Field<ServiceLocationDetailGeneral>(detail, "_detail._general");
+        Type(general.NameEdit, "Lakeside Satellite Clinic");
+        Type(general.BilNameBox, "Lakeside Family Practice");
+        Address(general.AddressControl, "40 Elm Street", "Chatham", "IL", "626291234");
+        general.PlaceOfServiceEdit.SelectedValue = "11";
+        Type(general.PlaceOfServiceEdit, null);
+        general.timeZoneEdit.SelectedIndex = 0;
+        Type(general.timeZoneEdit, null);
+        Assert.Empty(Press(detail.Control, "Save"));
+        Assert.True(detail.IsClosed, Field<ServiceLocationDetailControl>(detail, "_detail").ErrorMessage);
+
+        DataRow found = Select(browser, "LocationName", "Satellite", "Name").Row;
+        Assert.Empty(Press(browser.Control, "Open..."));
+        detail = Now();
+        Type(Field<TextBox>(detail, "_detail._general.NameEdit"), "Lakeside Chatham Clinic");
+        Assert.Empty(Press(detail.Control, "Save"));
+        DataRow stored = BrokerFactory.GetServiceLocationBroker().GetServiceLocationDetail((int)found["ServiceLocationID"]).Data.Tables[0].Rows[0];
+        Assert.Equal("Lakeside Chatham Clinic", stored["Name"]);
+        Assert.Equal("11", stored["PlaceOfServiceCode"]);
+        Assert.Equal("Chatham", stored["City"]);
+    }
+
+    /// <summary>
+    /// Contracts and fee schedules are kept by the contracts web page: the menu opens it signed in
+    /// with the session's token, on the customer's and practice's start page.
+    /// </summary>
+    [Fact]
+    public void ContractsAndFeesPage()
+    {
+        GenericTaskController contracts = Menu("Contr&acts and Fees");
+        Assert.Equal("Contracts and Fees", contracts.Title);
+        string page = Field<string>(Field<object>(contracts, "_detail"), "_url");
+        Assert.Contains("/login/index?Token=" + SystemSettingsController.Access_Token, page);
+        Assert.EndsWith("Redirect=/contractsfees/App/Home/1/1", page);
+    }
+
+    /// <summary>
+    /// A procedure macro (procedures with their diagnoses, from the encounters' menu) is opened,
+    /// renamed and saved; its procedure and diagnosis codes stay.
+    /// </summary>
+    [Fact]
+    public void ProcedureMacroKeepsItsCodes()
+    {
+        GenericTaskController browser = Menu("Procedure &Macros");
+        Select(browser, "All", "Diabetes", "Name");
+        Assert.Empty(Press(browser.Control, "Open..."));
+        GenericTaskController detail = Now();
+        Type(Field<TextBox>(Field<ProcedureMacroControl>(detail, "_detail").ProcedureMacroGeneral, "edtName"), "Diabetes visit");
+        Assert.Empty(Press(detail.Control, "Save"));
+        Assert.True(detail.IsClosed);
+        Assert.Equal("Diabetes visit", Store.Value("PROCEDUREMACRO", 1, "Name"));
+        DataRow[] codes = Store.Copy("PROCEDUREMACRODETAIL", Store.Eq("ProcedureMacroID", 1)).Rows.Cast<DataRow>().ToArray();
+        Assert.Equal(new[] { 2, 4 }, codes.Select(r => (int)r["ProcedureCodeDictionaryID"]).OrderBy(i => i));
+        Assert.All(codes, r => Assert.Equal(2, r["DiagnosisCodeDictionaryID1"]));
+    }
+
+    /// <summary>
+    /// Encounter forms (templates) need the Basic feature, which the practice is not licensed
+    /// for: the menu entry opens nothing, and neither does a template's screen asked for directly.
+    /// </summary>
+    [Fact]
+    public void EncounterFormsAreRefusedWithoutTheirFeature()
+    {
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        Dialogs.Answer(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == "Encounter &Forms").Invoke());
+        Assert.Null(PracticeSection.Start("Template Detail", new SimpleDetailParameters(1, true)));
+        Assert.DoesNotContain(practice.TaskList, t => t.Task is TemplateBrowserTask || t.Task is TemplateDetailTask);
+        var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(typeof(TemplateBrowserTask), typeof(SoftwareFeatureRestrictionAttribute));
+        Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
+    }
+
+    /// <summary>The report options keep the practice's report closing date.</summary>
+    [Fact]
+    public void ReportOptionsKeepTheClosingDate()
+    {
+        try
+        {
+            GenericTaskController options = Menu("Repor&ting Options");
+            var date = Field<Norvavo.Windows.Forms.DatePicker>(options, "_optionsControl._control.ClosingDate");
+            date.ObjectValue = new DateTime(2024, 1, 31);
+            Type(date, null);
+            Assert.Empty(Press(options.Control, "Save"));
+            Assert.True(options.IsClosed);
+            Assert.Equal(new DateTime(2024, 1, 31), Store.Value("PRACTICE", Session.PracticeId, "MedicalOfficeReportMaxDate"));
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = DBNull.Value });
+        }
+    }
+}
