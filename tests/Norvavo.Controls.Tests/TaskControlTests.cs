@@ -125,9 +125,9 @@ public class TaskControlTests
     [Fact]
     public void AddressZipNeedsNineDigitsAndTheUnitedStatesIsAKnownCountry()
     {
-        var address = new AutoAddressControl { AddressZipCode = "123456789", AddressCity = "Austin", AddressState = "TX" };
-        Assert.Equal("12345-6789", address.ValidateZip4().Response);
-        Assert.Contains("Austin, TX 123456789", address.AddressText);
+        var address = new AutoAddressControl { AddressZipCode = "12345-6789", AddressCity = "Austin", AddressState = "TX" };
+        Assert.Equal("123456789", address.ValidateZip4().Response);
+        Assert.Contains("Austin, TX 12345-6789", address.AddressText);
         address.AddressZipCode = "12345";
         Assert.False(address.ValidateZip4().Success);
         Assert.True(AddressHelper.IsCountry("united states of america", Country.USA));

@@ -213,6 +213,8 @@ public class SettingsTests : IDisposable
         Assert.Equal("Lakeside Chatham Clinic", stored["Name"]);
         Assert.Equal("11", stored["PlaceOfServiceCode"]);
         Assert.Equal("Chatham", stored["City"]);
+        // The ZIP+4 check writes the code back as the records keep it: its digits.
+        Assert.Equal("626291234", stored["ZipCode"]);
     }
 
     /// <summary>

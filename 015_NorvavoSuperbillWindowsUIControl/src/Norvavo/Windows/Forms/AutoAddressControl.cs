@@ -121,7 +121,8 @@ namespace Norvavo.Windows.Forms
 
         /// <summary>
         /// Checks that the ZIP code has nine digits (ZIP+4). On success the response is the code
-        /// written as 12345-6789; otherwise it fails with the nine-digit error message. An address
+        /// as the records keep it, its nine digits (the owners write it back when it differs);
+        /// otherwise it fails with the nine-digit error message. An address
         /// without a ZIP code (an optional address left empty) has nothing to check: it succeeds
         /// with an empty response.
         /// </summary>
@@ -135,7 +136,7 @@ namespace Norvavo.Windows.Forms
                 valid &= char.IsDigit(c);
             if (!valid)
                 return new GenericResponse<string>(null, AddressHelper.ToFourDigitExtensionError());
-            return new GenericResponse<string>(digits.Substring(0, 5) + "-" + digits.Substring(5));
+            return new GenericResponse<string>(digits);
         }
 
         private void Button_Click(object sender, EventArgs e)
