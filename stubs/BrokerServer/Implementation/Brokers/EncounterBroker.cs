@@ -34,8 +34,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             { "EncounterID", new[] { "EncounterID" } },
             { "EncounterDate", new[] { "ServiceDate" } },
-            { "DoctorName", new[] { "DoctorName" } },
-            { "PatientName", new[] { "PatientName" } },
+            { "DoctorName", new[] { "RENDERINGPROVIDERFirstName", "RENDERINGPROVIDERLastName" } },
+            { "PatientName", new[] { "PATIENTFirstName", "PATIENTLastName" } },
             { "PrimaryInsurancePlan", new[] { "PrimaryInsurance" } },
             { "PrimaryInsurance", new[] { "PrimaryInsurance" } },
             { "PatientID", new[] { "PatientID" } },
@@ -195,17 +195,19 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The practice's encounters as the browsers list them (ENCOUNTERS): status name, patient,
-        /// rendering provider, primary plan, location and total charges.
+        /// The practice's encounters as the browsers list them (ENCOUNTERS): status name, the
+        /// patient's and rendering provider's name parts (PATIENT..., RENDERINGPROVIDER...: the
+        /// browser makes its PatientName and ProviderName columns of them), primary plan, location
+        /// and total charges.
         /// </summary>
         private static DataTable EncounterRows(string filter)
         {
             DataTable rows = Store.Copy(Encounter, filter, "ServiceDate DESC, EncounterID DESC", "ENCOUNTERS");
             Records.Fill(rows, "Status", typeof(string), r => StatusNames[Math.Min(Math.Max((int)r["EncounterStatusID"], 0), StatusNames.Length - 1)]);
-            Records.Fill(rows, "PatientName", typeof(string), r => Records.Name(Records.Find("PATIENT", r["PatientID"])));
-            Store.Join(rows, "PATIENT", "PatientID", "SSN");
+            Store.Join(rows, "PATIENT", "PatientID", "PATIENTPrefix=Prefix", "PATIENTFirstName=FirstName", "PATIENTMiddleName=MiddleName", "PATIENTLastName=LastName", "PATIENTSuffix=Suffix", "SSN");
             Store.Join(rows, "CASEDETAILS", "PatientCaseID", "PatientCaseName=Name");
-            Records.Fill(rows, "DoctorName", typeof(string), r => Records.DoctorName(Records.Find("DOCTOR", r["RenderingProviderID"])));
+            Store.Join(rows, "DOCTOR", "RenderingProviderID", "RENDERINGPROVIDERPrefix=Prefix", "RENDERINGPROVIDERFirstName=FirstName", "RENDERINGPROVIDERMiddleName=MiddleName",
+                "RENDERINGPROVIDERLastName=LastName", "RENDERINGPROVIDERSuffix=Suffix", "RENDERINGPROVIDERDegree=Degree");
             Records.Fill(rows, "PrimaryInsurance", typeof(string), r => Records.Plan(Records.Policies(r["PatientCaseID"]).FirstOrDefault(), "PlanName"));
             Store.Join(rows, "SERVICELOCATIONS", "FacilityID", "ServiceLocationName=Name");
             return Store.Loose(Records.Fill(rows, "TotalCharges", typeof(decimal), r => Records.Sum(Store.Table(Procedures).Select(Store.Eq("EncounterID", r["EncounterID"])),
