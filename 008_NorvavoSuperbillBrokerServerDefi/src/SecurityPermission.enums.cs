@@ -712,7 +712,9 @@ namespace Norvavo.Superbill.BrokerServer.Definition
         ModifyBillingContacts = 552,
         NONE = 553,
         ManageBilling = 554,
-        None = 555,
+        // No permission asked: the default (0) of an unset application permission, as the
+        // unlock's sign-in leaves it.
+        None = Unknown,
         EmployerAdd = 556,
         EmployerRead = 557,
         EmployerUpdate = 558,
