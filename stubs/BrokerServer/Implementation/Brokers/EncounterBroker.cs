@@ -109,11 +109,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The charge lines with their code and name, their times as text and their claim.
+        /// The charge lines with their code and name, their total (charge times units: the charge
+        /// grid's Total Charge column, which the copay split reads back), their times as text and
+        /// their claim.
         /// </summary>
         private static DataTable ProcedureColumns(DataTable lines)
         {
             Store.Join(lines, "PROCEDURECODEDICTIONARY", "ProcedureCodeDictionaryID", "ProcedureCode", "ProcedureName");
+            Records.Fill(lines, "TotalCharge", typeof(decimal), r => r["ServiceChargeAmount"] == DBNull.Value ? (object)null
+                : Convert.ToDecimal(r["ServiceChargeAmount"]) * (r["ServiceUnitCount"] == DBNull.Value ? 1m : Convert.ToDecimal(r["ServiceUnitCount"])));
             Records.Fill(lines, "StartTimeText", typeof(string), r => r["StartTime"] is DateTime ? ((DateTime)r["StartTime"]).ToString("HHmm") : null);
             Records.Fill(lines, "EndTimeText", typeof(string), r => r["EndTime"] is DateTime ? ((DateTime)r["EndTime"]).ToString("HHmm") : null);
             return Records.Fill(lines, "ClaimID", typeof(int), r => Store.Table("CLAIM").Select(Store.Eq("EncounterProcedureID", r["EncounterProcedureID"])).Select(c => c["ClaimID"]).FirstOrDefault());

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Views.Grid;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
+using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+
+/// <summary>
+/// The encounter screen (the encounters area's "Encounter Detail" task), started in the seeded
+/// practice as the program opens it (PracticeSection) with the parameters its callers pass: a new
+/// encounter from a patient's screen, a stored one from the encounter browser. Charges are typed
+/// into the charge grid (procedure code, then an ICD-10 diagnosis pointer), as the grid's code
+/// lookups write them. Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the
+/// claim tests').
+/// </summary>
+public class EncounterTests
+{
+    public EncounterTests()
+    {
+        Session.SignIn();
+    }
+
+    /// <summary>A new encounter for the patient, as the patient screen's "New Encounter" opens it.</summary>
+    private static EncounterDetailTaskController NewEncounter(int patientId)
+    {
+        var parameters = new GeneralParameters("EncounterCommand", EncounterCommand.CreateFromPatient, true);
+        parameters.Add("PatientID", patientId);
+        return Assert.IsType<EncounterDetailTaskController>(PracticeSection.Start("Encounter Detail", parameters));
+    }
+
+    /// <summary>A stored encounter, as the encounter browser opens it.</summary>
+    private static EncounterDetailTaskController StoredEncounter(int encounterId)
+    {
+        var parameters = new GeneralParameters("EncounterCommand", EncounterCommand.Edit, true);
+        parameters.Add("EncounterID", encounterId, true);
+        parameters.Add("EncounterGuid", BrokerFactory.GetEncounterBroker().GetEncounterGuidFromEncounterID(encounterId).Data.Tables[0].Rows[0][0], true);
+        return Assert.IsType<EncounterDetailTaskController>(PracticeSection.Start("Encounter Detail", parameters));
+    }
+
+    private static EncounterDetailControl Screen(GenericTaskController task)
+    {
+        return (EncounterDetailControl)task.Control;
+    }
+
+    private static GridView ChargeGrid(GenericTaskController task)
+    {
+        EncounterChargesControl charges = Ui.All<EncounterChargesControl>(task.Control).First();
+        return (GridView)Ui.All<DevExpress.XtraGrid.GridControl>(charges).First().MainView;
+    }
+
+    /// <summary>
+    /// Types a charge line into the grid's new row: the procedure, then (unless null) the first
+    /// diagnosis pointer of the ICD-10 screen.
+    /// </summary>
+    private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
+    {
+        GridView grid = ChargeGrid(task);
+        grid.AddNewRow();
+        Type(grid, "ProcedureCodeDictionaryID", procedureId);
+        if (icd10DiagnosisId != null)
+            Type(grid, "EncounterDiagnosisID5", icd10DiagnosisId.Value);
+        grid.UpdateCurrentRow();
+    }
+
+    private static void Type(GridView grid, string field, object value)
+    {
+        grid.FocusedColumn = grid.Columns[field];
+        grid.SetFocusedValue(value);
+    }
+
+    /// <summary>Presses the screen's button; answers OK to whatever it asks, and returns the questions.</summary>
+    private static List<string> Press(GenericTaskController task, string button)
+    {
+        Button found = Ui.All<Button>(task.Control).Single(b => b.Text == button && b.Visible);
+        return ClaimsFixture.Answer(DialogResult.OK, () => found.PerformClick());
+    }
+
+    private static DataRow[] StoredEncounters(int patientId)
+    {
+        return BrokerFactory.GetEncounterBroker().GetEncounterSummary(Session.PracticeId, EncounterStatus.All,
+            new SearchCriteria { MaxRecords = 100, QueryDomain = "PatientID", Query = patientId.ToString() }, "", "").Data.Tables[0].Rows.Cast<DataRow>().ToArray();
+    }
+
+    private static DataSet StoredDetail(int encounterId)
+    {
+        return BrokerFactory.GetEncounterBroker().GetEncounterDetail(encounterId).Data;
+    }
+
+    private static DataRow[] Claims(int encounterId)
+    {
+        return BrokerFactory.GetClaimBroker().GetClaimSummary(Session.PracticeId, "All", new SearchCriteria { MaxRecords = 10, QueryDomain = "EncounterID", Query = encounterId.ToString() }, "", "")
+            .Data.Tables[0].Rows.Cast<DataRow>().ToArray();
+    }
+
+    /// <summary>
+    /// A new encounter with a charge (99213, its fee from the case's contract) pointing at a
+    /// diagnosis (I10) is saved as a draft; the screen then opens the next new encounter.
+    /// </summary>
+    [Fact]
+    public void AddEncounterWithChargeAndDiagnosis()
+    {
+        EncounterDetailTaskController task = NewEncounter(1);
+        Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
+        AddCharge(task, 1, 1);
+        Assert.Empty(Press(task, "Save"));
+        Assert.True(task.IsClosed, Screen(task).ErrorMessage);
+        Assert.Equal("New Encounter", PracticeSection.Open().CurrentTask.Task.Title);
+
+        DataRow stored = StoredEncounters(1).Single(e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today);
+        Assert.Equal("Draft", stored["Status"]);
+        DataRow line = Assert.Single(StoredDetail((int)stored["EncounterID"]).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>());
+        Assert.Equal(1, line["ProcedureCodeDictionaryID"]);
+        Assert.Equal(1, line["EncounterDiagnosisID5"]);
+        Assert.Equal(110.00m, line["ServiceChargeAmount"]);
+    }
+
+    /// <summary>
+    /// A stored draft opens with its charge; a changed unit count and a second charge are saved
+    /// to it.
+    /// </summary>
+    [Fact]
+    public void EditStoredEncounter()
+    {
+        EncounterDetailTaskController task = StoredEncounter(4);
+        Assert.Equal("Edit Encounter (4) - Lindqvist, Grace (2)", task.Title);
+        GridView grid = ChargeGrid(task);
+        Assert.Equal(1, grid.DataRowCount);
+        grid.FocusedRowHandle = 0;
+        Type(grid, "ServiceUnitCount", 2m);
+        grid.UpdateCurrentRow();
+        AddCharge(task, 4, 3);
+        Assert.Empty(Press(task, "Save"));
+        Assert.True(task.IsClosed, Screen(task).ErrorMessage);
+
+        DataRow[] lines = StoredDetail(4).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>().OrderBy(l => l["EncounterProcedureID"]).ToArray();
+        Assert.Equal(2, lines.Length);
+        Assert.Equal(2m, lines[0]["ServiceUnitCount"]);
+        Assert.Equal(4, lines[1]["ProcedureCodeDictionaryID"]);
+        Assert.Equal(3, lines[1]["EncounterDiagnosisID5"]);
+    }
+
+    /// <summary>
+    /// Approving a new encounter stores it approved, and the broker makes a claim for its charge.
+    /// </summary>
+    [Fact]
+    public void ApproveEncounterMakesClaims()
+    {
+        PracticeZip("627011234");
+        EncounterDetailTaskController task = NewEncounter(2);
+        AddCharge(task, 2, 4);
+        Assert.Empty(Press(task, "Approve"));
+        Assert.True(task.IsClosed, Screen(task).ErrorMessage);
+
+        DataRow stored = StoredEncounters(2).Single(e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today);
+        Assert.Equal("Approved", stored["Status"]);
+        DataRow claim = Assert.Single(Claims((int)stored["EncounterID"]));
+        Assert.Equal("Ready to Send", claim["Status"]);
+    }
+
+    /// <summary>
+    /// Approval needs the practice's ZIP code with its four-digit extension: the seeded one is put
+    /// back (a save on the practice screen keeps only the first five digits), or a short one set.
+    /// </summary>
+    private static void PracticeZip(string zip)
+    {
+        Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { ZipCode = zip });
+    }
+
+    /// <summary>
+    /// The checks the screen makes before it stores: an encounter without a charge is not saved;
+    /// a charge without a diagnosis pointer, and a practice ZIP code without its extension, are
+    /// not approved. Each is refused with its message on the screen, which stays open.
+    /// </summary>
+    [Fact]
+    public void ChecksRefuseWithTheirMessage()
+    {
+        EncounterDetailTaskController task = NewEncounter(3);
+        Assert.Empty(Press(task, "Save"));
+        Assert.False(task.IsClosed);
+        Assert.Contains("Please add at least one procedure", Screen(task).ErrorMessage);
+
+        AddCharge(task, 1, null);
+        PracticeZip("62701");
+        try
+        {
+            Assert.Empty(Press(task, "Approve"));
+        }
+        finally
+        {
+            PracticeZip("627011234");
+        }
+        Assert.False(task.IsClosed);
+        Assert.Contains("Every encounter procedure requires at least one diagnosis", Screen(task).ErrorMessage);
+        Assert.Contains("A 9-digit zip code is required for the practice address", Screen(task).ErrorMessage);
+        Assert.DoesNotContain(StoredEncounters(3), e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today);
+        Dialogs.Answer(DialogResult.Yes, () => task.Close());
+    }
+
+    /// <summary>
+    /// What an approved encounter offers: unapprove and its claims, no save or approve; the
+    /// code check (a claim status feature) is not offered, as the practice is not licensed for it.
+    /// </summary>
+    [Fact]
+    public void ApprovedEncounterOffersUnapprove()
+    {
+        EncounterDetailTaskController task = StoredEncounter(1);
+        string[] offered = Ui.All<Button>(task.Control).Where(b => b.Visible).Select(b => b.Text).ToArray();
+        Assert.Contains("Unapprove", offered);
+        Assert.Contains("Show Claims", offered);
+        Assert.DoesNotContain("Approve", offered);
+        Assert.DoesNotContain("Check Codes", offered);
+        Dialogs.Answer(DialogResult.Yes, () => task.Close());
+    }
+}
