@@ -152,7 +152,6 @@ public class EncounterTests
     [Fact]
     public void ApproveEncounterMakesClaims()
     {
-        PracticeZip("627011234");
         EncounterDetailTaskController task = NewEncounter(2);
         AddCharge(task, 2, 4);
         Assert.Empty(Press(task, "Approve"));
@@ -165,8 +164,8 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// Approval needs the practice's ZIP code with its four-digit extension: the seeded one is put
-    /// back (a save on the practice screen keeps only the first five digits), or a short one set.
+    /// Approval needs the practice's ZIP code with its four-digit extension: a short one is set,
+    /// and the seeded one put back.
     /// </summary>
     private static void PracticeZip(string zip)
     {
