@@ -120,11 +120,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The practices that see a company or plan: all of the customer's for "R", else the one
-        /// it belongs to; with its preferred electronic payer source (none).
+        /// it belongs to (none for a new one, not saved yet: null); with its preferred electronic
+        /// payer source (none).
         /// </summary>
         private static DataTable Practices(DataRow record, string name)
         {
-            string filter = Convert.ToString(record["ReviewCode"]) == "R" ? null : Store.Eq("PracticeID", record["PracticeID"]);
+            string filter = record == null ? "1 = 0" : Convert.ToString(record["ReviewCode"]) == "R" ? null : Store.Eq("PracticeID", record["PracticeID"]);
             DataTable practices = Store.Copy("PRACTICE", filter, "Name", name);
             foreach (DataColumn column in practices.Columns.Cast<DataColumn>().ToArray())
                 if (column.ColumnName != "PracticeID" && column.ColumnName != "Name")
@@ -149,6 +150,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             blank.Tables[0].Columns.Add("CreatorPractice", typeof(string));
             if (table == Plan)
                 blank.Tables[0].Columns.Add("InsuranceCompanyName", typeof(string));
+            else
+                blank.Tables.Add(Practices(null, "InsuranceCompanyPractices"));
             return new CreateServiceResponse(blank);
         }
 
@@ -224,9 +227,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             Session();
             DataTable company = Store.Copy(Company, Store.Eq("InsuranceCompanyID", companyID));
-            if (company.Rows.Count == 0)
+            if (company.Rows.Count == 0 && companyID > 0)
                 return QueryRefused("The insurance company no longer exists.");
-            return Store.Search(Practices(company.Rows[0], "PRACTICES"), sc, null, "Name", new Dictionary<string, string[]> { { "Name", new[] { "Name" } } });
+            return Store.Search(Practices(company.Rows.Count == 0 ? null : company.Rows[0], "PRACTICES"), sc, null, "Name", new Dictionary<string, string[]> { { "Name", new[] { "Name" } } });
         }
 
         public QueryServiceResponse GetICD10DateFromClearinghousePayersList(int clearingHousePayerID)
