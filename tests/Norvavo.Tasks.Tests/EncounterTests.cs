@@ -161,6 +161,13 @@ public class EncounterTests
         Assert.Equal("Approved", stored["Status"]);
         DataRow claim = Assert.Single(Claims((int)stored["EncounterID"]));
         Assert.Equal("Ready to Send", claim["Status"]);
+
+        // Unapproving it, once asked, removes the claims it made.
+        task = StoredEncounter((int)stored["EncounterID"]);
+        Button unapprove = Ui.All<Button>(task.Control).Single(b => b.Text == "Unapprove" && b.Visible);
+        Assert.NotEmpty(ClaimsFixture.Answer(DialogResult.Yes, () => unapprove.PerformClick()));
+        Assert.Empty(Claims((int)stored["EncounterID"]));
+        Dialogs.Answer(DialogResult.Yes, () => task.Close());
     }
 
     /// <summary>

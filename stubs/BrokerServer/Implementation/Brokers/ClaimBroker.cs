@@ -212,6 +212,25 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// Unapproving an encounter removes the claims its charges made, with their transactions,
+        /// the payments applied to them and their places in bills.
+        /// </summary>
+        internal static void RemoveClaims(int encounterID)
+        {
+            lock (Store.Sync)
+            {
+                object[] lines = Store.Table("ENCOUNTERPROCEDURES").Select(Store.Eq("EncounterID", encounterID)).Select(l => l["EncounterProcedureID"]).ToArray();
+                object[] claims = Store.Table(Claim).Select(Records.In("EncounterProcedureID", lines)).Select(c => c["ClaimID"]).ToArray();
+                foreach (string table in new[] { "CLAIMTRANSACTIONS", "PAYMENTCLAIMS", "BILLCLAIM", Claim })
+                {
+                    foreach (DataRow row in Store.Table(table).Select(Records.In("ClaimID", claims)))
+                        row.Delete();
+                    Store.Table(table).AcceptChanges();
+                }
+            }
+        }
+
+        /// <summary>
         /// A claim status bucket's filter (the ClaimStatus names the claim status menu passes;
         /// "All" or any other keeps every claim).
         /// </summary>

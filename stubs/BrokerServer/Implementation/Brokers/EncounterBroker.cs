@@ -482,6 +482,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 Store.Table(Encounter).AcceptChanges();
                 if (status == 3)
                     ClaimBroker.CreateClaims(encounterID);
+                else if (from.SequenceEqual(new[] { 3 }))
+                    ClaimBroker.RemoveClaims(encounterID);
                 return new UpdateServiceResponse(encounterID);
             }
         }
