@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -109,5 +111,34 @@ public class ReportTests
         {
             Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = DBNull.Value });
         }
+    }
+
+    /// <summary>
+    /// Print... asks for the printer and the pages in the print dialog, then has the stand-in
+    /// render the report's pages for the printer (blank EMF pages, one here) and hands them to the
+    /// PrintDocument. No printer is installed here, so the program shows that in its error dialog
+    /// and doesn't crash.
+    /// </summary>
+    [Fact]
+    public void PrintShowsThePrintDialogAndSaysNoPrinterIsInstalled()
+    {
+        GenericTaskController viewer = Report("Payments Summary", new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+        Page(viewer);
+        // A browser engine would say the page has loaded, which enables the buttons; Mono has none.
+        WebBrowser browser = Field<WebBrowser>(viewer, "_reportViewer._htmlControl");
+        typeof(WebBrowser).GetMethod("OnNavigated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser, new object[] { new WebBrowserNavigatedEventArgs(new Uri(Field<string>(viewer, "_tempReportFile"))) });
+        Button print = Ui.Find<Button>(viewer.Control, "Print...");
+        Assert.True(print.Enabled);
+
+        var shown = Messages(DialogResult.OK, () =>
+        {
+            print.PerformClick();
+            Ui.WaitFor(() => Field<object>(viewer, "_printing") != null && Field<int>(viewer, "_printing._currentPrintingPage") > 0 && !Field<BackgroundWorker>(viewer, "_reportingPrintingAsync").IsBusy);
+        });
+        Assert.Equal(2, shown.Count);
+        Assert.StartsWith("Print:", shown[0]);
+        Assert.Contains("No printers are installed.", shown[1]);
+        Assert.Single(Field<byte[][]>(viewer, "_printing._renderedReport"));
+        Assert.Equal(1, Field<System.Drawing.Printing.PrintDocument>(viewer, "_printing._pd").PrinterSettings.ToPage);
     }
 }
