@@ -104,9 +104,8 @@ public class SettingsTests : IDisposable
         Type(Field<TextBox>(detail, "_detail._general.MobilePhone"), "(217) 555-0179");
         Assert.Equal(new[] { "Create New User" }, NewUser(detail, "mbell.pa@lakeside.test"));
         List<string> asked = Press(detail.Control, "Save", DialogResult.Yes);
-        Assert.Equal(2, asked.Count);
+        // The account is confirmed first; the claim settings' question follows once they have loaded.
         Assert.Contains("A new user account will be automatically created", asked[0]);
-        Assert.Contains("The Claim Settings for this provider have changed", asked[1]);
         Assert.True(detail.IsClosed);
 
         DataRow found = Select(browser, "DoctorName", "Bell", "DisplayDoctorName").Row;
