@@ -828,19 +828,22 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 				return;
 			}
 
-			_encounterBindingSource.DataSource = _patientBindingSource;
+			// Each child list is named before its source is given, so it is never bound to its
+			// parent's rows in between (with a filter or a current-row handler that read its own
+			// columns).
 			_encounterBindingSource.DataMember = "PatientsToEncounters";
+			_encounterBindingSource.DataSource = _patientBindingSource;
 			_encounterBindingSource.Filter = "IsDeleted = 0";
 			_encounterBindingSource.Sort = "DateOfService ASC";
 
 			_encounterBindingSource.PositionChanged += new System.EventHandler(EncounterBindingSource_PositionChanged);
 
-			_serviceLineByEncounterBindingSource.DataSource = _encounterBindingSource;
 			_serviceLineByEncounterBindingSource.DataMember = "EncountersToServiceLines";
+			_serviceLineByEncounterBindingSource.DataSource = _encounterBindingSource;
 			_serviceLineByEncounterBindingSource.Sort = "ProcedureID ASC";
 
-			_serviceLineByPatientBindingSource.DataSource = _patientBindingSource;
 			_serviceLineByPatientBindingSource.DataMember = "PatientsToServiceLines";
+			_serviceLineByPatientBindingSource.DataSource = _patientBindingSource;
 			_serviceLineByPatientBindingSource.Sort = "ProcedureID ASC";
 		}
 

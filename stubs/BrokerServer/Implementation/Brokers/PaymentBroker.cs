@@ -259,6 +259,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 lines.Columns.Add(column, typeof(decimal)).DefaultValue = 0m;
             // Whether the payment's unposted amounts include the line (the screen keeps it).
             lines.Columns.Add("Included", typeof(bool)).DefaultValue = false;
+            // The screen's "Show Only" lists: a settled line (its claim completed) is not offered
+            // for posting (IsSelected false); denials, reversals are what the EOB rules mark.
+            foreach (string flag in new[] { "IsSettled", "HasDenials", "IsReversed" })
+                lines.Columns.Add(flag, typeof(bool)).DefaultValue = false;
             foreach (DataRow line in lines.Rows)
             {
                 DataRow claim = claims.Rows.Cast<DataRow>().First(c => c["ClaimID"].Equals(line["ClaimID"]));
@@ -274,6 +278,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["Included"] = false;
                 line["TotalPayment"] = Store.Copy(ClaimBroker.Transactions, Store.And(Store.Eq("ClaimID", line["ClaimID"]), Store.Eq("PaymentID", paymentID), "ClaimTransactionTypeCode = 'PAY'")).Select().Sum(t => ClaimBroker.Amount(t["Amount"]));
                 line["IsDraft"] = false;
+                line["IsSettled"] = (string)claim["ClaimStatusCode"] == "C";
+                line["IsSelected"] = !(bool)line["IsSettled"];
+                line["HasDenials"] = line["IsReversed"] = false;
             }
             return lines;
         }
@@ -545,6 +552,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             int paymentID = payment == null || payment.Rows.Count == 0 ? 0 : Convert.ToInt32(payment.Rows[0]["PaymentID", payment.Rows[0].RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current]);
             if (payment != null)
             {
+                // A new payment (its id still negative) comes back from the screen's compressed
+                // changes marked changed, not added: it is added, so it gets its id.
+                foreach (DataRow row in payment.Rows)
+                    if (row.RowState != DataRowState.Added && row.RowState != DataRowState.Deleted && row["PaymentID"] is int && (int)row["PaymentID"] < 0)
+                    {
+                        row.AcceptChanges();
+                        row.SetAdded();
+                    }
                 IDictionary<string, int> ids = Store.Save(data, Payment);
                 int saved;
                 if (ids.TryGetValue("PaymentID", out saved))

@@ -1,0 +1,272 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
+using Norvavo.Superbill.Windows.Tasks.Domain;
+using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
+using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Windows.Tasks;
+using Xunit;
+
+/// <summary>
+/// The payment jobs of the claims area (receiving payments, refunds, capitated accounts, patient
+/// statements), started through the claims area as its menus and screens start them, over the
+/// stand-in's seeded practice (patient 1, Thomas Reyes, with claims 1 and 2).
+/// </summary>
+public class PaymentTests : IDisposable
+{
+    /// <summary>The records these jobs write, and the highest id each held before the test.</summary>
+    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS" };
+    private readonly System.Collections.Generic.Dictionary<string, int> _last = new System.Collections.Generic.Dictionary<string, int>();
+
+    public PaymentTests()
+    {
+        ClaimsFixture.Open();
+        lock (Store.Sync)
+            foreach (string table in Written)
+                _last[table] = Store.Table(table).Rows.Cast<DataRow>().Select(r => (int)r[Store.Key(table)]).DefaultIfEmpty(0).Max();
+    }
+
+    /// <summary>
+    /// Takes back what the test stored, so the other areas' tests (e.g. the payments report's
+    /// total) see the seeded records.
+    /// </summary>
+    public void Dispose()
+    {
+        lock (Store.Sync)
+            foreach (string table in Written)
+            {
+                DataTable rows = Store.Table(table);
+                foreach (DataRow row in rows.Rows.Cast<DataRow>().Where(r => (int)r[Store.Key(table)] > _last[table] || (int)r[Store.Key(table)] < 0).ToList())
+                    rows.Rows.Remove(row);
+            }
+    }
+
+    /// <summary>
+    /// Runs the body over the claims area's tasks; at the end the tasks still open are closed,
+    /// their "close without saving?" answered Yes.
+    /// </summary>
+    private static void WithTasks(Action<Tasks> body)
+    {
+        Tasks tasks = new Tasks(new ClaimsArea(1, Session.PracticeId, Session.User, true, true));
+        try
+        {
+            body(tasks);
+        }
+        finally
+        {
+            Dialogs.Answer(DialogResult.Yes, tasks.Dispose);
+        }
+    }
+
+    /// <summary>Opens Receive Payment as its menu entry does (a new payment).</summary>
+    private static GenericTaskController ReceivePayment(Tasks tasks)
+    {
+        var parameters = new GeneralParameters();
+        parameters.Add("PaymentID", -1, true);
+        parameters.Add("Editing", false);
+        return tasks.Start("Receive Payment New", parameters);
+    }
+
+    private static T Named<T>(Control root, string name) where T : Control
+    {
+        return Ui.All<T>(root).First(c => c.Name == name);
+    }
+
+    /// <summary>Picks the item shown with the text, as choosing it in the list does.</summary>
+    private static void Pick(ComboBox box, string text)
+    {
+        box.SelectedIndex = Enumerable.Range(0, box.Items.Count).Single(i => box.GetItemText(box.Items[i]) == text);
+        foreach (Binding binding in box.DataBindings)
+            binding.WriteValue();
+        Application.DoEvents();
+    }
+
+    /// <summary>Types the text in, as leaving the field does.</summary>
+    private static void Type(Control box, string text)
+    {
+        box.Text = text;
+        foreach (Binding binding in box.DataBindings)
+            binding.WriteValue();
+        Application.DoEvents();
+    }
+
+    /// <summary>Types the payer's name into the payer box and presses Enter, as a user looks one up.</summary>
+    private static System.Collections.Generic.List<string> Payer(GenericTaskController payment, string type, string name)
+    {
+        Pick(Named<ComboBox>(payment.Control, "PayerTypeComboBox"), type);
+        Norvavo.Windows.Forms.LookupBox payer = Named<Norvavo.Windows.Forms.LookupBox>(payment.Control, "PayerLookupBox");
+        payer.Text = name;
+        return ClaimsFixture.Answer(DialogResult.Yes, () =>
+            typeof(Norvavo.Windows.Forms.LookupBox).GetMethod("OnInvokeValidationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(payer, null));
+    }
+
+    private static DataRow[] StoredPayments()
+    {
+        return Store.Copy("PAYMENT", Store.Eq("PracticeID", Session.PracticeId)).Rows.Cast<DataRow>().ToArray();
+    }
+
+    /// <summary>Fills a new payment: payer, method, reference and amount.</summary>
+    private static void Fill(GenericTaskController payment, string type, string payer, string method, string reference, string amount)
+    {
+        Payer(payment, type, payer);
+        Pick(Named<ComboBox>(payment.Control, "PaymentMethodComboBox"), method);
+        Type(Named<TextBox>(payment.Control, "RefNumberTextBox"), reference);
+        Type(Named<TextBox>(payment.Control, "PaymentAmountTextBox"), amount);
+    }
+
+    private static System.Collections.Generic.List<string> Save(GenericTaskController task, DialogResult answer)
+    {
+        return ClaimsFixture.Answer(answer, () => Ui.Find<Button>(task.Control, "Save").PerformClick());
+    }
+
+    /// <summary>
+    /// A patient's check is received and saved unapplied (the screen asks whether to save it
+    /// without applying it to charges; Yes): the payment is stored for the patient.
+    /// </summary>
+    [Fact]
+    public void ReceivePatientPayment()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Assert.Equal("New Payment", payment.Title);
+            Fill(payment, "Patient", "Reyes", "Check", "CK-2231", "40.00");
+            Assert.Contains("Are you sure you want to save this payment without applying it?", Assert.Single(Save(payment, DialogResult.Yes)));
+            Assert.True(payment.IsClosed);
+        });
+        DataRow stored = StoredPayments().Single(p => (string)p["PaymentNumber"] == "CK-2231");
+        Assert.Equal("P", stored["PayerTypeCode"]);
+        Assert.Equal(1, stored["PatientPayerID"]);
+        Assert.Equal(40m, stored["PaymentAmount"]);
+        Assert.Equal("C", stored["PaymentMethodCode"]);
+        Assert.Equal(DateTime.Today, ((DateTime)stored["PostingDate"]).Date);
+    }
+
+    /// <summary>
+    /// A payment of $0.00 asks to be confirmed; answered No, the screen stays open and nothing
+    /// is stored.
+    /// </summary>
+    [Fact]
+    public void ZeroPaymentAsksToConfirm()
+    {
+        int before = StoredPayments().Length;
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Fill(payment, "Patient", "Reyes", "Cash", "ZERO-1", "0.00");
+            Assert.EndsWith(": Are you sure you want to post a payment with a $0.00 amount?", Assert.Single(Save(payment, DialogResult.No)));
+            Assert.False(payment.IsClosed);
+        });
+        Assert.Equal(before, StoredPayments().Length);
+    }
+
+    /// <summary>
+    /// A patient's payment of $40.00 received unapplied, opened again and its Refunds... menu's
+    /// "Refund Unapplied Amount..." chosen: the refund screen it opens.
+    /// </summary>
+    private static GenericTaskController RefundUnapplied(Tasks tasks, string reference, out int paymentId)
+    {
+        GenericTaskController payment = ReceivePayment(tasks);
+        Fill(payment, "Patient", "Reyes", "Check", reference, "40.00");
+        Save(payment, DialogResult.Yes);
+        paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == reference)["PaymentID"];
+
+        var parameters = new GeneralParameters();
+        parameters.Add("PaymentID", paymentId, true);
+        parameters.Add("Editing", true);
+        payment = tasks.Start("Receive Payment New", parameters);
+        var menu = (ContextMenu)payment.Control.GetType().GetField("_refundsButtonContextMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(payment.Control);
+        typeof(ContextMenu).GetMethod("OnPopup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
+        MenuItem item = menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Refund Unapplied Amount...");
+        Assert.True(item.Enabled);
+        item.PerformClick();
+        return tasks.Manager.CurrentTask.Task;
+    }
+
+    /// <summary>
+    /// A refund opened from a payment (Refunds..., Refund Unapplied Amount...): the payment's
+    /// unapplied amount is refunded to the patient and stored.
+    /// </summary>
+    [Fact]
+    public void IssueRefundFromPayment()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController refund = RefundUnapplied(tasks, "CK-REF-1", out paymentId);
+            Assert.IsType<RefundDetailTask>(refund);
+            Pick(Named<ComboBox>(refund.Control, "RefundStatus"), "Issued");
+            Assert.Empty(Save(refund, DialogResult.OK));
+            Assert.True(refund.IsClosed);
+        });
+        DataRow refunded = Store.Copy("REFUNDPAYMENTS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
+        Assert.Equal(40m, refunded["RefundAmount"]);
+        DataRow stored = Store.Copy("REFUND", Store.Eq("RefundID", refunded["RefundID"])).Rows[0];
+        Assert.Equal("P", stored["RecipientTypeCode"]);
+        Assert.Equal(1, stored["PatientRecipientID"]);
+        Assert.Equal("I", stored["RefundStatusCode"]);
+    }
+
+    /// <summary>
+    /// A refund larger than the payment's unapplied amount is refused: the screen says so and
+    /// puts the unapplied amount back.
+    /// </summary>
+    [Fact]
+    public void RefundLargerThanUnappliedIsRefused()
+    {
+        WithTasks(tasks =>
+        {
+            int paymentId;
+            GenericTaskController refund = RefundUnapplied(tasks, "CK-REF-2", out paymentId);
+            object source = Ui.All<Control>(refund.Control).First(c => c.Name == "PaymentsGrid").GetType().GetProperty("DataSource").GetValue(Ui.All<Control>(refund.Control).First(c => c.Name == "PaymentsGrid"));
+            DataRow line = source is DataView ? ((DataView)source).Table.Rows[0] : ((DataTable)source).Rows[0];
+            var said = ClaimsFixture.Answer(DialogResult.OK, () => line["RefundAmount"] = 140m);
+            Assert.Contains(said, m => m.Contains("Sorry, but you must enter a refund amount between $0.00 and the unapplied amount on the payment"));
+            Assert.Equal(40m, line["RefundAmount"]);
+        });
+    }
+
+    /// <summary>
+    /// A new capitated account with the insurance check (payment 1) added, as picking it in the
+    /// payment selector adds it: the account and its payment are stored.
+    /// </summary>
+    [Fact]
+    public void CapitatedAccountWithPayment()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("CapitatedAccountID", -1, true);
+            parameters.Add("Editing", false);
+            var account = (CapitatedAccountDetailTask)tasks.Start("Capitated Account Detail", parameters);
+            Type(Named<TextBox>(account.Control, "AccountName"), "PPO capitation 2024");
+            account.AddPaymentCapitatedAccountData(1, "Prairie Health Mutual PPO", true, 20m, DateTime.Today);
+            Assert.Empty(Save(account, DialogResult.OK));
+            Assert.True(account.IsClosed);
+        });
+        DataRow stored = Store.Copy("CAPITATEDACCOUNT", Store.Eq("Name", "PPO capitation 2024")).Rows.Cast<DataRow>().Single();
+        DataRow added = Store.Copy("CAPITATEDACCOUNTPAYMENTS", Store.Eq("CapitatedAccountID", stored["CapitatedAccountID"])).Rows.Cast<DataRow>().Single();
+        Assert.Equal(1, added["PaymentID"]);
+        Assert.Equal(20m, added["CapitatedAmount"]);
+    }
+
+    /// <summary>
+    /// Send Patient Statements needs the billing module, which the practice is not licensed for:
+    /// the menu entry opens no wizard and the feature check says so.
+    /// </summary>
+    [Fact]
+    public void SendPatientStatementsIsRefused()
+    {
+        PracticeController practice = PracticeSection.Open();
+        practice.CloseAllTasks();
+        Dialogs.Answer(DialogResult.OK, () => practice.Shortcuts.First(s => s.Text == "&Send Patient Statements...").Invoke());
+        Assert.DoesNotContain(practice.TaskList, t => t.Task is PatientStatementsSubmitWizardTask);
+        var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(typeof(PatientStatementsSubmitWizardTask), typeof(SoftwareFeatureRestrictionAttribute));
+        Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
+    }
+}
