@@ -126,9 +126,13 @@ public class ReportTests
         Page(viewer);
         // A browser engine would say the page has loaded, which enables the buttons; Mono has none.
         WebBrowser browser = Field<WebBrowser>(viewer, "_reportViewer._htmlControl");
-        typeof(WebBrowser).GetMethod("OnNavigated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser, new object[] { new WebBrowserNavigatedEventArgs(new Uri(Field<string>(viewer, "_tempReportFile"))) });
         Button print = Ui.Find<Button>(viewer.Control, "Print...");
-        Assert.True(print.Enabled);
+        // Sent until the viewer, its page written, takes it.
+        Ui.WaitFor(() =>
+        {
+            typeof(WebBrowser).GetMethod("OnNavigated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser, new object[] { new WebBrowserNavigatedEventArgs(new Uri(Field<string>(viewer, "_tempReportFile"))) });
+            return print.Enabled;
+        });
 
         var shown = Messages(DialogResult.OK, () =>
         {
