@@ -57,7 +57,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The company columns a plan's answers carry.
         /// </summary>
-        private static readonly string[] PlanCompanyColumns = { "InsuranceCompanyName", "EDIPayerNumber", "ClearinghousePayerID", "ClearinghousePayerDisplayName", "EClaimsRequiresEnrollment", "EClaimsEnrollmentStatusID", "InsuranceProgramCode" };
+        private static readonly string[] PlanCompanyColumns = { "InsuranceCompanyName", "EDIPayerNumber", "ClearinghousePayerID", "ClearinghousePayerDisplayName", "EClaimsRequiresEnrollment", "EClaimsEnrollmentStatusID", "InsuranceProgramCode", "DefaultAdjustmentCode" };
 
         /// <summary>
         /// The rows a browser's review code ("R" all practices, "" practice specific, null any)
