@@ -185,6 +185,23 @@ public class SettingsTests : IDisposable
         Assert.Equal("1467560003", stored["NPI"]);
     }
 
+    /// <summary>A payer scenario is added from Other Lists, with its type, and found again.</summary>
+    [Fact]
+    public void PayerScenarioAdded()
+    {
+        GenericTaskController detail = Menu("New &Payer Scenario...");
+        PayerScenarioDetailGeneral general = Field<PayerScenarioDetailGeneral>(detail, "_detail._general");
+        Type(general.PayerScenarioName, "Auto liability");
+        general.PayerScenarioType.SelectedIndex = 0;
+        Type(general.PayerScenarioType, null);
+        Assert.Empty(Press(detail.Control, "Save"));
+        Assert.True(detail.IsClosed);
+
+        DataRow stored = BrokerFactory.GetPatientBroker().GetPayerScenarioSummary(new SearchCriteria { MaxRecords = 50, QueryDomain = "All", Query = "Auto liability" })
+            .Data.Tables[0].Rows.Cast<DataRow>().Single();
+        Assert.Equal(general.PayerScenarioType.SelectedValue, stored["PayerScenarioTypeID"]);
+    }
+
     /// <summary>A service location is added (name, address, place of service, time zone), found and renamed.</summary>
     [Fact]
     public void ServiceLocationAddedAndEdited()
