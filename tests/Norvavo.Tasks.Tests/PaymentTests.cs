@@ -269,4 +269,30 @@ public class PaymentTests : IDisposable
         var restriction = (SoftwareFeatureRestrictionAttribute)Attribute.GetCustomAttribute(typeof(PatientStatementsSubmitWizardTask), typeof(SoftwareFeatureRestrictionAttribute));
         Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
     }
+
+    /// <summary>
+    /// An insurance check of $200.00 from the PPO (its payer looked up by name), applied to
+    /// Thomas Reyes's visit (Add Patient, Enter) and $200.00 posted as paid on claim 1, a $125.00
+    /// charge: part 004's business rules flag the line in error and the screen shows the seeded
+    /// rule's message. Nothing is saved.
+    /// </summary>
+    [Fact]
+    public void InsuranceEOBAboveChargeIsInError()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Fill(payment, "Insurance", "Prairie Health Mutual PPO", "Check", "EOB-200", "200.00");
+            Named<Button>(payment.Control, "ApplyPaymentButton").PerformClick();
+            Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Patient");
+            TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
+            search.Text = "Reyes";
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) });
+            Assert.Contains(Ui.All<Label>(payment.Control), l => l.Text == "125.00");
+            Type(Named<TextBox>(payment.Control, "PaidTextbox"), "200.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Named<Button>(payment.Control, "PostButton").PerformClick()));
+            Assert.Equal("The payment is more than the charge.", Named<Label>(payment.Control, "ServiceLineMessageLabel").Text);
+            Assert.True(Named<Control>(payment.Control, "ServiceLineMessagePanel").Visible);
+        });
+    }
 }

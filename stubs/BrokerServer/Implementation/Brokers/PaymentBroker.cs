@@ -46,7 +46,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             DataTable payments = Store.Copy(Payment, filter, "PostingDate DESC, PaymentID DESC", name);
             Store.Join(payments, "PATIENT", "PatientPayerID", "PayerFirstName=FirstName", "PayerLastName=LastName");
-            Store.Join(payments, InsurancePlanBroker.Plan, "InsurancePayerID", "InsurancePayerName=PlanName");
+            Store.Join(payments, InsurancePlanBroker.Plan, "InsurancePayerID", "InsurancePayerName=PlanName", "PayerCompanyID=InsuranceCompanyID");
+            // The payer's company's default adjustment code, which the insurance payment screen keeps.
+            Store.Join(payments, InsurancePlanBroker.Company, "PayerCompanyID", "DefaultAdjustmentCode");
             Store.Join(payments, "PAYMENTAUTHORIZATION", "PaymentAuthorizationID", "AuthorizationNumber", "Success");
             foreach (string column in new[] { "PatientPayerName", "PayerName", "PayerType", "PaymentCategoryName" })
                 payments.Columns.Add(column, typeof(string));
@@ -79,6 +81,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             }
             payments.Columns.Remove("PayerFirstName");
             payments.Columns.Remove("PayerLastName");
+            payments.Columns.Remove("PayerCompanyID");
             payments.AcceptChanges();
             return payments;
         }
@@ -138,7 +141,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable claims = ClaimBroker.Claims("ClaimID IN (" + string.Join(",", ClaimIDs(encounterIDs).DefaultIfEmpty(0)) + ")");
             int[] claimIDs = claims.Select().Select(c => (int)c["ClaimID"]).ToArray();
             string ofClaims = "ClaimID IN (" + string.Join(",", claimIDs.DefaultIfEmpty(0)) + ")";
-            data.Tables.AddRange(new[] { patients, encounters, ServiceLines(claims, paymentID), Detail(claims), ClaimBroker.History(ofClaims), Flags(Store.Copy(PaymentClaims, Store.And(Store.Eq("PaymentID", paymentID), ofClaims))), ClaimBroker.Options(claimIDs) });
+            data.Tables.AddRange(new[] { patients, encounters, ServiceLines(claims, paymentID), Detail(claims), Reversible(ClaimBroker.History(ofClaims)), Flags(Store.Copy(PaymentClaims, Store.And(Store.Eq("PaymentID", paymentID), ofClaims))), ClaimBroker.Options(claimIDs) });
             return Finish(data, claimIDs);
         }
 
@@ -235,6 +238,19 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                     row[flag] = false;
             }
             return rows;
+        }
+
+        /// <summary>
+        /// Marks the claims' payments, adjustments and patient responsibilities posted with a
+        /// payment as Reversible, as the EOB screen's reversal reads them.
+        /// </summary>
+        private static DataTable Reversible(DataTable history)
+        {
+            history.Columns.Add("Reversible", typeof(bool)).DefaultValue = false;
+            foreach (DataRow row in history.Rows)
+                row["Reversible"] = row["PaymentID"] != DBNull.Value && new[] { "PAY", "ADJ", "PRC" }.Contains((string)row["ClaimTransactionTypeCode"]);
+            history.AcceptChanges();
+            return history;
         }
 
         private static IEnumerable<int> ClaimIDs(IEnumerable<int> encounterIDs)
@@ -476,7 +492,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 return QueryRefused("This claim was deleted.");
             var data = new DataSet();
             string ofClaim = Store.Eq("ClaimID", claimID);
-            data.Tables.AddRange(new[] { ClaimBroker.Options(new[] { claimID }), Detail(claim), ClaimBroker.History(ofClaim), Flags(Store.Copy(PaymentClaims, ofClaim)) });
+            data.Tables.AddRange(new[] { ClaimBroker.Options(new[] { claimID }), Detail(claim), Reversible(ClaimBroker.History(ofClaim)), Flags(Store.Copy(PaymentClaims, ofClaim)) });
             return Query(Finish(data, new[] { claimID }));
         }
 
