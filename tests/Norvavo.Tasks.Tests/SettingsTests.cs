@@ -106,7 +106,7 @@ public class SettingsTests : IDisposable
         List<string> asked = Press(detail.Control, "Save", DialogResult.Yes);
         // The account is confirmed first; the claim settings' question follows once they have loaded.
         Assert.Contains("A new user account will be automatically created", asked[0]);
-        Assert.True(detail.IsClosed);
+        Assert.True(detail.IsClosed, string.Join(" / ", asked) + " | " + Field<ProviderDetailControl>(detail, "_detail").ErrorMessage);
 
         DataRow found = Select(browser, "DoctorName", "Bell", "DisplayDoctorName").Row;
         DataRow stored = Doctor(2);
