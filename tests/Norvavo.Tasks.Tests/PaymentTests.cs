@@ -20,7 +20,7 @@ using Xunit;
 public class PaymentTests : IDisposable
 {
     /// <summary>The records these jobs write, and the highest id each held before the test.</summary>
-    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS" };
+    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION" };
     private readonly System.Collections.Generic.Dictionary<string, int> _last = new System.Collections.Generic.Dictionary<string, int>();
 
     public PaymentTests()
@@ -294,5 +294,47 @@ public class PaymentTests : IDisposable
             Assert.Equal("The payment is more than the charge.", Named<Label>(payment.Control, "ServiceLineMessageLabel").Text);
             Assert.True(Named<Control>(payment.Control, "ServiceLineMessagePanel").Visible);
         });
+    }
+
+    /// <summary>
+    /// A patient's credit card payment of $60.00 is saved, and its Payment Authorization opened
+    /// with the parameters the screen's Process button gives it (the practice has no merchant
+    /// account, so the screen shows no such button). A card is swiped (the reader types its
+    /// tracks) and processed: the processing stand-in declines it, the view task says so, and the
+    /// declined attempt is stored for the payment.
+    /// </summary>
+    [Fact]
+    public void CardPaymentAuthorizationIsDeclined()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Fill(payment, "Patient", "Reyes", "Credit card", "CC-AUTH-1", "60.00");
+            Save(payment, DialogResult.Yes);
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "CC-AUTH-1")["PaymentID"];
+
+            var parameters = new GeneralParameters();
+            parameters.Add("PAYMENTID", paymentId);
+            parameters.Add("PATIENTID", 1);
+            parameters.Add("MODE", ChargeModes.CreditCardPresent);
+            parameters.Add("AMOUNT", 60m);
+            GenericTaskController authorization = tasks.Start("Payment Authorization", parameters);
+            Assert.Equal("Process Credit Card Payment", authorization.Title);
+            Control amount = Named<Control>(authorization.Control, "AmountEdit");
+            foreach (char key in "%B4111111111111111^REYES/THOMAS^2912101?;4111111111111111=2912101?\r")
+                typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(amount, new object[] { new KeyPressEventArgs(key) });
+            Assert.Equal("THOMAS REYES", Named<Control>(authorization.Control, "CardholderNameEdit").Text);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<Button>(authorization.Control, "Process Payment").PerformClick()));
+
+            GenericTaskController view = tasks.Manager.CurrentTask.Task;
+            Assert.IsType<PaymentAuthorizationViewTask>(view);
+            Assert.Equal("Process Credit Card Payment - Error", view.Title);
+            Assert.Contains(Ui.All<Label>(view.Control), l => l.Text == "Credit card payment not approved");
+        });
+        DataRow stored = Store.Copy("PAYMENTAUTHORIZATION", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
+        Assert.False((bool)stored["Success"]);
+        Assert.False((bool)stored["IsCheck"]);
+        Assert.Equal(60m, stored["Amount"]);
     }
 }
