@@ -55,12 +55,14 @@ namespace Norvavo.Superbill.BrokerServer.Host
                 while (listener.IsListening)
                 {
                     HttpListenerContext context = listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ =>
+                    // Each request on its own thread: a client waiting on a pool thread (the
+                    // document transfers) must not wait for a free one to be answered.
+                    new Thread(() =>
                     {
                         // A client that goes away mid-answer must not end the host.
                         try { Answer(context, basePath); }
                         catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException) { }
-                    });
+                    }) { IsBackground = true }.Start();
                 }
             });
             thread.IsBackground = true;
