@@ -74,30 +74,6 @@ public class ClaimTests
         return BrokerFactory.GetClaimBroker().GetClaimDetail(claimId, Session.PracticeId).Data.Tables["CLAIM"].Rows[0];
     }
 
-    /// <summary>
-    /// As Dialogs.Answer, for windows a task shows from its worker thread: the answer is given on
-    /// the window's own thread.
-    /// </summary>
-    private static System.Collections.Generic.List<string> AnswerFromAnyThread(DialogResult answer, Action action)
-    {
-        var captions = new System.Collections.Generic.List<string>();
-        using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
-        {
-            timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !captions.Contains(f.Text)).ToList())
-                {
-                    captions.Add(form.Text);
-                    form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = answer; });
-                }
-            };
-            timer.Start();
-            action();
-            timer.Stop();
-        }
-        return captions;
-    }
-
     /// <summary>Waits until the wizard shows its last step (its Finish button, shown as OK).</summary>
     private static void WaitForFinish(GenericTaskController wizard)
     {
@@ -144,12 +120,12 @@ public class ClaimTests
         {
             GenericTaskController wizard = tasks.Start("Submit Electronic Claims Wizard");
             // Claim 1 was sent before: the wizard asks whether to send it again (Send All).
-            var asked = AnswerFromAnyThread(DialogResult.Yes, () =>
+            var asked = ClaimsFixture.Answer(DialogResult.Yes, () =>
             {
                 Ui.Find<Button>(wizard.Control, "Submit Claims").PerformClick();
                 WaitForFinish(wizard);
             });
-            Assert.Contains("Possible Duplicate Claims", asked);
+            Assert.Contains(asked, a => a.StartsWith("Possible Duplicate Claims: "));
             Ui.Find<Button>(wizard.Control, "OK").PerformClick();
             Assert.True(wizard.IsClosed);
         }
@@ -190,11 +166,11 @@ public class ClaimTests
     private static void PrintAndAnswer(Tasks tasks, string answer)
     {
         GenericTaskController wizard = tasks.Start("Claim Printing Wizard");
-        Assert.Contains("Print", AnswerFromAnyThread(DialogResult.OK, () =>
+        Assert.Contains(ClaimsFixture.Answer(DialogResult.OK, () =>
         {
             Ui.Find<Button>(wizard.Control, "Print Claims").PerformClick();
             WaitForFinish(wizard);
-        }));
+        }), a => a.StartsWith("Print: "));
         Ui.Find<RadioButton>(wizard.Control, answer).Checked = true;
         Ui.Find<Button>(wizard.Control, "OK").PerformClick();
         Assert.True(wizard.IsClosed);
