@@ -98,12 +98,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The document (Document) with its files (DocumentFileInfo) and the records it is attached
-        /// to (DocumentToRecordAssociation); for an id of 0 or less, the tables of a new one.
+        /// to (DocumentToRecordAssociation) and the largest file allowed (DocumentMaxSize); for an
+        /// id of 0 or less, the tables of a new one.
         /// </summary>
         public QueryServiceResponse GetDocumentDetail(int dmsDocumentId)
         {
             Session();
             DataSet data = dmsDocumentId <= 0 ? Store.Blank(Document, FileInfo, Association) : Store.Editable(Store.Get(Document, dmsDocumentId, FileInfo, Association));
+            data.Tables.Add(Store.Copy("DocumentMaxSize"));
             return data.Tables[Document].Rows.Count == 0 && dmsDocumentId > 0 ? QueryRefused("The document no longer exists.") : Query(data);
         }
 
