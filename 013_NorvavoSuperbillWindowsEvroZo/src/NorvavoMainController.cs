@@ -509,6 +509,23 @@ namespace Norvavo.Superbill.Windows.EvroZo
 				new ShortcutLocation("menubar", "encounters")
 			));
 
+			// So too the clearinghouse area's Insurance menu and the security area's menus under Help.
+			RegisterShortcut(new ShortcutEntry("&Insurance", null, Shortcut.None,
+				new ShortcutLocation("menubar", "insurance")
+			));
+
+			RegisterShortcut(new ShortcutEntry("&Discontinued Screens", null, Shortcut.None,
+				new ShortcutLocation("menubar", "help", "discontinued-screens")
+			));
+
+			RegisterShortcut(new ShortcutEntry("&Settings", null, Shortcut.None,
+				new ShortcutLocation("menubar", "help", "discontinued-screens", "settings")
+			));
+
+			RegisterShortcut(new ShortcutEntry("&Other Lists", null, Shortcut.None,
+				new ShortcutLocation("menubar", "help", "discontinued-screens", "settings", "otherlists")
+			));
+
 			RegisterShortcut(new ShortcutEntry("&Lock", new EventHandler(Event_Lockout), ShortcutEntry.UniversalHotkey("practice-lockout"),
 				new ShortcutLocation("menubar", "practice", "lockout")
 			));

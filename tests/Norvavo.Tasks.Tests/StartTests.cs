@@ -46,21 +46,55 @@ public class StartTests
         return messages;
     }
 
-    [Fact]
-    public void SignedInTheMainWindowOpensWithTheSetupsMenus()
+    /// <summary>
+    /// Signs in on the splash and, as Main goes on, opens the practice's main window: the
+    /// application controller makes the main controller, which opens it for the signed-in user.
+    /// </summary>
+    private static Form MainWindow()
     {
         NorvavoAppController.StateManager splash;
         // Billing is unpaid: the past-due notice shows once.
         Assert.Equal(new[] { "Sign In" }, Splash(Session.Password, out splash));
         Assert.Equal(DialogResult.OK, splash.Result);
 
-        // As Main goes on: the application controller makes the main controller, which opens the
-        // practice's window for the signed-in user.
         Assert.Empty(Dialogs.Answer(DialogResult.OK, () => new NorvavoAppController()));
-        Form window = Application.OpenForms.Cast<Form>().Single(f => f.Text == Session.PracticeName + " ID: 0001 - Norvavo");
+        // The last one: the window this sign-in opened.
+        return Application.OpenForms.Cast<Form>().Last(f => f.Text == Session.PracticeName + " ID: 0001 - Norvavo");
+    }
+
+    /// <summary>The items the captions name, each in the one before (the first on the bar), all shown.</summary>
+    private static void Shown(ToolStrip bar, params string[] captions)
+    {
+        ToolStripItemCollection items = bar.Items;
+        foreach (string caption in captions)
+        {
+            ToolStripItem item = items.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == caption);
+            Assert.True(item.Available, caption);
+            items = item is ToolStripDropDownItem ? ((ToolStripDropDownItem)item).DropDownItems : null;
+        }
+    }
+
+    [Fact]
+    public void SignedInTheMainWindowOpensWithTheSetupsMenus()
+    {
+        Form window = MainWindow();
         string[] menus = Ui.All<MenuStrip>(window).SelectMany(m => m.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
-        Assert.Equal(new[] { "Practice", "Patients", "Appointments", "Encounters", "Documents", "Tasks", "Reports", "Settings", "Window", "Help" },
-            menus.Select(m => m.Replace("&", "")).Take(10));
+        Assert.Equal(new[] { "Practice", "Patients", "Appointments", "Encounters", "Insurance", "Documents", "Tasks", "Reports", "Settings", "Window", "Help" },
+            menus.Select(m => m.Replace("&", "")).Take(11));
+        window.Hide();
+    }
+
+    [Fact]
+    public void TheSetupShowsThePlacesOfTheUserRoleAndClearinghouseReportScreens()
+    {
+        Form window = MainWindow();
+        MenuStrip menus = Ui.All<MenuStrip>(window).Single();
+        ToolStrip toolbar = menus.Parent.Controls.OfType<ToolStrip>().Single(s => !(s is MenuStrip));
+        Shown(menus, "Help", "Discontinued Screens", "Settings", "Other Lists", "User Roles...");
+        Shown(menus, "Help", "Discontinued Screens", "Settings", "Other Lists", "New User Role...");
+        Shown(menus, "Insurance", "Manage Clearinghouse Reports...");
+        Shown(toolbar, "User Roles...");
+        Shown(toolbar, "New User Role...");
         window.Hide();
     }
 
