@@ -302,4 +302,29 @@ public class SettingsTests : IDisposable
             Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = DBNull.Value });
         }
     }
+
+    /// <summary>
+    /// Merchant Integration keeps what was typed: saved, it is there when the screen is opened
+    /// again.
+    /// </summary>
+    [Fact]
+    public void MerchantIntegrationKeepsWhatWasTyped()
+    {
+        try
+        {
+            GenericTaskController merchant = Menu("&Merchant Integration");
+            Type(Field<TextBox>(merchant, "_detail._general.UserIDEdit"), "lakeside-merch");
+            Type(Field<TextBox>(merchant, "_detail._general.CPMerchantIDEdit"), "CP1001");
+            Assert.Empty(Press(merchant.Control, "Save"));
+            Assert.True(merchant.IsClosed);
+
+            merchant = Menu("&Merchant Integration");
+            Assert.Equal("lakeside-merch", Field<TextBox>(merchant, "_detail._general.UserIDEdit").Text);
+            Assert.Equal("CP1001", Field<TextBox>(merchant, "_detail._general.CPMerchantIDEdit").Text);
+        }
+        finally
+        {
+            Store.Update("PRACTICEPAYMENTGATEWAY", Store.Eq("PracticeID", Session.PracticeId), new { UserID = DBNull.Value, CPMerchantID = DBNull.Value });
+        }
+    }
 }

@@ -73,6 +73,21 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return practice.Rows.Count == 0 ? QueryRefused("The practice no longer exists.") : Query(practice);
         }
 
+        /// <summary>
+        /// A practice's settings row sent back whole, as the table of the given name: the server
+        /// stores each row as sent, changed or not.
+        /// </summary>
+        private static DataSet WholeRows(DataSet data, string name)
+        {
+            data.Tables[0].TableName = name;
+            foreach (DataRow row in data.Tables[0].Rows)
+            {
+                if (row.RowState == DataRowState.Unchanged)
+                    row.SetModified();
+            }
+            return data;
+        }
+
         
         /// <summary>
         /// The signed-in customer's active practices (PRACTICES) and what each edition includes
@@ -416,8 +431,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             if (data == null)
                 return new UpdateServiceResponse(null, "There are no merchant settings to save.");
-            data.Tables[0].TableName = Gateway;
-            return new UpdateServiceResponse(Store.Save(data, Gateway));
+            return new UpdateServiceResponse(Store.Save(WholeRows(data, Gateway), Gateway));
         }
 
         /// <summary>
