@@ -327,4 +327,31 @@ public class SettingsTests : IDisposable
             Store.Update("PRACTICEPAYMENTGATEWAY", Store.Eq("PracticeID", Session.PracticeId), new { UserID = DBNull.Value, CPMerchantID = DBNull.Value });
         }
     }
+
+    /// <summary>
+    /// Integration Options keep what was typed and ticked: saved, they are there when the screen
+    /// is opened again.
+    /// </summary>
+    [Fact]
+    public void IntegrationOptionsKeepWhatWasTyped()
+    {
+        try
+        {
+            GenericTaskController options = Menu("&Integration Options");
+            IntegrationOptionsGeneral general = Field<IntegrationOptionsGeneral>(options, "_detail._general");
+            Type(general.Notes, "Lab results by HL7");
+            general.HL7Active.Checked = true;
+            Type(general.HL7Active, null);
+            Assert.Empty(Press(options.Control, "Save"));
+            Assert.True(options.IsClosed);
+
+            general = Field<IntegrationOptionsGeneral>(Menu("&Integration Options"), "_detail._general");
+            Assert.Equal("Lab results by HL7", general.Notes.Text);
+            Assert.True(general.HL7Active.Checked);
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { Notes = "", HL7PartnerActive = false });
+        }
+    }
 }

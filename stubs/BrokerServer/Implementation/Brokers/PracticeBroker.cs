@@ -75,13 +75,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A practice's settings row sent back whole, as the table of the given name: the server
-        /// stores each row as sent, changed or not.
+        /// stores each row as sent, changed or not (a row the screen left in an edit, with what
+        /// was typed, as it reaches the server).
         /// </summary>
         private static DataSet WholeRows(DataSet data, string name)
         {
             data.Tables[0].TableName = name;
             foreach (DataRow row in data.Tables[0].Rows)
             {
+                row.EndEdit();
                 if (row.RowState == DataRowState.Unchanged)
                     row.SetModified();
             }
@@ -409,8 +411,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public GenericResponse<Dictionary<int, string>> UpdatePracticeIntegrationDetail(DataSet info)
         {
             Session();
-            info.Tables[0].TableName = Practice;
-            Store.Save(info, Practice);
+            Store.Save(WholeRows(info, Practice), Practice);
             return new Dictionary<int, string>();
         }
         public GenericResponse<string> CreatePracticeFusionAccount(DataSet data) => throw Uncalled();
