@@ -9,12 +9,13 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     public class PreferenceValue
     {
         private string _value;
+        private readonly PreferenceType _type;
 
         public PreferenceValue(string section, string key, PreferenceType type, PreferenceStorageType storageType)
         {
             Section = section;
             Key = key;
-            Type = type;
+            _type = type;
             StorageType = storageType;
         }
 
@@ -34,7 +35,23 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 
         public string Section { get; private set; }
         public string Key { get; private set; }
-        public PreferenceType Type { get; private set; }
+
+        /// <summary>
+        /// The scope the preference is stored under. A kind of value (HTML to StringXml) is no
+        /// scope: the ids given choose it (user and practice, user, practice, else Default).
+        /// </summary>
+        public PreferenceType Type
+        {
+            get
+            {
+                if (_type <= PreferenceType.UserOnPractice)
+                    return _type;
+                if (UserId > 0)
+                    return PracticeId > 0 ? PreferenceType.UserOnPractice : PreferenceType.User;
+                return PracticeId > 0 ? PreferenceType.Practice : PreferenceType.Default;
+            }
+        }
+
         public PreferenceStorageType StorageType { get; private set; }
         public int CustomerId { get; set; }
         public int PracticeId { get; set; }

@@ -11,6 +11,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls;
 using Norvavo.Superbill.Windows.UI.Controls;
+using Norvavo.Superbill.Windows.UI.Controls.Forms;
 using Norvavo.Windows.Tasks;
 using Xunit;
 using static AdminTests;
@@ -66,26 +67,35 @@ public class SettingsTests : IDisposable
         Assert.Empty(Press(selector.Control, "OK"));
     }
 
-    /// <summary>New User... asks for the e-mail of the account to make; answered with this one.</summary>
-    private static List<string> NewUser(GenericTaskController provider, string email)
+    /// <summary>
+    /// Runs the action; each dialog of the type that it opens is filled in and closed with OK.
+    /// Answers their captions.
+    /// </summary>
+    private static List<string> Fill<T>(Action<T> fill, Action action) where T : Form
     {
         var asked = new List<string>();
         using (var timer = new Timer { Interval = 100 })
         {
             timer.Tick += delegate
             {
-                foreach (CreateNewUserFromEmail prompt in Application.OpenForms.OfType<CreateNewUserFromEmail>().Where(f => f.Visible).ToList())
+                foreach (T dialog in Application.OpenForms.OfType<T>().Where(f => f.Visible).ToList())
                 {
-                    asked.Add(prompt.Text);
-                    prompt.EmailAddress = email;
-                    prompt.DialogResult = DialogResult.OK;
+                    asked.Add(dialog.Text);
+                    fill(dialog);
+                    dialog.DialogResult = DialogResult.OK;
                 }
             };
             timer.Start();
-            Field<Button>(provider, "_detail._general.AddNewUser").PerformClick();
+            action();
             timer.Stop();
         }
         return asked;
+    }
+
+    /// <summary>New User... asks for the e-mail of the account to make; answered with this one.</summary>
+    private static List<string> NewUser(GenericTaskController provider, string email)
+    {
+        return Fill<CreateNewUserFromEmail>(prompt => prompt.EmailAddress = email, () => Field<Button>(provider, "_detail._general.AddNewUser").PerformClick());
     }
 
     /// <summary>
@@ -353,5 +363,30 @@ public class SettingsTests : IDisposable
         {
             Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { Notes = "", HL7PartnerActive = false });
         }
+    }
+
+    /// <summary>
+    /// Change Printer Alignment... keeps the offsets given (CMS-1500 left, UB-04 top): OK'd, they
+    /// are there when it is opened again.
+    /// </summary>
+    [Fact]
+    public void PrinterAlignmentKeepsTheOffsets()
+    {
+        Action alignment = () => PracticeSection.Open().Shortcuts.First(s => s.Text == "Change P&rinter Alignment...").Invoke();
+        Assert.Equal(new[] { "Printer Alignment" }, Fill<PrinterAlignmentDialog>(dialog =>
+        {
+            DataGridView offsets = Ui.All<DataGridView>(dialog).Single();
+            offsets.Rows[1].Cells[1].Value = 0.25;
+            offsets.Rows[2].Cells[2].Value = 0.5;
+        }, alignment));
+
+        var shown = new List<object>();
+        Fill<PrinterAlignmentDialog>(dialog =>
+        {
+            DataGridView offsets = Ui.All<DataGridView>(dialog).Single();
+            shown.Add(offsets.Rows[1].Cells[1].Value);
+            shown.Add(offsets.Rows[2].Cells[2].Value);
+        }, alignment);
+        Assert.Equal(new object[] { 0.25, 0.5 }, shown);
     }
 }
