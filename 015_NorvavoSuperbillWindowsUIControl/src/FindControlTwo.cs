@@ -50,6 +50,10 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             mainPanel.Controls.Add(_limitBy);
             mainPanel.Height = SecondRowTop + 28;
             Height = mainPanel.Bottom + 5;
+            // The search rows fill the control inside its margin, below any panel an owner docks
+            // at the top, at the height the owner gives.
+            DockPadding.All = 5;
+            mainPanel.Dock = DockStyle.Fill;
             mainPanel.ResumeLayout(false);
         }
     }
