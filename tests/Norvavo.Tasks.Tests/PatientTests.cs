@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -335,6 +336,36 @@ public class PatientTests
             Assert.IsType<PatientBrowserTaskController>(browser);
             Ui.WaitFor(() => Rows(browser).Length > 0);
             Assert.All(Rows(browser), r => Assert.Contains("Lindqvist", r["DisplayName"].ToString()));
+        }
+    }
+
+    /// <summary>
+    /// Delete in Find Patient: a patient with no records besides its own goes; one with
+    /// encounters is refused with a message and stays.
+    /// </summary>
+    [Fact]
+    public void DeletePatient()
+    {
+        IPatientBroker broker = BrokerFactory.GetPatientBroker();
+        DataSet data = broker.CreatePatientDetail(Session.PracticeId).BlankData;
+        DataRow row = data.Tables["PATIENT"].NewRow();
+        row["FirstName"] = "Ida";
+        row["LastName"] = "Marsh";
+        data.Tables["PATIENT"].Rows.Add(row);
+        Assert.True(broker.UpdateNewPatientDetail(data).Success);
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController browser = tasks.Start("Patient Browser");
+            PagingGrid grid = ((AdvancedBrowserControl)browser.Control).Grid;
+            grid.SelectedIndex = Rows(browser).ToList().FindIndex(r => r["DisplayName"].ToString() == "Marsh, Ida");
+            Assert.Single(Dialogs.Answer(DialogResult.Yes, () => Ui.Find<Button>(browser.Control, "Delete").PerformClick()));
+            Ui.WaitFor(() => Rows(browser).Length > 0 && Rows(browser).All(r => r["DisplayName"].ToString() != "Marsh, Ida"));
+            Assert.Null(StoredPatient("Marsh"));
+
+            grid.SelectedIndex = Rows(browser).ToList().FindIndex(r => (int)r["PatientID"] == 2);
+            List<string> asked = AdminTests.Messages(DialogResult.Yes, () => Ui.Find<Button>(browser.Control, "Delete").PerformClick());
+            Assert.Contains("cannot be deleted", asked[1]);
+            Assert.Equal(2, StoredPatient("Grace")["PatientID"]);
         }
     }
 

@@ -622,7 +622,29 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return new UpdateServiceResponse(Store.Save(data, Patient));
         }
 
-        public UpdateServiceResponse DeletePatient(int patientID) => throw Uncalled();
+        /// <summary>
+        /// Deletes a patient with its guarantor, alerts, journal, prior addresses and names and its
+        /// cases, unless other records (encounters, appointments, claims, payments, ...) name it.
+        /// </summary>
+        public UpdateServiceResponse DeletePatient(int patientID)
+        {
+            Session();
+            string[] own = { Patient, Guarantor, Alerts, Notes, Case, "PRIORADDRESSINFO", "PREVIOUSNAMEINFO" };
+            lock (Store.Sync)
+            {
+                if (Store.Names().Except(own).Any(t => Store.Table(t).Columns.Contains("PatientID") && Store.Table(t).Select(Store.Eq("PatientID", patientID)).Length > 0))
+                    return new UpdateServiceResponse(null, "The patient cannot be deleted because encounters, appointments, claims or payments name the patient.");
+                foreach (DataRow patientCase in Store.Table(Case).Select(Store.Eq("PatientID", patientID)))
+                    DeletePatientCase((int)patientCase["PatientCaseID"]);
+                foreach (string child in own.Skip(1))
+                {
+                    foreach (DataRow row in Store.Table(child).Select(Store.Eq("PatientID", patientID)))
+                        row.Delete();
+                    Store.Table(child).AcceptChanges();
+                }
+                return Deleted(Patient, patientID);
+            }
+        }
 
         /// <summary>
         /// Deletes a case that no encounter or appointment names, with its policies and other rows.
