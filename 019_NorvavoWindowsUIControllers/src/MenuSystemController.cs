@@ -252,7 +252,6 @@ namespace Norvavo.Windows.UI.Controllers {
 
 			ComboBoxTool combo = new ComboBoxTool(Guid.NewGuid().ToString());
 			combo.AutoComplete = true;
-			// DropDownList restricts the combo to picking from its list, with no free text.
 			combo.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
 
 			combo.SharedProps.MinWidth = 180;

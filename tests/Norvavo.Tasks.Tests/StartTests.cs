@@ -7,6 +7,7 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Windows.EvroZo;
 using Norvavo.Superbill.Windows.Tasks.Forms.Administration;
+using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Xunit;
 
 /// <summary>
@@ -61,6 +62,28 @@ public class StartTests
         string[] menus = Ui.All<MenuStrip>(window).SelectMany(m => m.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
         Assert.Equal(new[] { "Practice", "Patients", "Appointments", "Encounters", "Documents", "Tasks", "Reports", "Settings", "Window", "Help" },
             menus.Select(m => m.Replace("&", "")).Take(10));
+        window.Hide();
+    }
+
+    /// <summary>
+    /// The tool bar's patient lookup, built from the setup: a last name typed and Enter opens
+    /// that patient, and so does a patient ID.
+    /// </summary>
+    [Fact]
+    public void ToolbarLookupOpensThePatientTyped()
+    {
+        NorvavoAppController.StateManager splash;
+        Splash(Session.Password, out splash);
+        Dialogs.Answer(DialogResult.OK, () => new NorvavoAppController());
+        Form window = Application.OpenForms.Cast<Form>().Last(f => f.Visible && f.Text.StartsWith(Session.PracticeName));
+        ComboBox lookup = Ui.All<ToolStrip>(window).SelectMany(s => s.Items.OfType<ToolStripComboBox>()).Single().ComboBox;
+        foreach (var typed in new[] { Tuple.Create("Reyes", "Thomas"), Tuple.Create("2", "Grace") })
+        {
+            lookup.Text = typed.Item1;
+            typeof(ComboBox).GetMethod("OnTextUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lookup, new object[] { EventArgs.Empty });
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lookup, new object[] { new KeyEventArgs(Keys.Enter) });
+            Ui.WaitFor(() => Ui.All<PatientDetailGeneral>(window).Any(p => p.Visible && p.GeneralInfoCtrl.FullName.FirstName == typed.Item2));
+        }
         window.Hide();
     }
 

@@ -222,7 +222,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
     /// <summary>
     /// Shown as a ToolStripComboBox filled from ValueList; Text is kept here, so a text the list does not
-    /// hold is still remembered.
+    /// hold is still remembered. As the real tool, its edit portion takes typed text (which replaces a
+    /// pick from the list) and Enter raises ToolClick.
     /// </summary>
     public class ComboBoxTool : ToolBase
     {
@@ -285,11 +286,11 @@ namespace Infragistics.Win.UltraWinToolbars
         protected override ToolStripItem CreateItem(bool inMenu)
         {
             ToolStripComboBox combo = new ToolStripComboBox();
-            combo.DropDownStyle = DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
             combo.DropDown += delegate { OnBeforeToolDropdown(); };
             combo.DropDownClosed += delegate { SyncSelection(); OnAfterToolCloseup(); };
             combo.SelectedIndexChanged += delegate { SyncSelection(); };
-            combo.TextUpdate += delegate { if (!_syncing) _text = Combo.Text; };
+            combo.TextUpdate += delegate { if (!_syncing) { _text = Combo.Text; _valueList.SelectedItem = null; } };
+            combo.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) OnToolClick(); };
             combo.Enter += delegate { OnAfterToolActivate(); };
             combo.Leave += delegate { OnAfterToolDeactivate(); };
             return combo;
