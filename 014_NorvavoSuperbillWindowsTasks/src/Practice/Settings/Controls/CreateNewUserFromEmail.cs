@@ -30,7 +30,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
             AcceptButton = ok;
             CancelButton = cancel;
 
-            var table = new FieldTable();
+            // Not docked: the form sizes itself to the table, which a docked child leaves no width.
+            var table = new FieldTable { Dock = DockStyle.None };
             table.AddWide(new Label { Text = "Enter the e-mail address of the new user:", AutoSize = true });
             table.Add("E-mail:", _email);
             table.AddWide(_error);
