@@ -11,23 +11,24 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
     {
         protected void InsertBeforeButtons(params Control[] controls)
         {
-            controlSpacing.SuspendLayout();
-            int left = _searchIn.Right + 10;
             int added = 0;
             foreach (Control control in controls)
+                added += control.Width + 10;
+            // The wider bar widens the Look For box and moves Search In and the buttons right (their
+            // anchors); the box and Search In are put back, so the room opens before the buttons.
+            Width += added;
+            _lookFor.Width -= added;
+            _searchInLabel.Left -= added;
+            _searchIn.Left -= added;
+            int left = _searchIn.Right + 10;
+            foreach (Control control in controls)
             {
-                control.Left = left + added;
+                control.Left = left;
                 control.Top = 0;
                 control.Anchor = AnchorStyles.Top | AnchorStyles.Right;
                 controlSpacing.Controls.Add(control);
-                added += control.Width + 10;
+                left += control.Width + 10;
             }
-            _findNow.Left += added;
-            _showAll.Left += added;
-            controlSpacing.Width += added;
-            mainPanel.Width += added;
-            Width += added;
-            controlSpacing.ResumeLayout(true);
         }
     }
 }
