@@ -19,6 +19,7 @@ using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Settings;
+using Norvavo.Superbill.Windows.Tasks.Wizards.SetupAndEnrollmentWizard;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
@@ -518,6 +519,19 @@ public class AdminTests
     private static Tasks CompanyTasks()
     {
         return new Tasks(new CompanyArea(new PracticeWindow(), BaseTaskController.NO_PRACTICE_SET), new AccountManagementArea());
+    }
+
+    /// <summary>New Practice's setup wizard closed before a practice is made: nothing is said, no practice is opened.</summary>
+    [Fact]
+    public void NewPracticeWizardClosed()
+    {
+        var window = new PracticeWindow();
+        using (var tasks = new Tasks(new SetupAndEnrollmentWizardDetailArea(window)))
+        {
+            GenericTaskController wizard = Open(tasks, "Setup And Enrollment Wizard Detail");
+            Assert.Empty(Messages(DialogResult.OK, () => wizard.Close()));
+        }
+        Assert.Empty(window.Asked);
     }
 
     /// <summary>A new practice of the customer, made through the broker (inactive until activated).</summary>

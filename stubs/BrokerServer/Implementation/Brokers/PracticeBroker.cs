@@ -243,7 +243,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public UpdateServiceResponse LinkNewDoctorToPracticeStandardContract(int doctorID) => throw Uncalled();
         public UpdateServiceResponse LinkNewServiceLocationToPracticeStandardContract(int serviceLocationID) => throw Uncalled();
         public UpdateServiceResponse UpdatePracticeWizardProgress(int practiceID, bool complete, string tabLabel, string onStepExit) => throw Uncalled();
-        public QueryServiceResponse GetPracticeWizardProgress(int practiceID) => PracticeRow(practiceID, "PRACTICEWIZARDPROGRESS");
+        /// <summary>
+        /// The practice's setup progress (PRACTICEWIZARDPROGRESS: WizardComplete, CurrentWizardStep,
+        /// OnStepExit); no row for a practice that is not the customer's (a new one not saved yet is -1).
+        /// </summary>
+        public QueryServiceResponse GetPracticeWizardProgress(int practiceID)
+        {
+            return Query(Store.Copy(Practice, Store.And(Store.Eq("PracticeID", practiceID), Store.Eq("CustomerID", Session().CustomerId)), null, "PRACTICEWIZARDPROGRESS"));
+        }
         /// <summary>
         /// The resource (none for a new one: the table's columns, to add it to).
         /// </summary>
