@@ -283,6 +283,36 @@ public class SettingsTests : IDisposable
         Assert.Equal(SoftwareFeatureAction.ActionType.ExcludedHidden, practice.SoftwareFeatures.CheckFeature(restriction).Action);
     }
 
+    /// <summary>
+    /// The practice's options screens that its licence keeps from the menu, started through the
+    /// practice settings' area as the menu asks for them. Disposed once the screen is saved and
+    /// closed: one left open would ask about its changes.
+    /// </summary>
+    private static Tasks Options()
+    {
+        return new Tasks(new PracticeArea(SystemSettingsController.CustomerId, Session.PracticeId));
+    }
+
+    /// <summary>
+    /// Encounter Options lists the practice's providers and claim formats (the professional one
+    /// checked); a change saved is stored.
+    /// </summary>
+    [Fact]
+    public void EncounterOptionsShowProvidersAndClaimFormatsAndSaveAChange()
+    {
+        Tasks tasks = Options();
+        GenericTaskController options = Open(tasks, "Encounter Options");
+        Assert.Contains("Harper", Field<ComboBox>(options, "_detail._general.edtRenderingProvider").Text);
+        Assert.Equal(new[] { "Professional" }, Field<CheckedListBox>(options, "_detail._general.EncounterLayoutsCheckedListBox").CheckedItems.Cast<string>());
+        CheckBox checkCodes = Field<CheckBox>(options, "_detail._general.cbEnableCheckCodesOnApproval");
+        checkCodes.Checked = true;
+        Type(checkCodes, null);
+        Assert.Empty(Press(options.Control, "Save"));
+        Assert.True(options.IsClosed);
+        Assert.Equal(true, Store.Value("EncounterOption", Session.PracticeId, "EOCheckCodesOnApproval"));
+        tasks.Dispose();
+    }
+
     /// <summary>The report options keep the practice's report closing date.</summary>
     [Fact]
     public void ReportOptionsKeepTheClosingDate()

@@ -7,7 +7,7 @@
 //    BrokerData.txt, so its columns are known. All brokers share the one static store.
 // 2. Data file (BrokerData.txt beside this assembly, or the file the "BrokerData" setting names):
 //    "# ..." is a comment. "[NAME]" starts table NAME; its next line is the header, one column per
-//    "|" field: "Name" (string), "Name:int", ":long", ":decimal", ":double", ":bool", ":date"
+//    "|" field: "Name" (string), "Name:int", ":byte", ":long", ":decimal", ":double", ":bool", ":date"
 //    (yyyy-MM-dd[ HH:mm]) or ":guid"; "*" after it marks the key (an int key: new rows get the
 //    next free id), "!" a column never null (blank rows get its default). Each further line is a
 //    row, "|" between values: an empty value is "" in a string column and null elsewhere, "null"
@@ -641,6 +641,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             switch (parts.Length > 1 ? parts[1].Trim() : "string")
             {
                 case "int": type = typeof(int); break;
+                case "byte": type = typeof(byte); break;
                 case "long": type = typeof(long); break;
                 case "decimal": type = typeof(decimal); break;
                 case "double": type = typeof(double); break;

@@ -66,12 +66,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The practice's own providers, active or not, as the option lists show them.
+        /// The practice's own providers, active or not (ActiveDoctor), as the option lists show them.
         /// </summary>
         public QueryServiceResponse GetDoctorSummaryAbridged(int practiceID)
         {
             Session();
-            return Query(DoctorRows(practiceID, "Internal", "All"));
+            return Query(Records.Fill(DoctorRows(practiceID, "Internal", "All"), "ActiveDoctor", typeof(bool), r => r["Active"]));
         }
 
         public QueryServiceResponse GetDoctorDetail(int doctorID) => GetDoctorDetail(doctorID, false);
