@@ -313,6 +313,27 @@ public class SettingsTests : IDisposable
         tasks.Dispose();
     }
 
+    /// <summary>
+    /// Patient Statement Options opens with the mailing houses and their statement formats; the
+    /// mailing house chosen, with the practice's login there, is stored.
+    /// </summary>
+    [Fact]
+    public void PatientStatementOptionsSaveTheMailingHouse()
+    {
+        Tasks tasks = Options();
+        GenericTaskController options = Open(tasks, "Electronic Patient Statements Options Browser");
+        ElectronicPatientStatementsOptionsControl fields = Field<ElectronicPatientStatementsOptionsControl>(options, "_detail._optionsControl");
+        fields.MailingHouseCombobox.SelectedValue = 1;
+        Type(fields.MailingHouseCombobox, null);
+        Type(fields.LoginTextbox, "lakeside");
+        Type(fields.PasswordTextbox, "mailing-2024");
+        Assert.Empty(Press(options.Control, "Save"));
+        Assert.True(options.IsClosed);
+        Assert.Equal(1, Store.Value("PRACTICE", Session.PracticeId, "EStatementsVendorID"));
+        Assert.Equal("lakeside", Store.Value("PRACTICE", Session.PracticeId, "EStatementsLogin"));
+        tasks.Dispose();
+    }
+
     /// <summary>The report options keep the practice's report closing date.</summary>
     [Fact]
     public void ReportOptionsKeepTheClosingDate()

@@ -199,7 +199,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetStatementFormats(int practiceID, bool forElectronic)
         {
             Session();
-            DataTable formats = Store.Copy("STATEMENTFORMAT", forElectronic ? "Electronic = true" : null, "FormatName");
+            DataTable formats = Store.Copy("STATEMENTFORMAT", forElectronic ? "GoodForElectronic = true" : null, "FormatName");
             formats.Columns.Add("PreferredFormatId", typeof(int));
             foreach (DataRow format in formats.Rows)
                 format["PreferredFormatId"] = Settings(practiceID)["PreferredFormatId"];
