@@ -261,10 +261,15 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return Store.Copy(Bill, Store.And(Store.Eq("PatientID", patientID), "BillTypeCode = 'S'", "Status IN ('Submitted', 'Confirmed', 'Printed locally')"), "CreatedDate DESC").Rows.Cast<DataRow>().Select(b => (DateTime)b["CreatedDate"]).DefaultIfEmpty(DateTime.MinValue).First();
         }
 
+        /// <summary>
+        /// A batch's statements (BILL) with their patients' names (PatientDisplayName, as the
+        /// statements wizard lists them) and e-mail addresses.
+        /// </summary>
         private static DataTable StatementBills(int batchID)
         {
             DataTable bills = Store.Copy(Bill, Store.Eq("BillBatchID", batchID), "BillID");
-            return Store.Join(bills, "PATIENT", "PatientID", "FirstName", "MiddleName", "LastName", "EmailAddress");
+            Store.Join(bills, "PATIENT", "PatientID", "FirstName", "MiddleName", "LastName", "EmailAddress");
+            return Records.Fill(bills, "PatientDisplayName", typeof(string), r => Records.Name(r));
         }
 
         /// <summary>
