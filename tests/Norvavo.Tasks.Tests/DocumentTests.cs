@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -10,6 +11,7 @@ using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
 using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Windows.Tasks;
 using Xunit;
+using static AdminTests;
 
 /// <summary>
 /// Documents: the document tasks, which the seeded practice is refused (it holds no document
@@ -54,6 +56,35 @@ public class DocumentTests
             practice.SwitchTo(new TaskRequest(taskName, Parameters("ParameterPracticeID", Session.PracticeId, "ParameterDmsDocumentID", 1)));
 
         Assert.DoesNotContain(practice.TaskList, t => t.Name == taskName);
+    }
+
+    /// <summary>
+    /// The seeded scanned document opened as Find Documents' Info... and Open... open it (its
+    /// scan detail, started through the documents' area): its name and label show and its page
+    /// comes from the document store, which offers Print; a new label saved is stored.
+    /// </summary>
+    [Fact]
+    public void SeededScanOpensWithItsLabelAndPage()
+    {
+        PracticeSection.Open();
+        using (var tasks = new Tasks(new DocumentManagementArea(Session.PracticeId)))
+        {
+            GenericTaskController scan = null;
+            Assert.Empty(Messages(DialogResult.OK, () =>
+            {
+                scan = tasks.Start("Document Scan Detail", Parameters("PracticeID", Session.PracticeId, "EditPermissions", new SecurityPermissions(SecurityPermission.ScannedDocumentEdit), "DMSDocumentId", 1));
+                // A screen that fails to load says why and closes (its task is then gone).
+                Ui.WaitFor(() => scan == null || scan.IsClosed || Ui.Find<Button>(scan.Control, "Print").Enabled);
+            }));
+            Assert.Equal("Edit Scanned Document - Referral letter (1)", scan.Title);
+            ComboBox label = Field<ComboBox>(scan, "_detail._detailControl.DocumentLabelType");
+            Assert.Equal("Referral", label.Text);
+            label.SelectedValue = 4;
+            Type(label, null);
+            Assert.Empty(Press(scan.Control, "Save"));
+            Assert.True(scan.IsClosed);
+            Assert.Equal(4, new DMSClient().GetDocumentDetail(1).Tables["Document"].Rows[0]["DocumentLabelTypeID"]);
+        }
     }
 
     /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>

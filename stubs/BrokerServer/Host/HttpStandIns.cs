@@ -2,6 +2,7 @@
 // service, the update check, the news feed and the document store. Plain answers on loopback.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -21,7 +22,8 @@ namespace Norvavo.Superbill.BrokerServer.Host
         private static readonly HashSet<string> _refreshTokens = new HashSet<string>();
 
         /// <summary>
-        /// The document store's files by key, in memory (confirmed or not).
+        /// The document store's files by key, in memory (confirmed or not); Start puts in those of
+        /// the DocumentStoreFile records.
         /// </summary>
         private static readonly Dictionary<Guid, byte[]> _files = new Dictionary<Guid, byte[]>();
 
@@ -38,6 +40,9 @@ namespace Norvavo.Superbill.BrokerServer.Host
         /// </summary>
         public static string Start(string httpBase)
         {
+            lock (_files)
+                foreach (DataRow file in Store.Copy("DocumentStoreFile").Rows)
+                    _files[(Guid)file["DMSFileInfoKey"]] = Convert.FromBase64String((string)file["Content"]);
             var address = new Uri(httpBase);
             if (address.Port == 0)
             {
