@@ -190,6 +190,47 @@ public class CalendarTests
         Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
     }
 
+    private static T Named<T>(Control root, string name) where T : Control
+    {
+        return Ui.All<T>(root).First(c => c.Name == name);
+    }
+
+    /// <summary>
+    /// A new appointment of Marcus Bell's made recurring from its Recurrence... button (daily,
+    /// every day, ending after 3) is saved with its recurrence, and the calendar's answer holds
+    /// its three occurrences.
+    /// </summary>
+    [Fact]
+    public void RecurringAppointmentIsSavedWithItsOccurrences()
+    {
+        DateTime start = new DateTime(2024, 3, 4, 14, 0, 0);
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController task = tasks.Start("Appointment Details", Parameters("Editing", false, "StartDate", start, "DefaultServiceLocationID", 1,
+                "AppointmentResourceTypeID", 1, "ResourceID", 2, "ResourceDisplayName", "Marcus Bell, PA-C"));
+            Named<RadioButton>(task.Control, "OtherAppointmentRadioButton").Checked = true;
+            Named<TextBox>(task.Control, "SubjectText").Text = "Inventory count";
+            Named<Norvavo.Windows.Forms.TimePicker>(Ui.All<AppointmentDetailsGeneral>(task.Control).Single(), "EndTimePicker").Date = start.AddMinutes(30);
+            Ui.Find<Button>(task.Control, "Recurrence...").PerformClick();
+            Named<RadioButton>(task.Control, "Daily").Checked = true;
+            Named<RadioButton>(task.Control, "DailyEveryXDays").Checked = true;
+            Named<TextBox>(task.Control, "DailyNumDays").Text = "1";
+            Named<RadioButton>(task.Control, "EndAfter").Checked = true;
+            Named<TextBox>(task.Control, "Occurrences").Text = "3";
+            Ui.Validate(task.Control);
+
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(task.Control, "Save").PerformClick()));
+            Assert.True(task.IsClosed);
+        }
+
+        DataTable dates = new DataTable();
+        dates.Columns.Add("StartDate", typeof(DateTime));
+        dates.Columns.Add("EndDate", typeof(DateTime));
+        dates.Rows.Add(start.Date, start.Date.AddDays(7));
+        DataTable found = BrokerFactory.GetAppointmentBroker().GetAppointmentsByDate(Session.PracticeId, 1, 2, -1, dates, false, false, false).Data.Tables["Appointment"];
+        Assert.Equal(new[] { start, start.AddDays(1), start.AddDays(2) }, found.Select("Subject = 'Inventory count'", "StartDate").Select(r => (DateTime)r["StartDate"]).ToArray());
+    }
+
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>
     private static List<NorvavoAppointmentBase> Entries(NorvavoAppointments appointments)
     {

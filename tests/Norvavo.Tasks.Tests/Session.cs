@@ -232,8 +232,9 @@ public sealed class Tasks : IDisposable
 
     public void Dispose()
     {
+        // A screen left with changes (a test that failed midway) asks before it closes: it closes.
         foreach (TaskDescription running in Manager.TaskList.ToList())
-            running.Task.Close();
+            Dialogs.Answer(DialogResult.Yes, () => running.Task.Close());
         foreach (Form form in _forms)
             form.Dispose();
     }

@@ -473,7 +473,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                             target = stored.NewRow();
                         foreach (DataColumn column in table.Columns)
                         {
-                            if (!stored.Columns.Contains(column.ColumnName) || column.Expression.Length > 0)
+                            // A stored record keeps its key (the client may have blanked it).
+                            if (!stored.Columns.Contains(column.ColumnName) || column.Expression.Length > 0 || (!add && column.ColumnName == key))
                                 continue;
                             object value = row[column];
                             Dictionary<int, int> ids;

@@ -407,6 +407,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             AppointmentColumns(data.Tables[Appointment]);
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
+            // The screen blanks every column of the recurrence row before filling it in.
+            Store.Loose(data.Tables[Recurrence]);
             Lists(data, practiceID);
             return new CreateServiceResponse(data);
         }
@@ -521,6 +523,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
             Store.Editable(data);
+            Store.Loose(data.Tables[Recurrence]);
             Lists(data, practiceID);
             return Query(data);
         }
@@ -785,6 +788,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(data.Tables[TimeblockLocations], "SERVICELOCATIONS", "ServiceLocationID", "Name");
             ReasonColumns(data.Tables[TimeblockReasons]);
             Store.Editable(data);
+            // The screen blanks every column of the recurrence row before filling it in.
+            Store.Loose(data.Tables[TimeblockRecurrence]);
             data.Tables.Add(ServiceLocationBroker.LocationRows(practiceID));
             data.Tables.Add(Store.Loose(Store.Copy(Reason, Store.Eq("PracticeID", practiceID), "Name")));
             data.Tables.Add(Store.Loose(ResourceList(practiceID, Store.And(Store.Eq("AppointmentResourceTypeID", type), Store.Eq("ResourceID", resource)))));
