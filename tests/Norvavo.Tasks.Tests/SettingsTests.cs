@@ -234,6 +234,32 @@ public class SettingsTests : IDisposable
     }
 
     /// <summary>
+    /// A scheduling resource added from the resource list's New... (its type and name), as the
+    /// Appointments menu's Scheduling Resources opens the list, is stored and found.
+    /// </summary>
+    [Fact]
+    public void SchedulingResourceAddedAndFound()
+    {
+        using (Tasks tasks = new Tasks(new SettingsArea(Session.PracticeId)))
+        {
+            GenericTaskController browser = Open(tasks, "Scheduling Resources Browser");
+            Assert.Empty(Press(browser.Control, "New..."));
+            GenericTaskController detail = tasks.Manager.CurrentTask.Task;
+            Assert.IsType<SchedulingResourceDetailTask>(detail);
+            ComboBox type = Field<ComboBox>(detail, "_detail._general.ResourceType");
+            type.SelectedValue = 2;
+            Type(type, null);
+            Type(Field<TextBox>(detail, "_detail._general.ResourceName"), "Ultrasound cart");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+        }
+
+        DataRow found = BrokerFactory.GetPracticeBroker().GetPracticeResourceSummary(Session.PracticeId, new SearchCriteria { MaxRecords = 20, QueryDomain = "ResourceName", Query = "Ultrasound" })
+            .Data.Tables[0].Rows.Cast<DataRow>().Single();
+        Assert.Equal("Equipment", found["TypeName"]);
+    }
+
+    /// <summary>
     /// Contracts and fee schedules are kept by the contracts web page: the menu opens it signed in
     /// with the session's token, on the customer's and practice's start page.
     /// </summary>
