@@ -166,7 +166,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     {
         Claim = 1
        , Appointment = 2
-       , AppointmentDocument = 3
+       // The appointments' encounter forms, which the printing controller prints as Appointment.
+       , AppointmentDocument = Appointment
        , EncounterForm = 4
        , ReceivePayment = 5
        , ClaimForm = 6

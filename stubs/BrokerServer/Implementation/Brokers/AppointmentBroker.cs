@@ -1071,22 +1071,23 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID) => GetAppointmentDocumentsByBatch(documentBatchID, practiceID, null);
 
         /// <summary>
-        /// The batch's forms (DocumentBatchDetail) with the patient, times, location and provider.
+        /// The batch's forms (DocumentBatchDetail) with the patient's and the provider's name parts
+        /// (Provider...), of which the printing controller makes their names, the times and the
+        /// location.
         /// </summary>
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID, string orderByColumn)
         {
             Session();
             DataTable documents = Store.Copy(BatchDocument, Store.Eq("DocumentBatchID", documentBatchID), "StartDate, DocumentID", "DocumentBatchDetail");
             Store.Join(documents, Appointment, "AppointmentID", "PatientID", "ServiceLocationID");
-            Store.Join(documents, "PATIENT", "PatientID", "PatientLastName=LastName", "PatientFirstName=FirstName");
-            Records.Fill(documents, "PatientName", typeof(string), r => r["PatientLastName"] == DBNull.Value ? null : r["PatientLastName"] + ", " + r["PatientFirstName"]);
+            Store.Join(documents, "PATIENT", "PatientID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix");
             Store.Join(documents, "SERVICELOCATIONS", "ServiceLocationID", "ServiceLocationName=Name");
-            Records.Fill(documents, "ProviderName", typeof(string), r => Records.DoctorName(Records.Find("DOCTOR", r["DoctorID"])));
+            Store.Join(documents, "DOCTOR", "DoctorID", "ProviderPrefix=Prefix", "ProviderFirstName=FirstName", "ProviderMiddleName=MiddleName", "ProviderLastName=LastName", "ProviderSuffix=Suffix", "ProviderDegree=Degree");
             Records.Fill(documents, "AppointmentStartTime", typeof(DateTime), r => r["StartDate"]);
             Records.Fill(documents, "AppointmentEndTime", typeof(DateTime), r => r["EndDate"]);
             Records.Fill(documents, "DocumentParameters", typeof(string), r => r["StartDate"] == DBNull.Value ? null
                 : "<parameters StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
-            string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "PatientName, StartDate" : "StartDate, PatientName";
+            string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "LastName, FirstName, StartDate" : "StartDate, LastName, FirstName";
             DataTable answer = documents.Clone();
             foreach (DataRow row in documents.Select(null, sort))
                 answer.ImportRow(row);
