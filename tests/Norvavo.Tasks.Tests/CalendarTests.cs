@@ -19,6 +19,7 @@ using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
+using static AdminTests;
 
 /// <summary>
 /// The medical office: the calendar's jobs (appointments, time blocks, recurrences, reasons and
@@ -229,6 +230,31 @@ public class CalendarTests
         dates.Rows.Add(start.Date, start.Date.AddDays(7));
         DataTable found = BrokerFactory.GetAppointmentBroker().GetAppointmentsByDate(Session.PracticeId, 1, 2, -1, dates, false, false, false).Data.Tables["Appointment"];
         Assert.Equal(new[] { start, start.AddDays(1), start.AddDays(2) }, found.Select("Subject = 'Inventory count'", "StartDate").Select(r => (DateTime)r["StartDate"]).ToArray());
+    }
+
+    /// <summary>
+    /// Print Encounter Forms for Monday 15 January 2024: the wizard's work, on a pool thread, makes
+    /// the day's appointment batch as the signed-in user and prints its forms (no printer is
+    /// installed here, which the program says), then shows its last step.
+    /// </summary>
+    [Fact]
+    public void EncounterFormsPrinted()
+    {
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController wizard = tasks.Start("Appointment Printing Wizard", new GeneralParameters());
+            DataRow criteria = Field<DataTable>(wizard, "_printingParameters").Rows[0];
+            criteria["StartDate"] = new DateTime(2024, 1, 15);
+            criteria["EndDate"] = new DateTime(2024, 1, 15);
+            // A provider without an encounter form is asked about: printing goes on.
+            ClaimsFixture.Answer(DialogResult.No, () =>
+            {
+                Ui.Find<Button>(wizard.Control, "Print Encounter Forms").PerformClick();
+                Ui.WaitFor(() => Ui.All<Button>(wizard.Control).Any(b => b.Text == "OK" && b.Visible));
+            });
+            Assert.True(Field<int>(wizard, "_batchID") > 0);
+            Assert.Equal(Field<int>(wizard, "_totalDocuments"), Field<int>(wizard, "_currentDocument"));
+        }
     }
 
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>

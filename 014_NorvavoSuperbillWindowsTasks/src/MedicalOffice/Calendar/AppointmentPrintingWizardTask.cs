@@ -598,9 +598,14 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             _step2.ProgressVisible = true;
 
             UpdateProgressAnalyzingAppointments();
-            // Fire printing thread
+            // Fire printing thread: a queued work item carries the call context's signed-in
+            // session to the pool thread (a delegate's BeginInvoke does not under Mono).
             PrintAppointmentsDelegate printDelegate = new PrintAppointmentsDelegate(PrintAppointments);
-            printDelegate.BeginInvoke(new AsyncCallback(ExecutePrintAppointmentsFinished), null);
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate
+            {
+                printDelegate();
+                ExecutePrintAppointmentsFinished();
+            });
             return;
         }
 
@@ -625,14 +630,11 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         }
 
         /// <summary>
-        /// Runs on the worker thread. EndInvoke rethrows any exception from PrintAppointments, and
-        /// StateToStep3 is then run on the UI thread through Invoke.
+        /// Runs on the worker thread once PrintAppointments is done (an exception from it stops it),
+        /// and StateToStep3 is then run on the UI thread through Invoke.
         /// </summary>
-        private void ExecutePrintAppointmentsFinished(IAsyncResult r)
+        private void ExecutePrintAppointmentsFinished()
         {
-            AsyncResult result = (AsyncResult)r;
-            PrintAppointmentsDelegate printDelegate = (PrintAppointmentsDelegate)result.AsyncDelegate;
-            printDelegate.EndInvoke(r);
             MethodInvoker mi = new MethodInvoker(StateToStep3);
             _step3.Invoke(mi);
         }
