@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -54,6 +55,23 @@ public class DocumentTests
             practice.SwitchTo(new TaskRequest(taskName, Parameters("ParameterPracticeID", Session.PracticeId, "ParameterDmsDocumentID", 1)));
 
         Assert.DoesNotContain(practice.TaskList, t => t.Name == taskName);
+    }
+
+    /// <summary>
+    /// Documents > Add Document from File... opens the upload screen, which reads the largest
+    /// file a document may hold with the new document's detail.
+    /// </summary>
+    [Fact]
+    public void AddDocumentFromFileOpensTheUploadScreen()
+    {
+        PracticeSection.Open();
+        var documents = new DocumentManagementArea(Session.PracticeId);
+        using (Tasks tasks = new Tasks(documents))
+        {
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => documents.Shortcuts.Single(s => s.Text == "Add Document from &File...").Invoke()));
+            DocumentDetailTask upload = Assert.IsType<DocumentDetailTask>(tasks.Manager.CurrentTask.Task);
+            Assert.Equal("Upload Document", upload.Title);
+        }
     }
 
     /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>
