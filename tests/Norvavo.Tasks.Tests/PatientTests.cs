@@ -69,6 +69,25 @@ public class PatientTests
         return Ui.All<T>(task.Control).First();
     }
 
+    /// <summary>
+    /// Check Eligibility, as the patient's screen asks for it, opens the eligibility screen for
+    /// Thomas Reyes (its service type list shows the codes offered by default).
+    /// </summary>
+    [Fact]
+    public void EligibilityScreenOpensForThePatient()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("Prepopulated", false);
+            parameters.Add("PracticeID", Session.PracticeId);
+            parameters.Add("PatientID", 1);
+            GenericTaskController eligibility = tasks.Start("Eligibility Check Task", parameters);
+            Assert.NotNull(eligibility);
+            Assert.Equal("Check Patient Eligibility - Reyes, Thomas J (1)", eligibility.Title);
+        }
+    }
+
     [Fact]
     public void FindPatient()
     {
