@@ -30,7 +30,7 @@ namespace Infragistics.Win.UltraWinSchedule
     }
 
     /// <summary>
-    /// The owners in the order they were added; the unassigned owner stands apart and is not counted.
+    /// The unassigned owner at index 0 (Clear keeps it), then the owners in the order they were added.
     /// </summary>
     public class OwnersCollection : IEnumerable<Owner>
     {
@@ -41,6 +41,7 @@ namespace Infragistics.Win.UltraWinSchedule
         {
             _info = info;
             UnassignedOwner = new Owner(info, string.Empty, "(Unassigned)");
+            _items.Add(UnassignedOwner);
         }
 
         public Owner UnassignedOwner { get; private set; }
@@ -72,7 +73,7 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public void Clear()
         {
-            _items.Clear();
+            _items.RemoveRange(1, _items.Count - 1);
             _info.OnChanged();
         }
 

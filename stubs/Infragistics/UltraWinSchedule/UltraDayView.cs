@@ -203,10 +203,8 @@ namespace Infragistics.Win.UltraWinSchedule
         {
             List<Owner> owners = new List<Owner>();
             if (_calendarInfo == null) return owners;
-            Owner unassigned = _calendarInfo.Owners.UnassignedOwner;
-            if (unassigned.Visible) owners.Add(unassigned);
             owners.AddRange(_calendarInfo.Owners.Where(o => o.Visible));
-            if (owners.Count == 0) owners.Add(unassigned);
+            if (owners.Count == 0) owners.Add(_calendarInfo.Owners.UnassignedOwner);
             return owners;
         }
 

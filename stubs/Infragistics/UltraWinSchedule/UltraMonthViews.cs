@@ -99,7 +99,7 @@ namespace Infragistics.Win.UltraWinSchedule
         {
             if (_calendarInfo == null) return new List<Appointment>();
             return _calendarInfo.Appointments
-                .Where(a => a.IsOnDate(date) && (a.Owner == null || a.Owner.Visible || _calendarInfo.Owners.Count == 0))
+                .Where(a => a.IsOnDate(date) && (a.Owner == null || a.Owner.Visible || _calendarInfo.Owners.Count == 1))
                 .OrderBy(a => a.AllDayEvent ? 0 : 1).ThenBy(a => a.StartDateTime).ToList();
         }
 

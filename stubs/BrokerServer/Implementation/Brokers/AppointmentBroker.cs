@@ -196,6 +196,19 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// A calendar that names no resource (its first load, with no resource saved) shows its
+        /// default one, the first it lists.
+        /// </summary>
+        private static void DefaultResource(int practiceID, ref int appointmentResourceTypeID, ref int resourceID)
+        {
+            DataRow first = ResourceList(practiceID).Rows.Cast<DataRow>().FirstOrDefault();
+            if (resourceID > 0 || first == null)
+                return;
+            appointmentResourceTypeID = (int)first["AppointmentResourceTypeID"];
+            resourceID = (int)first["ResourceID"];
+        }
+
+        /// <summary>
         /// A resource's name and default encounter template (inside lock).
         /// </summary>
         private static object[] ResourceOf(object type, object id)
@@ -469,7 +482,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The calendar of a resource (all resources for -1 or defaultAllResources) at a location
+        /// The calendar of a resource (all resources for defaultAllResources, its default one for -1) at a location
         /// (all for 0 or less) between the dates: the appointments, one per occurrence, their
         /// patients, resources and providers (with the relations the calendar follows), and when
         /// asked the lists the calendar offers (resources, service locations, statuses) and the
@@ -480,6 +493,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             DateTime from, to;
             Range(dates, out from, out to);
+            if (!defaultAllResources)
+                DefaultResource(practiceID, ref appointmentResourceTypeID, ref resourceID);
             bool one = resourceID > 0 && !defaultAllResources;
             string booked = one ? Records.In("AppointmentID", Store.Copy(Resources, Store.And(Store.Eq("AppointmentResourceTypeID", appointmentResourceTypeID), Store.Eq("ResourceID", resourceID)))
                 .Rows.Cast<DataRow>().Select(r => r["AppointmentID"])) : null;
@@ -816,7 +831,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The time block calendar of a resource between the dates (table Timeblock, one row per
+        /// The time block calendar of a resource (its default one for -1) between the dates (table Timeblock, one row per
         /// occurrence) and, when asked, the resource list.
         /// </summary>
         public QueryServiceResponse GetTimeblocksByDate(int practiceID, int appointmentResourceTypeID, int resourceID, DataTable dates, bool loadResources)
@@ -824,6 +839,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             DateTime from, to;
             Range(dates, out from, out to);
+            DefaultResource(practiceID, ref appointmentResourceTypeID, ref resourceID);
             var data = new DataSet();
             AddTimeblocks(data, practiceID, appointmentResourceTypeID, resourceID, from, to);
             if (loadResources)
