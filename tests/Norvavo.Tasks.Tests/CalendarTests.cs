@@ -191,11 +191,6 @@ public class CalendarTests
         Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
     }
 
-    private static T Named<T>(Control root, string name) where T : Control
-    {
-        return Ui.All<T>(root).First(c => c.Name == name);
-    }
-
     /// <summary>
     /// A new appointment of Marcus Bell's made recurring from its Recurrence... button (daily,
     /// every day, ending after 3) is saved with its recurrence, and the calendar's answer holds
@@ -209,15 +204,15 @@ public class CalendarTests
         {
             GenericTaskController task = tasks.Start("Appointment Details", Parameters("Editing", false, "StartDate", start, "DefaultServiceLocationID", 1,
                 "AppointmentResourceTypeID", 1, "ResourceID", 2, "ResourceDisplayName", "Marcus Bell, PA-C"));
-            Named<RadioButton>(task.Control, "OtherAppointmentRadioButton").Checked = true;
-            Named<TextBox>(task.Control, "SubjectText").Text = "Inventory count";
-            Named<Norvavo.Windows.Forms.TimePicker>(Ui.All<AppointmentDetailsGeneral>(task.Control).Single(), "EndTimePicker").Date = start.AddMinutes(30);
+            Field<RadioButton>(task, "_appointmentControl._generalControl.OtherAppointmentRadioButton").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._generalControl.SubjectText").Text = "Inventory count";
+            Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker").Date = start.AddMinutes(30);
             Ui.Find<Button>(task.Control, "Recurrence...").PerformClick();
-            Named<RadioButton>(task.Control, "Daily").Checked = true;
-            Named<RadioButton>(task.Control, "DailyEveryXDays").Checked = true;
-            Named<TextBox>(task.Control, "DailyNumDays").Text = "1";
-            Named<RadioButton>(task.Control, "EndAfter").Checked = true;
-            Named<TextBox>(task.Control, "Occurrences").Text = "3";
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.Daily").Checked = true;
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.DailyEveryXDays").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._recurrenceControl.DailyNumDays").Text = "1";
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.EndAfter").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._recurrenceControl.Occurrences").Text = "3";
             Ui.Validate(task.Control);
 
             Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(task.Control, "Save").PerformClick()));
