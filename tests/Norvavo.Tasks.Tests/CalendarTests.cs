@@ -19,6 +19,7 @@ using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
+using static AdminTests;
 
 /// <summary>
 /// The medical office: the calendar's jobs (appointments, time blocks, recurrences, reasons and
@@ -188,6 +189,67 @@ public class CalendarTests
         weekly["RangeType"] = AppointmentHelper.RangeEndByDate;
         weekly["RangeEndDate"] = start.AddDays(-1);
         Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
+    }
+
+    /// <summary>
+    /// A new appointment of Marcus Bell's made recurring from its Recurrence... button (daily,
+    /// every day, ending after 3) is saved with its recurrence, and the calendar's answer holds
+    /// its three occurrences.
+    /// </summary>
+    [Fact]
+    public void RecurringAppointmentIsSavedWithItsOccurrences()
+    {
+        DateTime start = new DateTime(2024, 3, 4, 14, 0, 0);
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController task = tasks.Start("Appointment Details", Parameters("Editing", false, "StartDate", start, "DefaultServiceLocationID", 1,
+                "AppointmentResourceTypeID", 1, "ResourceID", 2, "ResourceDisplayName", "Marcus Bell, PA-C"));
+            Field<RadioButton>(task, "_appointmentControl._generalControl.OtherAppointmentRadioButton").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._generalControl.SubjectText").Text = "Inventory count";
+            Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker").Date = start.AddMinutes(30);
+            Ui.Find<Button>(task.Control, "Recurrence...").PerformClick();
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.Daily").Checked = true;
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.DailyEveryXDays").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._recurrenceControl.DailyNumDays").Text = "1";
+            Field<RadioButton>(task, "_appointmentControl._recurrenceControl.EndAfter").Checked = true;
+            Field<TextBox>(task, "_appointmentControl._recurrenceControl.Occurrences").Text = "3";
+            Ui.Validate(task.Control);
+
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(task.Control, "Save").PerformClick()));
+            Assert.True(task.IsClosed);
+        }
+
+        DataTable dates = new DataTable();
+        dates.Columns.Add("StartDate", typeof(DateTime));
+        dates.Columns.Add("EndDate", typeof(DateTime));
+        dates.Rows.Add(start.Date, start.Date.AddDays(7));
+        DataTable found = BrokerFactory.GetAppointmentBroker().GetAppointmentsByDate(Session.PracticeId, 1, 2, -1, dates, false, false, false).Data.Tables["Appointment"];
+        Assert.Equal(new[] { start, start.AddDays(1), start.AddDays(2) }, found.Select("Subject = 'Inventory count'", "StartDate").Select(r => (DateTime)r["StartDate"]).ToArray());
+    }
+
+    /// <summary>
+    /// Print Encounter Forms for Monday 15 January 2024: the wizard's work, on a pool thread, makes
+    /// the day's appointment batch as the signed-in user and prints its forms (no printer is
+    /// installed here, which the program says), then shows its last step.
+    /// </summary>
+    [Fact]
+    public void EncounterFormsPrinted()
+    {
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController wizard = tasks.Start("Appointment Printing Wizard", new GeneralParameters());
+            DataRow criteria = Field<DataTable>(wizard, "_printingParameters").Rows[0];
+            criteria["StartDate"] = new DateTime(2024, 1, 15);
+            criteria["EndDate"] = new DateTime(2024, 1, 15);
+            // A provider without an encounter form is asked about: printing goes on.
+            ClaimsFixture.Answer(DialogResult.No, () =>
+            {
+                Ui.Find<Button>(wizard.Control, "Print Encounter Forms").PerformClick();
+                Ui.WaitFor(() => Ui.All<Button>(wizard.Control).Any(b => b.Text == "OK" && b.Visible));
+            });
+            Assert.True(Field<int>(wizard, "_batchID") > 0);
+            Assert.Equal(Field<int>(wizard, "_totalDocuments"), Field<int>(wizard, "_currentDocument"));
+        }
     }
 
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>

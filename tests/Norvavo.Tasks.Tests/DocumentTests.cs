@@ -87,6 +87,23 @@ public class DocumentTests
         }
     }
 
+    /// <summary>
+    /// Documents > Add Document from File... opens the upload screen, which reads the largest
+    /// file a document may hold with the new document's detail.
+    /// </summary>
+    [Fact]
+    public void AddDocumentFromFileOpensTheUploadScreen()
+    {
+        PracticeSection.Open();
+        var documents = new DocumentManagementArea(Session.PracticeId);
+        using (Tasks tasks = new Tasks(documents))
+        {
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => documents.Shortcuts.Single(s => s.Text == "Add Document from &File...").Invoke()));
+            DocumentDetailTask upload = Assert.IsType<DocumentDetailTask>(tasks.Manager.CurrentTask.Task);
+            Assert.Equal("Upload Document", upload.Title);
+        }
+    }
+
     /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>
     private static DataSet Upload(string path, out bool completed)
     {

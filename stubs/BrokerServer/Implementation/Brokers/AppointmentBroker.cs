@@ -196,6 +196,19 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// A calendar that names no resource (its first load, with no resource saved) shows its
+        /// default one, the first it lists.
+        /// </summary>
+        private static void DefaultResource(int practiceID, ref int appointmentResourceTypeID, ref int resourceID)
+        {
+            DataRow first = ResourceList(practiceID).Rows.Cast<DataRow>().FirstOrDefault();
+            if (resourceID > 0 || first == null)
+                return;
+            appointmentResourceTypeID = (int)first["AppointmentResourceTypeID"];
+            resourceID = (int)first["ResourceID"];
+        }
+
+        /// <summary>
         /// A resource's name and default encounter template (inside lock).
         /// </summary>
         private static object[] ResourceOf(object type, object id)
@@ -407,6 +420,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             AppointmentColumns(data.Tables[Appointment]);
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
+            // The screen blanks every column of the recurrence row before filling it in.
+            Store.Loose(data.Tables[Recurrence]);
             Lists(data, practiceID);
             return new CreateServiceResponse(data);
         }
@@ -467,7 +482,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The calendar of a resource (all resources for -1 or defaultAllResources) at a location
+        /// The calendar of a resource (all resources for defaultAllResources, its default one for -1) at a location
         /// (all for 0 or less) between the dates: the appointments, one per occurrence, their
         /// patients, resources and providers (with the relations the calendar follows), and when
         /// asked the lists the calendar offers (resources, service locations, statuses) and the
@@ -478,6 +493,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             DateTime from, to;
             Range(dates, out from, out to);
+            if (!defaultAllResources)
+                DefaultResource(practiceID, ref appointmentResourceTypeID, ref resourceID);
             bool one = resourceID > 0 && !defaultAllResources;
             string booked = one ? Records.In("AppointmentID", Store.Copy(Resources, Store.And(Store.Eq("AppointmentResourceTypeID", appointmentResourceTypeID), Store.Eq("ResourceID", resourceID)))
                 .Rows.Cast<DataRow>().Select(r => r["AppointmentID"])) : null;
@@ -521,6 +538,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
             Store.Editable(data);
+            Store.Loose(data.Tables[Recurrence]);
             Lists(data, practiceID);
             return Query(data);
         }
@@ -785,6 +803,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(data.Tables[TimeblockLocations], "SERVICELOCATIONS", "ServiceLocationID", "Name");
             ReasonColumns(data.Tables[TimeblockReasons]);
             Store.Editable(data);
+            // The screen blanks every column of the recurrence row before filling it in.
+            Store.Loose(data.Tables[TimeblockRecurrence]);
             data.Tables.Add(ServiceLocationBroker.LocationRows(practiceID));
             data.Tables.Add(Store.Loose(Store.Copy(Reason, Store.Eq("PracticeID", practiceID), "Name")));
             data.Tables.Add(Store.Loose(ResourceList(practiceID, Store.And(Store.Eq("AppointmentResourceTypeID", type), Store.Eq("ResourceID", resource)))));
@@ -811,7 +831,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The time block calendar of a resource between the dates (table Timeblock, one row per
+        /// The time block calendar of a resource (its default one for -1) between the dates (table Timeblock, one row per
         /// occurrence) and, when asked, the resource list.
         /// </summary>
         public QueryServiceResponse GetTimeblocksByDate(int practiceID, int appointmentResourceTypeID, int resourceID, DataTable dates, bool loadResources)
@@ -819,6 +839,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Session();
             DateTime from, to;
             Range(dates, out from, out to);
+            DefaultResource(practiceID, ref appointmentResourceTypeID, ref resourceID);
             var data = new DataSet();
             AddTimeblocks(data, practiceID, appointmentResourceTypeID, resourceID, from, to);
             if (loadResources)
@@ -1066,22 +1087,23 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID) => GetAppointmentDocumentsByBatch(documentBatchID, practiceID, null);
 
         /// <summary>
-        /// The batch's forms (DocumentBatchDetail) with the patient, times, location and provider.
+        /// The batch's forms (DocumentBatchDetail) with the patient's and the provider's name parts
+        /// (Provider...), of which the printing controller makes their names, the times and the
+        /// location.
         /// </summary>
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID, string orderByColumn)
         {
             Session();
             DataTable documents = Store.Copy(BatchDocument, Store.Eq("DocumentBatchID", documentBatchID), "StartDate, DocumentID", "DocumentBatchDetail");
             Store.Join(documents, Appointment, "AppointmentID", "PatientID", "ServiceLocationID");
-            Store.Join(documents, "PATIENT", "PatientID", "PatientLastName=LastName", "PatientFirstName=FirstName");
-            Records.Fill(documents, "PatientName", typeof(string), r => r["PatientLastName"] == DBNull.Value ? null : r["PatientLastName"] + ", " + r["PatientFirstName"]);
+            Store.Join(documents, "PATIENT", "PatientID", "Prefix", "FirstName", "MiddleName", "LastName", "Suffix");
             Store.Join(documents, "SERVICELOCATIONS", "ServiceLocationID", "ServiceLocationName=Name");
-            Records.Fill(documents, "ProviderName", typeof(string), r => Records.DoctorName(Records.Find("DOCTOR", r["DoctorID"])));
+            Store.Join(documents, "DOCTOR", "DoctorID", "ProviderPrefix=Prefix", "ProviderFirstName=FirstName", "ProviderMiddleName=MiddleName", "ProviderLastName=LastName", "ProviderSuffix=Suffix", "ProviderDegree=Degree");
             Records.Fill(documents, "AppointmentStartTime", typeof(DateTime), r => r["StartDate"]);
             Records.Fill(documents, "AppointmentEndTime", typeof(DateTime), r => r["EndDate"]);
             Records.Fill(documents, "DocumentParameters", typeof(string), r => r["StartDate"] == DBNull.Value ? null
                 : "<parameters StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
-            string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "PatientName, StartDate" : "StartDate, PatientName";
+            string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "LastName, FirstName, StartDate" : "StartDate, LastName, FirstName";
             DataTable answer = documents.Clone();
             foreach (DataRow row in documents.Select(null, sort))
                 answer.ImportRow(row);
