@@ -1,6 +1,10 @@
 // Stand-in for the DevExpress grid's repository editors in cells: the DataGridView column a grid
 // column's repository item asks for (a drop-down list for a lookup, a check box, else a text box).
+using System;
+using System.Collections;
+using System.ComponentModel;
 using System.Windows.Forms;
+using DevExpress.Data.Utils;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 
@@ -14,6 +18,7 @@ namespace DevExpress.XtraGrid.Repository
             if (lookup != null && lookup.DataSource != null)
             {
                 DataGridViewComboBoxColumn comboColumn = new DataGridViewComboBoxColumn();
+                comboColumn.CellTemplate = new LookupCell();
                 comboColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
                 comboColumn.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
                 comboColumn.ValueMember = lookup.ValueMember;
@@ -35,6 +40,28 @@ namespace DevExpress.XtraGrid.Repository
             cell.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
             cell.ValueMember = lookup.ValueMember;
             cell.DataSource = lookup.DataSource;
+        }
+    }
+
+    /// <summary>
+    /// A lookup's cell: its editor shows the items' display texts, and the text picked or typed
+    /// posts the value of the item shown with it (Mono's combo box cell converts the text itself).
+    /// </summary>
+    internal class LookupCell : DataGridViewComboBoxCell
+    {
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            IList items = ListHelper.GetList(DataSource);
+            if (items != null && formattedValue != null)
+            {
+                foreach (object item in items)
+                {
+                    if (Convert.ToString(ListHelper.GetValue(item, DisplayMember)) == formattedValue.ToString())
+                        return ListHelper.GetValue(item, ValueMember);
+                }
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
     }
 }
