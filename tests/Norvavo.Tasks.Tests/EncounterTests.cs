@@ -15,10 +15,9 @@ using Xunit;
 /// <summary>
 /// The encounter screen (the encounters area's "Encounter Detail" task), started in the seeded
 /// practice as the program opens it (PracticeSection) with the parameters its callers pass: a new
-/// encounter from a patient's screen, a stored one from the encounter browser. Charges are typed
-/// into the charge grid (procedure code, then an ICD-10 diagnosis pointer), as the grid's code
-/// lookups write them. Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the
-/// claim tests').
+/// encounter from a patient's screen, a stored one from the encounter browser. Charges are entered
+/// in the charge grid (the procedure picked from its cell's list, then an ICD-10 diagnosis
+/// pointer). Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the claim tests').
 /// </summary>
 public class EncounterTests
 {
@@ -56,16 +55,23 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// Types a charge line into the grid's new row: the procedure, then (unless null) the first
-    /// diagnosis pointer of the ICD-10 screen.
+    /// Adds a charge line in the grid's new row as its user does: the procedure picked from the
+    /// list of its cell's editor and the cell left for the first diagnosis pointer of the ICD-10
+    /// screen, once the line shows its fee; that pointer then typed (unless null).
     /// </summary>
     private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
     {
         GridView grid = ChargeGrid(task);
+        DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
         grid.AddNewRow();
-        Type(grid, "ProcedureCodeDictionaryID", procedureId);
+        grid.FocusedColumn = grid.Columns["ProcedureCodeDictionaryID"];
+        cells.BeginEdit(true);
+        ((ComboBox)cells.EditingControl).SelectedValue = procedureId;
+        grid.FocusedColumn = grid.Columns["EncounterDiagnosisID5"];
+        Ui.WaitFor(() => grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") is decimal
+            && (decimal)grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") > 0);
         if (icd10DiagnosisId != null)
-            Type(grid, "EncounterDiagnosisID5", icd10DiagnosisId.Value);
+            grid.SetFocusedValue(icd10DiagnosisId.Value);
         grid.UpdateCurrentRow();
     }
 

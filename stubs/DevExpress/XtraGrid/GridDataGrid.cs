@@ -21,6 +21,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         private bool _hasValidatedValue;
         private object _validatedValue;
         private bool _userStartedNewRow;
+        private bool _editorPosted;
+        private object _postedValue;
 
         public GridDataGrid(GridControl owner)
         {
@@ -86,6 +88,16 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
             if (view.FocusedColumn == null || !view.FocusedColumn.Visible)
                 view.SetFocusedColumn(Columns.Count > 0 ? (GridColumn)Columns[0].Tag : null, false);
             ShowFocus();
+        }
+
+        /// <summary>
+        /// Commits the open editor's value to its cell, unless that value is posted already (its
+        /// commit may still be under way): an editor's value is posted once.
+        /// </summary>
+        public void PostEditor()
+        {
+            if (IsCurrentCellInEditMode && !(_editorPosted && Equals(CurrentCell.EditedFormattedValue, _postedValue)))
+                CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         public int RowHandleAt(int rowIndex)
@@ -170,6 +182,7 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                     ColumnEditorFactory.ApplyLookup(comboCell, lookup);
             }
             base.OnCellBeginEdit(e);
+            _editorPosted = false;
             if (!e.Cancel && e.RowIndex >= 0 && e.RowIndex < Rows.Count && Rows[e.RowIndex].IsNewRow)
                 _userStartedNewRow = true;
         }
@@ -236,6 +249,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                 return;
             }
             Rows[e.RowIndex].ErrorText = string.Empty;
+            _editorPosted = true;
+            _postedValue = cell.EditedFormattedValue;
             if (!Equals(args.Value, value))
             {
                 _validatedValue = args.Value;

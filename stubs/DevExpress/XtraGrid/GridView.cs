@@ -457,7 +457,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void PostEditor()
         {
             if (IsEditing)
-                GridControl.Grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                GridControl.Grid.PostEditor();
         }
 
         public void CloseEditor()
