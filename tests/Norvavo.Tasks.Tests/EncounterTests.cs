@@ -106,8 +106,9 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// A new encounter with a charge (99213, its fee from the case's contract) pointing at a
-    /// diagnosis (I10) is saved as a draft; the screen then opens the next new encounter.
+    /// A new encounter with a charge (99213, shown by its code, its fee from the case's contract)
+    /// pointing at a diagnosis (I10) is saved as a draft; the screen then opens the next new
+    /// encounter.
     /// </summary>
     [Fact]
     public void AddEncounterWithChargeAndDiagnosis()
@@ -115,6 +116,8 @@ public class EncounterTests
         EncounterDetailTaskController task = NewEncounter(1);
         Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
         AddCharge(task, 1, 1);
+        GridView grid = ChargeGrid(task);
+        Assert.StartsWith("99213", (string)Ui.All<DataGridView>(grid.GridControl).Single().Rows[0].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex].FormattedValue);
         Assert.Empty(Press(task, "Save"));
         Assert.True(task.IsClosed, Screen(task).ErrorMessage);
         Assert.Equal("New Encounter", PracticeSection.Open().CurrentTask.Task.Title);

@@ -44,24 +44,42 @@ namespace DevExpress.XtraGrid.Repository
     }
 
     /// <summary>
-    /// A lookup's cell: its editor shows the items' display texts, and the text picked or typed
-    /// posts the value of the item shown with it (Mono's combo box cell converts the text itself).
+    /// A lookup's cell: it shows the text of the item its value names, and the text picked or
+    /// typed in its editor posts that item's value (Mono's combo box cell shows and parses the
+    /// value itself).
     /// </summary>
     internal class LookupCell : DataGridViewComboBoxCell
     {
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+            TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            object text = ItemMember(ValueMember, value, DisplayMember);
+            return text != null ? Convert.ToString(text)
+                : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+        }
+
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
             TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
+            return ItemMember(DisplayMember, formattedValue, ValueMember)
+                ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        /// <summary>
+        /// The wanted member of the first item whose known member shows as the known value does,
+        /// or null when no item does.
+        /// </summary>
+        private object ItemMember(string knownMember, object known, string wantedMember)
+        {
             IList items = ListHelper.GetList(DataSource);
-            if (items != null && formattedValue != null)
+            if (items == null || known == null || known == DBNull.Value)
+                return null;
+            foreach (object item in items)
             {
-                foreach (object item in items)
-                {
-                    if (Convert.ToString(ListHelper.GetValue(item, DisplayMember)) == formattedValue.ToString())
-                        return ListHelper.GetValue(item, ValueMember);
-                }
+                if (Convert.ToString(ListHelper.GetValue(item, knownMember)) == Convert.ToString(known))
+                    return ListHelper.GetValue(item, wantedMember);
             }
-            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            return null;
         }
     }
 }
