@@ -55,16 +55,16 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// Adds a charge line in the grid's new row as its user does: the procedure picked from the
-    /// list of its cell's editor and the cell left for the first diagnosis pointer of the ICD-10
-    /// screen, once the line shows its fee; that pointer then typed (unless null).
+    /// Adds a charge line in the grid's new-row line as its user does: the procedure cell entered,
+    /// the procedure picked from the list of its editor and the cell left for the first diagnosis
+    /// pointer of the ICD-10 screen, once the line shows its fee; that pointer then typed (unless
+    /// null).
     /// </summary>
     private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
     {
         GridView grid = ChargeGrid(task);
         DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
-        grid.AddNewRow();
-        grid.FocusedColumn = grid.Columns["ProcedureCodeDictionaryID"];
+        cells.CurrentCell = cells.Rows[cells.NewRowIndex].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
         cells.BeginEdit(true);
         ((ComboBox)cells.EditingControl).SelectedValue = procedureId;
         grid.FocusedColumn = grid.Columns["EncounterDiagnosisID5"];

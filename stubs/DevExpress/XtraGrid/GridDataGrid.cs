@@ -281,18 +281,21 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         }
 
         /// <summary>
-        /// Mono's grid also reports a row that code adds to the bound list while the new-row line
-        /// is current as added by the user, and its bookkeeping for that throws; such a row is only
-        /// focused here, as a row the user started is.
+        /// Mono's grid reports the new-row line as added by the user once it is current, and also a
+        /// row that code adds to the bound list while that line is current, where its bookkeeping
+        /// throws: the source gets a row (base) when the user started the line or no row is being
+        /// added yet. The row being added is focused, the current cell on it (Mono leaves it on the
+        /// new-row line, which now follows that row).
         /// </summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
-            if (_userStartedNewRow)
+            if (_userStartedNewRow || (View != null && View.GetRow(GridControl.NewItemRowHandle) == null))
                 base.OnUserAddedRow(e);
             _userStartedNewRow = false;
             if (View == null || View.GetRow(GridControl.NewItemRowHandle) == null)
                 return;
             View.SetFocusedRow(GridControl.NewItemRowHandle, false);
+            ShowFocus();
             View.OnInitNewRow(GridControl.NewItemRowHandle);
         }
 
