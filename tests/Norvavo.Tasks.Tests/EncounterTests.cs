@@ -55,21 +55,21 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// Adds a charge line in the grid's new-row line as its user does: the procedure cell entered,
-    /// the procedure picked from the list of its editor and the cell left for the first diagnosis
-    /// pointer of the ICD-10 screen, once the line shows its fee; that pointer then typed (unless
-    /// null).
+    /// Adds a charge line as the grid's user does, in the line below the last charge: its procedure
+    /// cell entered, the procedure picked from the list of its editor and the cell left for the
+    /// first diagnosis pointer of the ICD-10 screen, once the line shows its fee (and the grid a
+    /// line per charge, then the new-row line); that pointer then typed (unless null).
     /// </summary>
     private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
     {
         GridView grid = ChargeGrid(task);
         DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
-        cells.CurrentCell = cells.Rows[cells.NewRowIndex].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
+        cells.CurrentCell = cells.Rows[grid.DataRowCount].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
         cells.BeginEdit(true);
         ((ComboBox)cells.EditingControl).SelectedValue = procedureId;
         grid.FocusedColumn = grid.Columns["EncounterDiagnosisID5"];
         Ui.WaitFor(() => grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") is decimal
-            && (decimal)grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") > 0);
+            && (decimal)grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") > 0 && cells.Rows.Count == grid.DataRowCount + 1);
         if (icd10DiagnosisId != null)
             grid.SetFocusedValue(icd10DiagnosisId.Value);
         grid.UpdateCurrentRow();
@@ -106,9 +106,9 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// A new encounter with a charge (99213, shown by its code, its fee from the case's contract)
-    /// pointing at a diagnosis (I10) is saved as a draft; the screen then opens the next new
-    /// encounter.
+    /// A new encounter with two charges (99213 and 85025, shown by their codes, their fees from the
+    /// case's contract) pointing at a diagnosis (I10) is saved as a draft; the screen then opens
+    /// the next new encounter.
     /// </summary>
     [Fact]
     public void AddEncounterWithChargeAndDiagnosis()
@@ -116,6 +116,7 @@ public class EncounterTests
         EncounterDetailTaskController task = NewEncounter(1);
         Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
         AddCharge(task, 1, 1);
+        AddCharge(task, 4, 1);
         GridView grid = ChargeGrid(task);
         Assert.StartsWith("99213", (string)Ui.All<DataGridView>(grid.GridControl).Single().Rows[0].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex].FormattedValue);
         Assert.Empty(Press(task, "Save"));
@@ -124,10 +125,10 @@ public class EncounterTests
 
         DataRow stored = StoredEncounters(1).Single(e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today);
         Assert.Equal("Draft", stored["Status"]);
-        DataRow line = Assert.Single(StoredDetail((int)stored["EncounterID"]).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>());
-        Assert.Equal(1, line["ProcedureCodeDictionaryID"]);
-        Assert.Equal(1, line["EncounterDiagnosisID5"]);
-        Assert.Equal(110.00m, line["ServiceChargeAmount"]);
+        DataRow[] lines = StoredDetail((int)stored["EncounterID"]).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>().OrderBy(l => l["EncounterProcedureID"]).ToArray();
+        Assert.Equal(new[] { 1, 4 }, lines.Select(l => (int)l["ProcedureCodeDictionaryID"]));
+        Assert.Equal(new[] { 110.00m, 28.00m }, lines.Select(l => (decimal)l["ServiceChargeAmount"]));
+        Assert.All(lines, l => Assert.Equal(1, l["EncounterDiagnosisID5"]));
     }
 
     /// <summary>

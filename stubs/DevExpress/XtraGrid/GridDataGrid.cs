@@ -100,6 +100,29 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                 CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
+        /// <summary>
+        /// Reads the lines again from the source once the edit under way is over, keeping the focused
+        /// cell: a row being added that the source commits is reported added again, and Mono's grid
+        /// then shows a second line for it, bound to nothing.
+        /// </summary>
+        public void ReadRowsLater()
+        {
+            if (!IsHandleCreated)
+                return;
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                if (IsDisposed || View == null || DataSource == null)
+                    return;
+                int row = View.FocusedRowHandle;
+                GridColumn column = View.FocusedColumn;
+                DataSource = null;
+                Bind();
+                View.SetFocusedRow(row, false);
+                View.SetFocusedColumn(column, false);
+                ShowFocus();
+            }));
+        }
+
         public int RowHandleAt(int rowIndex)
         {
             if (rowIndex < 0 || View == null)

@@ -524,7 +524,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (editable != null)
                 editable.EndEdit();
             if (wasNew)
+            {
                 SetFocusedRow(DataRowCount - 1, true);
+                GridControl.Grid.ReadRowsLater();
+            }
             if (RowUpdated != null)
                 RowUpdated(this, new RowObjectEventArgs(wasNew ? _focusedRowHandle : handle, row));
             RefreshData();
