@@ -15,10 +15,9 @@ using Xunit;
 /// <summary>
 /// The encounter screen (the encounters area's "Encounter Detail" task), started in the seeded
 /// practice as the program opens it (PracticeSection) with the parameters its callers pass: a new
-/// encounter from a patient's screen, a stored one from the encounter browser. Charges are typed
-/// into the charge grid (procedure code, then an ICD-10 diagnosis pointer), as the grid's code
-/// lookups write them. Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the
-/// claim tests').
+/// encounter from a patient's screen, a stored one from the encounter browser. Charges are entered
+/// in the charge grid (the procedure picked from its cell's list, then an ICD-10 diagnosis
+/// pointer). Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the claim tests').
 /// </summary>
 public class EncounterTests
 {
@@ -56,16 +55,23 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// Types a charge line into the grid's new row: the procedure, then (unless null) the first
-    /// diagnosis pointer of the ICD-10 screen.
+    /// Adds a charge line as the grid's user does, in the line below the last charge: its procedure
+    /// cell entered, the procedure picked from the list of its editor and the cell left for the
+    /// first diagnosis pointer of the ICD-10 screen, once the line shows its fee (and the grid a
+    /// line per charge, then the new-row line); that pointer then typed (unless null).
     /// </summary>
     private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
     {
         GridView grid = ChargeGrid(task);
-        grid.AddNewRow();
-        Type(grid, "ProcedureCodeDictionaryID", procedureId);
+        DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
+        cells.CurrentCell = cells.Rows[grid.DataRowCount].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
+        cells.BeginEdit(true);
+        ((ComboBox)cells.EditingControl).SelectedValue = procedureId;
+        grid.FocusedColumn = grid.Columns["EncounterDiagnosisID5"];
+        Ui.WaitFor(() => grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") is decimal
+            && (decimal)grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") > 0 && cells.Rows.Count == grid.DataRowCount + 1);
         if (icd10DiagnosisId != null)
-            Type(grid, "EncounterDiagnosisID5", icd10DiagnosisId.Value);
+            grid.SetFocusedValue(icd10DiagnosisId.Value);
         grid.UpdateCurrentRow();
     }
 
@@ -100,8 +106,9 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// A new encounter with a charge (99213, its fee from the case's contract) pointing at a
-    /// diagnosis (I10) is saved as a draft; the screen then opens the next new encounter.
+    /// A new encounter with two charges (99213 and 85025, shown by their codes, their fees from the
+    /// case's contract) pointing at a diagnosis (I10) is saved as a draft; the screen then opens
+    /// the next new encounter.
     /// </summary>
     [Fact]
     public void AddEncounterWithChargeAndDiagnosis()
@@ -109,16 +116,19 @@ public class EncounterTests
         EncounterDetailTaskController task = NewEncounter(1);
         Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
         AddCharge(task, 1, 1);
+        AddCharge(task, 4, 1);
+        GridView grid = ChargeGrid(task);
+        Assert.StartsWith("99213", (string)Ui.All<DataGridView>(grid.GridControl).Single().Rows[0].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex].FormattedValue);
         Assert.Empty(Press(task, "Save"));
         Assert.True(task.IsClosed, Screen(task).ErrorMessage);
         Assert.Equal("New Encounter", PracticeSection.Open().CurrentTask.Task.Title);
 
         DataRow stored = StoredEncounters(1).Single(e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today);
         Assert.Equal("Draft", stored["Status"]);
-        DataRow line = Assert.Single(StoredDetail((int)stored["EncounterID"]).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>());
-        Assert.Equal(1, line["ProcedureCodeDictionaryID"]);
-        Assert.Equal(1, line["EncounterDiagnosisID5"]);
-        Assert.Equal(110.00m, line["ServiceChargeAmount"]);
+        DataRow[] lines = StoredDetail((int)stored["EncounterID"]).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>().OrderBy(l => l["EncounterProcedureID"]).ToArray();
+        Assert.Equal(new[] { 1, 4 }, lines.Select(l => (int)l["ProcedureCodeDictionaryID"]));
+        Assert.Equal(new[] { 110.00m, 28.00m }, lines.Select(l => (decimal)l["ServiceChargeAmount"]));
+        Assert.All(lines, l => Assert.Equal(1, l["EncounterDiagnosisID5"]));
     }
 
     /// <summary>

@@ -1,6 +1,10 @@
 // Stand-in for the DevExpress grid's repository editors in cells: the DataGridView column a grid
 // column's repository item asks for (a drop-down list for a lookup, a check box, else a text box).
+using System;
+using System.Collections;
+using System.ComponentModel;
 using System.Windows.Forms;
+using DevExpress.Data.Utils;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 
@@ -14,6 +18,7 @@ namespace DevExpress.XtraGrid.Repository
             if (lookup != null && lookup.DataSource != null)
             {
                 DataGridViewComboBoxColumn comboColumn = new DataGridViewComboBoxColumn();
+                comboColumn.CellTemplate = new LookupCell();
                 comboColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
                 comboColumn.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
                 comboColumn.ValueMember = lookup.ValueMember;
@@ -35,6 +40,46 @@ namespace DevExpress.XtraGrid.Repository
             cell.DisplayMember = string.IsNullOrEmpty(lookup.DisplayMember) ? lookup.ValueMember : lookup.DisplayMember;
             cell.ValueMember = lookup.ValueMember;
             cell.DataSource = lookup.DataSource;
+        }
+    }
+
+    /// <summary>
+    /// A lookup's cell: it shows the text of the item its value names, and the text picked or
+    /// typed in its editor posts that item's value (Mono's combo box cell shows and parses the
+    /// value itself).
+    /// </summary>
+    internal class LookupCell : DataGridViewComboBoxCell
+    {
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+            TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            object text = ItemMember(ValueMember, value, DisplayMember);
+            return text != null ? Convert.ToString(text)
+                : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            return ItemMember(DisplayMember, formattedValue, ValueMember)
+                ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        /// <summary>
+        /// The wanted member of the first item whose known member shows as the known value does,
+        /// or null when no item does.
+        /// </summary>
+        private object ItemMember(string knownMember, object known, string wantedMember)
+        {
+            IList items = ListHelper.GetList(DataSource);
+            if (items == null || known == null || known == DBNull.Value)
+                return null;
+            foreach (object item in items)
+            {
+                if (Convert.ToString(ListHelper.GetValue(item, knownMember)) == Convert.ToString(known))
+                    return ListHelper.GetValue(item, wantedMember);
+            }
+            return null;
         }
     }
 }

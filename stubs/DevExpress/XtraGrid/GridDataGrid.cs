@@ -21,6 +21,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         private bool _hasValidatedValue;
         private object _validatedValue;
         private bool _userStartedNewRow;
+        private bool _editorPosted;
+        private object _postedValue;
 
         public GridDataGrid(GridControl owner)
         {
@@ -86,6 +88,39 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
             if (view.FocusedColumn == null || !view.FocusedColumn.Visible)
                 view.SetFocusedColumn(Columns.Count > 0 ? (GridColumn)Columns[0].Tag : null, false);
             ShowFocus();
+        }
+
+        /// <summary>
+        /// Commits the open editor's value to its cell, unless that value is posted already (its
+        /// commit may still be under way): an editor's value is posted once.
+        /// </summary>
+        public void PostEditor()
+        {
+            if (IsCurrentCellInEditMode && !(_editorPosted && Equals(CurrentCell.EditedFormattedValue, _postedValue)))
+                CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
+        /// <summary>
+        /// Reads the lines again from the source once the edit under way is over, keeping the focused
+        /// cell: a row being added that the source commits is reported added again, and Mono's grid
+        /// then shows a second line for it, bound to nothing.
+        /// </summary>
+        public void ReadRowsLater()
+        {
+            if (!IsHandleCreated)
+                return;
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                if (IsDisposed || View == null || DataSource == null)
+                    return;
+                int row = View.FocusedRowHandle;
+                GridColumn column = View.FocusedColumn;
+                DataSource = null;
+                Bind();
+                View.SetFocusedRow(row, false);
+                View.SetFocusedColumn(column, false);
+                ShowFocus();
+            }));
         }
 
         public int RowHandleAt(int rowIndex)
@@ -170,6 +205,7 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                     ColumnEditorFactory.ApplyLookup(comboCell, lookup);
             }
             base.OnCellBeginEdit(e);
+            _editorPosted = false;
             if (!e.Cancel && e.RowIndex >= 0 && e.RowIndex < Rows.Count && Rows[e.RowIndex].IsNewRow)
                 _userStartedNewRow = true;
         }
@@ -236,6 +272,8 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
                 return;
             }
             Rows[e.RowIndex].ErrorText = string.Empty;
+            _editorPosted = true;
+            _postedValue = cell.EditedFormattedValue;
             if (!Equals(args.Value, value))
             {
                 _validatedValue = args.Value;
@@ -266,18 +304,21 @@ namespace DevExpress.XtraGrid.Views.Grid.Handler
         }
 
         /// <summary>
-        /// Mono's grid also reports a row that code adds to the bound list while the new-row line
-        /// is current as added by the user, and its bookkeeping for that throws; such a row is only
-        /// focused here, as a row the user started is.
+        /// Mono's grid reports the new-row line as added by the user once it is current, and also a
+        /// row that code adds to the bound list while that line is current, where its bookkeeping
+        /// throws: the source gets a row (base) when the user started the line or no row is being
+        /// added yet. The row being added is focused, the current cell on it (Mono leaves it on the
+        /// new-row line, which now follows that row).
         /// </summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
-            if (_userStartedNewRow)
+            if (_userStartedNewRow || (View != null && View.GetRow(GridControl.NewItemRowHandle) == null))
                 base.OnUserAddedRow(e);
             _userStartedNewRow = false;
             if (View == null || View.GetRow(GridControl.NewItemRowHandle) == null)
                 return;
             View.SetFocusedRow(GridControl.NewItemRowHandle, false);
+            ShowFocus();
             View.OnInitNewRow(GridControl.NewItemRowHandle);
         }
 
