@@ -1,8 +1,15 @@
 using System;
 using System.Data;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -145,6 +152,72 @@ public class PaymentTests : IDisposable
         Assert.Equal(40m, stored["PaymentAmount"]);
         Assert.Equal("C", stored["PaymentMethodCode"]);
         Assert.Equal(DateTime.Today, ((DateTime)stored["PostingDate"]).Date);
+    }
+
+    /// <summary>
+    /// The payment broker as the README starts the stand-in: a process of its own in the shell's
+    /// locale (C.UTF-8, the invariant culture) builds each answer, which reaches the program as
+    /// remoting carries it (serialized there, read back here in the program's locale).
+    /// </summary>
+    private sealed class HostProcess : RealProxy
+    {
+        private readonly PaymentBroker _broker = new PaymentBroker();
+
+        public HostProcess() : base(typeof(IPaymentBroker))
+        {
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            CultureInfo program = Thread.CurrentThread.CurrentCulture;
+            var answer = new MemoryStream();
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                new BinaryFormatter().Serialize(answer, call.MethodBase.Invoke(_broker, call.Args));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = program;
+            }
+            answer.Position = 0;
+            return new ReturnMessage(new BinaryFormatter().Deserialize(answer), null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    private sealed class HostBrokerFactory : LocalBrokerFactory
+    {
+        public override IPaymentBroker GetPaymentBroker()
+        {
+            return (IPaymentBroker)new HostProcess().GetTransparentProxy();
+        }
+    }
+
+    /// <summary>
+    /// Receive Payment with the stand-in in the shell's locale and the program in en-US, as the
+    /// README starts them: the new payment's screen opens with no error shown.
+    /// </summary>
+    [Fact]
+    public void ReceivePaymentFromHostInOtherLocale()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        BrokerFactory.SetInstance(new HostBrokerFactory());
+        try
+        {
+            WithTasks(tasks =>
+            {
+                GenericTaskController payment = null;
+                Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => payment = ReceivePayment(tasks)));
+                Assert.Equal("New Payment", payment.Title);
+            });
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     /// <summary>

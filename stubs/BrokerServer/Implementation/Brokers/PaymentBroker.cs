@@ -153,6 +153,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable options = data.Tables["CLAIMASSIGNMENTOPTIONS"];
             DataTable payers = options.DefaultView.ToTable("PAYERS", false, "ClaimID", "InsurancePolicyID", "InsuranceCompanyPlanID", "DisplayPrecedence", "PlanName", "InsuranceCompanyName");
             payers.Columns["DisplayPrecedence"].ColumnName = "Precedence";
+            // As SERVICELINES: the reader's locale, not this process's.
+            payers.Locale = null;
             foreach (DataRow patient in payers.Select("InsurancePolicyID IS NULL"))
                 payers.Rows.Remove(patient);
             // For the EOB screen's payer list: the company's default adjustment, and what the
@@ -266,6 +268,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static DataTable ServiceLines(DataTable claims, int paymentID)
         {
             DataTable lines = Flags(claims.DefaultView.ToTable("SERVICELINES", false, "ClaimID", "PatientID", "EncounterID", "DateOfService", "Receipts", "Balance", "AssignedInsurancePolicyID", "InsuranceCompanyPlanID"));
+            // ToTable gives its copy this process's locale as its own, which the answer carries to
+            // the client; like the other tables it takes the reader's (a relation needs one locale).
+            lines.Locale = null;
             lines.Columns.Add("ProcedureID", typeof(int));
             lines.Columns.Add("ProcedureCode", typeof(string));
             lines.Columns.Add("ProcedureModifier", typeof(string));
