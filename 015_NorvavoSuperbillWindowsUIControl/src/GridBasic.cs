@@ -9,8 +9,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 {
     /// <summary>
     /// Grid whose columns come from a columns element, one column child per grid column:
-    /// field (the bound member), title (header, the field when missing), width, format, and type
-    /// ("checkbox" for a tick box, "link" for clickable text, otherwise plain text). Ticking a box
+    /// field (the bound member), title (header, the field when missing), width, format, type
+    /// ("checkbox" for a tick box, "link" for clickable text, otherwise plain text) and readonly
+    /// ("true": the column takes no input, where the grid itself does). Ticking a box
     /// raises ColumnValueChanged; clicking link text raises LinkClicked; double-clicking a row
     /// raises DoubleClick with the cell (DoubleClickCellEventArgs).
     /// </summary>
@@ -161,8 +162,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 column.DataPropertyName = data.Field;
                 column.HeaderText = data.Title;
                 column.SortMode = DataGridViewColumnSortMode.NotSortable;
-                // Only tick boxes take input; other cells show the data.
-                column.ReadOnly = data.Type != "checkbox" || data.ReadOnly;
+                column.ReadOnly = data.ReadOnly;
                 if (data.Width > 0)
                     column.Width = data.Width;
                 else
@@ -288,6 +288,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 _type = element.GetAttribute("type");
                 _format = element.GetAttribute("format");
                 int.TryParse(element.GetAttribute("width"), out _width);
+                _readOnly = element.GetAttribute("readonly") == "true";
             }
 
             public string Field { get { return _field; } }
@@ -314,7 +315,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 set { _valueMember = value; _owner.BuildColumns(); }
             }
 
-            /// <summary>Keeps even a tick box column from taking input.</summary>
+            /// <summary>Keeps the column from taking input: the definition's readonly, or set here.</summary>
             public bool ReadOnly
             {
                 get { return _readOnly; }

@@ -262,8 +262,9 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
-    /// A refund opened from a payment (Refunds..., Refund Unapplied Amount...): the payment's
-    /// unapplied amount is refunded to the patient and stored.
+    /// A refund opened from a payment (Refunds..., Refund Unapplied Amount...): $25.00 of the
+    /// payment's $40.00 unapplied amount is typed into the Refund Amount cell, and the refund to
+    /// the patient is stored with it.
     /// </summary>
     [Fact]
     public void IssueRefundFromPayment()
@@ -273,12 +274,17 @@ public class PaymentTests : IDisposable
         {
             GenericTaskController refund = RefundUnapplied(tasks, "CK-REF-1", out paymentId);
             Assert.IsType<RefundDetailTask>(refund);
+            DataGridView payments = Ui.All<DataGridView>(Named<Control>(refund.Control, "PaymentsGrid")).Single();
+            payments.CurrentCell = payments.Rows[0].Cells["RefundAmount"];
+            Assert.True(payments.BeginEdit(true), "the Refund Amount cell takes no typing");
+            payments.EditingControl.Text = "25.00";
+            Assert.True(payments.EndEdit());
             Pick(Named<ComboBox>(refund.Control, "RefundStatus"), "Issued");
             Assert.Empty(Save(refund, DialogResult.OK));
             Assert.True(refund.IsClosed);
         });
         DataRow refunded = Store.Copy("REFUNDPAYMENTS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
-        Assert.Equal(40m, refunded["RefundAmount"]);
+        Assert.Equal(25m, refunded["RefundAmount"]);
         DataRow stored = Store.Copy("REFUND", Store.Eq("RefundID", refunded["RefundID"])).Rows[0];
         Assert.Equal("P", stored["RecipientTypeCode"]);
         Assert.Equal(1, stored["PatientRecipientID"]);
