@@ -292,6 +292,31 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// Issue Refund, and Add... before its issue date is ticked: the payment picked in the
+    /// payment selector (the insurance check, payment 1) is added to the refund, drawn on today.
+    /// </summary>
+    [Fact]
+    public void NewRefundAddsPaymentFromSelector()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("RefundID", -1, true);
+            parameters.Add("Editing", false);
+            GenericTaskController refund = tasks.Start("Refund Detail", parameters);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Named<Button>(refund.Control, "AddPaymentButton").PerformClick()));
+            GenericTaskController selector = tasks.Manager.CurrentTask.Task;
+            PagingGrid grid = Ui.All<PagingGrid>(selector.Control).Single();
+            int index = Tasks.Rows(selector).ToList().FindIndex(r => (int)r["PaymentID"] == 1);
+            grid.SelectedIndex = index;
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<Button>(selector.Control, "OK").PerformClick()));
+            DataRow added = ((DataView)Ui.All<GroupingGridWithID>(refund.Control).Single().DataSource).Table.Rows.Cast<DataRow>().Single();
+            Assert.Equal(1, added["PaymentID"]);
+            Assert.Equal(DateTime.Today, ((DateTime)added["PostingDate"]).Date);
+        });
+    }
+
+    /// <summary>
     /// A refund larger than the payment's unapplied amount is refused: the screen says so and
     /// puts the unapplied amount back.
     /// </summary>

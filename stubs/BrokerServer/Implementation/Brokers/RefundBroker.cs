@@ -67,6 +67,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             Session();
             DataSet blank = Store.Blank(Refund);
+            // A new refund is issued today unless the screen says otherwise, as a new payment.
+            blank.Tables[Refund].Columns["PostingDate"].DefaultValue = DateTime.Today;
             blank.Tables.Add(PaymentBroker.WithPayment(Store.Copy(RefundPayments, "false")));
             return new CreateServiceResponse(blank);
         }
