@@ -211,6 +211,30 @@ public class ClaimTests
     }
 
     /// <summary>
+    /// Claims (837) Export... for all insurance companies (as the screen opens) from the start
+    /// of 2024: the billed claims (1 and 2 of the seed, at least) are exported one by one; the
+    /// file is not saved (Cancel).
+    /// </summary>
+    [Fact]
+    public void ExportClaimsOfAllCompanies()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController export = tasks.Start("Bulk 837 Export");
+            Assert.Contains(Ui.All<Control>(export.Control), c => c.Text == "All Insurance Companies");
+            Ui.All<Norvavo.Windows.Forms.DatePicker>(export.Control).First().Value = new DateTime(2024, 1, 1);
+            ClaimsFixture.Answer(DialogResult.Cancel, () =>
+            {
+                Ui.Find<Button>(export.Control, "&Export").PerformClick();
+                Ui.WaitFor(() => export.IsClosed);
+            });
+            Label progress = Ui.All<Label>(export.Control).Single(l => l.Text.EndsWith(" claims"));
+            System.Text.RegularExpressions.Match done = System.Text.RegularExpressions.Regex.Match(progress.Text, @"^(\d+) of \1 claims$");
+            Assert.True(done.Success && int.Parse(done.Groups[1].Value) >= 2, progress.Text);
+        }
+    }
+
+    /// <summary>
     /// A claim the clearinghouse rejected offers "Fix Rejection": the rejection's text
     /// is read for codes the support pages know (A3 here), and the popup shows it with its help.
     /// </summary>

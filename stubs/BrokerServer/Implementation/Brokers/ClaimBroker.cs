@@ -507,19 +507,20 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The claims served in the date range (either end open) billed to the insurance company
-        /// (any for null), of the practice (any for null), with their latest bill.
+        /// (any for -1, as the 837 export asks for all, or null), of the practice (any for null),
+        /// with their latest bill; a claim not billed yet has no 837 to export and is left out.
         /// </summary>
         public GenericResponse<List<ClaimSummary>> GetClaimsInDateRangeForInsurance(DateTime? startDate, DateTime? endDate, int? insuranceCompanyId, int? practiceId = null)
         {
             Session();
             return Claims(practiceId == null ? null : Store.Eq("PracticeID", practiceId.Value)).Select()
                 .Where(c => c["DateOfService"] != DBNull.Value && (startDate == null || (DateTime)c["DateOfService"] >= startDate.Value.Date) && (endDate == null || (DateTime)c["DateOfService"] <= endDate.Value.Date))
-                .Where(c => insuranceCompanyId == null || insuranceCompanyId.Value.Equals(c["InsuranceCompanyID"]))
+                .Where(c => insuranceCompanyId == null || insuranceCompanyId == -1 || insuranceCompanyId.Value.Equals(c["InsuranceCompanyID"]))
                 .Select(c => new ClaimSummary
                 {
                     ClaimId = (int)c["ClaimID"], PracticeId = (int)c["PracticeID"], PatientId = c["PatientID"] as int?, EncounterProcedureId = c["EncounterProcedureID"] as int?,
                     BillId = Store.Copy(Transactions, Store.And(Store.Eq("ClaimID", c["ClaimID"]), "BillID IS NOT NULL"), "ClaimTransactionID DESC").Rows.Cast<DataRow>().Select(t => (int)t["BillID"]).FirstOrDefault(),
-                }).ToList();
+                }).Where(c => c.BillId != 0).ToList();
         }
 
         public GenericResponse<List<ClaimSummary>> GetClaimsInDateRangeForInsurance(DateTime? startDate, DateTime? endDate, int? insuranceCompanyId) => GetClaimsInDateRangeForInsurance(startDate, endDate, insuranceCompanyId, null);
