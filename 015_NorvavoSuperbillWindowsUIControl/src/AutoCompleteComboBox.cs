@@ -8,6 +8,18 @@ namespace Norvavo.Superbill.Windows.UI.Controls
     /// </summary>
     public class AutoCompleteComboBox : ComboBox
     {
+        /// <summary>
+        /// A screen is built before it is sized, so a box can get its text while it has no width;
+        /// Mono's text box then scrolls to the end of the text and keeps that scroll once the box
+        /// widens, showing none of it. A box the user is not typing in shows its text from the start.
+        /// </summary>
+        protected override void OnSizeChanged(System.EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (DropDownStyle != ComboBoxStyle.DropDownList && !Focused)
+                Select(0, 0);
+        }
+
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);

@@ -19,6 +19,7 @@ namespace Norvavo.Windows.Tasks
         private DataView[] _checkViews;
         private Dictionary<string, List<string>> _ignoreColumns = new Dictionary<string, List<string>>();
         private bool _isDirty;
+        private bool _unchanged;
         private bool _disposed;
         private bool _showMessage;
         private MessageBoxDefaultButton _defaultButton = MessageBoxDefaultButton.Button1;
@@ -112,13 +113,16 @@ namespace Norvavo.Windows.Tasks
             // Keys are matched against the upper-cased table name and column names exactly, e.g.
             // table "Orders" needs key "ORDERS" with entry "Notes".
             if (_ignoreColumns != null && _ignoreColumns.ContainsKey(e.Column.Table.TableName.ToUpper()) && _ignoreColumns[e.Column.Table.TableName.ToUpper()].Contains(e.Column.ColumnName)) return;
-            _isDirty = true;
+            // A column given the value it holds is not changed: Mono's bindings write a field back
+            // each time it is left, changed or not (.NET only when it was changed).
+            _unchanged = Equals(e.Row[e.Column], e.ProposedValue);
+            _isDirty |= !_unchanged;
         }
 
         private void table_ColumnChanged(object sender, DataColumnChangeEventArgs e)
         {
            if (_ignoreColumns != null && _ignoreColumns.ContainsKey(e.Column.Table.TableName.ToUpper()) && _ignoreColumns[e.Column.Table.TableName.ToUpper()].Contains(e.Column.ColumnName)) return;
-            _isDirty = true;
+            _isDirty |= !_unchanged;
         }
 
         #region IDisposable Members

@@ -155,6 +155,29 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// A patient's payment (payment 2, a copay by check) reopened as Find Payments opens it shows
+    /// its type and method; its fields are left unchanged (validated, as clicking Cancel does) and
+    /// Cancel closes it without asking, as nothing was changed.
+    /// </summary>
+    [Fact]
+    public void ReopenedPaymentClosesWithoutAsking()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("PaymentID", 2, true);
+            parameters.Add("Editing", true);
+            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            Assert.Equal("Patient", Named<ComboBox>(payment.Control, "PayerTypeComboBox").Text);
+            Assert.Equal("Check", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
+            payment.OnTaskActivated();
+            Ui.Validate(payment.Control);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.No, () => Ui.Find<Button>(payment.Control, "Cancel").PerformClick()));
+            Assert.True(payment.IsClosed);
+        });
+    }
+
+    /// <summary>
     /// The payment broker as the README starts the stand-in: a process of its own in the shell's
     /// locale (C.UTF-8, the invariant culture) builds each answer, which reaches the program as
     /// remoting carries it (serialized there, read back here in the program's locale).
