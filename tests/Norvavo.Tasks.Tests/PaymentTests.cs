@@ -1,8 +1,15 @@
 using System;
 using System.Data;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -148,6 +155,95 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// A patient's payment (payment 2, a copay by check) reopened as Find Payments opens it shows
+    /// its type and method; its fields are left unchanged (validated, as clicking Cancel does) and
+    /// Cancel closes it without asking, as nothing was changed.
+    /// </summary>
+    [Fact]
+    public void ReopenedPaymentClosesWithoutAsking()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("PaymentID", 2, true);
+            parameters.Add("Editing", true);
+            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            Assert.Equal("Patient", Named<ComboBox>(payment.Control, "PayerTypeComboBox").Text);
+            Assert.Equal("Check", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
+            payment.OnTaskActivated();
+            Ui.Validate(payment.Control);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.No, () => Ui.Find<Button>(payment.Control, "Cancel").PerformClick()));
+            Assert.True(payment.IsClosed);
+        });
+    }
+
+    /// <summary>
+    /// The payment broker as the README starts the stand-in: a process of its own in the shell's
+    /// locale (C.UTF-8, the invariant culture) builds each answer, which reaches the program as
+    /// remoting carries it (serialized there, read back here in the program's locale).
+    /// </summary>
+    private sealed class HostProcess : RealProxy
+    {
+        private readonly PaymentBroker _broker = new PaymentBroker();
+
+        public HostProcess() : base(typeof(IPaymentBroker))
+        {
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            CultureInfo program = Thread.CurrentThread.CurrentCulture;
+            var answer = new MemoryStream();
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                new BinaryFormatter().Serialize(answer, call.MethodBase.Invoke(_broker, call.Args));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = program;
+            }
+            answer.Position = 0;
+            return new ReturnMessage(new BinaryFormatter().Deserialize(answer), null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    private sealed class HostBrokerFactory : LocalBrokerFactory
+    {
+        public override IPaymentBroker GetPaymentBroker()
+        {
+            return (IPaymentBroker)new HostProcess().GetTransparentProxy();
+        }
+    }
+
+    /// <summary>
+    /// Receive Payment with the stand-in in the shell's locale and the program in en-US, as the
+    /// README starts them: the new payment's screen opens with no error shown.
+    /// </summary>
+    [Fact]
+    public void ReceivePaymentFromHostInOtherLocale()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        BrokerFactory.SetInstance(new HostBrokerFactory());
+        try
+        {
+            WithTasks(tasks =>
+            {
+                GenericTaskController payment = null;
+                Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => payment = ReceivePayment(tasks)));
+                Assert.Equal("New Payment", payment.Title);
+            });
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    /// <summary>
     /// A payment of $0.00 asks to be confirmed; answered No, the screen stays open and nothing
     /// is stored.
     /// </summary>
@@ -189,8 +285,9 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
-    /// A refund opened from a payment (Refunds..., Refund Unapplied Amount...): the payment's
-    /// unapplied amount is refunded to the patient and stored.
+    /// A refund opened from a payment (Refunds..., Refund Unapplied Amount...): $25.00 of the
+    /// payment's $40.00 unapplied amount is typed into the Refund Amount cell, and the refund to
+    /// the patient is stored with it.
     /// </summary>
     [Fact]
     public void IssueRefundFromPayment()
@@ -200,16 +297,46 @@ public class PaymentTests : IDisposable
         {
             GenericTaskController refund = RefundUnapplied(tasks, "CK-REF-1", out paymentId);
             Assert.IsType<RefundDetailTask>(refund);
+            DataGridView payments = Ui.All<DataGridView>(Named<Control>(refund.Control, "PaymentsGrid")).Single();
+            payments.CurrentCell = payments.Rows[0].Cells["RefundAmount"];
+            Assert.True(payments.BeginEdit(true), "the Refund Amount cell takes no typing");
+            payments.EditingControl.Text = "25.00";
+            Assert.True(payments.EndEdit());
             Pick(Named<ComboBox>(refund.Control, "RefundStatus"), "Issued");
             Assert.Empty(Save(refund, DialogResult.OK));
             Assert.True(refund.IsClosed);
         });
         DataRow refunded = Store.Copy("REFUNDPAYMENTS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
-        Assert.Equal(40m, refunded["RefundAmount"]);
+        Assert.Equal(25m, refunded["RefundAmount"]);
         DataRow stored = Store.Copy("REFUND", Store.Eq("RefundID", refunded["RefundID"])).Rows[0];
         Assert.Equal("P", stored["RecipientTypeCode"]);
         Assert.Equal(1, stored["PatientRecipientID"]);
         Assert.Equal("I", stored["RefundStatusCode"]);
+    }
+
+    /// <summary>
+    /// Issue Refund, and Add... before its issue date is ticked: the payment picked in the
+    /// payment selector (the insurance check, payment 1) is added to the refund, drawn on today.
+    /// </summary>
+    [Fact]
+    public void NewRefundAddsPaymentFromSelector()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("RefundID", -1, true);
+            parameters.Add("Editing", false);
+            GenericTaskController refund = tasks.Start("Refund Detail", parameters);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Named<Button>(refund.Control, "AddPaymentButton").PerformClick()));
+            GenericTaskController selector = tasks.Manager.CurrentTask.Task;
+            PagingGrid grid = Ui.All<PagingGrid>(selector.Control).Single();
+            int index = Tasks.Rows(selector).ToList().FindIndex(r => (int)r["PaymentID"] == 1);
+            grid.SelectedIndex = index;
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<Button>(selector.Control, "OK").PerformClick()));
+            DataRow added = ((DataView)Ui.All<GroupingGridWithID>(refund.Control).Single().DataSource).Table.Rows.Cast<DataRow>().Single();
+            Assert.Equal(1, added["PaymentID"]);
+            Assert.Equal(DateTime.Today, ((DateTime)added["PostingDate"]).Date);
+        });
     }
 
     /// <summary>
