@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using Norvavo.Superbill.BrokerServer.Definition;
@@ -15,9 +16,10 @@ using Xunit;
 /// <summary>
 /// The encounter screen (the encounters area's "Encounter Detail" task), started in the seeded
 /// practice as the program opens it (PracticeSection) with the parameters its callers pass: a new
-/// encounter from a patient's screen, a stored one from the encounter browser. Charges are entered
-/// in the charge grid (the procedure picked from its cell's list, then an ICD-10 diagnosis
-/// pointer). Seeds: encounters 1 and 2 approved, 4 a draft (3, also a draft, is the claim tests').
+/// encounter from a patient's screen, a stored one from the encounter
+/// browser. Charges are entered in the charge grid (the procedure picked from its cell's list or
+/// its code typed there, then an ICD-10 diagnosis pointer). Seeds: encounters 1 and 2 approved, 4
+/// a draft (3, also a draft, is the claim tests').
 /// </summary>
 public class EncounterTests
 {
@@ -56,17 +58,25 @@ public class EncounterTests
 
     /// <summary>
     /// Adds a charge line as the grid's user does, in the line below the last charge: its procedure
-    /// cell entered, the procedure picked from the list of its editor and the cell left for the
-    /// first diagnosis pointer of the ICD-10 screen, once the line shows its fee (and the grid a
-    /// line per charge, then the new-row line); that pointer then typed (unless null).
+    /// cell entered, the procedure picked from the list of its editor (an ID) or its code typed
+    /// there (a string), and the cell left for the first diagnosis pointer of the ICD-10 screen,
+    /// once the line shows its fee (and the grid a line per charge, then the new-row line); that
+    /// pointer then typed (unless null).
     /// </summary>
-    private static void AddCharge(GenericTaskController task, int procedureId, int? icd10DiagnosisId)
+    private static void AddCharge(GenericTaskController task, object procedure, int? icd10DiagnosisId)
     {
         GridView grid = ChargeGrid(task);
         DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
         cells.CurrentCell = cells.Rows[grid.DataRowCount].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
         cells.BeginEdit(true);
-        ((ComboBox)cells.EditingControl).SelectedValue = procedureId;
+        ComboBox editor = (ComboBox)cells.EditingControl;
+        if (procedure is string)
+        {
+            foreach (char key in (string)procedure)
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new KeyPressEventArgs(key) });
+        }
+        else
+            editor.SelectedValue = procedure;
         grid.FocusedColumn = grid.Columns["EncounterDiagnosisID5"];
         Ui.WaitFor(() => grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") is decimal
             && (decimal)grid.GetRowCellValue(grid.FocusedRowHandle, "ServiceChargeAmount") > 0 && cells.Rows.Count == grid.DataRowCount + 1);
@@ -106,16 +116,16 @@ public class EncounterTests
     }
 
     /// <summary>
-    /// A new encounter with two charges (99213 and 85025, shown by their codes, their fees from the
-    /// case's contract) pointing at a diagnosis (I10) is saved as a draft; the screen then opens
-    /// the next new encounter.
+    /// A new encounter with two charges (99213 typed, 85025 picked, shown by their codes, their
+    /// fees from the case's contract) pointing at a diagnosis (I10) is saved as a draft; the screen
+    /// then opens the next new encounter.
     /// </summary>
     [Fact]
     public void AddEncounterWithChargeAndDiagnosis()
     {
         EncounterDetailTaskController task = NewEncounter(1);
         Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
-        AddCharge(task, 1, 1);
+        AddCharge(task, "99213", 1);
         AddCharge(task, 4, 1);
         GridView grid = ChargeGrid(task);
         Assert.StartsWith("99213", (string)Ui.All<DataGridView>(grid.GridControl).Single().Rows[0].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex].FormattedValue);

@@ -50,6 +50,11 @@ namespace DevExpress.XtraGrid.Repository
     /// </summary>
     internal class LookupCell : DataGridViewComboBoxCell
     {
+        public override Type EditType
+        {
+            get { return typeof(LookupEditingControl); }
+        }
+
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
             TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
@@ -80,6 +85,36 @@ namespace DevExpress.XtraGrid.Repository
                     return ListHelper.GetValue(item, wantedMember);
             }
             return null;
+        }
+    }
+
+    /// <summary>
+    /// A lookup cell's editor: the text typed picks the first item whose text starts with it, as
+    /// the lookup editor's auto-complete does (Mono's combo box moves to the next item that starts
+    /// with the key alone, so 99213 typed picked 99203); Backspace takes back the last key. A key
+    /// that no item's text goes on with is not taken.
+    /// </summary>
+    internal class LookupEditingControl : DataGridViewComboBoxEditingControl
+    {
+        private string _typed = string.Empty;
+
+        public override void PrepareEditingControlForEdit(bool selectAll)
+        {
+            base.PrepareEditingControlForEdit(selectAll);
+            _typed = string.Empty;
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            int selected = SelectedIndex;
+            base.OnKeyPress(e);
+            if (e.Handled || (char.IsControl(e.KeyChar) && e.KeyChar != '\b'))
+                return;
+            string typed = e.KeyChar == '\b' ? _typed.Substring(0, Math.Max(_typed.Length - 1, 0)) : _typed + e.KeyChar;
+            int found = typed.Length == 0 ? selected : FindString(typed);
+            if (found >= 0)
+                _typed = typed;
+            SelectedIndex = found >= 0 ? found : selected;
         }
     }
 }
