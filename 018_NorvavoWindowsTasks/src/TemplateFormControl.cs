@@ -43,6 +43,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
 
         private bool _editing;
         private bool _readOnly;
+        private DataView[] _dataViews = new DataView[0];
 
         public TemplateFormControl()
         {
@@ -192,10 +193,19 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         }
 
         /// <summary>
-        /// Tells a closing message which views now hold the form's data.
+        /// Tells a closing message which views now hold the form's data. The views that held it
+        /// before stop binding, as the fields' cleared bindings to them do under .NET (Mono's
+        /// DataBindings.Clear leaves them bound: a field left wrote into the old rows, and the
+        /// other fields then showed the old rows' values).
         /// </summary>
         protected void OnControlDataSourceChanged(DataView[] checkViews, bool setDirtyOnDataChange)
         {
+            foreach (DataView view in _dataViews)
+            {
+                if (Array.IndexOf(checkViews, view) < 0)
+                    BindingContext[view].SuspendBinding();
+            }
+            _dataViews = checkViews;
             if (ControlDataSourceChanged != null)
             {
                 ControlDataSourceChanged(this, new ClosingDataEventArgs(checkViews, setDirtyOnDataChange));

@@ -16,7 +16,7 @@ using Xunit;
 /// <summary>
 /// The encounter screen (the encounters area's "Encounter Detail" task), started in the seeded
 /// practice as the program opens it (PracticeSection) with the parameters its callers pass: a new
-/// encounter from a patient's screen, a stored one from the encounter
+/// encounter from a patient's screen or the Encounters menu, a stored one from the encounter
 /// browser. Charges are entered in the charge grid (the procedure picked from its cell's list or
 /// its code typed there, then an ICD-10 diagnosis pointer). Seeds: encounters 1 and 2 approved, 4
 /// a draft (3, also a draft, is the claim tests').
@@ -139,6 +139,33 @@ public class EncounterTests
         Assert.Equal(new[] { 1, 4 }, lines.Select(l => (int)l["ProcedureCodeDictionaryID"]));
         Assert.Equal(new[] { 110.00m, 28.00m }, lines.Select(l => (decimal)l["ServiceChargeAmount"]));
         Assert.All(lines, l => Assert.Equal(1, l["EncounterDiagnosisID5"]));
+    }
+
+    /// <summary>
+    /// A new encounter as the Encounters menu opens it, its patient typed by ID: a Save without a
+    /// charge is refused, then the service date typed in From Date is taken while the through and
+    /// post dates filled in for the patient stay (the first, empty encounter's rows no longer bound
+    /// to the fields); with a charge it is saved with that date.
+    /// </summary>
+    [Fact]
+    public void TypedServiceDateAfterRefusedSave()
+    {
+        EncounterDetailTaskController task = Assert.IsType<EncounterDetailTaskController>(
+            PracticeSection.Start("Encounter Detail", new GeneralParameters("EncounterCommand", EncounterCommand.Create, true)));
+        EncounterDetailControl screen = Screen(task);
+        PluginTests.Type(Ui.All<TextBox>(AdminTests.Field<Control>(screen, "_generalView.PatientEdit")).First(), "3");
+        Assert.Equal("New Encounter - Lindqvist, Leo (3)", task.Title);
+        Assert.Empty(Press(task, "Save"));
+        Assert.Contains("Please add at least one procedure", screen.ErrorMessage);
+
+        string today = DateTime.Today.ToString("d"), serviceDate = DateTime.Today.AddDays(-4).ToString("d");
+        PluginTests.Type(AdminTests.Field<Control>(screen, "_generalView.DateOfServiceEdit"), serviceDate);
+        Assert.Equal(today, AdminTests.Field<Control>(screen, "_generalView.edtDateOfServiceToEdit").Text);
+        Assert.Equal(today, AdminTests.Field<Control>(screen, "_generalView.edtPostDate1").Text);
+        AddCharge(task, 1, 1);
+        Assert.Empty(Press(task, "Save"));
+        Assert.True(task.IsClosed, screen.ErrorMessage);
+        Assert.Single(StoredEncounters(3), e => ((DateTime)e["ServiceDate"]).Date == DateTime.Today.AddDays(-4));
     }
 
     /// <summary>

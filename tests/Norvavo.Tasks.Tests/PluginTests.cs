@@ -91,7 +91,7 @@ public class PluginTests
     }
 
     /// <summary>Types the text into the field and leaves it, as a user tabbing on does.</summary>
-    private static void Type(Control field, string text)
+    public static void Type(Control field, string text)
     {
         Enter(field, () => field.Text = text);
     }
