@@ -143,9 +143,9 @@ public class EncounterTests
 
     /// <summary>
     /// A new encounter as the Encounters menu opens it, its patient typed by ID: a Save without a
-    /// charge is refused, then the service date typed in From Date is taken while the through and
-    /// post dates filled in for the patient stay (the first, empty encounter's rows no longer bound
-    /// to the fields); with a charge it is saved with that date.
+    /// charge is refused, then the service date typed in From Date is taken and shown as a date
+    /// while the through and post dates filled in for the patient stay (the first, empty
+    /// encounter's rows no longer bound to the fields); with a charge it is saved with that date.
     /// </summary>
     [Fact]
     public void TypedServiceDateAfterRefusedSave()
@@ -160,6 +160,7 @@ public class EncounterTests
 
         string today = DateTime.Today.ToString("d"), serviceDate = DateTime.Today.AddDays(-4).ToString("d");
         PluginTests.Type(AdminTests.Field<Control>(screen, "_generalView.DateOfServiceEdit"), serviceDate);
+        Assert.Equal(serviceDate, AdminTests.Field<Control>(screen, "_generalView.DateOfServiceEdit").Text);
         Assert.Equal(today, AdminTests.Field<Control>(screen, "_generalView.edtDateOfServiceToEdit").Text);
         Assert.Equal(today, AdminTests.Field<Control>(screen, "_generalView.edtPostDate1").Text);
         AddCharge(task, 1, 1);

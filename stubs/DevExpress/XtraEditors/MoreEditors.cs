@@ -65,11 +65,24 @@ namespace DevExpress.XtraEditors
             set
             {
                 if (value is DateTime)
-                    Text = Properties.DisplayFormat.FormatType == Utils.FormatType.None
-                        ? ((DateTime)value).ToString("d", CultureInfo.CurrentCulture)
-                        : Properties.DisplayFormat.Format(value);
+                    Text = DisplayText((DateTime)value);
                 else
                     base.EditValue = value;
+            }
+        }
+
+        /// <summary>
+        /// A date given as text with no time of day (a date's ToString) shows as the editor shows
+        /// its value, without the time.
+        /// </summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set
+            {
+                DateTime date;
+                base.Text = value != null && DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out date) && date.TimeOfDay == TimeSpan.Zero
+                    ? DisplayText(date) : value;
             }
         }
 
@@ -77,6 +90,13 @@ namespace DevExpress.XtraEditors
         {
             get { return EditValue == null ? DateTime.MinValue : (DateTime)EditValue; }
             set { EditValue = value; }
+        }
+
+        private string DisplayText(DateTime value)
+        {
+            return Properties.DisplayFormat.FormatType == Utils.FormatType.None
+                ? value.ToString("d", CultureInfo.CurrentCulture)
+                : Properties.DisplayFormat.Format(value);
         }
 
         protected override void OnButtonClick(ButtonPressedEventArgs e)
