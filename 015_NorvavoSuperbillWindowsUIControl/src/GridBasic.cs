@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
@@ -67,7 +68,16 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         public object DataSource
         {
             get { return _grid.DataSource; }
-            set { _grid.DataSource = value; }
+            set
+            {
+                IBindingList bound = _grid.DataSource as IBindingList;
+                if (bound != null)
+                    bound.ListChanged -= BoundList_ListChanged;
+                _grid.DataSource = value;
+                bound = value as IBindingList;
+                if (bound != null)
+                    bound.ListChanged += BoundList_ListChanged;
+            }
         }
 
         /// <summary>
@@ -173,6 +183,18 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             }
             OnColumnsBuilt();
             ApplyReadOnlyLook();
+        }
+
+        /// <summary>
+        /// A bound list that takes other fields (a BindingSource given its source or member after
+        /// the grid was bound to it, as the payment's encounters and service lines are) has the
+        /// columns bound again: Mono's grid keeps each column on the field it found when bound,
+        /// and shows a column it found none for empty.
+        /// </summary>
+        private void BoundList_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+                BuildColumns();
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ using Xunit;
 public class PaymentTests : IDisposable
 {
     /// <summary>The records these jobs write, and the highest id each held before the test.</summary>
-    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION" };
+    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION", "PAYMENTCLAIMS", "CLAIMTRANSACTIONS" };
     private readonly System.Collections.Generic.Dictionary<string, int> _last = new System.Collections.Generic.Dictionary<string, int>();
 
     public PaymentTests()
@@ -398,6 +398,22 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// An insurance check from the PPO (its payer looked up by name) received and applied to
+    /// Thomas Reyes's visit (Apply Now..., Add Patient, his name and Enter): the payment screen.
+    /// </summary>
+    private static GenericTaskController ApplyToReyes(Tasks tasks, string reference, string amount)
+    {
+        GenericTaskController payment = ReceivePayment(tasks);
+        Fill(payment, "Insurance", "Prairie Health Mutual PPO", "Check", reference, amount);
+        Named<Button>(payment.Control, "ApplyPaymentButton").PerformClick();
+        Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Patient");
+        TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
+        search.Text = "Reyes";
+        typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) });
+        return payment;
+    }
+
+    /// <summary>
     /// An insurance check of $200.00 from the PPO (its payer looked up by name), applied to
     /// Thomas Reyes's visit (Add Patient, Enter) and $200.00 posted as paid on claim 1, a $125.00
     /// charge: part 004's business rules flag the line in error and the screen shows the seeded
@@ -408,13 +424,7 @@ public class PaymentTests : IDisposable
     {
         WithTasks(tasks =>
         {
-            GenericTaskController payment = ReceivePayment(tasks);
-            Fill(payment, "Insurance", "Prairie Health Mutual PPO", "Check", "EOB-200", "200.00");
-            Named<Button>(payment.Control, "ApplyPaymentButton").PerformClick();
-            Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Patient");
-            TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
-            search.Text = "Reyes";
-            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) });
+            GenericTaskController payment = ApplyToReyes(tasks, "EOB-200", "200.00");
             Assert.Contains(Ui.All<Label>(payment.Control), l => l.Text == "125.00");
             Type(Named<TextBox>(payment.Control, "PaidTextbox"), "200.00");
             Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Named<Button>(payment.Control, "PostButton").PerformClick()));
@@ -463,5 +473,33 @@ public class PaymentTests : IDisposable
         Assert.False((bool)stored["Success"]);
         Assert.False((bool)stored["IsCheck"]);
         Assert.Equal(60m, stored["Amount"]);
+    }
+
+    /// <summary>
+    /// An insurance check of $40.00 applied to claim 1 (its service line shows the $40.00 left of
+    /// its $125.00 charge): $40.00 typed as allowed and paid on the Simple (EOB) tab, the allowed
+    /// amount then changed (the rules work the claim's transactions out again) and the payment
+    /// saved: the claim is paid $40.00 by it, once.
+    /// </summary>
+    [Fact]
+    public void InsuranceEOBPaymentIsAppliedToClaim()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ApplyToReyes(tasks, "EOB-40", "40.00");
+            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
+            Assert.Equal(40m, lines.Rows[0].Cells["Balance"].Value);
+            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "40.00");
+            Type(Named<TextBox>(payment.Control, "PaidTextbox"), "40.00");
+            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "45.00");
+            Assert.Empty(Save(payment, DialogResult.Yes));
+            Assert.True(payment.IsClosed);
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-40")["PaymentID"];
+        });
+        DataRow paid = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
+        Assert.Equal(1, paid["ClaimID"]);
+        Assert.Equal("PAY", paid["ClaimTransactionTypeCode"]);
+        Assert.Equal(40m, paid["Amount"]);
     }
 }

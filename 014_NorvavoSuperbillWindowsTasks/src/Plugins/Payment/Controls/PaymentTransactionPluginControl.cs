@@ -199,6 +199,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             DataView view = _transactions.DataSource as DataView;
             if (view == null || claimID != ClaimID) return;
 
+            // The rules work out all of the claim's transactions for the payment each time they
+            // run: those of their last run go.
+            for (int i = view.Count - 1; i >= 0; i--)
+            {
+                if (IsNew(view[i]) && Convert.ToString(view[i]["ClaimID"]) == claimID.ToString())
+                {
+                    view[i].Delete();
+                }
+            }
             foreach (PaymentClaimTransactionValues values in claimTransactions)
             {
                 DataRowView row = NewTransaction(view, values.ClaimTransactionTypeCode, reversing ? -values.Amount : values.Amount);
@@ -305,12 +314,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             Set(row, "Amount", amount);
             Set(row, "ClaimID", ClaimID);
             Set(row, "EncounterID", EncounterID);
-            if (PaymentID > 0)
-            {
-                Set(row, "PaymentID", PaymentID);
-            }
+            Set(row, "PaymentID", PaymentID);
             Set(row, "PostingDate", PaymentPostingDate);
             Set(row, "IsPosted", false);
+            Set(row, "IsNew", true);
             return row;
         }
 
