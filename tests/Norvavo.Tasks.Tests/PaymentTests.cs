@@ -156,8 +156,9 @@ public class PaymentTests : IDisposable
 
     /// <summary>
     /// A patient's payment (payment 2, a copay by check) reopened as Find Payments opens it shows
-    /// its type and method; its fields are left unchanged (validated, as clicking Cancel does) and
-    /// Cancel closes it without asking, as nothing was changed.
+    /// its type and method; its fields are left unchanged (the payer box looks its patient up
+    /// again, the others are validated, as clicking Cancel does) and Cancel closes it without
+    /// asking, as nothing was changed.
     /// </summary>
     [Fact]
     public void ReopenedPaymentClosesWithoutAsking()
@@ -171,6 +172,7 @@ public class PaymentTests : IDisposable
             Assert.Equal("Patient", Named<ComboBox>(payment.Control, "PayerTypeComboBox").Text);
             Assert.Equal("Check", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
             payment.OnTaskActivated();
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => typeof(Norvavo.Windows.Forms.LookupBox).GetMethod("OnInvokeValidationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Named<Norvavo.Windows.Forms.LookupBox>(payment.Control, "PayerLookupBox"), null)));
             Ui.Validate(payment.Control);
             Assert.Empty(ClaimsFixture.Answer(DialogResult.No, () => Ui.Find<Button>(payment.Control, "Cancel").PerformClick()));
             Assert.True(payment.IsClosed);

@@ -822,8 +822,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
 			// Over a payment with no patients yet, a child list may lack the relation's columns
 			// (so under Mono) and cannot be wired or sorted; this runs again once patients are
-			// added.
-			if (_patientBindingSource.Count == 0)
+			// added. Child lists wired already stay so: when a patient is added again its
+			// bindings are suspended, and Mono then gives the lists under a suspended one an
+			// empty stand-in that cannot be sorted.
+			if (_patientBindingSource.Count == 0 || _encounterBindingSource.DataSource == _patientBindingSource)
 			{
 				return;
 			}

@@ -45,7 +45,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         internal static DataTable Payments(string filter, string name = Payment)
         {
             DataTable payments = Store.Copy(Payment, filter, "PostingDate DESC, PaymentID DESC", name);
-            Store.Join(payments, "PATIENT", "PatientPayerID", "PayerFirstName=FirstName", "PayerLastName=LastName");
+            Store.Join(payments, "PATIENT", "PatientPayerID", "PayerFirstName=FirstName", "PayerMiddleName=MiddleName", "PayerLastName=LastName");
             Store.Join(payments, InsurancePlanBroker.Plan, "InsurancePayerID", "InsurancePayerName=PlanName", "PayerCompanyID=InsuranceCompanyID");
             // The payer's company's default adjustment code, which the insurance payment screen keeps.
             Store.Join(payments, InsurancePlanBroker.Company, "PayerCompanyID", "DefaultAdjustmentCode");
@@ -60,7 +60,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             foreach (DataRow payment in payments.Rows)
             {
                 string code = Convert.ToString(payment["PayerTypeCode"]);
-                payment["PatientPayerName"] = payment["PayerLastName"] == DBNull.Value ? DBNull.Value : (object)(payment["PayerLastName"] + ", " + payment["PayerFirstName"]);
+                payment["PatientPayerName"] = payment["PayerLastName"] == DBNull.Value ? DBNull.Value : (object)Records.Name(payment, "Payer");
                 payment["PayerType"] = code == "P" ? "Patient" : code == "I" ? "Insurance" : "Other";
                 payment["PayerID"] = code == "P" ? payment["PatientPayerID"] : code == "I" ? payment["InsurancePayerID"] : payment["OtherPayerID"];
                 object payer = code == "P" ? payment["PatientPayerName"] : code == "I" ? payment["InsurancePayerName"] : payment["OtherPayerName"];
@@ -80,6 +80,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 payment["UnappliedAmount"] = payment["TotalUnappliedAmount"] = ClaimBroker.Amount(payment["PaymentAmount"]) - applied - refunded - capitation;
             }
             payments.Columns.Remove("PayerFirstName");
+            payments.Columns.Remove("PayerMiddleName");
             payments.Columns.Remove("PayerLastName");
             payments.Columns.Remove("PayerCompanyID");
             payments.AcceptChanges();
