@@ -150,12 +150,12 @@ public class PaymentTests : IDisposable
         Assert.Equal("P", stored["PayerTypeCode"]);
         Assert.Equal(1, stored["PatientPayerID"]);
         Assert.Equal(40m, stored["PaymentAmount"]);
-        Assert.Equal("C", stored["PaymentMethodCode"]);
+        Assert.Equal("K", stored["PaymentMethodCode"]);
         Assert.Equal(DateTime.Today, ((DateTime)stored["PostingDate"]).Date);
     }
 
     /// <summary>
-    /// A patient's payment (payment 2, a copay by check) reopened as Find Payments opens it shows
+    /// A patient's payment (payment 2, a copay in cash) reopened as Find Payments opens it shows
     /// its type and method; its fields are left unchanged (the payer box looks its patient up
     /// again, the others are validated, as clicking Cancel does) and Cancel closes it without
     /// asking, as nothing was changed.
@@ -170,7 +170,7 @@ public class PaymentTests : IDisposable
             parameters.Add("Editing", true);
             GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
             Assert.Equal("Patient", Named<ComboBox>(payment.Control, "PayerTypeComboBox").Text);
-            Assert.Equal("Check", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
+            Assert.Equal("Cash", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
             payment.OnTaskActivated();
             Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => typeof(Norvavo.Windows.Forms.LookupBox).GetMethod("OnInvokeValidationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Named<Norvavo.Windows.Forms.LookupBox>(payment.Control, "PayerLookupBox"), null)));
             Ui.Validate(payment.Control);
