@@ -64,7 +64,7 @@ public class ClaimTests
             binding.WriteValue();
     }
 
-    private static T Shown<T>(Control root, string name) where T : Control
+    internal static T Shown<T>(Control root, string name) where T : Control
     {
         return Ui.All<T>(root).Single(c => c.Name == name && c.Visible);
     }
@@ -102,6 +102,35 @@ public class ClaimTests
             Assert.Contains(((DataView)history.DataSource).Cast<DataRowView>(), t => t["TransactionDescription"].ToString() == "Called the payer about the claim.");
             Dialogs.Answer(DialogResult.Yes, () => claim.Close());
         }
+    }
+
+    /// <summary>Transfers the claim's balance (Action... "Transfer Balance") to the payer shown with the text.</summary>
+    private static void TransferBalance(GenericTaskController claim, string payer)
+    {
+        Action(claim, "Transfer Balance");
+        PaymentTests.Pick(Shown<ComboBox>(claim.Control, "_combChangeStatus"), payer);
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+    }
+
+    /// <summary>
+    /// Claim 3's balance transferred to the patient and back to its plan: the claim's history
+    /// says each, and the claim is billed to the plan again.
+    /// </summary>
+    [Fact]
+    public void TransferBalanceToPatientAndBack()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(3, true));
+            TransferBalance(claim, "Patient");
+            TransferBalance(claim, "Prairie Health Mutual HMO (Primary)");
+            MultilineGrid history = Ui.All<MultilineGrid>(claim.Control).Single(g => g.Name == "TransactionsGrid");
+            string[] said = ((DataView)history.DataSource).Cast<DataRowView>().Select(t => t["TransactionDescription"].ToString()).ToArray();
+            Assert.Contains("Transferred to patient responsibility.", said);
+            Assert.Contains("Transferred to primary insurance: Prairie Health Mutual.", said);
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+        Assert.Equal(3, StoredClaim(3)["AssignedInsurancePolicyID"]);
     }
 
     /// <summary>

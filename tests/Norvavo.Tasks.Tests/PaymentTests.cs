@@ -78,7 +78,7 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>Picks the item shown with the text, as choosing it in the list does.</summary>
-    private static void Pick(ComboBox box, string text)
+    internal static void Pick(ComboBox box, string text)
     {
         box.SelectedIndex = Enumerable.Range(0, box.Items.Count).Single(i => box.GetItemText(box.Items[i]) == text);
         foreach (Binding binding in box.DataBindings)

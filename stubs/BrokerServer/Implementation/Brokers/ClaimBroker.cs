@@ -154,7 +154,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 {
                     { "ClaimID", claimID }, { "PracticeID", claim["PracticeID"] }, { "PatientID", claim["PatientID"] }, { "ClaimTransactionTypeCode", code },
                     { "PostingDate", postingDate }, { "Amount", amount }, { "Quantity", quantity }, { "AdjustmentCode", adjustmentCode }, { "AdjustmentReasonCode", reasonCode },
-                    { "PaymentID", paymentID > 0 ? paymentID : null }, { "InsurancePolicyID", policyID ?? (claim["AssignedInsurancePolicyID"] == DBNull.Value ? null : claim["AssignedInsurancePolicyID"]) },
+                    { "PaymentID", paymentID > 0 ? paymentID : null }, { "InsurancePolicyID", policyID == 0 ? null : policyID ?? (claim["AssignedInsurancePolicyID"] == DBNull.Value ? null : claim["AssignedInsurancePolicyID"]) },
                     { "BillID", billID }, { "Notes", notes ?? "" }, { "CreatedDate", DateTime.Now },
                 });
                 bool insurance = claim["AssignedInsurancePolicyID"] != DBNull.Value;
