@@ -37,7 +37,7 @@ public class ClaimTests
     }
 
     /// <summary>Opens the claim screen's Action... menu and picks the item.</summary>
-    private static void Action(GenericTaskController claim, string item)
+    internal static void Action(GenericTaskController claim, string item)
     {
         Ui.Find<Button>(claim.Control, "Action...").PerformClick();
         ContextMenuStrip menu = claim.Control.ContextMenuStrip;

@@ -20,7 +20,7 @@ using Xunit;
 public class PaymentTests : IDisposable
 {
     /// <summary>The records these jobs write, and the highest id each held before the test.</summary>
-    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION" };
+    private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION", "CLAIMTRANSACTIONS" };
     private readonly System.Collections.Generic.Dictionary<string, int> _last = new System.Collections.Generic.Dictionary<string, int>();
 
     public PaymentTests()
@@ -336,5 +336,22 @@ public class PaymentTests : IDisposable
         Assert.False((bool)stored["Success"]);
         Assert.False((bool)stored["IsCheck"]);
         Assert.Equal(60m, stored["Amount"]);
+    }
+
+    /// <summary>
+    /// Claim 1's screen (a $40.00 balance billed to its plan), Action... "Transfer Partial Balance
+    /// to Patient Responsibility" with $10.00: the screen shows $10.00 as the patient's balance.
+    /// </summary>
+    [Fact]
+    public void PartialTransferToPatientResponsibility()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            ClaimTests.Action(claim, "Transfer Partial Balance to Patient Responsibility");
+            Type(ClaimTests.Shown<TextBox>(claim.Control, "_txtAdjustmentAmt"), "10.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+            Assert.Equal(10m.ToString("C2"), Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.TransactionHistorySummary>(claim.Control).Single().PatientBalance.Text);
+        });
     }
 }

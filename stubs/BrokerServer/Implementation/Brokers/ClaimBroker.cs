@@ -142,6 +142,35 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
+        /// Adds PatResp to the claim's history (History's rows, in posting order): the patient's
+        /// share of the balance after each transaction. Creating or transferring the claim gives
+        /// the patient all of the balance when the patient is its payer, none otherwise; a partial
+        /// transfer (PRC) adds its amount and the patient's payments take theirs off, within the
+        /// balance. Answers the share after the last.
+        /// </summary>
+        internal static decimal PatientShare(DataTable history, decimal charges)
+        {
+            history.Columns.Add("PatResp", typeof(decimal));
+            decimal balance = charges, patient = 0m;
+            foreach (DataRow t in history.Rows)
+            {
+                string code = (string)t["ClaimTransactionTypeCode"];
+                decimal amount = Amount(t["Amount"]);
+                if (code == "PAY" || code == "ADJ")
+                    balance -= amount;
+                if (code == "CST" || code == "ASN")
+                    patient = "P".Equals(t["Type"]) ? balance : 0m;
+                else if (code == "PRC")
+                    patient += amount;
+                else if (code == "PAY" && "P".Equals(t["Type"]))
+                    patient -= amount;
+                t["PatResp"] = patient = Math.Max(0m, Math.Min(patient, balance));
+            }
+            history.AcceptChanges();
+            return patient;
+        }
+
+        /// <summary>
         /// Adds a transaction to the claim and moves the claim's status as the transaction says
         /// (billed, assigned, settled, reopened, voided, denied, rejected, (un)collectible).
         /// </summary>
@@ -284,15 +313,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 return QueryRefused("This claim was deleted.");
             DataRow row = claim.Rows[0];
             DataTable history = History(Store.Eq("ClaimID", claimID));
-            history.Columns.Add("PatResp", typeof(decimal));
-            decimal balance = (decimal)row["Charges"];
-            foreach (DataRow t in history.Rows)
-            {
-                if ((string)t["ClaimTransactionTypeCode"] == "PAY" || (string)t["ClaimTransactionTypeCode"] == "ADJ")
-                    balance -= Amount(t["Amount"]);
-                t["PatResp"] = row["AssignedInsurancePolicyID"] == DBNull.Value ? balance : 0m;
-            }
-            history.AcceptChanges();
+            PatientShare(history, (decimal)row["Charges"]);
 
             DataTable encounter = Store.Copy("ENCOUNTER", Store.Eq("EncounterID", row["EncounterID"]));
             Store.Join(encounter, "PATIENT", "PatientID", "PatientFirstName=FirstName", "PatientLastName=LastName", "PatientDOB=DOB");

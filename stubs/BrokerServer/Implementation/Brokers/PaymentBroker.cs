@@ -288,7 +288,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["OrigAmount"] = claim["Charges"];
                 line["ExternalPayment"] = claim["Receipts"];
                 line["ExternalAdjustment"] = claim["Adjustments"];
-                line["PatRespAmount"] = claim["AssignedInsurancePolicyID"] == DBNull.Value ? claim["Balance"] : 0m;
+                line["PatRespAmount"] = ClaimBroker.PatientShare(ClaimBroker.History(Store.Eq("ClaimID", claim["ClaimID"])), (decimal)claim["Charges"]);
                 foreach (string column in new[] { "Payment", "Adjustment", "OtherAdjustment", "TotalPayment", "UnpostedPayment", "UnpostedAdjustment" })
                     line[column] = 0m;
                 line["Included"] = false;
