@@ -134,6 +134,24 @@ public class ClaimTests
     }
 
     /// <summary>
+    /// A claim printed from its screen (claim 3, Action... "Print paper claim"): the prompt to
+    /// load the form, then the print dialog (no printer prints here), and no error.
+    /// </summary>
+    [Fact]
+    public void PrintClaimFromItsScreen()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(3, true));
+            var asked = ClaimsFixture.Answer(DialogResult.OK, () => Action(claim, "Print paper claim"));
+            Assert.Equal("Attention: Please ensure CMS-1500 (02/12) is loaded into your printer.", asked.First());
+            Assert.Contains(asked, a => a.StartsWith("Print: "));
+            Assert.DoesNotContain(asked, a => a.Contains("Object reference") || a.Contains("error printing"));
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+
+    /// <summary>
     /// The electronic claims wizard sends every claim ready for a payer that takes them: each
     /// gets a bill in a new electronic batch and a "Billed" transaction, and waits on the payer.
     /// </summary>

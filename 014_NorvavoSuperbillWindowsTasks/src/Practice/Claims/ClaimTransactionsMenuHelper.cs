@@ -535,7 +535,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 QueryServiceResponse queryServiceResponse = billBroker.GetDistinctPrintingFormsByBatch(batchID);
                 
                 DataTable printingDetailsResponse = queryServiceResponse.Data.Tables["PrintingFormDetails"];
-                PrintingFormController printingFormController = new PrintingFormController(BusinessRuleFormType.ClaimForm, TransactionControl);
+                PrintingFormController printingFormController = new PrintingFormController(BusinessRuleFormType.Claim, TransactionControl);
                 printingFormController.LoadFormDefinitions(batchID);
 
                 if (CustomerSettingsController.IsFeatureEnabled(_practiceID, "dark-feature.background-printing"))
