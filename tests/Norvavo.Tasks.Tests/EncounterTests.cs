@@ -224,4 +224,16 @@ public class EncounterTests
         Assert.DoesNotContain("Check Codes", offered);
         Dialogs.Answer(DialogResult.Yes, () => task.Close());
     }
+
+    /// <summary>
+    /// An approved encounter whose appointment took no payment (encounter 2) opens.
+    /// </summary>
+    [Fact]
+    public void EncounterWithoutAppointmentPaymentOpens()
+    {
+        EncounterDetailTaskController task = null;
+        Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => task = StoredEncounter(2)));
+        Assert.Equal("Edit Encounter (2) - Lindqvist, Grace (2)", task.Title);
+        Dialogs.Answer(DialogResult.Yes, () => task.Close());
+    }
 }

@@ -718,9 +718,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable payment = Payments(Store.Eq("AppointmentID", appointmentID));
             if (payment.Rows.Count == 0)
             {
+                Tables.SetNotNullableDefaults(payment);
                 DataRow none = payment.NewRow();
                 none["PaymentID"] = 0;
-                none["PaymentAmount"] = 0m;
                 payment.Rows.Add(none);
             }
             return Query(payment);
