@@ -8,6 +8,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
     /// </summary>
     public class AutoCompleteComboBox : ComboBox
     {
+        private bool _keepingSelection;
+
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
@@ -24,6 +26,37 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             SelectedIndex = index;
             SelectionStart = typed.Length;
             SelectionLength = Text.Length - typed.Length;
+        }
+
+        /// <summary>
+        /// When the rows of its list change (a new filter, say), Mono reloads the items and drops
+        /// the selection while the text stays shown; the box selects the list's position again, as
+        /// Windows Forms keeps it there, so it holds the item it shows.
+        /// </summary>
+        protected override void SetItemsCore(System.Collections.IList value)
+        {
+            bool selected = SelectedIndex >= 0;
+            base.SetItemsCore(value);
+            if (!selected || SelectedIndex >= 0 || DataManager == null)
+                return;
+            _keepingSelection = true;
+            try
+            {
+                SelectedIndex = DataManager.Position;
+            }
+            finally
+            {
+                _keepingSelection = false;
+            }
+        }
+
+        /// <summary>
+        /// Keeping the selection through a reload is no change of selection.
+        /// </summary>
+        protected override void OnSelectedIndexChanged(System.EventArgs e)
+        {
+            if (!_keepingSelection)
+                base.OnSelectedIndexChanged(e);
         }
     }
 }

@@ -29,7 +29,7 @@ public class ClaimTests
     }
 
     /// <summary>The claim's transactions as stored.</summary>
-    private static DataRow[] StoredTransactions(int claimId)
+    internal static DataRow[] StoredTransactions(int claimId)
     {
         QueryServiceResponse detail = BrokerFactory.GetClaimBroker().GetClaimDetail(claimId, Session.PracticeId);
         Assert.True(detail.Success);

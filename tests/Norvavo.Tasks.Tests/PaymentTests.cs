@@ -354,4 +354,22 @@ public class PaymentTests : IDisposable
             Assert.Equal(10m.ToString("C2"), Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.TransactionHistorySummary>(claim.Control).Single().PatientBalance.Text);
         });
     }
+
+    /// <summary>
+    /// Claim 1's screen, Action... "Adjustment" of $5.00 with the code the box shows (CO45):
+    /// applied without picking the code again, the adjustment is stored with that code.
+    /// </summary>
+    [Fact]
+    public void AdjustmentTakesTheCodeShown()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            ClaimTests.Action(claim, "Adjustment");
+            Assert.Equal("CO45 - Contractual write-off", ClaimTests.Shown<ComboBox>(claim.Control, "_combAdjustment").Text);
+            Type(ClaimTests.Shown<TextBox>(claim.Control, "_txtAdjustmentAmt"), "5.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+        });
+        Assert.Contains(ClaimTests.StoredTransactions(1), t => (string)t["ClaimTransactionTypeCode"] == "ADJ" && 5m.Equals(t["Amount"]) && "CO45".Equals(t["AdjustmentCode"]));
+    }
 }
