@@ -58,6 +58,19 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             Controls.Add(_buttonPanel);
         }
 
+        /// <summary>
+        /// Put into a window already shown (the content area), a form that fills it takes that size
+        /// before Mono makes the form's windows, which Mono does at once: a Mono panel keeps each
+        /// anchored field's distance to its right edge as it stands when the panel's window is
+        /// made, and the form's default 150 x 150 squeezes them.
+        /// </summary>
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (Dock == DockStyle.Fill && Parent != null && Parent.IsHandleCreated && !IsHandleCreated)
+                Bounds = Parent.DisplayRectangle;
+        }
+
         public Panel MainPanel
         {
             get { return _mainPanel; }

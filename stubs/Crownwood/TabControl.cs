@@ -102,6 +102,19 @@ namespace Crownwood.Magic.Controls
             OnSelectionChanged(e);
         }
 
+        /// <summary>
+        /// The library lays its pages over the area below the tabs as soon as it is sized; Mono's
+        /// tab control sizes them only once it has a window. A screen built into a page before
+        /// then is laid out in the page's default 200 x 100, and a Mono panel keeps each anchored
+        /// field's distance to its right edge as it stands when the panel's window is made.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            foreach (System.Windows.Forms.TabPage page in base.TabPages)
+                page.Bounds = DisplayRectangle;
+        }
+
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             base.OnDrawItem(e);

@@ -103,6 +103,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
             var line = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
             foreach (Control control in controls)
             {
+                // Mono's flow layout gives an auto-sized control its preferred size even when it
+                // may only grow; a LookupBox, which Mono measures without its right-anchored parts,
+                // would shrink at every layout. It keeps the width it was given as its least.
+                UserControl user = control as UserControl;
+                if (user != null && user.AutoSize && user.AutoSizeMode == AutoSizeMode.GrowOnly)
+                    user.MinimumSize = new Size(user.Width, 0);
                 line.Controls.Add(control);
             }
             return line;
