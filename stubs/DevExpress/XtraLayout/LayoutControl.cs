@@ -311,6 +311,10 @@ namespace DevExpress.XtraLayout
             Control control = controlItem.Control;
             if (control.Parent == null)
                 Controls.Add(control);
+            // The library places the control itself; left unanchored on this panel, Windows Forms
+            // would centre it again each time the scrolled area grows (over the items below it).
+            if (control.Anchor == AnchorStyles.None)
+                control.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             bool shown = item.IsShown;
             control.Visible = shown && controlItem.ContentVisible;
             Label caption;
