@@ -29,7 +29,7 @@ public class ClaimTests
     }
 
     /// <summary>The claim's transactions as stored.</summary>
-    private static DataRow[] StoredTransactions(int claimId)
+    internal static DataRow[] StoredTransactions(int claimId)
     {
         QueryServiceResponse detail = BrokerFactory.GetClaimBroker().GetClaimDetail(claimId, Session.PracticeId);
         Assert.True(detail.Success);
@@ -37,7 +37,7 @@ public class ClaimTests
     }
 
     /// <summary>Opens the claim screen's Action... menu and picks the item.</summary>
-    private static void Action(GenericTaskController claim, string item)
+    internal static void Action(GenericTaskController claim, string item)
     {
         Ui.Find<Button>(claim.Control, "Action...").PerformClick();
         ContextMenuStrip menu = claim.Control.ContextMenuStrip;
@@ -64,7 +64,7 @@ public class ClaimTests
             binding.WriteValue();
     }
 
-    private static T Shown<T>(Control root, string name) where T : Control
+    internal static T Shown<T>(Control root, string name) where T : Control
     {
         return Ui.All<T>(root).Single(c => c.Name == name && c.Visible);
     }
@@ -100,6 +100,53 @@ public class ClaimTests
 
             Assert.Contains(StoredTransactions(1), t => (string)t["ClaimTransactionTypeCode"] == "MEM" && (string)t["Notes"] == "Called the payer about the claim");
             Assert.Contains(((DataView)history.DataSource).Cast<DataRowView>(), t => t["TransactionDescription"].ToString() == "Called the payer about the claim.");
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+
+    /// <summary>Transfers the claim's balance (Action... "Transfer Balance") to the payer shown with the text.</summary>
+    private static void TransferBalance(GenericTaskController claim, string payer)
+    {
+        Action(claim, "Transfer Balance");
+        PaymentTests.Pick(Shown<ComboBox>(claim.Control, "_combChangeStatus"), payer);
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+    }
+
+    /// <summary>
+    /// Claim 3's balance transferred to the patient and back to its plan: the claim's history
+    /// says each, and the claim is billed to the plan again.
+    /// </summary>
+    [Fact]
+    public void TransferBalanceToPatientAndBack()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(3, true));
+            TransferBalance(claim, "Patient");
+            TransferBalance(claim, "Prairie Health Mutual HMO (Primary)");
+            MultilineGrid history = Ui.All<MultilineGrid>(claim.Control).Single(g => g.Name == "TransactionsGrid");
+            string[] said = ((DataView)history.DataSource).Cast<DataRowView>().Select(t => t["TransactionDescription"].ToString()).ToArray();
+            Assert.Contains("Transferred to patient responsibility.", said);
+            Assert.Contains("Transferred to primary insurance: Prairie Health Mutual.", said);
+            Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+        Assert.Equal(3, StoredClaim(3)["AssignedInsurancePolicyID"]);
+    }
+
+    /// <summary>
+    /// A claim printed from its screen (claim 3, Action... "Print paper claim"): the prompt to
+    /// load the form, then the print dialog (no printer prints here), and no error.
+    /// </summary>
+    [Fact]
+    public void PrintClaimFromItsScreen()
+    {
+        using (Tasks tasks = ClaimTasks())
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(3, true));
+            var asked = ClaimsFixture.Answer(DialogResult.OK, () => Action(claim, "Print paper claim"));
+            Assert.Equal("Attention: Please ensure CMS-1500 (02/12) is loaded into your printer.", asked.First());
+            Assert.Contains(asked, a => a.StartsWith("Print: "));
+            Assert.DoesNotContain(asked, a => a.Contains("Object reference") || a.Contains("error printing"));
             Dialogs.Answer(DialogResult.Yes, () => claim.Close());
         }
     }

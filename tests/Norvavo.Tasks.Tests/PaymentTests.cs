@@ -85,7 +85,7 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>Picks the item shown with the text, as choosing it in the list does.</summary>
-    private static void Pick(ComboBox box, string text)
+    internal static void Pick(ComboBox box, string text)
     {
         box.SelectedIndex = Enumerable.Range(0, box.Items.Count).Single(i => box.GetItemText(box.Items[i]) == text);
         foreach (Binding binding in box.DataBindings)
@@ -503,5 +503,40 @@ public class PaymentTests : IDisposable
         Assert.Equal(1, paid["ClaimID"]);
         Assert.Equal("PAY", paid["ClaimTransactionTypeCode"]);
         Assert.Equal(40m, paid["Amount"]);
+    }
+
+    /// <summary>
+    /// Claim 1's screen (a $40.00 balance billed to its plan), Action... "Transfer Partial Balance
+    /// to Patient Responsibility" with $10.00: the screen shows $10.00 as the patient's balance.
+    /// </summary>
+    [Fact]
+    public void PartialTransferToPatientResponsibility()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            ClaimTests.Action(claim, "Transfer Partial Balance to Patient Responsibility");
+            Type(ClaimTests.Shown<TextBox>(claim.Control, "_txtAdjustmentAmt"), "10.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+            Assert.Equal(10m.ToString("C2"), Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.TransactionHistorySummary>(claim.Control).Single().PatientBalance.Text);
+        });
+    }
+
+    /// <summary>
+    /// Claim 1's screen, Action... "Adjustment" of $5.00 with the code the box shows (CO45):
+    /// applied without picking the code again, the adjustment is stored with that code.
+    /// </summary>
+    [Fact]
+    public void AdjustmentTakesTheCodeShown()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            ClaimTests.Action(claim, "Adjustment");
+            Assert.Equal("CO45 - Contractual write-off", ClaimTests.Shown<ComboBox>(claim.Control, "_combAdjustment").Text);
+            Type(ClaimTests.Shown<TextBox>(claim.Control, "_txtAdjustmentAmt"), "5.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+        });
+        Assert.Contains(ClaimTests.StoredTransactions(1), t => (string)t["ClaimTransactionTypeCode"] == "ADJ" && 5m.Equals(t["Amount"]) && "CO45".Equals(t["AdjustmentCode"]));
     }
 }

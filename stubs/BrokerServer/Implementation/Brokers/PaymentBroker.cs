@@ -294,7 +294,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["OrigAmount"] = claim["Charges"];
                 line["ExternalPayment"] = claim["Receipts"];
                 line["ExternalAdjustment"] = claim["Adjustments"];
-                line["PatRespAmount"] = claim["AssignedInsurancePolicyID"] == DBNull.Value ? claim["Balance"] : 0m;
+                line["PatRespAmount"] = ClaimBroker.PatientShare(ClaimBroker.History(Store.Eq("ClaimID", claim["ClaimID"])), (decimal)claim["Charges"]);
                 foreach (string column in new[] { "Payment", "Adjustment", "OtherAdjustment", "TotalPayment", "UnpostedPayment", "UnpostedAdjustment" })
                     line[column] = 0m;
                 line["Included"] = false;
@@ -724,9 +724,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable payment = Payments(Store.Eq("AppointmentID", appointmentID));
             if (payment.Rows.Count == 0)
             {
+                Tables.SetNotNullableDefaults(payment);
                 DataRow none = payment.NewRow();
                 none["PaymentID"] = 0;
-                none["PaymentAmount"] = 0m;
                 payment.Rows.Add(none);
             }
             return Query(payment);
