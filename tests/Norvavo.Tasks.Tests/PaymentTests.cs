@@ -480,8 +480,9 @@ public class PaymentTests : IDisposable
     /// <summary>
     /// An insurance check of $40.00 applied to claim 1 (its service line shows the $40.00 left of
     /// its $125.00 charge): $40.00 typed as allowed and paid on the Simple (EOB) tab, the allowed
-    /// amount then changed (the rules work the claim's transactions out again) and the payment
-    /// saved: the claim is paid $40.00 by it, once.
+    /// amount then changed (the rules work the claim's transactions out again): the claim's
+    /// history lists it as applied from the insurance; the payment saved, the claim is paid
+    /// $40.00 by it, once.
     /// </summary>
     [Fact]
     public void InsuranceEOBPaymentIsAppliedToClaim()
@@ -495,6 +496,8 @@ public class PaymentTests : IDisposable
             Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "40.00");
             Type(Named<TextBox>(payment.Control, "PaidTextbox"), "40.00");
             Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "45.00");
+            DataGridView history = Ui.All<DataGridView>(Named<Control>(payment.Control, "TransactionsGrid")).Single();
+            Assert.Contains(history.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells["TransactionDescription"].Value, string.Format("Applied {0:C} from insurance.", 40m)));
             Assert.Empty(Save(payment, DialogResult.Yes));
             Assert.True(payment.IsClosed);
             paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-40")["PaymentID"];

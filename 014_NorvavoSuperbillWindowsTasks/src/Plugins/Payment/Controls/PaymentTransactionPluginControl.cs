@@ -212,6 +212,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             {
                 DataRowView row = NewTransaction(view, values.ClaimTransactionTypeCode, reversing ? -values.Amount : values.Amount);
                 Set(row, "AdjustmentCode", values.AdjustmentReasonCode);
+                if (PaymentSource == PaymentSource.Insurance && eob != null && eob.InsurancePolicyID > 0)
+                {
+                    // An insurance payment's transactions are from the EOB's payer.
+                    Set(row, "Type", "I");
+                    Set(row, "Precedence", eob.Stage);
+                    Set(row, "InsurancePolicyID", eob.InsurancePolicyID);
+                }
                 row.EndEdit();
             }
             if (!string.IsNullOrEmpty(nextPayerAction))
@@ -314,7 +321,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             Set(row, "Amount", amount);
             Set(row, "ClaimID", ClaimID);
             Set(row, "EncounterID", EncounterID);
-            Set(row, "PaymentID", PaymentID);
+            // The transaction list reads 0 as a payment not saved yet (its new id is negative).
+            Set(row, "PaymentID", Math.Max(PaymentID, 0));
             Set(row, "PostingDate", PaymentPostingDate);
             Set(row, "IsPosted", false);
             Set(row, "IsNew", true);
