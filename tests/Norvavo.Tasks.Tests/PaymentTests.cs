@@ -507,4 +507,30 @@ public class PaymentTests : IDisposable
         Assert.Equal("PAY", paid["ClaimTransactionTypeCode"]);
         Assert.Equal(40m, paid["Amount"]);
     }
+
+    /// <summary>
+    /// An insurance check of $30.00 applied to claim 1 (a $125.00 charge): $115.00 typed as
+    /// allowed and left, the Contract box works out the $10.00 the contract writes off; $30.00
+    /// typed as paid and the payment saved: the claim is paid $30.00 and adjusted $10.00 with the
+    /// payer's default adjustment code.
+    /// </summary>
+    [Fact]
+    public void InsuranceEOBContractualAdjustmentIsPosted()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ApplyToReyes(tasks, "EOB-30", "30.00");
+            PluginTests.Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "115.00");
+            Assert.Equal("10.00", Named<TextBox>(payment.Control, "ContractAdjustmentText").Text);
+            PluginTests.Type(Named<TextBox>(payment.Control, "PaidTextbox"), "30.00");
+            Assert.Empty(Save(payment, DialogResult.Yes));
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-30")["PaymentID"];
+        });
+        DataRow[] posted = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().ToArray();
+        Assert.Equal(30m, posted.Single(t => (string)t["ClaimTransactionTypeCode"] == "PAY")["Amount"]);
+        DataRow adjusted = posted.Single(t => (string)t["ClaimTransactionTypeCode"] == "ADJ");
+        Assert.Equal("CO45", adjusted["AdjustmentCode"]);
+        Assert.Equal(10m, adjusted["Amount"]);
+    }
 }
