@@ -480,8 +480,9 @@ public class PaymentTests : IDisposable
     /// <summary>
     /// An insurance check of $40.00 applied to claim 1 (its service line shows the $40.00 left of
     /// its $125.00 charge): $40.00 typed as allowed and paid on the Simple (EOB) tab, the allowed
-    /// amount then changed (the rules work the claim's transactions out again) and the payment
-    /// saved: the claim is paid $40.00 by it, once.
+    /// amount then changed (the rules work the claim's transactions out again): the claim's
+    /// history lists it as applied from the insurance; the payment saved, the claim is paid
+    /// $40.00 by it, once.
     /// </summary>
     [Fact]
     public void InsuranceEOBPaymentIsAppliedToClaim()
@@ -495,6 +496,8 @@ public class PaymentTests : IDisposable
             Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "40.00");
             Type(Named<TextBox>(payment.Control, "PaidTextbox"), "40.00");
             Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "45.00");
+            DataGridView history = Ui.All<DataGridView>(Named<Control>(payment.Control, "TransactionsGrid")).Single();
+            Assert.Contains(history.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells["TransactionDescription"].Value, string.Format("Applied {0:C} from insurance.", 40m)));
             Assert.Empty(Save(payment, DialogResult.Yes));
             Assert.True(payment.IsClosed);
             paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-40")["PaymentID"];
@@ -538,5 +541,31 @@ public class PaymentTests : IDisposable
             Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
         });
         Assert.Contains(ClaimTests.StoredTransactions(1), t => (string)t["ClaimTransactionTypeCode"] == "ADJ" && 5m.Equals(t["Amount"]) && "CO45".Equals(t["AdjustmentCode"]));
+    }
+
+    /// <summary>
+    /// An insurance check of $30.00 applied to claim 1 (a $125.00 charge): $115.00 typed as
+    /// allowed and left, the Contract box works out the $10.00 the contract writes off; $30.00
+    /// typed as paid and the payment saved: the claim is paid $30.00 and adjusted $10.00 with the
+    /// payer's default adjustment code.
+    /// </summary>
+    [Fact]
+    public void InsuranceEOBContractualAdjustmentIsPosted()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ApplyToReyes(tasks, "EOB-30", "30.00");
+            PluginTests.Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "115.00");
+            Assert.Equal("10.00", Named<TextBox>(payment.Control, "ContractAdjustmentText").Text);
+            PluginTests.Type(Named<TextBox>(payment.Control, "PaidTextbox"), "30.00");
+            Assert.Empty(Save(payment, DialogResult.Yes));
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-30")["PaymentID"];
+        });
+        DataRow[] posted = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().ToArray();
+        Assert.Equal(30m, posted.Single(t => (string)t["ClaimTransactionTypeCode"] == "PAY")["Amount"]);
+        DataRow adjusted = posted.Single(t => (string)t["ClaimTransactionTypeCode"] == "ADJ");
+        Assert.Equal("CO45", adjusted["AdjustmentCode"]);
+        Assert.Equal(10m, adjusted["Amount"]);
     }
 }
