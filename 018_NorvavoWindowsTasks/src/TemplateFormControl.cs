@@ -164,8 +164,20 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             Binding binding = new Binding(propertyName, dataSource, dataMember, true);
             if (format != null) binding.Format += format;
             if (parse != null) binding.Parse += parse;
+            if (control is ListControl && propertyName == "SelectedValue")
+                binding.Parse += (sender, e) => KeepUnsetListValue(binding, e);
             control.DataBindings.Add(binding);
             return binding;
+        }
+
+        /// <summary>
+        /// A list with nothing picked leaves the data member as it is: .NET writes a list's value back
+        /// only once the user picks one, Mono at each EndCurrentEdit, an unset list's null too.
+        /// </summary>
+        private static void KeepUnsetListValue(Binding binding, ConvertEventArgs e)
+        {
+            if (((ListControl)binding.Control).SelectedIndex < 0)
+                e.Value = binding.BindingManagerBase.GetItemProperties().Find(binding.BindingMemberInfo.BindingField, true).GetValue(binding.BindingManagerBase.Current);
         }
 
         /// <summary>

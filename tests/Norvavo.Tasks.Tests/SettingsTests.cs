@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Implementation;
@@ -245,7 +246,8 @@ public class SettingsTests : IDisposable
 
     /// <summary>
     /// A scheduling resource added from the resource list's New... (its type and name), as the
-    /// Appointments menu's Scheduling Resources opens the list, is stored and found.
+    /// Appointments menu's Scheduling Resources opens the list, is stored and found: saved before
+    /// a type is chosen, the screen says so and stays open; the name takes what is typed.
     /// </summary>
     [Fact]
     public void SchedulingResourceAddedAndFound()
@@ -256,10 +258,15 @@ public class SettingsTests : IDisposable
             Assert.Empty(Press(browser.Control, "New..."));
             GenericTaskController detail = tasks.Manager.CurrentTask.Task;
             Assert.IsType<SchedulingResourceDetailTask>(detail);
+            Assert.EndsWith(": Sorry, you need to set the type of resource before saving this record.", Assert.Single(Press(detail.Control, "Save")));
+            Assert.False(detail.IsClosed);
             ComboBox type = Field<ComboBox>(detail, "_detail._general.ResourceType");
             type.SelectedValue = 2;
             Type(type, null);
-            Type(Field<TextBox>(detail, "_detail._general.ResourceName"), "Ultrasound cart");
+            TextBox name = Field<TextBox>(detail, "_detail._general.ResourceName");
+            foreach (char key in "Ultrasound cart")
+                typeof(TextBox).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(name, new object[] { Message.Create(name.Handle, 0x0102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero) });
+            Type(name, null);
             Assert.Empty(Press(detail.Control, "Save"));
             Assert.True(detail.IsClosed);
         }

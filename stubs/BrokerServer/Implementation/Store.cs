@@ -9,9 +9,10 @@
 //    "# ..." is a comment. "[NAME]" starts table NAME; its next line is the header, one column per
 //    "|" field: "Name" (string), "Name:int", ":byte", ":long", ":decimal", ":double", ":bool", ":date"
 //    (yyyy-MM-dd[ HH:mm]) or ":guid"; "*" after it marks the key (an int key: new rows get the
-//    next free id), "!" a column never null (blank rows get its default). Each further line is a
-//    row, "|" between values: an empty value is "" in a string column and null elsewhere, "null"
-//    is null in any column.
+//    next free id), "!" a column never null (blank rows get its default), "(N)" after a string
+//    column's name its most characters (the MaxLength screens give their boxes). Each further
+//    line is a row, "|" between values: an empty value is "" in a string column and null
+//    elsewhere, "null" is null in any column.
 // 3. A member is a few lines over these helpers: Copy (rows by filter, as a new table), Get (a
 //    record by id with its child rows), Search (a browser's SearchCriteria: query domain, query
 //    text, page), Blank (the schema for a Create...Detail answer, no rows: its key counts down
@@ -651,7 +652,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 case "guid": type = typeof(Guid); break;
                 default: type = typeof(string); break;
             }
-            DataColumn column = table.Columns.Add(parts[0].Trim(), type);
+            string[] name = parts[0].Trim().TrimEnd(')').Split('(');
+            DataColumn column = table.Columns.Add(name[0], type);
+            if (name.Length > 1)
+                column.MaxLength = int.Parse(name[1]);
             column.AllowDBNull = !notNull && !key;
             if (key)
             {
