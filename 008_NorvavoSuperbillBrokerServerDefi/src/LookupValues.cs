@@ -65,11 +65,12 @@ namespace Norvavo.Superbill.BrokerServer.Definition
     }
 
     /// <summary>
-    /// DocumentTypeID of a document.
+    /// DocumentTypeID of a document uploaded from a file, which the document lists read as the
+    /// task's DocumentType.File (a scan is 1).
     /// </summary>
     public enum DMSDocumentType
     {
-        Patient = 1
+        Patient = 2
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.DocumentManagementServer.Client;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
+using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Windows.Tasks;
 using Xunit;
@@ -89,19 +90,32 @@ public class DocumentTests
 
     /// <summary>
     /// Documents > Add Document from File... opens the upload screen, which reads the largest
-    /// file a document may hold with the new document's detail.
+    /// file a document may hold with the new document's detail; a text file added there with its
+    /// label is stored, and Find Documents lists it as a file (which it opens and saves as one).
     /// </summary>
     [Fact]
-    public void AddDocumentFromFileOpensTheUploadScreen()
+    public void AddDocumentFromFileStoresAFileDocument()
     {
         PracticeSection.Open();
+        string path = Path.Combine(Path.GetTempPath(), "note-" + Guid.NewGuid().ToString("N") + ".txt");
+        File.WriteAllText(path, "Follow up in two weeks.");
         var documents = new DocumentManagementArea(Session.PracticeId);
         using (Tasks tasks = new Tasks(documents))
         {
             Assert.Empty(Dialogs.Answer(DialogResult.OK, () => documents.Shortcuts.Single(s => s.Text == "Add Document from &File...").Invoke()));
             DocumentDetailTask upload = Assert.IsType<DocumentDetailTask>(tasks.Manager.CurrentTask.Task);
             Assert.Equal("Upload Document", upload.Title);
+            Field<TextBox>(upload, "_detail._detailControl.FileText").Text = path;
+            ComboBox label = Field<ComboBox>(upload, "_detail._detailControl.DocumentLabelType");
+            label.SelectedValue = 4;
+            Type(label, null);
+            Assert.Empty(Press(upload.Control, "Add"));
+            Assert.Equal("", Field<DocumentDetailControl>(upload, "_detail").ErrorMessage);
+            Ui.WaitFor(() => upload.IsClosed);
         }
+
+        DataRow listed = new DMSClient().GetDocumentList(Session.PracticeId, 0, new SearchCriteria { QueryDomain = "Name", Query = Path.GetFileNameWithoutExtension(path), MaxRecords = 5 }, "", "").Data.Tables[0].Rows.Cast<DataRow>().Single();
+        Assert.Equal((int)DocumentType.File, listed["DocumentTypeID"]);
     }
 
     /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>

@@ -64,7 +64,7 @@ public class SharedRuleTests
         PMClientSection config = PMClientSection.CurrentConfiguration;
 
         Assert.Equal("/mfa", config.HelpUrls.OfType<HelpUrlElement>().Single(h => h.HelpUrlKey == "MFA").HelpUrlValue);
-        Assert.Equal(".exe", config.UploadDocument.RestrictedExtensions.OfType<UploadDocumentRestrictedElement>().Single().Extension);
+        Assert.Equal(new[] { ".exe", ".html" }, config.UploadDocument.RestrictedExtensions.OfType<UploadDocumentRestrictedElement>().Select(e => e.Extension).ToArray());
         Assert.False(config.CustomizeTlsVersion);
         Assert.Equal("CefSharp.BrowserSubprocess.exe", config.CefSharp.BrowserSubprocessPath);
     }
