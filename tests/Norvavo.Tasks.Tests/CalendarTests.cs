@@ -229,8 +229,10 @@ public class CalendarTests
 
     /// <summary>
     /// Print Encounter Forms for Monday 15 January 2024: the wizard's work, on a pool thread, makes
-    /// the day's appointment batch as the signed-in user and prints its forms (no printer is
-    /// installed here, which the program says), then shows its last step.
+    /// the day's appointment batch as the signed-in user and prints its forms up to the printer
+    /// (none is installed here: the printing controller keeps Mono's "No printers are installed"
+    /// without showing it, as the wizard's last step asks whether the forms printed), then shows
+    /// its last step on the window's thread.
     /// </summary>
     [Fact]
     public void EncounterFormsPrinted()
@@ -249,6 +251,9 @@ public class CalendarTests
             });
             Assert.True(Field<int>(wizard, "_batchID") > 0);
             Assert.Equal(Field<int>(wizard, "_totalDocuments"), Field<int>(wizard, "_currentDocument"));
+            Assert.IsType<System.Drawing.Printing.InvalidPrinterException>(Assert.Single(Field<Dictionary<int, Exception>>(wizard, "_printingController._currentFormsExceptions")).Value);
+            // The last step is made on the window's thread, which draws it.
+            Assert.False(Ui.All<Button>(wizard.Control).First(b => b.Text == "OK").InvokeRequired);
         }
     }
 

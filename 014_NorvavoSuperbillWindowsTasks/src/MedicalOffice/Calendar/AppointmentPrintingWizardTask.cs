@@ -631,12 +631,13 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 
         /// <summary>
         /// Runs on the worker thread once PrintAppointments is done (an exception from it stops it),
-        /// and StateToStep3 is then run on the UI thread through Invoke.
+        /// and StateToStep3 is then run on the UI thread through the wizard's Invoke: step 3's page
+        /// has no handle until shown, and Mono then runs the call on this thread.
         /// </summary>
         private void ExecutePrintAppointmentsFinished()
         {
             MethodInvoker mi = new MethodInvoker(StateToStep3);
-            _step3.Invoke(mi);
+            _wizard.Invoke(mi);
         }
 
         /// <summary>

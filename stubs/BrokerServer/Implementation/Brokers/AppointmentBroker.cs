@@ -1088,8 +1088,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The batch's forms (DocumentBatchDetail) with the patient's and the provider's name parts
-        /// (Provider...), of which the printing controller makes their names, the times and the
-        /// location.
+        /// (Provider...), of which the printing controller makes their names, the times, the
+        /// location and the parameters of the appointment's selection (its start).
         /// </summary>
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID, string orderByColumn)
         {
@@ -1102,7 +1102,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(documents, "AppointmentStartTime", typeof(DateTime), r => r["StartDate"]);
             Records.Fill(documents, "AppointmentEndTime", typeof(DateTime), r => r["EndDate"]);
             Records.Fill(documents, "DocumentParameters", typeof(string), r => r["StartDate"] == DBNull.Value ? null
-                : "<parameters StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
+                : "<selection StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
             string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "LastName, FirstName, StartDate" : "StartDate, LastName, FirstName";
             DataTable answer = documents.Clone();
             foreach (DataRow row in documents.Select(null, sort))
