@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar;
@@ -254,6 +255,51 @@ public class CalendarTests
             Assert.IsType<System.Drawing.Printing.InvalidPrinterException>(Assert.Single(Field<Dictionary<int, Exception>>(wizard, "_printingController._currentFormsExceptions")).Value);
             // The last step is made on the window's thread, which draws it.
             Assert.False(Ui.All<Button>(wizard.Control).First(b => b.Text == "OK").InvokeRequired);
+        }
+    }
+
+    /// <summary>
+    /// The daily calendar opens on today with its default resource, Marcus Bell; ticking Dr.
+    /// Harper's box adds his column, which holds his appointment (and Bell's none); moved to an
+    /// hour later in its details and saved, the appointment shows once, in his column, at its new
+    /// time.
+    /// </summary>
+    [Fact]
+    public void CalendarColumnsShowTheirOwnAppointments()
+    {
+        DateTime start = DateTime.Today.AddHours(9);
+        int id = Store.Add("Appointment", new { PracticeID = Session.PracticeId, AppointmentType = "O", Subject = "Chart review", ServiceLocationID = 1,
+            StartDate = start, EndDate = start.AddMinutes(30), AppointmentConfirmationStatusCode = "S" });
+        Store.Add("AppointmentDetailResource", new { PracticeID = Session.PracticeId, AppointmentID = id, AppointmentResourceTypeID = 1, ResourceID = 1 });
+        // The calendar as first opened: no resources saved from an earlier one.
+        CalendarSettings saved = CalendarSettings.Load(Session.PracticeId);
+        saved.Resources = new List<AppointmentResourceSetting>();
+        saved.Save();
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController calendar = tasks.Start("Calendar");
+            ListBoxSelector resources = Field<ListBoxSelector>(calendar, "_calendarControl._control.Resources");
+            Infragistics.Win.UltraWinSchedule.UltraCalendarInfo info = Field<Infragistics.Win.UltraWinSchedule.UltraCalendarInfo>(calendar, "_calendarControl._control.CalendarInfo");
+            ResourceInfo bell = (ResourceInfo)resources.CheckedItems[0];
+            int harper = Enumerable.Range(0, resources.Items.Count).Single(i => ((ResourceInfo)resources.Items[i].Value).AppointmentResourceTypeID == 1 && ((ResourceInfo)resources.Items[i].Value).ResourceID == 1);
+            // A click on the item's box: the list marks the click, then the box changes.
+            resources.SelectedIndex = harper;
+            typeof(ListBoxSelector).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(resources, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            resources.SetItemChecked(harper, true);
+
+            Func<Infragistics.Win.UltraWinSchedule.Appointment[]> review = () => info.Appointments.Where(a => a.Subject.StartsWith("Chart review")).ToArray();
+            Assert.Equal(new[] { bell, resources.Items[harper].Value }, info.Owners.Where(o => o.Visible).Select(o => o.Tag).ToArray());
+            Assert.Same(resources.Items[harper].Value, Assert.Single(review()).Owner.Tag);
+
+            GenericTaskController details = tasks.Start("Appointment Details", Parameters("AppointmentID", id, "Editing", true, "Recurring", false));
+            Field<Norvavo.Windows.Forms.TimePicker>(details, "_appointmentControl._generalControl.EndTimePicker").Date = start.AddMinutes(90);
+            Field<Norvavo.Windows.Forms.TimePicker>(details, "_appointmentControl._generalControl.StartTimePicker").Date = start.AddHours(1);
+            Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(details.Control, "Save").PerformClick()));
+            Assert.True(details.IsClosed);
+
+            Infragistics.Win.UltraWinSchedule.Appointment moved = Assert.Single(review());
+            Assert.Same(resources.Items[harper].Value, moved.Owner.Tag);
+            Assert.Equal(start.AddHours(1), moved.StartDateTime);
         }
     }
 

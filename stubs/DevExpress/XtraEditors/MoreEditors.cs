@@ -210,8 +210,16 @@ namespace DevExpress.XtraEditors
                 SetItemCheckState(i, CheckState.Unchecked);
         }
 
+        private bool _changingCheck;
+
+        /// <summary>
+        /// ItemChecking before the change (it may cancel it), ItemCheck once the item holds its
+        /// new state, as CheckedItems then reads it.
+        /// </summary>
         protected override void OnItemCheck(ItemCheckEventArgs ice)
         {
+            if (_changingCheck)
+                return;
             if (ItemChecking != null)
             {
                 ItemCheckingEventArgs e = new ItemCheckingEventArgs(ice.Index, ice.NewValue);
@@ -219,6 +227,11 @@ namespace DevExpress.XtraEditors
                 if (e.Cancel)
                     ice.NewValue = ice.CurrentValue;
             }
+            if (ice.NewValue == ice.CurrentValue)
+                return;
+            _changingCheck = true;
+            SetItemCheckState(ice.Index, ice.NewValue);
+            _changingCheck = false;
             base.OnItemCheck(ice);
         }
     }

@@ -535,6 +535,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             if (data.Tables[Appointment].Rows.Count == 0)
                 return QueryRefused("The appointment no longer exists.");
             AppointmentColumns(data.Tables[Appointment]);
+            // The key of the calendar's entry for it (a single appointment's is its id), which the
+            // calendar replaces once the screen has saved it.
+            Records.Fill(data.Tables[Appointment], "UniqueID", typeof(string), r => Convert.ToString(r["AppointmentID"]));
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
             Store.Editable(data);
