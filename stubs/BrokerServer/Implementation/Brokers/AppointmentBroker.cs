@@ -535,6 +535,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             if (data.Tables[Appointment].Rows.Count == 0)
                 return QueryRefused("The appointment no longer exists.");
             AppointmentColumns(data.Tables[Appointment]);
+            // The key of the calendar's entry for it (a single appointment's is its id), which the
+            // calendar replaces once the screen has saved it.
+            Records.Fill(data.Tables[Appointment], "UniqueID", typeof(string), r => Convert.ToString(r["AppointmentID"]));
             ReasonColumns(data.Tables[Reasons]);
             ResourceColumns(data.Tables[Resources]);
             Store.Editable(data);
@@ -1088,8 +1091,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The batch's forms (DocumentBatchDetail) with the patient's and the provider's name parts
-        /// (Provider...), of which the printing controller makes their names, the times and the
-        /// location.
+        /// (Provider...), of which the printing controller makes their names, the times, the
+        /// location and the parameters of the appointment's selection (its start).
         /// </summary>
         public QueryServiceResponse GetAppointmentDocumentsByBatch(int documentBatchID, int practiceID, string orderByColumn)
         {
@@ -1102,7 +1105,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(documents, "AppointmentStartTime", typeof(DateTime), r => r["StartDate"]);
             Records.Fill(documents, "AppointmentEndTime", typeof(DateTime), r => r["EndDate"]);
             Records.Fill(documents, "DocumentParameters", typeof(string), r => r["StartDate"] == DBNull.Value ? null
-                : "<parameters StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
+                : "<selection StartDate=\"" + ((DateTime)r["StartDate"]).ToString("s", CultureInfo.InvariantCulture) + "\" />");
             string sort = orderByColumn != null && orderByColumn.IndexOf("LastName", StringComparison.OrdinalIgnoreCase) >= 0 ? "LastName, FirstName, StartDate" : "StartDate, LastName, FirstName";
             DataTable answer = documents.Clone();
             foreach (DataRow row in documents.Select(null, sort))
