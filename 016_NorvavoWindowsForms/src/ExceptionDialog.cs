@@ -66,10 +66,15 @@ namespace Norvavo.Windows.Forms
 
         /// <summary>
         /// Shows the error until the user closes the dialog. Returns null: the report is left to
-        /// the caller.
+        /// the caller. An error raised on a worker thread (printing) is shown on the window's own
+        /// thread: under Mono two threads drawing at once corrupt the drawing library.
         /// </summary>
         public static DialogResult? Show(string title, string message, Exception e)
         {
+            int open = Application.OpenForms.Count;
+            Form window = Form.ActiveForm ?? (open > 0 ? Application.OpenForms[open - 1] : null);
+            if (window != null && window.InvokeRequired)
+                return (DialogResult?)window.Invoke(new Func<DialogResult?>(() => Show(title, message, e)));
             using (ExceptionDialog dialog = new ExceptionDialog(title, message, e))
             {
                 dialog.ShowDialog(Form.ActiveForm);

@@ -83,4 +83,34 @@ public class WindowsFormsTests
         new LookupBox().Dispose();
         new LinkEditDeletable().Dispose();
     }
+
+    /// <summary>
+    /// An error raised on a worker thread (a report's print job) is shown on the window's thread:
+    /// under Mono two threads drawing at once corrupt the drawing library.
+    /// </summary>
+    [Fact]
+    public void ErrorRaisedOnAWorkerThreadIsShownOnTheWindowsThread()
+    {
+        using (var window = new Form { ShowInTaskbar = false })
+        using (var answer = new Timer { Interval = 100 })
+        {
+            window.Show();
+            bool onWindowThread = false;
+            answer.Tick += delegate
+            {
+                foreach (ExceptionDialog dialog in Application.OpenForms.OfType<ExceptionDialog>().Where(d => d.Visible).ToList())
+                {
+                    onWindowThread = !dialog.InvokeRequired;
+                    dialog.BeginInvoke((MethodInvoker)delegate { dialog.DialogResult = DialogResult.OK; });
+                }
+            };
+            answer.Start();
+            var shown = System.Threading.Tasks.Task.Run(() => ExceptionDialog.Show("Print", "No printers are installed.", new Exception()));
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!shown.Wait(20) && DateTime.Now < end)
+                Application.DoEvents();
+            Assert.True(shown.IsCompleted);
+            Assert.True(onWindowThread);
+        }
+    }
 }
