@@ -60,8 +60,20 @@ static class PracticeSection
         if (practice.TaskList.Count == before || practice.CurrentTask.Name != taskName)
             return null;
         GenericTaskController task = practice.CurrentTask.Task;
-        Ui.Show(task.Control);
+        Show(task);
         return task;
+    }
+
+    /// <summary>
+    /// Shows the task's screen on a form, which goes once the task has closed: under Mono every
+    /// later dialog disables and enables each open form again, which lays its screen out anew
+    /// (the Find Tasks bar widens at each until it is too wide to draw, and a drawing error closes
+    /// every form of the test run).
+    /// </summary>
+    public static void Show(GenericTaskController task)
+    {
+        Form form = Ui.Show(task.Control);
+        task.Unload += delegate { form.BeginInvoke((MethodInvoker)form.Dispose); };
     }
 }
 

@@ -84,7 +84,7 @@ public class ReportTests
         Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/1")));
 
         GenericTaskController viewer = practice.CurrentTask.Task;
-        Ui.Show(viewer.Control);
+        PracticeSection.Show(viewer);
         Assert.Equal("Payments Summary", viewer.Title);
         string shown = Page(viewer);
         Assert.Contains("<td>Insurance</td>", shown);

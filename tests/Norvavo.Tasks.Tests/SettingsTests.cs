@@ -48,7 +48,7 @@ public class SettingsTests : IDisposable
     {
         GenericTaskController task = PracticeSection.Open().CurrentTask.Task;
         if (task.Control.Parent == null)
-            Ui.Show(task.Control);
+            PracticeSection.Show(task);
         return task;
     }
 
