@@ -233,7 +233,13 @@ public sealed class Tasks : IDisposable
     public void Dispose()
     {
         foreach (TaskDescription running in Manager.TaskList.ToList())
+        {
+            // Without its closing question, as the section's CloseAllTasks: after a failed test
+            // nobody answers it, and the run would wait on it for ever.
+            if (running.Task.ClosingMessage != null)
+                running.Task.ClosingMessage.ShowMessage = false;
             running.Task.Close();
+        }
         foreach (Form form in _forms)
             form.Dispose();
     }
