@@ -50,7 +50,7 @@ public class SettingsTests : IDisposable
     {
         GenericTaskController task = PracticeSection.Open().CurrentTask.Task;
         if (task.Control.Parent == null)
-            Ui.Show(task.Control);
+            PracticeSection.Show(task);
         return task;
     }
 
