@@ -67,9 +67,7 @@ public class EncounterTests
     {
         GridView grid = ChargeGrid(task);
         DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
-        cells.CurrentCell = cells.Rows[grid.DataRowCount].Cells[grid.Columns["ProcedureCodeDictionaryID"].VisibleIndex];
-        cells.BeginEdit(true);
-        ComboBox editor = (ComboBox)cells.EditingControl;
+        ComboBox editor = OpenEditor(grid, grid.DataRowCount, "ProcedureCodeDictionaryID");
         if (procedure is string)
         {
             foreach (char key in (string)procedure)
@@ -83,6 +81,15 @@ public class EncounterTests
         if (icd10DiagnosisId != null)
             grid.SetFocusedValue(icd10DiagnosisId.Value);
         grid.UpdateCurrentRow();
+    }
+
+    /// <summary>Opens the editor of a line's lookup cell, as a click on the cell does.</summary>
+    private static ComboBox OpenEditor(GridView grid, int row, string field)
+    {
+        DataGridView cells = Ui.All<DataGridView>(grid.GridControl).Single();
+        cells.CurrentCell = cells.Rows[row].Cells[grid.Columns[field].VisibleIndex];
+        cells.BeginEdit(true);
+        return (ComboBox)cells.EditingControl;
     }
 
     private static void Type(GridView grid, string field, object value)
@@ -192,6 +199,27 @@ public class EncounterTests
         Assert.Equal(2m, lines[0]["ServiceUnitCount"]);
         Assert.Equal(4, lines[1]["ProcedureCodeDictionaryID"]);
         Assert.Equal(3, lines[1]["EncounterDiagnosisID5"]);
+    }
+
+    /// <summary>
+    /// A stored draft's first diagnosis pointer picked in its cell's editor (J06.9 for E11.9) is
+    /// saved; the second pointer's editor, opened next and left without a pick, leaves it empty.
+    /// </summary>
+    [Fact]
+    public void ChangedDiagnosisPointerOfStoredDraftIsSaved()
+    {
+        EncounterDetailTaskController task = StoredEncounter(4);
+        GridView grid = ChargeGrid(task);
+        OpenEditor(grid, 0, "EncounterDiagnosisID5").SelectedValue = 3;
+        OpenEditor(grid, 0, "EncounterDiagnosisID6");
+        grid.FocusedColumn = grid.Columns["ServiceUnitCount"];
+        grid.UpdateCurrentRow();
+        Assert.Empty(Press(task, "Save"));
+        Assert.True(task.IsClosed, Screen(task).ErrorMessage);
+
+        DataRow line = StoredDetail(4).Tables["ENCOUNTERPROCEDURES"].Rows.Cast<DataRow>().OrderBy(l => l["EncounterProcedureID"]).First();
+        Assert.Equal(3, line["EncounterDiagnosisID5"]);
+        Assert.Equal(DBNull.Value, line["EncounterDiagnosisID6"]);
     }
 
     /// <summary>

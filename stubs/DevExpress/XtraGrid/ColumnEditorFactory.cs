@@ -46,13 +46,26 @@ namespace DevExpress.XtraGrid.Repository
     /// <summary>
     /// A lookup's cell: it shows the text of the item its value names, and the text picked or
     /// typed in its editor posts that item's value (Mono's combo box cell shows and parses the
-    /// value itself).
+    /// value itself). Its editor opens on the item the cell shows, and with no item it posts no
+    /// value (Mono's cell left the editor on the list's first item, which leaving the cell posted).
     /// </summary>
     internal class LookupCell : DataGridViewComboBoxCell
     {
         public override Type EditType
         {
             get { return typeof(LookupEditingControl); }
+        }
+
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            ComboBox editor = (ComboBox)DataGridView.EditingControl;
+            int index = editor.FindStringExact(Convert.ToString(initialFormattedValue));
+            editor.SelectedIndex = index;
+            // No item: Mono moves the list's position from the last item picked to the first, and
+            // the editor with it; from there it stays.
+            if (editor.SelectedIndex != index)
+                editor.SelectedIndex = index;
         }
 
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
@@ -66,6 +79,8 @@ namespace DevExpress.XtraGrid.Repository
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
             TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
+            if (Equals(formattedValue, cellStyle.NullValue))
+                return cellStyle.DataSourceNullValue;
             return ItemMember(DisplayMember, formattedValue, ValueMember)
                 ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
