@@ -377,9 +377,9 @@ namespace Norvavo.Windows.Forms
 
 		private Keys KeyMapping(Keys key, Keys modifiers)
 		{
-			// Plain or shifted letter keys map to Delete. Typing a letter while in Editing or
-			// Multiple therefore clears the box and returns it to Editing, instead of appending to
-			// a value shown as ambiguous.
+			// Plain or shifted letter keys map to Delete. Typing a letter on a found (Valid) or
+			// ambiguous (Multiple) value, both read-only, therefore clears the box and returns it
+			// to Editing, where the letter starts a new entry.
 			if(modifiers==0 || modifiers == Keys.Shift)
 			{
 				if(key.CompareTo(Keys.A)>=0 && key.CompareTo(Keys.Z)<=0)
@@ -428,10 +428,10 @@ namespace Norvavo.Windows.Forms
 
 		protected virtual void OnInvokeValidationEvent()
 		{
-			// The ValidateText handler is raised only when there is a subscriber, the text is not
-			// empty and the state is not Editing. In every other case a non-Editing state is
-			// forced to Invalid, so with no subscriber a looked-up value cannot stay valid.
-			if(ValidateText!=null && this.Text !="" && this.State != States.Editing)
+			// The ValidateText handler is raised only when there is a subscriber and the text is
+			// not empty. In every other case a non-Editing state is forced to Invalid, so with no
+			// subscriber a looked-up value cannot stay valid.
+			if(ValidateText!=null && this.Text !="")
 			{
 				ValidateTextEventArgs args = new ValidateTextEventArgs(this.Text);
 				ValidateText(this,args);
@@ -504,7 +504,7 @@ namespace Norvavo.Windows.Forms
 				}
 				else
 				{
-					if(this.State == States.Editing || this.State == States.Multiple)
+					if(this.State == States.Valid || this.State == States.Multiple)
 					{
 						switch(KeyMapping(e.KeyCode,e.Modifiers))
 						{

@@ -155,6 +155,42 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// The patient payer's name typed key by key into the payer box, then Enter: the box keeps what
+    /// is typed; "Lind" finds both Lindqvists (more than one) and "Rey" finds Thomas Reyes.
+    /// </summary>
+    [Fact]
+    public void PayerTypedKeyByKeyIsLookedUp()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Pick(Named<ComboBox>(payment.Control, "PayerTypeComboBox"), "Patient");
+            Norvavo.Windows.Forms.LookupBox payer = Named<Norvavo.Windows.Forms.LookupBox>(payment.Control, "PayerLookupBox");
+            TextBox box = Ui.All<TextBox>(payer).Single();
+            foreach (string name in new[] { "Lind", "Rey" })
+            {
+                payer.Clear();
+                ClaimsFixture.Answer(DialogResult.Yes, () =>
+                {
+                    foreach (char key in name + "\r")
+                    {
+                        typeof(TextBox).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x0100 /* WM_KEYDOWN */, (IntPtr)char.ToUpper(key), IntPtr.Zero) });
+                        if (key != '\r')
+                            typeof(TextBox).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero) });
+                    }
+                });
+                if (name == "Lind")
+                {
+                    Assert.Equal("Lind", payer.Text);
+                    Assert.Equal(Norvavo.Windows.Forms.LookupBox.States.Multiple, payer.State);
+                }
+            }
+            Assert.Equal("Reyes, Thomas J", payer.Text);
+            Assert.Equal(Norvavo.Windows.Forms.LookupBox.States.Valid, payer.State);
+        });
+    }
+
+    /// <summary>
     /// A patient's payment (payment 2, a copay in cash) reopened as Find Payments opens it shows
     /// its type and method; its fields are left unchanged (the payer box looks its patient up
     /// again, the others are validated, as clicking Cancel does) and Cancel closes it without
