@@ -356,6 +356,17 @@ public class SettingsTests : IDisposable
         tasks.Dispose();
     }
 
+    /// <summary>Encounter Options opened and left unchanged close on Cancel without asking.</summary>
+    [Fact]
+    public void EncounterOptionsUnchangedCloseWithoutAsking()
+    {
+        Tasks tasks = Options();
+        GenericTaskController options = Open(tasks, "Encounter Options");
+        Assert.Empty(Press(options.Control, "Cancel", DialogResult.No));
+        Assert.True(options.IsClosed);
+        tasks.Dispose();
+    }
+
     /// <summary>
     /// Patient Statement Options opens with the mailing houses and their statement formats; the
     /// mailing house chosen, with the practice's login there, is stored.
