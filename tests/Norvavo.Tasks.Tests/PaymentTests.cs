@@ -191,6 +191,20 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// A patient with no service lines (Leo Lindqvist, with no encounters) picked as the payer: the
+    /// screen says so, and nothing fails.
+    /// </summary>
+    [Fact]
+    public void PayerWithNoServiceLinesIsPicked()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Assert.Equal("Receive Payment: You have selected a patient with no service lines", Assert.Single(Payer(payment, "Patient", "Lindqvist, Leo")));
+        });
+    }
+
+    /// <summary>
     /// A patient's payment (payment 2, a copay in cash) reopened as Find Payments opens it shows
     /// its type and method; its fields are left unchanged (the payer box looks its patient up
     /// again, the others are validated, as clicking Cancel does) and Cancel closes it without

@@ -842,7 +842,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
 			_serviceLineByEncounterBindingSource.DataMember = "EncountersToServiceLines";
 			_serviceLineByEncounterBindingSource.DataSource = _encounterBindingSource;
-			_serviceLineByEncounterBindingSource.Sort = "ProcedureID ASC";
+			// Under a patient with no encounters Mono gives this list an empty stand-in that
+			// cannot be sorted.
+			if (_encounterBindingSource.Count > 0)
+				_serviceLineByEncounterBindingSource.Sort = "ProcedureID ASC";
 
 			_serviceLineByPatientBindingSource.DataMember = "PatientsToServiceLines";
 			_serviceLineByPatientBindingSource.DataSource = _patientBindingSource;
