@@ -60,15 +60,17 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         }
 
         /// <summary>
-        /// Put into a window already shown (the content area), a form that fills it takes that size
-        /// before Mono makes the form's windows, which Mono does at once: a Mono panel keeps each
-        /// anchored field's distance to its right edge as it stands when the panel's window is
-        /// made, and the form's default 150 x 150 squeezes them.
+        /// Put into a window already shown, a form that fills it (docked first, or the content
+        /// area's only control, which the content area docks once it is in) takes that size before
+        /// Mono makes the form's windows, which Mono does at once: a Mono panel keeps each anchored
+        /// field's distance to its right edge as it stands then (Mono's font change on joining the
+        /// window takes them again), and the form's default 150 x 150 squeezes them (a browser's
+        /// find bar, docked in it, gave its Look For box no width and later too much).
         /// </summary>
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
-            if (Dock == DockStyle.Fill && Parent != null && Parent.IsHandleCreated && !IsHandleCreated)
+            if (Parent != null && (Dock == DockStyle.Fill || Parent.Controls.Count == 1) && Parent.IsHandleCreated && !IsHandleCreated)
                 Bounds = Parent.DisplayRectangle;
         }
 

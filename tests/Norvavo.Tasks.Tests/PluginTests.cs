@@ -12,6 +12,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2;
 using Norvavo.Windows.Forms;
 using Norvavo.Windows.Tasks;
+using Norvavo.Windows.UI.Controllers;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
 
@@ -49,9 +50,9 @@ static class PracticeSection
 
     /// <summary>
     /// Starts the task as a menu or screen asks for it; answers the task it started (shown on a
-    /// form), or null when the practice refused it.
+    /// form unless show is false), or null when the practice refused it.
     /// </summary>
-    public static GenericTaskController Start(string taskName, ParametersObject parameters)
+    public static GenericTaskController Start(string taskName, ParametersObject parameters, bool show = true)
     {
         PracticeController practice = Open();
         practice.CloseAllTasks();
@@ -60,7 +61,8 @@ static class PracticeSection
         if (practice.TaskList.Count == before || practice.CurrentTask.Name != taskName)
             return null;
         GenericTaskController task = practice.CurrentTask.Task;
-        Show(task);
+        if (show)
+            Show(task);
         return task;
     }
 
@@ -215,6 +217,28 @@ public class PluginTests
         Assert.All(allOpen, r => Assert.Equal(DBNull.Value, r["UserID"]));
         Assert.Contains(anybodys, r => "Dana Miller".Equals(r["UserName"]));
         Assert.All(anybodys, r => Assert.NotEqual("Completed", r["TaskStatusDescription"]));
+    }
+
+    /// <summary>
+    /// The Find Task bar as the program's window shows it: put into the content area already
+    /// shown, which docks it once it is in.
+    /// </summary>
+    [Fact]
+    public void FindTasksBarLeavesAssignedToAndFindNowClearOfLookFor()
+    {
+        GenericTaskController browser = PracticeSection.Start("User Task Browser", new SimpleDetailParameters(-1, false), false);
+        var content = new ContentController();
+        using (Ui.Show(content.Content))
+        {
+            content.SetControl("Find Task", browser.Control);
+            FindControl bar = Ui.All<FindControl>(browser.Control).Single();
+            ComboBox user = Named<ComboBox>(bar, "AssignedToUserEdit");
+            Button findNow = Named<Button>(bar, "_findNow");
+
+            Assert.InRange(bar.LookFor.Right, 0, user.Left - 1);
+            Assert.InRange(findNow.Left, user.Right, bar.Width - findNow.Width);
+            browser.Close();
+        }
     }
 
     /// <summary>View Patient Account as the Patients menu starts it, with the patient's name or id typed.</summary>
