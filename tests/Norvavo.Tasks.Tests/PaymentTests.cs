@@ -191,16 +191,23 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
-    /// A patient with no service lines (Leo Lindqvist, with no encounters) picked as the payer: the
-    /// screen says so, and nothing fails.
+    /// A patient with no service lines (a new one, with no encounters: an encounter test gives Leo
+    /// Lindqvist one) picked as the payer: the screen says so, and nothing fails.
     /// </summary>
     [Fact]
     public void PayerWithNoServiceLinesIsPicked()
     {
+        IPatientBroker broker = BrokerFactory.GetPatientBroker();
+        DataSet patient = broker.CreatePatientDetail(Session.PracticeId).BlankData;
+        DataRow row = patient.Tables["PATIENT"].NewRow();
+        row["FirstName"] = "Nora";
+        row["LastName"] = "Quill";
+        patient.Tables["PATIENT"].Rows.Add(row);
+        Assert.True(broker.UpdateNewPatientDetail(patient).Success);
         WithTasks(tasks =>
         {
             GenericTaskController payment = ReceivePayment(tasks);
-            Assert.Equal("Receive Payment: You have selected a patient with no service lines", Assert.Single(Payer(payment, "Patient", "Lindqvist, Leo")));
+            Assert.Equal("Receive Payment: You have selected a patient with no service lines", Assert.Single(Payer(payment, "Patient", "Quill, Nora")));
         });
     }
 
