@@ -118,8 +118,32 @@ public class DocumentTests
         Assert.Equal((int)DocumentType.File, listed["DocumentTypeID"]);
     }
 
-    /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>
-    private static DataSet Upload(string path, out bool completed)
+    /// <summary>
+    /// Document Transfer as a new document's Add starts it: an upload done before its screen is
+    /// shown (the store answers at once) closes the screen on the window's thread, with success.
+    /// </summary>
+    [Fact]
+    public void UploadDoneBeforeItsScreenIsShownClosesOnTheWindowThread()
+    {
+        PracticeSection.Open();
+        string path = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N") + ".txt");
+        File.WriteAllText(path, "Lipid panel normal.");
+        ArrayList files;
+        DataSet document = NewDocument(path, out files);
+        var transfer = new DocumentTransferTask(Parameters("TransferMode", DocumentTransferMode.UploadNewDocument, "DocumentName", Path.GetFileName(path), "DocumentInfoDataSet", document, "FileRequestInfo", files));
+        using (transfer.Control)
+        {
+            System.Threading.Thread closedOn = null;
+            bool transferred = false;
+            transfer.Result += (sender, e) => { closedOn = System.Threading.Thread.CurrentThread; transferred = e.ResultObject.Success; };
+            Ui.WaitFor(() => closedOn != null);
+            Assert.Same(System.Threading.Thread.CurrentThread, closedOn);
+            Assert.True(transferred);
+        }
+    }
+
+    /// <summary>A new document of the practice whose one file, at the path, is to be uploaded as the files.</summary>
+    private static DataSet NewDocument(string path, out ArrayList files)
     {
         DataSet document = new DMSClient().GetDocumentDetail(-1);
         DataRow row = document.Tables["Document"].NewRow();
@@ -133,11 +157,19 @@ public class DocumentTests
         file["PageStatusTypeID"] = (int)PageStatusTypes.Normal;
         file["SortOrder"] = 1;
         document.Tables["DocumentFileInfo"].Rows.Add(file);
+        files = new ArrayList { FileRequestInfo.CreateFileUploadRequestInfo((int)row["DMSDocumentID"], (int)file["DMSFileInfoID"], null, path) };
+        return document;
+    }
 
+    /// <summary>A new document whose one file is sent to the document store (as the transfer task does).</summary>
+    private static DataSet Upload(string path, out bool completed)
+    {
+        ArrayList files;
+        DataSet document = NewDocument(path, out files);
         var upload = new DocumentUploadCommand();
         bool done = false;
         upload.UploadDocumentComplete += (sender, e) => { done = e.Completed; };
-        upload.AddDocument(document, new ArrayList { FileRequestInfo.CreateFileUploadRequestInfo((int)row["DMSDocumentID"], (int)file["DMSFileInfoID"], null, path) });
+        upload.AddDocument(document, files);
         Ui.WaitFor(() => done);
         completed = done;
         return document;

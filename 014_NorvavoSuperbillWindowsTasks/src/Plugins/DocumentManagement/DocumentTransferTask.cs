@@ -89,6 +89,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
             GetParameters(parameters);
 
+            // The transfer's thread Invokes on the control, so its window is made first: with none
+            // the Invoke fails, and while it is being made Mono runs the Invoke on that thread.
+            _detail.CreateControl();
             BeginTransfer();
         }
 
