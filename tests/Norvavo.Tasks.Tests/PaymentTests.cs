@@ -192,7 +192,8 @@ public class PaymentTests : IDisposable
 
     /// <summary>
     /// A patient with no service lines (a new one, with no encounters: an encounter test gives Leo
-    /// Lindqvist one) picked as the payer: the screen says so, and nothing fails.
+    /// Lindqvist one; named unlike the patient tests' Nora Quill, or the lookup finds two) picked
+    /// as the payer: the screen says so, and nothing fails.
     /// </summary>
     [Fact]
     public void PayerWithNoServiceLinesIsPicked()
@@ -200,14 +201,14 @@ public class PaymentTests : IDisposable
         IPatientBroker broker = BrokerFactory.GetPatientBroker();
         DataSet patient = broker.CreatePatientDetail(Session.PracticeId).BlankData;
         DataRow row = patient.Tables["PATIENT"].NewRow();
-        row["FirstName"] = "Nora";
-        row["LastName"] = "Quill";
+        row["FirstName"] = "Greta";
+        row["LastName"] = "Holloway";
         patient.Tables["PATIENT"].Rows.Add(row);
         Assert.True(broker.UpdateNewPatientDetail(patient).Success);
         WithTasks(tasks =>
         {
             GenericTaskController payment = ReceivePayment(tasks);
-            Assert.Equal("Receive Payment: You have selected a patient with no service lines", Assert.Single(Payer(payment, "Patient", "Quill, Nora")));
+            Assert.Equal("Receive Payment: You have selected a patient with no service lines", Assert.Single(Payer(payment, "Patient", "Holloway, Greta")));
         });
     }
 
