@@ -180,20 +180,25 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             Binding binding = new Binding(propertyName, dataSource, dataMember, true);
             if (format != null) binding.Format += format;
             if (parse != null) binding.Parse += parse;
-            if (control is ListControl && propertyName == "SelectedValue")
-                binding.Parse += (sender, e) => KeepUnsetListValue(binding, e);
+            binding.Parse += (sender, e) => KeepUnsetValue(binding, e);
             control.DataBindings.Add(binding);
             return binding;
         }
 
         /// <summary>
-        /// A list with nothing picked leaves the data member as it is: .NET writes a list's value back
-        /// only once the user picks one, Mono at each EndCurrentEdit, an unset list's null too.
+        /// A list with nothing picked leaves the data member as it is, and an empty field leaves it
+        /// null: .NET writes a field's value back only once the user changes it, Mono at each
+        /// EndCurrentEdit and each time the field is left, an unset list's null and an untouched
+        /// empty field's "" too.
         /// </summary>
-        private static void KeepUnsetListValue(Binding binding, ConvertEventArgs e)
+        private static void KeepUnsetValue(Binding binding, ConvertEventArgs e)
         {
-            if (((ListControl)binding.Control).SelectedIndex < 0)
-                e.Value = binding.BindingManagerBase.GetItemProperties().Find(binding.BindingMemberInfo.BindingField, true).GetValue(binding.BindingManagerBase.Current);
+            bool list = binding.Control is ListControl && binding.PropertyName == "SelectedValue";
+            if (list ? ((ListControl)binding.Control).SelectedIndex >= 0 : !"".Equals(e.Value))
+                return;
+            object current = binding.BindingManagerBase.GetItemProperties().Find(binding.BindingMemberInfo.BindingField, true).GetValue(binding.BindingManagerBase.Current);
+            if (list || current == DBNull.Value)
+                e.Value = current;
         }
 
         /// <summary>

@@ -177,6 +177,21 @@ public class EncounterTests
     }
 
     /// <summary>
+    /// A new encounter as the Encounters menu opens it, its fields left untouched (validated, as
+    /// clicking Cancel does), is closed by Cancel without a question.
+    /// </summary>
+    [Fact]
+    public void UntouchedNewEncounterClosesWithoutAsking()
+    {
+        EncounterDetailTaskController task = Assert.IsType<EncounterDetailTaskController>(
+            PracticeSection.Start("Encounter Detail", new GeneralParameters("EncounterCommand", EncounterCommand.Create, true)));
+        Ui.Validate(task.Control);
+        Button cancel = Ui.All<Button>(task.Control).Single(b => b.Text == "Cancel" && b.Visible);
+        Assert.Empty(ClaimsFixture.Answer(DialogResult.Yes, () => cancel.PerformClick()));
+        Assert.True(task.IsClosed);
+    }
+
+    /// <summary>
     /// A stored draft opens with its charge; a changed unit count and a second charge are saved
     /// to it.
     /// </summary>

@@ -18,6 +18,7 @@ namespace DevExpress.XtraEditors
     {
         private readonly RepositoryItem _properties;
         private ErrorIcon _errorIcon;
+        private object _editValue;
 
         public TextEdit()
         {
@@ -36,12 +37,17 @@ namespace DevExpress.XtraEditors
         }
 
         /// <summary>
-        /// The editor's value; for a text editor, its text.
+        /// The editor's value; for a text editor, its text, or the DBNull it was given while its
+        /// text stays empty.
         /// </summary>
         public virtual object EditValue
         {
-            get { return Text; }
-            set { Text = value == null || value == DBNull.Value ? string.Empty : value.ToString(); }
+            get { return Text.Length == 0 && _editValue == DBNull.Value ? _editValue : Text; }
+            set
+            {
+                _editValue = value;
+                Text = value == null || value == DBNull.Value ? string.Empty : value.ToString();
+            }
         }
 
         public object StyleController { get; set; }
