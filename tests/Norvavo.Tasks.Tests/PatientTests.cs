@@ -358,6 +358,18 @@ public class PatientTests
         }
     }
 
+    /// <summary>A patient with no records besides its own, stored through the patient broker.</summary>
+    internal static void NewPatient(string firstName, string lastName)
+    {
+        IPatientBroker broker = BrokerFactory.GetPatientBroker();
+        DataSet data = broker.CreatePatientDetail(Session.PracticeId).BlankData;
+        DataRow row = data.Tables["PATIENT"].NewRow();
+        row["FirstName"] = firstName;
+        row["LastName"] = lastName;
+        data.Tables["PATIENT"].Rows.Add(row);
+        Assert.True(broker.UpdateNewPatientDetail(data).Success);
+    }
+
     /// <summary>
     /// Delete in Find Patient: a patient with no records besides its own goes; one with
     /// encounters is refused with a message and stays.
@@ -365,13 +377,7 @@ public class PatientTests
     [Fact]
     public void DeletePatient()
     {
-        IPatientBroker broker = BrokerFactory.GetPatientBroker();
-        DataSet data = broker.CreatePatientDetail(Session.PracticeId).BlankData;
-        DataRow row = data.Tables["PATIENT"].NewRow();
-        row["FirstName"] = "Ida";
-        row["LastName"] = "Marsh";
-        data.Tables["PATIENT"].Rows.Add(row);
-        Assert.True(broker.UpdateNewPatientDetail(data).Success);
+        NewPatient("Ida", "Marsh");
         using (Tasks tasks = PatientTasks())
         {
             GenericTaskController browser = tasks.Start("Patient Browser");

@@ -198,13 +198,7 @@ public class PaymentTests : IDisposable
     [Fact]
     public void PayerWithNoServiceLinesIsPicked()
     {
-        IPatientBroker broker = BrokerFactory.GetPatientBroker();
-        DataSet patient = broker.CreatePatientDetail(Session.PracticeId).BlankData;
-        DataRow row = patient.Tables["PATIENT"].NewRow();
-        row["FirstName"] = "Greta";
-        row["LastName"] = "Holloway";
-        patient.Tables["PATIENT"].Rows.Add(row);
-        Assert.True(broker.UpdateNewPatientDetail(patient).Success);
+        PatientTests.NewPatient("Greta", "Holloway");
         WithTasks(tasks =>
         {
             GenericTaskController payment = ReceivePayment(tasks);
