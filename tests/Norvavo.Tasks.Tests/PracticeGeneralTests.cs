@@ -9,6 +9,7 @@ using Norvavo.Superbill.Windows.Tasks.Practice;
 using Norvavo.Superbill.Windows.Tasks.Practice.General;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients;
 using Norvavo.Superbill.Windows.Tasks.Practice.Rcm;
+using Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2;
 using Norvavo.Windows.Tasks;
 using Norvavo.Windows.UI.Controls.Tasks;
 using Xunit;
@@ -83,11 +84,12 @@ public class PracticeGeneralTests
     [Fact]
     public void OpenPractice()
     {
-        // The practice section as the main window starts it: the practice list, then the one
+        // The practice section as the main window starts it (report menus first): the practice list, then the one
         // practice there is opened, with its areas and its home page, and no error shown.
         XmlDocument configuration = new XmlDocument();
         configuration.LoadXml("<section default=\"Business Office Select Practice Dashboard\" />");
         PracticeController practice = null;
+        new ReportMenuConfig().UpdateReportMenuConfig();
         var shown = Dialogs.Answer(DialogResult.OK, () =>
         {
             practice = new PracticeController(configuration.DocumentElement, Session.User,
