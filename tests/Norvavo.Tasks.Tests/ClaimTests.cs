@@ -208,9 +208,10 @@ public class ClaimTests
 
     /// <summary>
     /// Prints the paper claims (the printer asked for is accepted; none prints here, so the
-    /// claims are listed as failed) and finishes with the answer given to "did they print?".
+    /// claims are listed as failed) and finishes with the answer given to "did they print?";
+    /// answers the claims listed as failed.
     /// </summary>
-    private static void PrintAndAnswer(Tasks tasks, string answer)
+    private static int[] PrintAndAnswer(Tasks tasks, string answer)
     {
         GenericTaskController wizard = tasks.Start("Claim Printing Wizard");
         Assert.Contains(ClaimsFixture.Answer(DialogResult.OK, () =>
@@ -218,9 +219,11 @@ public class ClaimTests
             Ui.Find<Button>(wizard.Control, "Print Claims").PerformClick();
             WaitForFinish(wizard);
         }), a => a.StartsWith("Print: "));
+        int[] failed = ((DataTable)AdminTests.Field<GridBasic>(wizard, "_step3.ErrorsGrid").DataSource).Rows.Cast<DataRow>().Select(r => (int)r["ClaimID"]).ToArray();
         Ui.Find<RadioButton>(wizard.Control, answer).Checked = true;
         Ui.Find<Button>(wizard.Control, "OK").PerformClick();
         Assert.True(wizard.IsClosed);
+        return failed;
     }
 
     /// <summary>
@@ -241,7 +244,8 @@ public class ClaimTests
     }
 
     /// <summary>
-    /// Claims that did not print are not billed: the batch is denied and they stay ready.
+    /// Claims that did not print are listed as failed and not billed: the batch is denied and
+    /// they stay ready.
     /// </summary>
     [Fact]
     public void UnprintedPaperClaimsStayReady()
@@ -250,7 +254,7 @@ public class ClaimTests
         {
             int claimId = PaperClaim(tasks);
             int billed = StoredTransactions(claimId).Count(t => (string)t["ClaimTransactionTypeCode"] == "BLL");
-            PrintAndAnswer(tasks, "The claims did not print.");
+            Assert.Contains(claimId, PrintAndAnswer(tasks, "The claims did not print."));
 
             Assert.Equal("Ready to Send", StoredClaim(claimId)["Status"]);
             Assert.Equal(billed, StoredTransactions(claimId).Count(t => (string)t["ClaimTransactionTypeCode"] == "BLL"));
@@ -259,8 +263,9 @@ public class ClaimTests
 
     /// <summary>
     /// Claims (837) Export... for all insurance companies (as the screen opens) from the start
-    /// of 2024: the billed claims (1 and 2 of the seed, at least) are exported one by one; the
-    /// file is not saved (Cancel).
+    /// of 2024: the bills of the billed claims (bill 1 of the seed's claims 1 and 2, at least)
+    /// are exported, each once, and GE counts their transaction sets; the file is not saved
+    /// (Cancel).
     /// </summary>
     [Fact]
     public void ExportClaimsOfAllCompanies()
@@ -275,9 +280,11 @@ public class ClaimTests
                 Ui.Find<Button>(export.Control, "&Export").PerformClick();
                 Ui.WaitFor(() => export.IsClosed);
             });
-            Label progress = Ui.All<Label>(export.Control).Single(l => l.Text.EndsWith(" claims"));
-            System.Text.RegularExpressions.Match done = System.Text.RegularExpressions.Regex.Match(progress.Text, @"^(\d+) of \1 claims$");
-            Assert.True(done.Success && int.Parse(done.Groups[1].Value) >= 2, progress.Text);
+            string file = AdminTests.Field<string>(export, "_resultAnsi");
+            string[] sets = System.Text.RegularExpressions.Regex.Matches(file, @"ST\*837\*.*?~SE\*[^~]*").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).ToArray();
+            Assert.NotEmpty(sets);
+            Assert.Equal(sets.Distinct(), sets);
+            Assert.Contains("~GE*" + sets.Length + "*", file);
         }
     }
 

@@ -327,4 +327,25 @@ public class EncounterTests
         Assert.Equal("Edit Encounter (2) - Lindqvist, Grace (2)", task.Title);
         Dialogs.Answer(DialogResult.Yes, () => task.Close());
     }
+
+    /// <summary>
+    /// With the books closed, an approved encounter whose appointment took a payment (encounter 1)
+    /// opens: the screen weighs that payment's posting date against the closing date.
+    /// </summary>
+    [Fact]
+    public void ApprovedEncounterOpensWithTheBooksClosed()
+    {
+        Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { ClosingDate = new DateTime(2024, 1, 31) });
+        try
+        {
+            EncounterDetailTaskController task = null;
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => task = StoredEncounter(1)));
+            Assert.Equal("Edit Encounter (1) - Reyes, Thomas J (1)", task.Title);
+            Dialogs.Answer(DialogResult.Yes, () => task.Close());
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { ClosingDate = DBNull.Value });
+        }
+    }
 }

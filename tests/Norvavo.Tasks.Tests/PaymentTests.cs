@@ -191,6 +191,26 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// The patient payer found (Reyes) and the payer box left, which looks the patient up again:
+    /// the Apply tab holds each of the patient's service lines once.
+    /// </summary>
+    [Fact]
+    public void PayersServiceLinesAreHeldOnce()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Payer(payment, "Patient", "Reyes");
+            Norvavo.Windows.Forms.LookupBox payer = Named<Norvavo.Windows.Forms.LookupBox>(payment.Control, "PayerLookupBox");
+            ClaimsFixture.Answer(DialogResult.Yes, () =>
+                typeof(Norvavo.Windows.Forms.LookupBox).GetMethod("edtText_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(payer, new object[] { payer, EventArgs.Empty }));
+            int[] lines = AdminTests.Field<DataSet>(payment, "_paymentNavigationPlugin._encounterServicesData").Tables["SERVICELINES"].Rows.Cast<DataRow>().Select(r => (int)r["ClaimID"]).ToArray();
+            Assert.NotEmpty(lines);
+            Assert.Equal(lines.Distinct(), lines);
+        });
+    }
+
+    /// <summary>
     /// A patient with no service lines (a new one, with no encounters: an encounter test gives Leo
     /// Lindqvist one; named unlike the patient tests' Nora Quill, or the lookup finds two) picked
     /// as the payer: the screen says so, and nothing fails.

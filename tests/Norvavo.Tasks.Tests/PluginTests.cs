@@ -264,6 +264,19 @@ public class PluginTests
         Assert.Contains(rows, r => "Encounter".Equals(r["Type"]));
     }
 
+    /// <summary>
+    /// A case picked in the account view shows its primary policy: plan, number and start date
+    /// (Grace Lindqvist's default case).
+    /// </summary>
+    [Fact]
+    public void PickedCaseShowsItsPrimaryPolicy()
+    {
+        Control account = PatientAccount("2");
+        ComboBox cases = Named<ComboBox>(account, "PatientCase");
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => PaymentTests.Pick(cases, "Default Case (Commercial)")));
+        Assert.Equal("Prairie Health Mutual HMO, #PHM551903, " + new DateTime(2023, 7, 1).ToShortDateString(), Named<Label>(account, "PrimaryInsurance").Text);
+    }
+
     [Fact]
     public void NoteAddedForTheStatementIsKeptAndAnEmptyNoteIsRefused()
     {

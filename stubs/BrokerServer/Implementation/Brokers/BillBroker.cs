@@ -629,7 +629,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The batch's documents whose claims failed to print (DOCUMENTS).
+        /// The claims of the batch's documents (bills, by the ids the printing gave them) that
+        /// failed to print (DOCUMENTS).
         /// </summary>
         public QueryServiceResponse GetDocumentPrintingDetails(int documentBatchID, List<int> failedDocuments)
         {
@@ -637,8 +638,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             var documents = new DataTable("DOCUMENTS");
             foreach (string column in new[] { "DocumentID:int", "ClaimID:int", "PatientName", "DateOfService:date", "ProcedureCode", "Status" })
                 documents.Columns.Add(column.Split(':')[0], column.EndsWith(":int") ? typeof(int) : column.EndsWith(":date") ? typeof(DateTime) : typeof(string));
-            foreach (DataRow bill in Store.Copy(Bill, Store.Eq("BillBatchID", documentBatchID)).Rows)
-                foreach (DataRow claim in BillClaims((int)bill["BillID"]).Where(c => failedDocuments != null && failedDocuments.Contains((int)c["ClaimID"])))
+            foreach (DataRow bill in Store.Copy(Bill, Store.Eq("BillBatchID", documentBatchID)).Select().Where(b => failedDocuments != null && failedDocuments.Contains((int)b["BillID"])))
+                foreach (DataRow claim in BillClaims((int)bill["BillID"]))
                     documents.Rows.Add(bill["BillID"], claim["ClaimID"], claim["PatientName"], claim["DateOfService"], claim["ProcedureCode"], "Failed");
             return Query(documents);
         }

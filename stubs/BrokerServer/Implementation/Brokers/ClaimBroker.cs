@@ -530,6 +530,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// The claims served in the date range (either end open) billed to the insurance company
         /// (any for -1, as the 837 export asks for all, or null), of the practice (any for null),
         /// with their latest bill; a claim not billed yet has no 837 to export and is left out.
+        /// One entry per bill (its first claim): the export takes each entry as a bill's 837.
         /// </summary>
         public GenericResponse<List<ClaimSummary>> GetClaimsInDateRangeForInsurance(DateTime? startDate, DateTime? endDate, int? insuranceCompanyId, int? practiceId = null)
         {
@@ -541,7 +542,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 {
                     ClaimId = (int)c["ClaimID"], PracticeId = (int)c["PracticeID"], PatientId = c["PatientID"] as int?, EncounterProcedureId = c["EncounterProcedureID"] as int?,
                     BillId = Store.Copy(Transactions, Store.And(Store.Eq("ClaimID", c["ClaimID"]), "BillID IS NOT NULL"), "ClaimTransactionID DESC").Rows.Cast<DataRow>().Select(t => (int)t["BillID"]).FirstOrDefault(),
-                }).Where(c => c.BillId != 0).ToList();
+                }).Where(c => c.BillId != 0).GroupBy(c => c.BillId).Select(b => b.First()).ToList();
         }
 
         public GenericResponse<List<ClaimSummary>> GetClaimsInDateRangeForInsurance(DateTime? startDate, DateTime? endDate, int? insuranceCompanyId) => GetClaimsInDateRangeForInsurance(startDate, endDate, insuranceCompanyId, null);

@@ -61,7 +61,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// The columns the encounter screen shows from other records: the patient's name, date of
         /// birth, SSN and pronoun, the case, the providers' and location's names, the
-        /// authorization and the date the first claim was made.
+        /// authorization, the posting date of the payment taken at its appointment (as the screen
+        /// shows it: one no other encounter took) and the date the first claim was made.
         /// </summary>
         private static DataTable EncounterColumns(DataTable rows)
         {
@@ -76,6 +77,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             ActionFlags(rows);
             Records.Fill(rows, "PaymentAppliedAmount", typeof(decimal), r => Records.Sum(Store.Table(Procedures).Select(Store.Eq("EncounterID", r["EncounterID"])),
                 l => l["ApplyPayment"] == DBNull.Value ? 0m : Convert.ToDecimal(l["ApplyPayment"])));
+            Records.Fill(rows, "PaymentPostingDate", typeof(DateTime), r => r["AppointmentID"] == DBNull.Value ? null : Store.Table("PAYMENT").Select(Store.And(Store.Eq("AppointmentID", r["AppointmentID"]),
+                "SourceEncounterID IS NULL OR " + Store.Eq("SourceEncounterID", r["EncounterID"]))).Select(p => p["PostingDate"]).FirstOrDefault());
             return Records.Fill(rows, "FirstClaimCreatedDate", typeof(DateTime), r => Claims(r["EncounterID"]).Select(c => c.Table.Columns.Contains("CreatedDate") ? c["CreatedDate"] : null)
                 .Where(d => d != null && d != DBNull.Value).OrderBy(d => d).FirstOrDefault());
         }

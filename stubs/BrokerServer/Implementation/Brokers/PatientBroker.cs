@@ -218,7 +218,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A patient's cases as the case screens list them: with the payer scenario and the primary
-        /// and secondary policies' plans, program, ICD-10 date and copay, and whether it may go.
+        /// and secondary policies' plans, numbers, dates, program, ICD-10 date and copay, and
+        /// whether it may go.
         /// </summary>
         private static DataTable CaseRows(string filter, string name)
         {
@@ -232,6 +233,12 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Records.Fill(cases, "PrimaryInsuranceICD10Date", typeof(DateTime), r => Records.Plan(policy(r, 0), "ICD10Date"));
             Records.Fill(cases, "SecondaryInsuranceName", typeof(string), r => Records.Plan(policy(r, 1), "PlanName"));
             Records.Fill(cases, "SecondaryInsuranceICD10Date", typeof(DateTime), r => Records.Plan(policy(r, 1), "ICD10Date"));
+            Records.Fill(cases, "PrimaryPolicyNumber", typeof(string), r => policy(r, 0)?["PolicyNumber"]);
+            Records.Fill(cases, "PrimaryStartDate", typeof(DateTime), r => policy(r, 0)?["PolicyStartDate"]);
+            Records.Fill(cases, "PrimaryEndDate", typeof(DateTime), r => policy(r, 0)?["PolicyEndDate"]);
+            Records.Fill(cases, "SecondaryPolicyNumber", typeof(string), r => policy(r, 1)?["PolicyNumber"]);
+            Records.Fill(cases, "SecondaryStartDate", typeof(DateTime), r => policy(r, 1)?["PolicyStartDate"]);
+            Records.Fill(cases, "SecondaryEndDate", typeof(DateTime), r => policy(r, 1)?["PolicyEndDate"]);
             Records.Fill(cases, "Copay", typeof(decimal), r => policy(r, 0) == null ? null : policy(r, 0)["Copay"]);
             // A case that an encounter or appointment names stays.
             Records.Fill(cases, "Deletable", typeof(bool), r => !new[] { "ENCOUNTER", "APPOINTMENT" }.Any(t => Store.Table(t).Select(Store.Eq("PatientCaseID", r["PatientCaseID"])).Length > 0));

@@ -272,6 +272,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             // ToTable gives its copy this process's locale as its own, which the answer carries to
             // the client; like the other tables it takes the reader's (a relation needs one locale).
             lines.Locale = null;
+            // A line per claim, keyed so: the screen merges each answer into the lines it holds.
+            lines.PrimaryKey = new[] { lines.Columns["ClaimID"] };
             lines.Columns.Add("ProcedureID", typeof(int));
             lines.Columns.Add("ProcedureCode", typeof(string));
             lines.Columns.Add("ProcedureModifier", typeof(string));
