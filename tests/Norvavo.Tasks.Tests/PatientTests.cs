@@ -4,6 +4,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Payers;
@@ -86,6 +88,41 @@ public class PatientTests
             GenericTaskController eligibility = tasks.Start("Eligibility Check Task", parameters);
             Assert.NotNull(eligibility);
             Assert.Equal("Check Patient Eligibility - Reyes, Thomas J (1)", eligibility.Title);
+        }
+    }
+
+    /// <summary>
+    /// Check Eligibility Now asks the eligibility service (the host's stand-in, as the public
+    /// directory names it): Thomas Reyes's Prairie Health Mutual policy, held since 2023, answers
+    /// eligible today and not eligible for a visit in 2022; Save keeps each answer, with its report,
+    /// in the policy's history.
+    /// </summary>
+    [Fact]
+    public void EligibilityCheckAnswersFromThePolicy()
+    {
+        PracticeSection.Open();
+        PublicDirectoryServiceRepository.SetOverrides(new Dictionary<string, string> { { "EligibilityService", Store.ServiceAddress("EligibilityService") } });
+        foreach (DateTime visit in new[] { DateTime.Today, new DateTime(2022, 6, 1) })
+        {
+            using (Tasks tasks = PatientTasks())
+            {
+                var parameters = new GeneralParameters();
+                parameters.Add("Prepopulated", false);
+                parameters.Add("PracticeID", Session.PracticeId);
+                parameters.Add("PatientID", 1);
+                var screen = (EligibilityCheckControl)tasks.Start("Eligibility Check Task", parameters).Control;
+                screen.SelectedDateOfService = visit;
+                Button check = Ui.Find<Button>(screen, "Check Eligibility Now");
+                Assert.Empty(Dialogs.Answer(DialogResult.OK, () => check.PerformClick()));
+                // The button is off while the service is asked, and on again with its answer.
+                Ui.WaitFor(() => check.Enabled);
+                Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(screen, "Save").PerformClick()));
+            }
+            DataRow stored = BrokerFactory.GetPatientBroker().GetEligibilityCheckHistoryForInsurancePolicy(1).Data.Tables[0].Rows.Cast<DataRow>()
+                .OrderBy(r => (int)r["RequestID"]).Last();
+            Assert.Equal(visit, ((DateTime)stored["RequestDate"]).Date);
+            Assert.Equal(visit.Year > 2022 ? 1 : 2, (int)stored["EligibilityStatus"]);
+            Assert.Contains("Prairie Health Mutual", (string)stored["Response"]);
         }
     }
 

@@ -1,5 +1,5 @@
 // Stands in for the HTTP services the client reaches by address: the public directory, the OAuth sign-in
-// service, the update check, the news feed and the document store. Plain answers on loopback.
+// service, the update check, the news feed, the document store and the eligibility service. Plain answers on loopback.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -35,7 +35,8 @@ namespace Norvavo.Superbill.BrokerServer.Host
         /// POST oauth/xml/oneway/IsValidTokenRequest: whether it gave the access token;
         /// GET autoupdate?version=V: a manifest whose current version is V (no update);
         /// GET news: an RSS feed with no items; GET help...: a blank page;
-        /// dms/[global/]OPERATION/KEY: the document store, as DMSBroker.GetDMSUrl addresses it (Dms).
+        /// dms/[global/]OPERATION/KEY: the document store, as DMSBroker.GetDMSUrl addresses it (Dms);
+        /// eligibility/...: the eligibility service (EligibilityService).
         /// Port 0 takes a free port. Answers the base address it serves at (also Store.HttpBase).
         /// </summary>
         public static string Start(string httpBase)
@@ -89,6 +90,11 @@ namespace Norvavo.Superbill.BrokerServer.Host
                 {
                     type = "application/octet-stream";
                     body = Dms(request, path.Substring("dms/".Length), out bytes, out status);
+                }
+                else if (path.StartsWith("eligibility/"))
+                {
+                    type = "application/json";
+                    body = EligibilityService.Answer(request, path.Substring("eligibility/".Length), out status);
                 }
                 else if (path.StartsWith("directory/"))
                 {
