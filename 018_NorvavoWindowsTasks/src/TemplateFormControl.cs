@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 
@@ -182,7 +183,23 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             if (parse != null) binding.Parse += parse;
             binding.Parse += (sender, e) => KeepUnsetValue(binding, e);
             control.DataBindings.Add(binding);
+            IBindingList list = dataSource as IBindingList;
+            if (list != null)
+                list.ListChanged += (sender, e) => ReadChangedItem(binding, e);
             return binding;
+        }
+
+        /// <summary>
+        /// A change to the bound column (an expression column's own, when a column it is made of
+        /// changes) or to the whole item shows in the field, as .NET's currency manager pushes it:
+        /// Mono's pushes an item's change only until its first EndCurrentEdit (a patient picked in
+        /// the selector left the new appointment's Patient and Case blank).
+        /// </summary>
+        private static void ReadChangedItem(Binding binding, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.ItemChanged && binding.IsBinding && e.NewIndex == binding.BindingManagerBase.Position
+                && (e.PropertyDescriptor == null || e.PropertyDescriptor.Name == binding.BindingMemberInfo.BindingField))
+                binding.ReadValue();
         }
 
         /// <summary>

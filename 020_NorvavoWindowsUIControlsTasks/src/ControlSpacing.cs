@@ -57,6 +57,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         private Orientation _orientation = Orientation.Horizontal;
 
         private SortedList _controls;
+        private bool _enabledChanging;
         #endregion
 
         #region Constructors
@@ -339,7 +340,26 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         {
             base.Refresh();
 
-            this.RefreshLayout();
+            if (!_enabledChanging)
+                this.RefreshLayout();
+        }
+
+        /// <summary>
+        /// Mono's OnEnabledChanged calls Refresh (at every dialog, which disables the window and
+        /// enables it again): it only repaints, as under .NET, and leaves controls placed by hand
+        /// where they are (Find Task's filters and buttons).
+        /// </summary>
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            _enabledChanging = true;
+            try
+            {
+                base.OnEnabledChanged(e);
+            }
+            finally
+            {
+                _enabledChanging = false;
+            }
         }
         #endregion
 

@@ -229,6 +229,28 @@ public class CalendarTests
     }
 
     /// <summary>
+    /// A new appointment's patient picked with Patient... in the patient selector shows, with the
+    /// patient's case, before it is saved.
+    /// </summary>
+    [Fact]
+    public void NewAppointmentShowsThePickedPatientAndCase()
+    {
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId), new PatientsArea(Session.PracticeId)))
+        {
+            GenericTaskController task = tasks.Start("Appointment Details", Parameters("Editing", false, "StartDate", new DateTime(2024, 3, 5, 10, 0, 0)));
+            Field<Button>(task, "_appointmentControl._generalControl.PatientButton").PerformClick();
+            GenericTaskController selector = tasks.Manager.CurrentTask.Task;
+            PagingGrid grid = ((AdvancedBrowserControl)selector.Control).Grid;
+            DataRowView[] patients = Tasks.Rows(selector);
+            grid.SelectedIndex = Array.FindIndex(patients, r => (int)r["PatientID"] == 1);
+            Ui.Find<Button>(selector.Control, "OK").PerformClick();
+
+            Assert.Equal("Mr. Thomas J Reyes", Field<Control>(task, "_appointmentControl._generalControl.PatientText").Text.Trim());
+            Assert.Equal("Car accident 2023", Field<Control>(task, "_appointmentControl._generalControl.Case").Text);
+        }
+    }
+
+    /// <summary>
     /// Print Encounter Forms for Monday 15 January 2024: the wizard's work, on a pool thread, makes
     /// the day's appointment batch as the signed-in user and prints its forms up to the printer
     /// (none is installed here: the printing controller keeps Mono's "No printers are installed"

@@ -358,6 +358,24 @@ public class PatientTests
         }
     }
 
+    /// <summary>The tool bar lookup with Find Patient already open shows what it found there.</summary>
+    [Fact]
+    public void ToolbarLookupOverAnOpenFindPatient()
+    {
+        PatientsArea area = new PatientsArea(Session.PracticeId);
+        using (Tasks tasks = new Tasks(area))
+        {
+            GenericTaskController browser = tasks.Start("Patient Browser");
+            Rows(browser);
+            ShortcutEntry lookup = area.Shortcuts.Single(s => s.Text == "Type a patient to find...");
+
+            DataRowView[] found = Tasks.Rows(browser, () => lookup.Handler(lookup, new MenuNode.ParametrizedMenuEventArgs("Lind")));
+            Assert.Same(browser, tasks.Manager.CurrentTask.Task);
+            Assert.NotEmpty(found);
+            Assert.All(found, r => Assert.Contains("Lindqvist", r["DisplayName"].ToString()));
+        }
+    }
+
     /// <summary>A patient with no records besides its own, stored through the patient broker.</summary>
     internal static void NewPatient(string firstName, string lastName)
     {

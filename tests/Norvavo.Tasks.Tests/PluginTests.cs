@@ -68,9 +68,7 @@ static class PracticeSection
 
     /// <summary>
     /// Shows the task's screen on a form, which goes once the task has closed: under Mono every
-    /// later dialog disables and enables each open form again, which lays its screen out anew
-    /// (the Find Tasks bar widens at each until it is too wide to draw, and a drawing error closes
-    /// every form of the test run).
+    /// later dialog disables and enables each open form again.
     /// </summary>
     public static void Show(GenericTaskController task)
     {
@@ -239,6 +237,30 @@ public class PluginTests
             Assert.InRange(findNow.Left, user.Right, bar.Width - findNow.Width);
             browser.Close();
         }
+    }
+
+    /// <summary>
+    /// The Find Task bar keeps its filters and buttons where they are after a dialog (Delete
+    /// answered No), and finds by them.
+    /// </summary>
+    [Fact]
+    public void FindTasksBarKeepsItsFiltersAfterADialog()
+    {
+        string subject = "Renew the lease " + Guid.NewGuid().ToString("N");
+        Save(NewTask(subject));
+        GenericTaskController browser = PracticeSection.Start("User Task Browser", new SimpleDetailParameters(-1, false));
+        FindControl bar = Ui.All<FindControl>(browser.Control).Single();
+        ComboBox due = Named<ComboBox>(bar, "DueDateEdit");
+        Control[] placed = { Named<ComboBox>(bar, "AssignedToUserEdit"), due, Named<Button>(bar, "_findNow"), Named<Button>(bar, "_showAll") };
+        System.Drawing.Rectangle[] before = placed.Select(c => c.Bounds).ToArray();
+        DataRowView[] open = Tasks.Rows(browser, () => due.SelectedValue = 5);
+        ((NonSearchableBrowserControl)browser.Control).Grid.SelectedIndex = Array.FindIndex(open, r => subject.Equals(r["Subject"]));
+
+        Assert.Single(Dialogs.Answer(DialogResult.No, () => Ui.Find<Button>(browser.Control, "Delete").PerformClick()));
+
+        Assert.Equal(before, placed.Select(c => c.Bounds).ToArray());
+        Assert.Contains(Tasks.Rows(browser, () => Ui.Find<Button>(bar, "&Find Now").PerformClick()), r => subject.Equals(r["Subject"]));
+        browser.Close();
     }
 
     /// <summary>View Patient Account as the Patients menu starts it, with the patient's name or id typed.</summary>

@@ -8,8 +8,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 {
     /// <summary>
     /// Finds the practice's patients. A "SearchCriteria" parameter repeats an earlier search, as
-    /// the toolbar lookup passes when it finds more than one patient. Rows open in Patient Detail;
-    /// New opens Patient Detail New.
+    /// the toolbar lookup passes when it finds more than one patient, also to a running browser.
+    /// Rows open in Patient Detail; New opens Patient Detail New.
     /// </summary>
     [TaskName("Patient Browser")]
     public class PatientBrowserTaskController : BaseBrowserTaskController
@@ -49,15 +49,31 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             {
                 _loaded = true;
                 InitBrowser();
-                if (_parameters != null && _parameters.ContainsKey("SearchCriteria"))
-                {
-                    _criteria = (SearchCriteria)_parameters["SearchCriteria"];
-                    _browser.FindControl.Set(_criteria.QueryDomain, _criteria.Query);
-                }
+                SetSearchCriteria(_parameters);
                 EnforceSecurity();
                 PopulateBrowser();
             }
             base.OnLoadTask();
+        }
+
+        /// <summary>
+        /// Switched to again with a search (the toolbar lookup over an open Find Patient), it runs
+        /// that search.
+        /// </summary>
+        public override void Activate(ParametersObject parameter)
+        {
+            base.Activate(parameter);
+            if (_loaded && SetSearchCriteria(parameter as GeneralParameters))
+                PopulateBrowser();
+        }
+
+        private bool SetSearchCriteria(GeneralParameters parameters)
+        {
+            if (parameters == null || !parameters.ContainsKey("SearchCriteria"))
+                return false;
+            _criteria = (SearchCriteria)parameters["SearchCriteria"];
+            _browser.FindControl.Set(_criteria.QueryDomain, _criteria.Query);
+            return true;
         }
 
         protected override void EnforceSecurity()
