@@ -271,6 +271,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 
         private void Grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            // Mono's tick box changes on the click without marking its cell dirty: committed here.
+            if (e.RowIndex >= 0 && _grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn)
+                _grid.EndEdit();
             if (e.RowIndex < 0 || !(_grid.Columns[e.ColumnIndex] is DataGridViewLinkColumn) || LinkClicked == null)
                 return;
             LinkClicked(this, new GridLinkClickedEventArgs(_grid.Columns[e.ColumnIndex].Name));

@@ -229,7 +229,17 @@ namespace Norvavo.Windows.Tasks
             if (_closingMessage != null && !_closingMessage.Show()) return;
 
             _closed = true;
-            OnUnload();
+            try
+            {
+                OnUnload();
+            }
+            catch
+            {
+                // A result handler that throws (a downloaded file no program here opens) stops the
+                // task's OnUnload before its area lets it go: it is let go all the same.
+                Unloaded();
+                throw;
+            }
         }
 
         /// <summary>
@@ -242,6 +252,15 @@ namespace Norvavo.Windows.Tasks
         }
 
         protected virtual void OnUnload()
+        {
+            Unloaded();
+        }
+
+        /// <summary>
+        /// Has the area let the task go; a second time (an OnUnload that failed after its base's) it
+        /// reaches no area, as the area's handler takes itself off.
+        /// </summary>
+        private void Unloaded()
         {
             if (_closingMessage != null)
             {

@@ -10,6 +10,7 @@ using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement;
 using Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls;
 using Norvavo.Superbill.Windows.Tasks.Practice;
+using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Xunit;
 using static AdminTests;
@@ -139,6 +140,53 @@ public class DocumentTests
             Ui.WaitFor(() => closedOn != null);
             Assert.Same(System.Threading.Thread.CurrentThread, closedOn);
             Assert.True(transferred);
+        }
+    }
+
+    /// <summary>
+    /// Find Documents' Open of an uploaded text file: it downloads, and the desktop has no program
+    /// for it here (Mono refuses it, the result handler throws); the download screen closes all
+    /// the same, and a second Open downloads again.
+    /// </summary>
+    [Fact]
+    public void OpenThatCannotFinishClosesItsDownloadAndOpensAgain()
+    {
+        PracticeSection.Open();
+        string path = Path.Combine(Path.GetTempPath(), "visit-" + Guid.NewGuid().ToString("N") + ".txt");
+        File.WriteAllText(path, "Recheck blood pressure.");
+        bool completed;
+        Upload(path, out completed);
+        var documents = new DocumentManagementArea(Session.PracticeId);
+        using (Tasks tasks = new Tasks(documents))
+        {
+            documents.Shortcuts.Single(s => s.Text == "Find &Documents...").Invoke();
+            GenericTaskController browser = Current(tasks);
+            Ui.All<PagingGrid>(browser.Control).First().SelectedIndex = Rows(browser).ToList().FindIndex(r => Path.GetFileName(path).Equals(r["DocumentName"]));
+            Func<int, bool> downloaded = copies => Field<Hashtable>(browser, "_fileInfo").Keys.Cast<string>().Count(File.Exists) == copies && !tasks.Manager.TaskList.Any(t => t.Task is DocumentTransferTask);
+            Assert.Empty(Press(browser.Control, "Open..."));
+            Ui.WaitFor(() => downloaded(1));
+            Assert.Empty(Press(browser.Control, "Open..."));
+            Ui.WaitFor(() => downloaded(2));
+        }
+    }
+
+    /// <summary>
+    /// The seeded scanned letter's printing wizard (Find Documents' Print): choosing "Status:"
+    /// makes the status list usable, "Pages:" the page range box.
+    /// </summary>
+    [Fact]
+    public void PrintingWizardTakesAPageRangeOrAStatus()
+    {
+        PracticeSection.Open();
+        using (Tasks tasks = new Tasks(new DocumentManagementArea(Session.PracticeId)))
+        {
+            GenericTaskController wizard = tasks.Start("Document Printing Wizard", Parameters("DMSDocumentID", 1));
+            Control statuses = Field<Control>(wizard, "_wizardControl._general.PageStatusTypeFilterList");
+            Control pages = Field<Control>(wizard, "_wizardControl._general.PageRangeTextBox");
+            Ui.Find<RadioButton>(wizard.Control, "Status:").PerformClick();
+            Assert.True(statuses.Enabled && !pages.Enabled);
+            Ui.Find<RadioButton>(wizard.Control, "Pages:").PerformClick();
+            Assert.True(pages.Enabled && !statuses.Enabled);
         }
     }
 

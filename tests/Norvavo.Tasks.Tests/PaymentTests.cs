@@ -561,6 +561,39 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// $10.00 of claim 1's balance made the patient's (its screen's partial transfer), then Thomas
+    /// Reyes's $10.00 check received: ticking the line's box in the Apply tab's grid applies it,
+    /// and the grid shows it as the line's payment; saved, the claim is paid $10.00 by it.
+    /// </summary>
+    [Fact]
+    public void PatientPaymentIsAppliedByTickingTheLine()
+    {
+        int paymentId = 0;
+        WithTasks(tasks =>
+        {
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            ClaimTests.Action(claim, "Transfer Partial Balance to Patient Responsibility");
+            Type(ClaimTests.Shown<TextBox>(claim.Control, "_txtAdjustmentAmt"), "10.00");
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => ClaimTests.Shown<Button>(claim.Control, "_btnApply").PerformClick()));
+            Save(claim, DialogResult.Yes);
+
+            GenericTaskController payment = ReceivePayment(tasks);
+            Fill(payment, "Patient", "Reyes", "Check", "CK-TICK-1", "10.00");
+            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
+            DataGridViewRow line = lines.Rows.Cast<DataGridViewRow>().Single(r => 1.Equals(((DataRowView)r.DataBoundItem)["ClaimID"]));
+            // Clicked: the cell is made current, and the click on its box ticks it.
+            lines.CurrentCell = line.Cells["Included"];
+            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lines, new object[] { new DataGridViewCellEventArgs(lines.CurrentCell.ColumnIndex, line.Index) });
+            Assert.Equal(10m, line.Cells["UnpostedPayment"].Value);
+            Assert.Empty(Save(payment, DialogResult.No));
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "CK-TICK-1")["PaymentID"];
+        });
+        DataRow paid = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
+        Assert.Equal(1, paid["ClaimID"]);
+        Assert.Equal(10m, paid["Amount"]);
+    }
+
+    /// <summary>
     /// Claim 1's screen (a $40.00 balance billed to its plan), Action... "Transfer Partial Balance
     /// to Patient Responsibility" with $10.00: the screen shows $10.00 as the patient's balance.
     /// </summary>

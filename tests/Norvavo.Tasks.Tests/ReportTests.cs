@@ -93,6 +93,19 @@ public class ReportTests
     }
 
     /// <summary>
+    /// A/R Aging Summary from the Reports menu: its Date:, Today by default, ends with today's
+    /// last second (not tomorrow's last but one).
+    /// </summary>
+    [Fact]
+    public void DateOfTodayRunsToTheEndOfToday()
+    {
+        TaskRequest request = (TaskRequest)PracticeSection.Open().Shortcuts.First(s => s.Text == "A/R Aging Summary").Tag;
+        GenericTaskController viewer = PracticeSection.Start(request.TaskName, request.Parameters);
+        var date = Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls.ReportDateSetting>(viewer.Control).Single(d => d.ParameterName == "AsOfDate");
+        Assert.Equal(DateTime.Today.AddDays(1).AddSeconds(-1), date.Value);
+    }
+
+    /// <summary>
     /// A report's dates end at the practice's report closing date: a range past it is corrected
     /// to end there (and the viewer says so), so only the payments up to it are counted.
     /// </summary>

@@ -38,6 +38,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls
             _mainPanel.Controls.Add(_message);
 
             _general.PageRangeOption1.Checked = true;
+            // The status list and the page box, which the designer starts disabled, take input
+            // while their option is chosen.
+            _general.PageRangeOption2.CheckedChanged += delegate { _general.PageStatusTypeFilterList.Enabled = _general.PageRangeOption2.Checked; };
+            _general.PageRangeOption3.CheckedChanged += delegate { _general.PageRangeTextBox.Enabled = _general.PageRangeOption3.Checked; };
             _general.PostPrintOption1.Checked = true;
 
             _printButton.Text = "Print";

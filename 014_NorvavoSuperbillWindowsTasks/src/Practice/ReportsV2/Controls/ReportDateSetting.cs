@@ -261,12 +261,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
         #region helpers
 
         /// <summary>
-        /// Last second of the given day, e.g. 2024-03-05 00:00:00 becomes 2024-03-05 23:59:59; any
-        /// time part already present is carried along.
+        /// Last second of the given day, e.g. 2024-03-05 00:00:00 becomes 2024-03-05 23:59:59; a
+        /// time part already present (an end of day set before) is dropped first.
         /// </summary>
         private DateTime GetEndOfDay(DateTime date)
         {
-            return date.AddDays(1).AddSeconds(-1);
+            return date.Date.AddDays(1).AddSeconds(-1);
         }
 
         /// <returns>true on success</returns>
