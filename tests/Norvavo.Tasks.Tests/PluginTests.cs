@@ -299,6 +299,18 @@ public class PluginTests
         Assert.Equal("Prairie Health Mutual HMO, #PHM551903, " + new DateTime(2023, 7, 1).ToShortDateString(), Named<Label>(account, "PrimaryInsurance").Text);
     }
 
+    /// <summary>
+    /// Leaving the patient box again, as a click on the case list does, keeps the list clicked.
+    /// </summary>
+    [Fact]
+    public void CaseListStaysWhenThePatientBoxIsLeft()
+    {
+        Control account = PatientAccount("Reyes");
+        ComboBox cases = Named<ComboBox>(account, "PatientCase");
+        Enter(Ui.All<LookupBox>(account).First(), delegate { });
+        Assert.False(cases.IsDisposed);
+    }
+
     [Fact]
     public void NoteAddedForTheStatementIsKeptAndAnEmptyNoteIsRefused()
     {

@@ -110,12 +110,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
         }
 
         /// <summary>
-        /// Typed text naming one patient (or a patient id) shows that patient.
+        /// Typed text naming one patient (or a patient id) shows that patient. Leaving the box
+        /// looks its patient up again (a click on the history's case list, say): the patient shown
+        /// keeps its history, which is not made anew under that click.
         /// </summary>
         private void Detail_PatientValidate(object sender, LookupEventArgs e)
         {
             PatientLookup.Lookup(e, _practiceId);
-            if (e.Response == LookupBox.ValidateResponses.OK)
+            if (e.Response == LookupBox.ValidateResponses.OK && Convert.ToInt32(e.DataTable.Rows[0]["PatientID"]) != _patientId)
                 ShowPatient(Convert.ToInt32(e.DataTable.Rows[0]["PatientID"]), e.Data);
         }
 
