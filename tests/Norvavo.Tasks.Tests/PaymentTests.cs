@@ -614,6 +614,28 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// Thomas Reyes's $30.00 check, claim 1's line ticked in the Apply tab's grid: the patient's
+    /// responsibility the line showed is what the screen reads of the claim's history, so the
+    /// tick applies it and the line shows what is left of it (it showed none of the claim and,
+    /// after the tick, all of its balance).
+    /// </summary>
+    [Fact]
+    public void TickedLineKeepsThePatientsResponsibility()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Fill(payment, "Patient", "Reyes", "Check", "CK-RESP-1", "30.00");
+            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
+            DataGridViewRow line = lines.Rows.Cast<DataGridViewRow>().Single(r => 1.Equals(((DataRowView)r.DataBoundItem)["ClaimID"]));
+            decimal owed = (decimal)line.Cells["PatRespAmount"].Value;
+            lines.CurrentCell = line.Cells["Included"];
+            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lines, new object[] { new DataGridViewCellEventArgs(lines.CurrentCell.ColumnIndex, line.Index) });
+            Assert.Equal(owed - (decimal)line.Cells["UnpostedPayment"].Value, line.Cells["PatRespAmount"].Value);
+        });
+    }
+
+    /// <summary>
     /// Claim 1's screen (a $40.00 balance billed to its plan), Action... "Transfer Partial Balance
     /// to Patient Responsibility" with $10.00: the screen shows $10.00 as the patient's balance.
     /// </summary>

@@ -143,28 +143,29 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// Adds PatResp to the claim's history (History's rows, in posting order): the patient's
-        /// share of the balance after each transaction. Creating or transferring the claim gives
-        /// the patient all of the balance when the patient is its payer, none otherwise; a partial
-        /// transfer (PRC) adds its amount and the patient's payments take theirs off, within the
-        /// balance. Answers the share after the last.
+        /// share after each transaction, as the client's ClaimTransactionInfo reads a history. Until
+        /// a transfer (ASN) assigns the claim, or while the last one assigns it to the patient, the
+        /// patient owes all of the balance; assigned to insurance, the partial transfers (PRC: the
+        /// copay) less the patient's payments. Answers the share after the last.
         /// </summary>
         internal static decimal PatientShare(DataTable history, decimal charges)
         {
             history.Columns.Add("PatResp", typeof(decimal));
-            decimal balance = charges, patient = 0m;
+            decimal balance = charges, copay = 0m, paid = 0m, patient = 0m;
+            object payer = "P";
             foreach (DataRow t in history.Rows)
             {
                 string code = (string)t["ClaimTransactionTypeCode"];
                 decimal amount = Amount(t["Amount"]);
                 if (code == "PAY" || code == "ADJ")
                     balance -= amount;
-                if (code == "CST" || code == "ASN")
-                    patient = "P".Equals(t["Type"]) ? balance : 0m;
+                if (code == "ASN")
+                    payer = t["Type"];
                 else if (code == "PRC")
-                    patient += amount;
+                    copay += amount;
                 else if (code == "PAY" && "P".Equals(t["Type"]))
-                    patient -= amount;
-                t["PatResp"] = patient = Math.Max(0m, Math.Min(patient, balance));
+                    paid += amount;
+                t["PatResp"] = patient = "P".Equals(payer) ? balance : "I".Equals(payer) ? copay - paid : 0m;
             }
             history.AcceptChanges();
             return patient;
@@ -219,7 +220,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         /// <summary>
         /// Gives each procedure line of the encounter that has no claim yet its claim, billed to
         /// the primary policy of the encounter's case (none: the patient), with its "Created"
-        /// transaction; answers the new claims' ids.
+        /// transaction; billed to the policy, the transfer that assigns it there and the line's
+        /// patient responsibility (the copay) transferred to the patient; answers the new claims' ids.
         /// </summary>
         internal static List<int> CreateClaims(int encounterID)
         {
@@ -234,6 +236,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                         continue;
                     int id = Store.Add(Claim, new { PracticeID = encounter["PracticeID"], EncounterProcedureID = line["EncounterProcedureID"], PatientID = encounter["PatientID"], AssignedInsurancePolicyID = policy == null ? DBNull.Value : policy["InsurancePolicyID"], CreatedDate = DateTime.Now });
                     Post(id, "CST", DateTime.Today, Amount(line["ServiceUnitCount"]) * Amount(line["ServiceChargeAmount"]));
+                    if (policy != null)
+                        Post(id, "ASN", DateTime.Today, policyID: (int)policy["InsurancePolicyID"]);
+                    if (policy != null && Amount(line["PatientResp"]) > 0)
+                        Post(id, "PRC", DateTime.Today, Amount(line["PatientResp"]));
                     created.Add(id);
                 }
             }
