@@ -583,7 +583,8 @@ public class PaymentTests : IDisposable
     /// <summary>
     /// $10.00 of claim 1's balance made the patient's (its screen's partial transfer), then Thomas
     /// Reyes's $10.00 check received: ticking the line's box in the Apply tab's grid applies it,
-    /// and the grid shows it as the line's payment; saved, the claim is paid $10.00 by it.
+    /// and the grid shows it as the line's payment and what is left of the patient's part; saved,
+    /// the claim is paid $10.00 by it.
     /// </summary>
     [Fact]
     public void PatientPaymentIsAppliedByTickingTheLine()
@@ -601,38 +602,19 @@ public class PaymentTests : IDisposable
             Fill(payment, "Patient", "Reyes", "Check", "CK-TICK-1", "10.00");
             DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
             DataGridViewRow line = lines.Rows.Cast<DataGridViewRow>().Single(r => 1.Equals(((DataRowView)r.DataBoundItem)["ClaimID"]));
+            decimal owed = (decimal)line.Cells["PatRespAmount"].Value;
             // Clicked: the cell is made current, and the click on its box ticks it.
             lines.CurrentCell = line.Cells["Included"];
             typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lines, new object[] { new DataGridViewCellEventArgs(lines.CurrentCell.ColumnIndex, line.Index) });
             Assert.Equal(10m, line.Cells["UnpostedPayment"].Value);
+            // The responsibility the line showed is the screen's own reading of the claim's history.
+            Assert.Equal(owed - 10m, line.Cells["PatRespAmount"].Value);
             Assert.Empty(Save(payment, DialogResult.No));
             paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "CK-TICK-1")["PaymentID"];
         });
         DataRow paid = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
         Assert.Equal(1, paid["ClaimID"]);
         Assert.Equal(10m, paid["Amount"]);
-    }
-
-    /// <summary>
-    /// Thomas Reyes's $30.00 check, claim 1's line ticked in the Apply tab's grid: the patient's
-    /// responsibility the line showed is what the screen reads of the claim's history, so the
-    /// tick applies it and the line shows what is left of it (it showed none of the claim and,
-    /// after the tick, all of its balance).
-    /// </summary>
-    [Fact]
-    public void TickedLineKeepsThePatientsResponsibility()
-    {
-        WithTasks(tasks =>
-        {
-            GenericTaskController payment = ReceivePayment(tasks);
-            Fill(payment, "Patient", "Reyes", "Check", "CK-RESP-1", "30.00");
-            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
-            DataGridViewRow line = lines.Rows.Cast<DataGridViewRow>().Single(r => 1.Equals(((DataRowView)r.DataBoundItem)["ClaimID"]));
-            decimal owed = (decimal)line.Cells["PatRespAmount"].Value;
-            lines.CurrentCell = line.Cells["Included"];
-            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lines, new object[] { new DataGridViewCellEventArgs(lines.CurrentCell.ColumnIndex, line.Index) });
-            Assert.Equal(owed - (decimal)line.Cells["UnpostedPayment"].Value, line.Cells["PatRespAmount"].Value);
-        });
     }
 
     /// <summary>
