@@ -29,6 +29,8 @@ public class PaymentTests : IDisposable
     /// <summary>The records these jobs write, and the highest id each held before the test.</summary>
     private static readonly string[] Written = { "PAYMENT", "PAYMENTPATIENT", "PAYMENTENCOUNTER", "REFUND", "REFUNDPAYMENTS", "CAPITATEDACCOUNT", "CAPITATEDACCOUNTPAYMENTS", "PAYMENTAUTHORIZATION", "PAYMENTCLAIMS", "CLAIMTRANSACTIONS" };
     private readonly System.Collections.Generic.Dictionary<string, int> _last = new System.Collections.Generic.Dictionary<string, int>();
+    /// <summary>The claims as they were before the test (a payment may move one to another payer).</summary>
+    private readonly DataTable _claims = Store.Copy("CLAIM");
 
     public PaymentTests()
     {
@@ -51,6 +53,12 @@ public class PaymentTests : IDisposable
                 foreach (DataRow row in rows.Rows.Cast<DataRow>().Where(r => (int)r[Store.Key(table)] > _last[table] || (int)r[Store.Key(table)] < 0).ToList())
                     rows.Rows.Remove(row);
             }
+        lock (Store.Sync)
+        {
+            foreach (DataRow claim in _claims.Rows)
+                Store.Table("CLAIM").Rows.Find(claim["ClaimID"]).ItemArray = claim.ItemArray;
+            Store.Table("CLAIM").AcceptChanges();
+        }
     }
 
     /// <summary>
@@ -550,11 +558,12 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
-    /// An insurance check of $40.00 applied to claim 1 (its service line shows the $40.00 left of
-    /// its $125.00 charge): $40.00 typed as allowed and paid on the Simple (EOB) tab, the allowed
-    /// amount then changed (the rules work the claim's transactions out again): the claim's
-    /// history lists it as applied from the insurance; the payment saved, the claim is paid
-    /// $40.00 by it, once.
+    /// An insurance check of $30.00 applied to claim 1 (its service line shows the $40.00 left of
+    /// its $125.00 charge): $30.00 typed as allowed and paid on the Simple (EOB) tab, the allowed
+    /// amount then changed (the rules work the claim's transactions out again) and the line's
+    /// status set to the patient: the claim's history lists it as applied from the insurance; the
+    /// payment saved, the claim is paid $30.00 by it, once, and its screen shows the $10.00 left
+    /// as the patient's, none as the insurance's.
     /// </summary>
     [Fact]
     public void InsuranceEOBPaymentIsAppliedToClaim()
@@ -562,22 +571,27 @@ public class PaymentTests : IDisposable
         int paymentId = 0;
         WithTasks(tasks =>
         {
-            GenericTaskController payment = ApplyToReyes(tasks, "EOB-40", "40.00");
+            GenericTaskController payment = ApplyToReyes(tasks, "EOB-30P", "30.00");
             DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesExtendedGrid")).Single();
             Assert.Equal(40m, lines.Rows[0].Cells["Balance"].Value);
-            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "40.00");
-            Type(Named<TextBox>(payment.Control, "PaidTextbox"), "40.00");
-            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "45.00");
+            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "30.00");
+            Type(Named<TextBox>(payment.Control, "PaidTextbox"), "30.00");
+            Type(Named<TextBox>(payment.Control, "AllowedTextbox"), "35.00");
+            Pick(Named<ComboBox>(payment.Control, "StatusCombobox"), "Patient");
             DataGridView history = Ui.All<DataGridView>(Named<Control>(payment.Control, "TransactionsGrid")).Single();
-            Assert.Contains(history.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells["TransactionDescription"].Value, string.Format("Applied {0:C} from insurance.", 40m)));
+            Assert.Contains(history.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells["TransactionDescription"].Value, string.Format("Applied {0:C} from insurance.", 30m)));
             Assert.Empty(Save(payment, DialogResult.Yes));
             Assert.True(payment.IsClosed);
-            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-40")["PaymentID"];
+            paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == "EOB-30P")["PaymentID"];
+
+            GenericTaskController claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
+            var split = Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.TransactionHistorySummary>(claim.Control).Single();
+            Assert.Equal(10m.ToString("C2"), split.PatientBalance.Text);
+            Assert.Equal(0m.ToString("C2"), split.InsuranceBalance.Text);
         });
-        DataRow paid = Store.Copy("CLAIMTRANSACTIONS", Store.Eq("PaymentID", paymentId)).Rows.Cast<DataRow>().Single();
+        DataRow paid = Store.Copy("CLAIMTRANSACTIONS", Store.And(Store.Eq("PaymentID", paymentId), "ClaimTransactionTypeCode = 'PAY'")).Rows.Cast<DataRow>().Single();
         Assert.Equal(1, paid["ClaimID"]);
-        Assert.Equal("PAY", paid["ClaimTransactionTypeCode"]);
-        Assert.Equal(40m, paid["Amount"]);
+        Assert.Equal(30m, paid["Amount"]);
     }
 
     /// <summary>

@@ -127,7 +127,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Store.Join(history, BillBroker.Batch, "BillBatchID", "BatchType=BillBatchTypeCode");
             Store.Join(history, PaymentBroker.Payment, "PaymentID", "PayerTypeCode", "ClearinghouseResponseID");
             history.Columns.Add("InsPolicyID", typeof(int), "InsurancePolicyID");
-            history.Columns.Add("Type", typeof(string), "IIF(PayerTypeCode IS NOT NULL, PayerTypeCode, IIF(InsurancePolicyID IS NULL, 'P', 'I'))");
+            history.Columns.Add("Type", typeof(string), "IIF(PayerTypeCode IS NOT NULL AND ClaimTransactionTypeCode <> 'ASN', PayerTypeCode, IIF(InsurancePolicyID IS NULL, 'P', 'I'))");
             foreach (DataRow row in history.Rows)
             {
                 string name;
@@ -184,7 +184,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 {
                     { "ClaimID", claimID }, { "PracticeID", claim["PracticeID"] }, { "PatientID", claim["PatientID"] }, { "ClaimTransactionTypeCode", code },
                     { "PostingDate", postingDate }, { "Amount", amount }, { "Quantity", quantity }, { "AdjustmentCode", adjustmentCode }, { "AdjustmentReasonCode", reasonCode },
-                    { "PaymentID", paymentID > 0 ? paymentID : null }, { "InsurancePolicyID", policyID == 0 ? null : policyID ?? (claim["AssignedInsurancePolicyID"] == DBNull.Value ? null : claim["AssignedInsurancePolicyID"]) },
+                    { "PaymentID", paymentID > 0 ? paymentID : null }, { "InsurancePolicyID", policyID == 0 || code == "ASN" && policyID == null ? null : policyID ?? (claim["AssignedInsurancePolicyID"] == DBNull.Value ? null : claim["AssignedInsurancePolicyID"]) },
                     { "BillID", billID }, { "Notes", notes ?? "" }, { "CreatedDate", DateTime.Now },
                 });
                 bool insurance = claim["AssignedInsurancePolicyID"] != DBNull.Value;
