@@ -8,7 +8,9 @@ using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Implementation;
+using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
+using Norvavo.Superbill.Windows.Tasks.Data;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar;
 using Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments;
@@ -322,6 +324,39 @@ public class CalendarTests
             Infragistics.Win.UltraWinSchedule.Appointment moved = Assert.Single(review());
             Assert.Same(resources.Items[harper].Value, moved.Owner.Tag);
             Assert.Equal(start.AddHours(1), moved.StartDateTime);
+        }
+    }
+
+    /// <summary>
+    /// Run Batch Eligibility Check... on today, which holds Grace Lindqvist's appointment with Marcus
+    /// Bell under her Default Case: the day's batch (that provider and case) reaches the eligibility
+    /// service (the host's stand-in), the program answers that it was received, and the calendar,
+    /// refreshed, reads her appointment as eligible.
+    /// </summary>
+    [Fact]
+    public void BatchEligibilityCheckSendsTheDaysAppointments()
+    {
+        PracticeSection.Open();
+        PublicDirectoryServiceRepository.SetOverrides(new Dictionary<string, string> { { "EligibilityService", Store.ServiceAddress("EligibilityService") } });
+        DateTime start = DateTime.Today.AddHours(13).AddMinutes(30);
+        int id = Store.Add("Appointment", new { PracticeID = Session.PracticeId, AppointmentType = "P", PatientID = 2, PatientCaseID = 3, ServiceLocationID = 1,
+            StartDate = start, EndDate = start.AddMinutes(15), AppointmentConfirmationStatusCode = "S" });
+        Store.Add("AppointmentDetailResource", new { PracticeID = Session.PracticeId, AppointmentID = id, AppointmentResourceTypeID = 1, ResourceID = 2 });
+        // The calendar as first opened: Marcus Bell's column.
+        CalendarSettings saved = CalendarSettings.Load(Session.PracticeId);
+        saved.Resources = new List<AppointmentResourceSetting>();
+        saved.Save();
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController calendar = tasks.Start("Calendar");
+            var appointments = Field<Dictionary<ResourceInfo, NorvavoAppointments>>(calendar, "_appointments");
+            Func<NorvavoAppointmentBase> visit = () => appointments.Values.SelectMany(Entries).Single(a => a.ID == id);
+            Assert.Null(visit().EligibilityStatus);
+
+            Assert.Equal(new[] { "Eligibility Batch Received" },
+                Dialogs.Answer(DialogResult.OK, () => Field<MenuItem>(calendar, "_calendarControl._runBatchEligibilityCheckMenuItem").PerformClick()));
+            Ui.Find<Button>(calendar.Control, "Refresh").PerformClick();
+            Assert.Equal(EligibilityStatus.Eligible, visit().EligibilityStatus);
         }
     }
 

@@ -800,9 +800,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
             var patientCaseIDs = new List<int>();
             var referralCodes = new List<string>();
 
-            // Appointments are taken from the Timeblocks dictionary, grouped by resource. If
-            // Timeblocks has not been assigned, the enumeration throws when first iterated.
-            foreach (var providerAppointments in this.Timeblocks)
+            // Appointments are taken from the calendar's Appointments dictionary, grouped by resource.
+            foreach (var providerAppointments in this.Appointments)
             {
                 ResourceInfo resource = providerAppointments.Key;
                 var norvavoAppointments = providerAppointments.Value;
