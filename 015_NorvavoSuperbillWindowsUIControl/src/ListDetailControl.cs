@@ -41,7 +41,9 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         public ListDetailControl(string itemName, ListMode mode)
         {
             Text = itemName;
-            Size = new Size(500, 160);
+            // Wide enough for the parts its users place: EligibilityCheckViewer's 530-wide grid with
+            // its buttons at Left 545, where AddButton puts them.
+            Size = new Size(651, 160);
             _grid.Location = new Point(0, 0);
             _grid.Size = new Size(Width - ButtonWidth - 2 * ButtonSpacing, Height);
             _grid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
