@@ -488,6 +488,35 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// Receive Payment's Apply tab, "Lind" and Enter in its Add Encounter box: more than one
+    /// encounter matches, so the encounter selector opens on the search, listing Grace's and Leo's
+    /// encounters; Grace's visit (encounter 2) picked and OK puts its lines into the payment.
+    /// </summary>
+    [Fact]
+    public void EncounterIsPickedInTheEncounterSelector()
+    {
+        using (Tasks tasks = new Tasks(new ClaimsArea(1, Session.PracticeId, Session.User, true, true), new Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncountersArea(Session.PracticeId)))
+        {
+            GenericTaskController payment = ReceivePayment(tasks);
+            Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Encounter");
+            TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
+            search.Text = "Lind";
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) })));
+            GenericTaskController selector = Assert.IsType<Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncounterSelectorTask>(tasks.Manager.CurrentTask.Task);
+            PagingGrid grid = Ui.All<PagingGrid>(selector.Control).Single();
+            DataGridView shown = Ui.All<DataGridView>(grid).Single();
+            Ui.WaitFor(() => shown.Rows.Count > 0);
+            Assert.Equal(new[] { "Leo Lindqvist", "Ms. Grace Lindqvist" }, shown.Rows.Cast<DataGridViewRow>().Select(r => ((string)r.Cells["PatientName"].FormattedValue).Trim()).Distinct().OrderBy(n => n));
+            grid.SelectedIndex = shown.Rows.Cast<DataGridViewRow>().Single(r => 2.Equals(r.Cells["EncounterID"].Value)).Index;
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<Button>(selector.Control, "OK").PerformClick()));
+            Assert.True(selector.IsClosed);
+            DataTable lines = AdminTests.Field<DataSet>(payment, "_paymentNavigationPlugin._encounterServicesData").Tables["SERVICELINES"];
+            Assert.NotEmpty(lines.Rows);
+            Assert.All(lines.Rows.Cast<DataRow>(), l => Assert.Equal(2, l["EncounterID"]));
+        }
+    }
+
+    /// <summary>
     /// An insurance check of $200.00 from the PPO (its payer looked up by name), applied to
     /// Thomas Reyes's visit (Add Patient, Enter) and $200.00 posted as paid on claim 1, a $125.00
     /// charge: part 004's business rules flag the line in error and the screen shows the seeded
