@@ -289,6 +289,56 @@ public class ClaimTests
     }
 
     /// <summary>
+    /// The customer with a second practice (Riverside Clinic, inactive, for the test): the ERA
+    /// (report 2), Copy to Practice...: the practice selector lists the practices the ERA gives
+    /// it, with their addresses, and looked up again (Find Now) lists them again.
+    /// </summary>
+    [Fact]
+    public void EraCopyToPracticeListsThePractices()
+    {
+        DataRow second;
+        lock (Norvavo.Superbill.BrokerServer.Implementation.Store.Sync)
+        {
+            DataTable practices = Norvavo.Superbill.BrokerServer.Implementation.Store.Table("PRACTICE");
+            second = practices.NewRow();
+            second.ItemArray = practices.Rows.Cast<DataRow>().Single(r => (int)r["PracticeID"] == Session.PracticeId).ItemArray;
+            second["PracticeID"] = practices.Rows.Cast<DataRow>().Max(r => (int)r["PracticeID"]) + 1;
+            second["PracticeGuid"] = Guid.NewGuid();
+            second["Name"] = "Riverside Clinic";
+            second["Active"] = false;
+            practices.Rows.Add(second);
+        }
+        try
+        {
+            using (Tasks tasks = new Tasks(new ClaimsArea(1, Session.PracticeId, Session.User, true, true), new Norvavo.Superbill.Windows.Tasks.Practice.Settings.CompanyArea(null, Session.PracticeId)))
+            {
+                var parameters = new GeneralParameters();
+                parameters.Add("ClearinghouseReportID", 2);
+                parameters.Add("PracticeSpecific", true);
+                parameters.Add("PracticeID", Session.PracticeId);
+                GenericTaskController era = tasks.Start("Clearinghouse ERA Detail", parameters);
+                GenericTaskController selector = null;
+                Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () =>
+                {
+                    Ui.Find<Button>(era.Control, "Copy to Practice...").PerformClick();
+                    selector = Assert.IsType<Norvavo.Superbill.Windows.Tasks.Admin.Practices.PracticeSelectorTask>(tasks.Manager.CurrentTask.Task);
+                    Tasks.Rows(selector);
+                }));
+                DataRowView[] rows = null;
+                Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () =>
+                    rows = Tasks.Rows(selector, () => Ui.Find<Button>(((AdvancedBrowserControl)selector.Control).FindControl, "&Find Now").PerformClick())));
+                Assert.Equal(new[] { "Lakeside Family Practice", "Riverside Clinic" }, rows.Select(r => (string)r["Name"]));
+                Assert.All(rows, r => Assert.Equal("100 Main Street", r["AddressLine1"]));
+            }
+        }
+        finally
+        {
+            lock (Norvavo.Superbill.BrokerServer.Implementation.Store.Sync)
+                second.Table.Rows.Remove(second);
+        }
+    }
+
+    /// <summary>
     /// A claim the clearinghouse rejected offers "Fix Rejection": the rejection's text
     /// is read for codes the support pages know (A3 here), and the popup shows it with its help.
     /// </summary>

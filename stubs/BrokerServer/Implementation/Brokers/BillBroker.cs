@@ -447,8 +447,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The report (ClearinghouseResponse), the practices it may move to (UserPracticeList), and
-        /// the reason and remark code lists an ERA view reads (as XML).
+        /// The report (ClearinghouseResponse), the practices it may move to (UserPracticeList: the
+        /// customer's practice rows, whose address the practice picker shows), and the reason and
+        /// remark code lists an ERA view reads (as XML).
         /// </summary>
         public QueryServiceResponse GetClearinghouseResponseDetail(int responseID)
         {
@@ -456,7 +457,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             DataTable response = Responses(Store.Eq("ClearinghouseResponseID", responseID), "ClearinghouseResponse");
             if (response.Rows.Count == 0)
                 return QueryRefused("The clearinghouse report no longer exists.");
-            DataTable practices = Store.Copy("PRACTICE", Store.Eq("CustomerID", Session().CustomerId), "Name", "UserPracticeList").DefaultView.ToTable("UserPracticeList", false, "PracticeID", "Name");
+            DataTable practices = Store.Copy("PRACTICE", Store.Eq("CustomerID", Session().CustomerId), "Name", "UserPracticeList");
             var reasons = new DataTable("AdjustmentReason");
             reasons.Columns.Add("Codes", typeof(string));
             reasons.Rows.Add(Codes("adjustmentReasons", "reason", Store.Copy("ADJUSTMENTREASONS"), "Code", "Description"));
