@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Windows.EvroZo;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Forms.Administration;
 using Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls;
 using Xunit;
@@ -119,6 +121,31 @@ public class StartTests
             Ui.WaitFor(() => Ui.All<PatientDetailGeneral>(window).Any(p => p.Visible && p.GeneralInfoCtrl.FullName.FirstName == typed.Item2));
         }
         window.Hide();
+    }
+
+    /// <summary>
+    /// The sign-in as Main shows it, in its splash in the default appearance: "Username:" white on
+    /// the sign-in's black, as About and the lock screen show theirs.
+    /// </summary>
+    [Fact]
+    public void SignInShowsItsLabelsWhiteOnBlack()
+    {
+        Session.EntryAssembly();
+        typeof(NorvavoAppController).GetMethod("ConfigureDefaultAppearance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
+        BrokerFactory.SetInstance(new LocalBrokerFactory());
+        using (SplashScreenController splash = NorvavoAppController.CreateSplashScreenController())
+        {
+            var states = new NorvavoAppController.StateManager();
+            splash.StateManager = states;
+            // Shown as ShowDialog shows it (not waiting for it to close): its steps start on Load.
+            Form form = AdminTests.Field<Form>(splash, "_form");
+            form.ShowInTaskbar = false;
+            form.Show();
+            Ui.WaitFor(() => states.Control is LoginSplashControl);
+            Label label = Ui.All<Label>(states.Control).Single(l => l.Text == "Username:");
+            Assert.Equal(Color.White, label.ForeColor);
+            Assert.Equal(Color.Black, label.Parent.BackColor);
+        }
     }
 
     [Fact]
