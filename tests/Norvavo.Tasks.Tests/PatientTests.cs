@@ -279,6 +279,34 @@ public class PatientTests
         }
     }
 
+    /// <summary>
+    /// A case's insurance list lies in front of its "Insurance" heading: a click on the top of
+    /// Add... meets the button, which opens a new policy for the case.
+    /// </summary>
+    [Fact]
+    public void CaseInsuranceListShowsItsButtons()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("PatientCaseID", 1);
+            parameters.Add("PatientID", 1);
+            parameters.Add("Editing", true);
+            parameters.Add("LoadData", true);
+            CaseDetailTask caseTask = Assert.IsType<CaseDetailTask>(tasks.Start("Case Detail", parameters));
+            OrderableListDetailControl policies = Ui.All<OrderableListDetailControl>(caseTask.Control).First();
+            System.Drawing.Point click = policies.Add.PointToScreen(new System.Drawing.Point(policies.Add.Width / 2, 4));
+            Control hit = caseTask.Control;
+            for (Control child; (child = hit.GetChildAtPoint(hit.PointToClient(click), GetChildAtPointSkip.Invisible)) != null; )
+                hit = child;
+            Assert.Same(policies.Add, hit);
+
+            policies.Add.PerformClick();
+            GenericTaskController policy = Assert.IsType<InsurancePolicyDetailTaskController>(tasks.Manager.CurrentTask.Task);
+            Assert.Equal("Add Insurance Policy", policy.Title);
+        }
+    }
+
     [Fact]
     public void AddInsurancePolicy()
     {

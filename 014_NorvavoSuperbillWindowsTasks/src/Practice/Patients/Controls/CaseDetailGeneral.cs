@@ -302,8 +302,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
         {
             InitializeComponent();
             const int WidthAdjust = 4;
-            // The insurance list is created here instead of in InitializeComponent, so it is added
-            // after the separator and sits on top of it.
+            // The insurance list is created here instead of in InitializeComponent, added after the
+            // separator and brought to the front, so it sits on top of it.
             InsuranceListDetail = new OrderableListDetailControl("Insurance");
             // Shifting left by WidthAdjust and widening by the same amount keeps the right edge
             // flush with the panel while hiding the list's left border; for a 490-wide panel the
@@ -315,6 +315,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
                 | System.Windows.Forms.AnchorStyles.Left)
                 | System.Windows.Forms.AnchorStyles.Right)));
             InsurancePanel.Controls.Add(this.InsuranceListDetail);
+            InsuranceListDetail.BringToFront();
         }
 
         /// <summary>
