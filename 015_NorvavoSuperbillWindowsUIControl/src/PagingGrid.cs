@@ -110,10 +110,27 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 
         #region Data
 
+        /// <summary>
+        /// Mono's grid adds the row of an item added to its bound list without RowsAdded, so the
+        /// list's own ItemAdded raises DataRowsChanged.
+        /// </summary>
         public object DataSource
         {
             get { return _grid.DataSource; }
-            set { _grid.DataSource = value; }
+            set
+            {
+                if (_grid.DataSource is IBindingList)
+                    ((IBindingList)_grid.DataSource).ListChanged -= List_ListChanged;
+                _grid.DataSource = value;
+                if (value is IBindingList)
+                    ((IBindingList)value).ListChanged += List_ListChanged;
+            }
+        }
+
+        private void List_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.ItemAdded)
+                OnDataRowsChanged();
         }
 
         /// <summary>
