@@ -156,6 +156,23 @@ public class SettingsTests : IDisposable
         Assert.Equal(0, BrokerFactory.GetDoctorBroker().GetDoctorSummary(Session.PracticeId, new SearchCriteria { QueryDomain = "DoctorName", Query = "Okafor", MaxRecords = 20 }, "All", "All").Data.Tables[0].Rows.Count);
     }
 
+    /// <summary>
+    /// A provider's Claim Settings tab opens without an error and shows the EIN its claims bill
+    /// with, the practice's (Bill with EIN).
+    /// </summary>
+    [Fact]
+    public void ProviderClaimSettingsOpen()
+    {
+        GeneralParameters edit = new GeneralParameters();
+        edit.Add("ProviderID", 2);
+        edit.Add("Editing", true);
+        GenericTaskController detail = PracticeSection.Start("Provider Detail", edit);
+        TabStrip tabs = Field<TabStrip>(detail, "_detail._tabs");
+        int claims = Enumerable.Range(0, tabs.TabPages.Count).Single(i => tabs.TabPages[i].Title == ProviderDetailControl._CLAIM_SETTINGS_TAB_);
+        Assert.Empty(Messages(DialogResult.OK, () => tabs.SelectedIndex = claims));
+        Assert.Equal("37-1234567", Field<MaskedTextBox>(detail, "_detail._claimSettingsControl.TaxIDViewEdit").Text);
+    }
+
     /// <summary>A provider needs a last name: refused without, nothing saved.</summary>
     [Fact]
     public void ProviderWithoutRequiredFieldsIsRefused()

@@ -95,18 +95,23 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// The provider with the specialty's name as the screen shows it (TaxonomyDescription, as
-        /// the taxonomy selector gives it) and the linked user's name (UserName); neither is saved.
+        /// the taxonomy selector gives it), the linked user's name (UserName) and the practice's NPI
+        /// and EIN that its claims bill as a group (GroupNPI, GroupEIN); none is saved.
         /// </summary>
         private static DataTable Described(DataTable doctor)
         {
             doctor.Columns.Add("TaxonomyDescription", typeof(string));
             doctor.Columns.Add("UserName", typeof(string));
+            doctor.Columns.Add("GroupNPI", typeof(string));
+            doctor.Columns.Add("GroupEIN", typeof(string));
             foreach (DataRow row in doctor.Rows)
             {
                 object name = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomySpecialtyName");
                 object classification = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomyCodeClassification");
                 row["TaxonomyDescription"] = name == null ? (object)DBNull.Value : name + (classification == null ? "" : " -- " + classification);
                 row["UserName"] = row["UserID"] == DBNull.Value ? null : Store.Value("USERS", row["UserID"], "UserName");
+                row["GroupNPI"] = Store.Value("PRACTICE", row["PracticeID"], "NPI");
+                row["GroupEIN"] = Store.Value("PRACTICE", row["PracticeID"], "EIN");
             }
             doctor.AcceptChanges();
             return doctor;
