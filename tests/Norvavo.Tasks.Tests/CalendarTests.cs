@@ -292,13 +292,8 @@ public class CalendarTests
     public void CalendarColumnsShowTheirOwnAppointments()
     {
         DateTime start = DateTime.Today.AddHours(9);
-        int id = Store.Add("Appointment", new { PracticeID = Session.PracticeId, AppointmentType = "O", Subject = "Chart review", ServiceLocationID = 1,
-            StartDate = start, EndDate = start.AddMinutes(30), AppointmentConfirmationStatusCode = "S" });
-        Store.Add("AppointmentDetailResource", new { PracticeID = Session.PracticeId, AppointmentID = id, AppointmentResourceTypeID = 1, ResourceID = 1 });
-        // The calendar as first opened: no resources saved from an earlier one.
-        CalendarSettings saved = CalendarSettings.Load(Session.PracticeId);
-        saved.Resources = new List<AppointmentResourceSetting>();
-        saved.Save();
+        int id = AddForFirstOpening(new { PracticeID = Session.PracticeId, AppointmentType = "O", Subject = "Chart review", ServiceLocationID = 1,
+            StartDate = start, EndDate = start.AddMinutes(30), AppointmentConfirmationStatusCode = "S" }, 1);
         using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
         {
             GenericTaskController calendar = tasks.Start("Calendar");
@@ -339,13 +334,9 @@ public class CalendarTests
         PracticeSection.Open();
         PublicDirectoryServiceRepository.SetOverrides(new Dictionary<string, string> { { "EligibilityService", Store.ServiceAddress("EligibilityService") } });
         DateTime start = DateTime.Today.AddHours(13).AddMinutes(30);
-        int id = Store.Add("Appointment", new { PracticeID = Session.PracticeId, AppointmentType = "P", PatientID = 2, PatientCaseID = 3, ServiceLocationID = 1,
-            StartDate = start, EndDate = start.AddMinutes(15), AppointmentConfirmationStatusCode = "S" });
-        Store.Add("AppointmentDetailResource", new { PracticeID = Session.PracticeId, AppointmentID = id, AppointmentResourceTypeID = 1, ResourceID = 2 });
         // The calendar as first opened: Marcus Bell's column.
-        CalendarSettings saved = CalendarSettings.Load(Session.PracticeId);
-        saved.Resources = new List<AppointmentResourceSetting>();
-        saved.Save();
+        int id = AddForFirstOpening(new { PracticeID = Session.PracticeId, AppointmentType = "P", PatientID = 2, PatientCaseID = 3, ServiceLocationID = 1,
+            StartDate = start, EndDate = start.AddMinutes(15), AppointmentConfirmationStatusCode = "S" }, 2);
         using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
         {
             GenericTaskController calendar = tasks.Start("Calendar");
@@ -358,6 +349,20 @@ public class CalendarTests
             Ui.Find<Button>(calendar.Control, "Refresh").PerformClick();
             Assert.Equal(EligibilityStatus.Eligible, visit().EligibilityStatus);
         }
+    }
+
+    /// <summary>
+    /// Adds an appointment with one provider (by ResourceID) as its resource, and has the calendar
+    /// open as it first does: no resources saved from an earlier one.
+    /// </summary>
+    private static int AddForFirstOpening(object appointment, int providerID)
+    {
+        int id = Store.Add("Appointment", appointment);
+        Store.Add("AppointmentDetailResource", new { PracticeID = Session.PracticeId, AppointmentID = id, AppointmentResourceTypeID = 1, ResourceID = providerID });
+        CalendarSettings saved = CalendarSettings.Load(Session.PracticeId);
+        saved.Resources = new List<AppointmentResourceSetting>();
+        saved.Save();
+        return id;
     }
 
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>

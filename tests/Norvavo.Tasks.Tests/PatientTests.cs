@@ -255,12 +255,7 @@ public class PatientTests
     {
         using (Tasks tasks = PatientTasks())
         {
-            GeneralParameters parameters = new GeneralParameters();
-            parameters.Add("PatientCaseID", 1);
-            parameters.Add("PatientID", 1);
-            parameters.Add("Editing", true);
-            parameters.Add("LoadData", true);
-            CaseDetailTask caseTask = Assert.IsType<CaseDetailTask>(tasks.Start("Case Detail", parameters));
+            CaseDetailTask caseTask = EditReyesDefaultCase(tasks);
             OrderableListDetailControl policies = Ui.All<OrderableListDetailControl>(caseTask.Control).First();
             policies.Edit.PerformClick();
 
@@ -279,6 +274,17 @@ public class PatientTests
         }
     }
 
+    /// <summary>Opens Thomas Reyes's Default Case (case 1) for editing.</summary>
+    private static CaseDetailTask EditReyesDefaultCase(Tasks tasks)
+    {
+        GeneralParameters parameters = new GeneralParameters();
+        parameters.Add("PatientCaseID", 1);
+        parameters.Add("PatientID", 1);
+        parameters.Add("Editing", true);
+        parameters.Add("LoadData", true);
+        return Assert.IsType<CaseDetailTask>(tasks.Start("Case Detail", parameters));
+    }
+
     /// <summary>
     /// A case's insurance list lies in front of its "Insurance" heading: a click on the top of
     /// Add... meets the button, which opens a new policy for the case.
@@ -288,12 +294,7 @@ public class PatientTests
     {
         using (Tasks tasks = PatientTasks())
         {
-            GeneralParameters parameters = new GeneralParameters();
-            parameters.Add("PatientCaseID", 1);
-            parameters.Add("PatientID", 1);
-            parameters.Add("Editing", true);
-            parameters.Add("LoadData", true);
-            CaseDetailTask caseTask = Assert.IsType<CaseDetailTask>(tasks.Start("Case Detail", parameters));
+            CaseDetailTask caseTask = EditReyesDefaultCase(tasks);
             OrderableListDetailControl policies = Ui.All<OrderableListDetailControl>(caseTask.Control).First();
             System.Drawing.Point click = policies.Add.PointToScreen(new System.Drawing.Point(policies.Add.Width / 2, 4));
             Control hit = caseTask.Control;

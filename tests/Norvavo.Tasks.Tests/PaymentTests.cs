@@ -488,11 +488,17 @@ public class PaymentTests : IDisposable
         GenericTaskController payment = ReceivePayment(tasks);
         Fill(payment, "Insurance", "Prairie Health Mutual PPO", "Check", reference, amount);
         Named<Button>(payment.Control, "ApplyPaymentButton").PerformClick();
-        Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Patient");
-        TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
-        search.Text = "Reyes";
-        typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) });
+        Search(payment, "Add Patient", "Reyes");
         return payment;
+    }
+
+    /// <summary>The Apply tab's search: its kind picked (Add Patient, Add Encounter), the text typed and Enter.</summary>
+    private static void Search(GenericTaskController payment, string kind, string text)
+    {
+        Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), kind);
+        TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
+        search.Text = text;
+        typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) });
     }
 
     /// <summary>
@@ -506,10 +512,7 @@ public class PaymentTests : IDisposable
         using (Tasks tasks = new Tasks(new ClaimsArea(1, Session.PracticeId, Session.User, true, true), new Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncountersArea(Session.PracticeId)))
         {
             GenericTaskController payment = ReceivePayment(tasks);
-            Pick(Named<ComboBox>(payment.Control, "PatientSearchComboBox"), "Add Encounter");
-            TextBox search = Named<TextBox>(payment.Control, "SearchTextBox");
-            search.Text = "Lind";
-            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(Keys.Return) })));
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Search(payment, "Add Encounter", "Lind")));
             GenericTaskController selector = Assert.IsType<Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncounterSelectorTask>(tasks.Manager.CurrentTask.Task);
             PagingGrid grid = Ui.All<PagingGrid>(selector.Control).Single();
             DataGridView shown = Ui.All<DataGridView>(grid).Single();

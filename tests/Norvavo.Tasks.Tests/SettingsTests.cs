@@ -156,6 +156,15 @@ public class SettingsTests : IDisposable
         Assert.Equal(0, BrokerFactory.GetDoctorBroker().GetDoctorSummary(Session.PracticeId, new SearchCriteria { QueryDomain = "DoctorName", Query = "Okafor", MaxRecords = 20 }, "All", "All").Data.Tables[0].Rows.Count);
     }
 
+    /// <summary>Opens provider 2, Marcus Bell, for editing.</summary>
+    private static GenericTaskController EditBell()
+    {
+        GeneralParameters edit = new GeneralParameters();
+        edit.Add("ProviderID", 2);
+        edit.Add("Editing", true);
+        return PracticeSection.Start("Provider Detail", edit);
+    }
+
     /// <summary>
     /// A provider's Claim Settings tab opens without an error and shows the EIN its claims bill
     /// with, the practice's (Bill with EIN).
@@ -163,10 +172,7 @@ public class SettingsTests : IDisposable
     [Fact]
     public void ProviderClaimSettingsOpen()
     {
-        GeneralParameters edit = new GeneralParameters();
-        edit.Add("ProviderID", 2);
-        edit.Add("Editing", true);
-        GenericTaskController detail = PracticeSection.Start("Provider Detail", edit);
+        GenericTaskController detail = EditBell();
         TabStrip tabs = Field<TabStrip>(detail, "_detail._tabs");
         int claims = Enumerable.Range(0, tabs.TabPages.Count).Single(i => tabs.TabPages[i].Title == ProviderDetailControl._CLAIM_SETTINGS_TAB_);
         Assert.Empty(Messages(DialogResult.OK, () => tabs.SelectedIndex = claims));
@@ -177,10 +183,7 @@ public class SettingsTests : IDisposable
     [Fact]
     public void ProviderWithoutRequiredFieldsIsRefused()
     {
-        GeneralParameters edit = new GeneralParameters();
-        edit.Add("ProviderID", 2);
-        edit.Add("Editing", true);
-        GenericTaskController detail = PracticeSection.Start("Provider Detail", edit);
+        GenericTaskController detail = EditBell();
         ProviderDetailGeneral general = Field<ProviderDetailGeneral>(detail, "_detail._general");
         general.NameControl.LastName = "";
         Type(general.NameControl, null);
