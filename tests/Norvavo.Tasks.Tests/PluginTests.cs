@@ -198,6 +198,34 @@ public class PluginTests
         detail.Close();
     }
 
+    /// <summary>
+    /// Related To: Patient, the record button, Thomas Reyes picked in Find Patient and OK: the
+    /// record box shows his name and ID, and the task is saved related to him.
+    /// </summary>
+    [Fact]
+    public void TaskRelatedToThePatientPickedInFindPatient()
+    {
+        string subject = "Ask about the new card " + Guid.NewGuid().ToString("N");
+        GenericTaskController detail = NewTask(subject);
+        ComboBox relatedTo = Named<ComboBox>(detail.Control, "RelatedToEdit");
+        Enter(relatedTo, () => relatedTo.SelectedValue = 1);
+        Named<Button>(detail.Control, "RecordIDButton").PerformClick();
+        GenericTaskController selector = PracticeSection.Open().CurrentTask.Task;
+        PracticeSection.Show(selector);
+        DataRowView[] patients = Tasks.Rows(selector);
+        ((NonSearchableBrowserControl)selector.Control).Grid.SelectedIndex = Array.FindIndex(patients, r => 1.Equals(r["PatientID"]));
+
+        Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(selector.Control, "OK").PerformClick()));
+        string shown = Named<Control>(detail.Control, "RecordIDEdit").Text;
+        Save(detail);
+
+        Assert.Contains("Thomas J Reyes", shown);
+        Assert.EndsWith("(1)", shown);
+        DataRow saved = Saved(subject).Single();
+        Assert.Equal(1, saved["RecordTypeID"]);
+        Assert.Equal(1, saved["RecordID"]);
+    }
+
     [Fact]
     public void FindTasksListsTheOpenTasksOfTheChosenUserAndDueDate()
     {

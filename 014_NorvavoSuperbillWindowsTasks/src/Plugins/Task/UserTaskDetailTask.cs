@@ -569,6 +569,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
 					display = recordID.ToString();
 					break;
 				case PATIENT_TYPE:
+					DataHelper.EnsureNameAvailable(record.DataView);
 					display = string.Format("{0} ({1})", record["Name"].ToString(), recordID);
 					break;
 				case PAYMENT_TYPE:
