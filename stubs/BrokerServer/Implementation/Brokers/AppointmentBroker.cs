@@ -478,6 +478,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             string type = appointmentType == "Patient" ? "AppointmentType = 'P'" : appointmentType == "Other" ? "AppointmentType <> 'P'" : null;
             DataTable rows = Expand(Store.Copy(Appointment, Store.And(Store.Eq("PracticeID", practiceID), type)), "AppointmentID", Recurrence, Skipped, startDate, endDate);
             rows.TableName = "APPOINTMENT";
+            // The appointment selector's callers read the picked row's AppointmentID at column 1
+            // (UserTaskDetailTask); the others read it by name.
+            rows.Columns["AppointmentID"].SetOrdinal(1);
             return Store.Search(Store.Loose(AppointmentColumns(rows)), sc, null, "StartDate", Domains);
         }
 
