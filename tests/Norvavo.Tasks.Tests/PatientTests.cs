@@ -308,6 +308,56 @@ public class PatientTests
         }
     }
 
+    /// <summary>
+    /// The case's Authorizations, Add...: the case's policy, number AUTH-55120 and 12 visits, Save:
+    /// the authorization is listed under the case with its policy's plan, and is stored once the
+    /// case is saved (then taken out of the stand-in again).
+    /// </summary>
+    [Fact]
+    public void AuthorizationAddedToTheCaseIsSaved()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            try
+            {
+                CaseDetailTask caseTask = EditReyesDefaultCase(tasks);
+                ListDetailControl authorizations = Ui.All<ListDetailControl>(caseTask.Control).Single(l => l.Text == CaseDetailControl._AUTHORIZATIONS_TAB_);
+                TabPage tab = Ui.All<TabPage>(caseTask.Control).Single(p => p.Text == CaseDetailControl._AUTHORIZATIONS_TAB_);
+                ((TabControl)tab.Parent).SelectedTab = tab;
+                Application.DoEvents();
+                authorizations.Add.PerformClick();
+                GenericTaskController detail = Assert.IsType<AuthorizationDetailTaskController>(tasks.Manager.CurrentTask.Task);
+                AuthorizationDetailGeneral form = Ui.All<AuthorizationDetailGeneral>(detail.Control).Single();
+                form.InsurancePolicy.SelectedIndex = 0;
+                form.AuthorizationNumber.Text = "AUTH-55120";
+                form.NumberOfVisits.Text = "12";
+                Leave(form);
+
+                Assert.Empty(Dialogs.Answer(DialogResult.OK, () => Ui.Find<SaveButton>(detail.Control, "Save").PerformClick()));
+                Assert.True(detail.IsClosed);
+                DataRowView listed = ((DataView)authorizations.DataSource).Cast<DataRowView>().Single(r => "AUTH-55120".Equals(r["AuthorizationNumber"]));
+                Assert.Equal("Prairie Health Mutual PPO", listed["PlanName"]);
+                Ui.Find<SaveButton>(caseTask.Control, "Save").PerformClick();
+                Assert.True(caseTask.IsClosed);
+                lock (Store.Sync)
+                {
+                    DataRow stored = Store.Table("INSURANCEPOLICYAUTHORIZATIONS").Select("AuthorizationNumber = 'AUTH-55120'").Single();
+                    Assert.Equal(1, stored["InsurancePolicyID"]);
+                    Assert.Equal(12, stored["AuthorizedNumberOfVisits"]);
+                }
+            }
+            finally
+            {
+                lock (Store.Sync)
+                {
+                    DataTable stored = Store.Table("INSURANCEPOLICYAUTHORIZATIONS");
+                    foreach (DataRow added in stored.Select("AuthorizationNumber = 'AUTH-55120'"))
+                        stored.Rows.Remove(added);
+                }
+            }
+        }
+    }
+
     [Fact]
     public void AddInsurancePolicy()
     {

@@ -247,7 +247,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// A case with its patient and everything the case screens edit: policies (with their
-        /// plans), authorizations, dates, attorneys and the policies' eligibility checks.
+        /// plans), authorizations (with their policy's plan name, PlanName, which the authorization
+        /// screen sets; not saved), dates, attorneys and the policies' eligibility checks.
         /// </summary>
         private static DataSet CaseData(DataTable cases, int patientID)
         {
@@ -258,7 +259,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             data.Tables.Add(Store.Copy(Guarantor, Store.Eq("PatientID", patientID)));
             DataTable policies = Records.PolicyColumns(Store.Copy(Policy, Records.In("PatientCaseID", caseIDs), "Precedence"));
             data.Tables.Add(policies);
-            data.Tables.Add(Store.Copy(Authorization, Records.In("PatientCaseID", caseIDs)));
+            data.Tables.Add(Records.Fill(Store.Copy(Authorization, Records.In("PatientCaseID", caseIDs)), "PlanName", typeof(string),
+                r => Records.Plan(Records.Find(Policy, r["InsurancePolicyID"]), "PlanName")));
             DataTable dates = Store.Copy(CaseDates, Records.In("PatientCaseID", caseIDs));
             Store.Join(dates, "PATIENTCASEDATETYPES", "PatientCaseDateTypeID", "Name");
             data.Tables.Add(Store.Join(dates, Case, "PatientCaseID", "PracticeID"));
