@@ -179,6 +179,30 @@ public class SettingsTests : IDisposable
         Assert.Equal("37-1234567", Field<MaskedTextBox>(detail, "_detail._claimSettingsControl.TaxIDViewEdit").Text);
     }
 
+    /// <summary>
+    /// Claim Settings > Overrides, Add...: the override screen opens, starting from the practice's
+    /// name; with Prairie Health Mutual chosen, Save lists the override under the provider.
+    /// </summary>
+    [Fact]
+    public void ProviderClaimSettingsOverrideIsAdded()
+    {
+        GenericTaskController detail = EditBell();
+        TabStrip tabs = Field<TabStrip>(detail, "_detail._tabs");
+        tabs.SelectedIndex = Enumerable.Range(0, tabs.TabPages.Count).Single(i => tabs.TabPages[i].Title == ProviderDetailControl._CLAIM_SETTINGS_TAB_);
+        ListDetailControl overrides = Ui.All<ListDetailControl>(detail.Control).Single();
+
+        Assert.Empty(Messages(DialogResult.OK, () => overrides.Add.PerformClick()));
+        GenericTaskController added = Now();
+        Assert.Equal("Override Claim Settings for Marcus Bell, PA-C (2)", added.Title);
+        Assert.Equal(Session.PracticeName, Field<TextBox>(added.Control, "_general.PracticeSettingsNameEdit").Text);
+        ((ClaimSettingsControl)added.Control).SetInsuranceCompany(1, "Prairie Health Mutual");
+        Assert.Empty(Press(added.Control, "Save"));
+
+        Assert.True(added.IsClosed);
+        Assert.Equal("Prairie Health Mutual", Assert.Single(((DataView)overrides.DataSource).Cast<DataRowView>())["InsuranceCompanyName"]);
+        Press(detail.Control, "Cancel");
+    }
+
     /// <summary>A provider needs a last name: refused without, nothing saved.</summary>
     [Fact]
     public void ProviderWithoutRequiredFieldsIsRefused()

@@ -77,8 +77,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetDoctorDetail(int doctorID) => GetDoctorDetail(doctorID, false);
 
         /// <summary>
-        /// The provider (DOCTOR), its claim settings (ClaimsSettings, with payer and location names)
-        /// and the customer's users a provider can be linked to (USERS).
+        /// The provider (DOCTOR), its claim settings (ClaimsSettings, with payer, location and
+        /// specialty names), the customer's users a provider can be linked to (USERS) and the
+        /// practice's name and address that an override starts from (PracticeInfo).
         /// </summary>
         public QueryServiceResponse GetDoctorDetail(int doctorID, bool includeUserNameData)
         {
@@ -90,6 +91,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             data.Tables.Add(Described(doctor));
             data.Tables.Add(Users(session.CustomerId));
             data.Tables.Add(Settings(Store.Copy(ClaimsSettings, Store.Eq("DoctorID", doctorID))));
+            PracticeInfo(data, doctor.Rows[0]["PracticeID"]);
             return Query(Store.Editable(data));
         }
 
@@ -165,11 +167,31 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             settings.Columns["ClaimSettingsNPITypeID"].DefaultValue = 1;
             settings.Columns["ClaimSettingsTaxIDTypeID"].DefaultValue = 1;
             Store.Join(settings, "INSURANCECOMPANY", "InsuranceCompanyID", "InsuranceCompanyName");
-            return Store.Join(settings, "SERVICELOCATIONS", "LocationID", "LocationName=Name");
+            Store.Join(settings, "TAXONOMYCODE", "TaxonomyCode", "TaxonomySpecialtyName", "TaxonomyCodeClassification");
+            // How a setting bills, as the override screen writes it on save (not saved).
+            Records.Fill(settings, "TaxIDDisplay", typeof(string), r => true.Equals(r["TaxIDOverrideFlag"]) ? "Other" : 1.Equals(r["ClaimSettingsTaxIDTypeID"]) ? "EIN" : "SSN");
+            Records.Fill(settings, "NPIDisplay", typeof(string), r => true.Equals(r["NPIOverrideFlag"]) ? "Other" : 1.Equals(r["ClaimSettingsNPITypeID"]) ? "Group and Individual" : "Individual");
+            return Store.Join(settings, "SERVICELOCATIONS", "LocationID", "ServiceLocationName=Name");
         }
 
         /// <summary>
-        /// A new provider of the practice: the provider, its claim settings and the users.
+        /// The practice's name and address (PracticeInfo), which a new claim settings override
+        /// starts from; on each claim setting the same as Orig... columns, which an override
+        /// unticked goes back to, and NewRec (false), which marks the override being added.
+        /// </summary>
+        private static void PracticeInfo(DataSet data, object practiceID)
+        {
+            DataTable info = new DataView(Store.Copy("PRACTICE", Store.Eq("PracticeID", practiceID)))
+                .ToTable("PracticeInfo", false, "Name", "AddressLine1", "AddressLine2", "City", "State", "ZipCode", "Country");
+            data.Tables.Add(info);
+            foreach (DataColumn column in info.Columns)
+                Records.Fill(data.Tables[ClaimsSettings], "Orig" + column.ColumnName, typeof(string), r => info.Rows[0][column]);
+            Records.Fill(data.Tables[ClaimsSettings], "NewRec", typeof(bool), r => false);
+        }
+
+        /// <summary>
+        /// A new provider of the practice: the provider, its claim settings, the users and the
+        /// practice's name and address (PracticeInfo).
         /// </summary>
         public CreateServiceResponse CreateDoctorDetail(int practiceID)
         {
@@ -179,6 +201,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             Settings(data.Tables[ClaimsSettings]);
             data.Tables[Doctor].Columns["PracticeID"].DefaultValue = practiceID;
             data.Tables.Add(Users(session.CustomerId));
+            PracticeInfo(data, practiceID);
             return new CreateServiceResponse(data);
         }
 
