@@ -47,6 +47,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             _grid.Location = new Point(0, 0);
             _grid.Size = new Size(Width - ButtonWidth - 2 * ButtonSpacing, Height);
             _grid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            // Its lists are not paged, so the grid shows no pager (whose count only a browser sets).
+            _grid.PagerVisible = false;
             Controls.Add(_grid);
 
             AddButton(_add, "&Add...");

@@ -308,6 +308,29 @@ public class PatientTests
         }
     }
 
+    /// <summary>The case's Authorizations tab, chosen as a click on it does; answers its list.</summary>
+    private static ListDetailControl Authorizations(CaseDetailTask caseTask)
+    {
+        TabPage tab = Ui.All<TabPage>(caseTask.Control).Single(p => p.Text == CaseDetailControl._AUTHORIZATIONS_TAB_);
+        ((TabControl)tab.Parent).SelectedTab = tab;
+        Application.DoEvents();
+        return Ui.All<ListDetailControl>(tab).Single();
+    }
+
+    /// <summary>
+    /// A case's authorizations, a list that is not paged, show no item count under their rows.
+    /// </summary>
+    [Fact]
+    public void CaseAuthorizationsShowNoItemCount()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            ListDetailControl authorizations = Authorizations(EditReyesDefaultCase(tasks));
+            Assert.NotEmpty((DataView)authorizations.DataSource);
+            Assert.DoesNotContain(Ui.All<Label>(authorizations), l => l.Visible && l.Text.EndsWith(" items"));
+        }
+    }
+
     /// <summary>
     /// The case's Authorizations, Add...: the case's policy, number AUTH-55120 and 12 visits, Save:
     /// the authorization is listed under the case with its policy's plan, and is stored once the
@@ -321,10 +344,7 @@ public class PatientTests
             try
             {
                 CaseDetailTask caseTask = EditReyesDefaultCase(tasks);
-                ListDetailControl authorizations = Ui.All<ListDetailControl>(caseTask.Control).Single(l => l.Text == CaseDetailControl._AUTHORIZATIONS_TAB_);
-                TabPage tab = Ui.All<TabPage>(caseTask.Control).Single(p => p.Text == CaseDetailControl._AUTHORIZATIONS_TAB_);
-                ((TabControl)tab.Parent).SelectedTab = tab;
-                Application.DoEvents();
+                ListDetailControl authorizations = Authorizations(caseTask);
                 authorizations.Add.PerformClick();
                 GenericTaskController detail = Assert.IsType<AuthorizationDetailTaskController>(tasks.Manager.CurrentTask.Task);
                 AuthorizationDetailGeneral form = Ui.All<AuthorizationDetailGeneral>(detail.Control).Single();
