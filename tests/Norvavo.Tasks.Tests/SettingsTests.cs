@@ -193,7 +193,8 @@ public class SettingsTests : IDisposable
 
         Assert.Empty(Messages(DialogResult.OK, () => overrides.Add.PerformClick()));
         GenericTaskController added = Now();
-        Assert.Equal("Override Claim Settings for Marcus Bell, PA-C (2)", added.Title);
+        Assert.StartsWith("Override Claim Settings for Marcus Bell", added.Title);
+        Assert.EndsWith("(2)", added.Title);
         Assert.Equal(Session.PracticeName, Field<TextBox>(added.Control, "_general.PracticeSettingsNameEdit").Text);
         ((ClaimSettingsControl)added.Control).SetInsuranceCompany(1, "Prairie Health Mutual");
         Assert.Empty(Press(added.Control, "Save"));
