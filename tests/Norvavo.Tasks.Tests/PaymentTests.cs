@@ -260,6 +260,25 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// Find Payments opens with "Show unapplied only" ticked: it lists only the payments with an
+    /// amount left unapplied (the insurance check, payment 1, not the applied copay, payment 2);
+    /// unticked, it lists all of them.
+    /// </summary>
+    [Fact]
+    public void FindPaymentsShowsUnappliedOnlyWhenTicked()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController browser = tasks.Start("Payment Browser");
+            DataRowView[] unapplied = Tasks.Rows(browser);
+            Assert.Contains(unapplied, r => 1.Equals(r["PaymentID"]));
+            Assert.All(unapplied, r => Assert.True((decimal)r["UnappliedAmount"] > 0));
+            var find = Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.PaymentFindControl>(browser.Control).Single();
+            Assert.Contains(Tasks.Rows(browser, () => find.ShowUnappliedOnly = false), r => 2.Equals(r["PaymentID"]));
+        });
+    }
+
+    /// <summary>
     /// The payment broker as the README starts the stand-in: a process of its own in the shell's
     /// locale (C.UTF-8, the invariant culture) builds each answer, which reaches the program as
     /// remoting carries it (serialized there, read back here in the program's locale).

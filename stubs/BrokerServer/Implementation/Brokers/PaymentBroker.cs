@@ -354,14 +354,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPaymentSummary(int practiceID, PaymentAppliedStatus appliedStatus, SearchCriteria sc) => GetPaymentSummary(practiceID, appliedStatus, sc, null, null, null);
 
         /// <summary>
-        /// The practice's payments (PAYMENTS), all, applied (nothing left unapplied) or unapplied,
-        /// taken in the office or online (onlineStatus "Online"/"Office", else both).
+        /// The practice's payments (PAYMENTS), all, applied (nothing left unapplied) or unapplied
+        /// (Unapplied or UnappliedOnly: some amount left unapplied), taken in the office or online (onlineStatus "Online"/"Office", else both).
         /// </summary>
         public QueryServiceResponse GetPaymentSummary(int practiceID, PaymentAppliedStatus appliedStatus, SearchCriteria sc, string sortColumn, string sortOrder, string onlineStatus)
         {
             Session();
             DataTable payments = Payments(Store.And(Store.Eq("PracticeID", practiceID), onlineStatus == "Online" ? "Online = true" : onlineStatus == "Office" ? "Online = false" : null), "PAYMENTS");
-            string applied = appliedStatus == PaymentAppliedStatus.Applied ? "UnappliedAmount <= 0" : appliedStatus == PaymentAppliedStatus.Unapplied ? "UnappliedAmount > 0" : null;
+            string applied = appliedStatus == PaymentAppliedStatus.Applied ? "UnappliedAmount <= 0" : appliedStatus == PaymentAppliedStatus.Unapplied || appliedStatus == PaymentAppliedStatus.UnappliedOnly ? "UnappliedAmount > 0" : null;
             string sort = !string.IsNullOrEmpty(sortColumn) && payments.Columns.Contains(sortColumn) ? sortColumn + (sortOrder != null && sortOrder.StartsWith("D", StringComparison.OrdinalIgnoreCase) ? " DESC" : "") : "PostingDate DESC, PaymentID DESC";
             return Store.Search(payments, sc, applied, sort, Domains);
         }
