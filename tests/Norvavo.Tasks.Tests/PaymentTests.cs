@@ -567,6 +567,30 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// The PPO's check (payment 1, applied to Thomas Reyes's visit: $60.00 on claim 1, $20.00 on
+    /// claim 2, which it settled) opened as Find Payments opens it: its Apply tab lists both lines
+    /// under Show Only's Selected, with what was paid on them; Show Only > All lists each line
+    /// once, with no message.
+    /// </summary>
+    [Fact]
+    public void SavedInsurancePaymentListsItsLines()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("PaymentID", 1, true);
+            parameters.Add("Editing", true);
+            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesSimpleGrid")).Single();
+            Func<int[]> claims = () => lines.Rows.Cast<DataGridViewRow>().Select(r => (int)((DataRowView)r.DataBoundItem)["ClaimID"]).ToArray();
+            Assert.Equal(new[] { 1, 2 }, claims());
+            Assert.Equal(20m, lines.Rows[1].Cells["ExternalPayment"].Value);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Pick(Named<ComboBox>(payment.Control, "EncounterFiltersComboBox"), "All")));
+            Assert.Equal(new[] { 1, 2 }, claims());
+        });
+    }
+
+    /// <summary>
     /// A patient's credit card payment of $60.00 is saved, and its Payment Authorization opened
     /// with the parameters the screen's Process button gives it (the practice has no merchant
     /// account, so the screen shows no such button). A card is swiped (the reader types its

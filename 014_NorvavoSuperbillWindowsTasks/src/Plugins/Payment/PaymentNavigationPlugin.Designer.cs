@@ -839,6 +839,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 			_encounterBindingSource.Sort = "DateOfService ASC";
 
 			_encounterBindingSource.PositionChanged += new System.EventHandler(EncounterBindingSource_PositionChanged);
+			_encounterBindingSource.ListChanged += new System.ComponentModel.ListChangedEventHandler(EncounterBindingSource_ListChanged);
+			_serviceLineByEncounterBindingSource.DataMemberChanged += new System.EventHandler(ServiceLineByEncounterBindingSource_DataMemberChanged);
 
 			_serviceLineByEncounterBindingSource.DataMember = "EncountersToServiceLines";
 			_serviceLineByEncounterBindingSource.DataSource = _encounterBindingSource;
@@ -855,6 +857,28 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 		private void EncounterBindingSource_PositionChanged(object sender, System.EventArgs e)
 		{
 			SetDefaultEncounterServiceLinesPosition();
+		}
+
+		/// <summary>
+		/// While no patient is listed (a Show Only filter deselects them all before it selects
+		/// some again), Mono gives the encounter list an empty stand-in without its relations and
+		/// drops the service lines' member; listing the encounters themselves, the service lines
+		/// would then set their own filter on the encounter list. They are unbound until the
+		/// encounters are listed again, and then bound again as they were wired.
+		/// </summary>
+		private void ServiceLineByEncounterBindingSource_DataMemberChanged(object sender, System.EventArgs e)
+		{
+			if (_serviceLineByEncounterBindingSource.DataMember == "")
+				_serviceLineByEncounterBindingSource.DataSource = null;
+		}
+
+		private void EncounterBindingSource_ListChanged(object sender, System.ComponentModel.ListChangedEventArgs e)
+		{
+			if (_serviceLineByEncounterBindingSource.DataSource == null && _encounterBindingSource.List is System.Data.DataView)
+			{
+				_serviceLineByEncounterBindingSource.DataMember = "EncountersToServiceLines";
+				_serviceLineByEncounterBindingSource.DataSource = _encounterBindingSource;
+			}
 		}
 
 		private void PatientBindingSource_PositionChanged(object sender, System.EventArgs e)

@@ -284,7 +284,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             // Whether the payment's unposted amounts include the line (the screen keeps it).
             lines.Columns.Add("Included", typeof(bool)).DefaultValue = false;
             // The screen's "Show Only" lists: a settled line (its claim completed) is not offered
-            // for posting (IsSelected false); denials, reversals are what the EOB rules mark.
+            // for posting (IsSelected false) unless this payment paid it (a saved payment's
+            // Selected lines are those it was applied to); denials, reversals are what the EOB
+            // rules mark.
             foreach (string flag in new[] { "IsSettled", "HasDenials", "IsReversed" })
                 lines.Columns.Add(flag, typeof(bool)).DefaultValue = false;
             foreach (DataRow line in lines.Rows)
@@ -303,7 +305,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["TotalPayment"] = Store.Copy(ClaimBroker.Transactions, Store.And(Store.Eq("ClaimID", line["ClaimID"]), Store.Eq("PaymentID", paymentID), "ClaimTransactionTypeCode = 'PAY'")).Select().Sum(t => ClaimBroker.Amount(t["Amount"]));
                 line["IsDraft"] = false;
                 line["IsSettled"] = (string)claim["ClaimStatusCode"] == "C";
-                line["IsSelected"] = !(bool)line["IsSettled"];
+                line["IsSelected"] = !(bool)line["IsSettled"] || (decimal)line["TotalPayment"] != 0;
                 line["HasDenials"] = line["IsReversed"] = false;
             }
             return lines;
