@@ -127,6 +127,25 @@ public class ReportTests
     }
 
     /// <summary>
+    /// Grace Lindqvist's screen, Reports... > Patient Balance Detail opens the report for her: her
+    /// 99203 claim of $110.00, none of Thomas Reyes's.
+    /// </summary>
+    [Fact]
+    public void PatientScreenOpensThePatientsReport()
+    {
+        GenericTaskController patient = PracticeSection.Start("Patient Detail", new SimpleDetailParameters(2, true));
+        MenuItem item = Field<ContextMenu>(patient.Control, "_printPatientReportsContextMenu").MenuItems.Cast<MenuItem>().Single(i => i.Text == "Patient Balance Detail");
+        Assert.Empty(Messages(DialogResult.OK, item.PerformClick));
+        GenericTaskController viewer = PracticeSection.Open().CurrentTask.Task;
+        PracticeSection.Show(viewer);
+        Assert.Equal("Patient Balance Detail", viewer.Title);
+        string page = Page(viewer);
+        Assert.Contains("<td>99203</td>", page);
+        Assert.DoesNotContain("99214", page);
+        Assert.Equal("110.00", Total(page, 4));
+    }
+
+    /// <summary>
     /// Print... asks for the printer and the pages in the print dialog, then has the stand-in
     /// render the report's pages for the printer (blank EMF pages, one here) and hands them to the
     /// PrintDocument. No printer is installed here, so the program shows that in its error dialog

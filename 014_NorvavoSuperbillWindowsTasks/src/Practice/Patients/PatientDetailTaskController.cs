@@ -246,6 +246,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             _detail.CreateEncounter += Detail_CreateEncounter;
             _detail.CollectPatientPayment += Detail_CollectPatientPayment;
             _detail.CreateMessage += Detail_CreateMessage;
+            _detail.PrintPatientReports += Detail_PrintPatientReports;
             _detail.SelectTabPage += Detail_SelectTabPage;
             _detail.CheckBoxShowAllChanged += Detail_CheckBoxShowAllChanged;
 
@@ -538,6 +539,23 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             parameters.Add("MessageEntityReferenceGuid", Convert.ToString(PatientRow["PatientGuid"]));
             TaskRequest request = new TaskRequest("messages-task");
             request.RequestMode = RequestMode.NewTask;
+            request.Parameters = parameters;
+            OnSwitchTo(request);
+        }
+
+        /// <summary>
+        /// The report picked in the Reports... menu, named by the item's text as the payment screen's
+        /// report menu names its reports, for this patient, as the patient's history opens the
+        /// patient statement.
+        /// </summary>
+        private void Detail_PrintPatientReports(object sender, EventArgs e)
+        {
+            GeneralParameters parameters = new GeneralParameters();
+            parameters.Add("ReportName", ((MenuItem)sender).Text, true);
+            parameters.Add("ReportOverrideParameters", new System.Collections.Hashtable { { "PatientID", _patientId } });
+            parameters.Add("UniqueIdentifier", _patientId, true);
+            TaskRequest request = new TaskRequest("Report V2 Viewer");
+            request.RequestMode = RequestMode.Source;
             request.Parameters = parameters;
             OnSwitchTo(request);
         }

@@ -18,9 +18,10 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
     /// Reports: the menu (REPORTCATEGORY with REPORTPERMISSION, REPORT), and each report computed
     /// from the records when rendered, by its ReportPath: "/Payments Summary", "/Charges Summary",
     /// "/AR Aging Summary", "/Patient Balance Summary", "/Claims Status Summary", "/Master Audit Log" (the
-    /// sign-ins and lock changes of the practice's customer). The viewer's
-    /// parameters are PracticeID, BeginDate and EndDate (or AsOfDate for the aging), and for the
-    /// payments PayerTypeCode (I, P or O; none for all). REPORT.ReportParameters holds each
+    /// sign-ins and lock changes of the practice's customer), and a patient's reports (the patient
+    /// screen's Reports... menu) from that patient's claims and their history. The viewer's
+    /// parameters are PracticeID, BeginDate and EndDate (or AsOfDate for the aging), for the
+    /// payments PayerTypeCode (I, P or O; none for all), and for a patient's report PatientID. REPORT.ReportParameters holds each
     /// report's parameter XML in the viewer's format (see the client's ReportParametersBaseTask). Rendered as
     /// HTML ("HTML4.0", "MHTML"), CSV, Excel (an HTML table), PDF; printing pages ("IMAGE", an
     /// EMF renderer) is a plain stand-in: blank pages, as many as the report needs.
@@ -203,6 +204,11 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             return date != DBNull.Value && (begin == null || (DateTime)date >= begin.Value.Date) && (end == null || (DateTime)date <= end.Value.Date);
         }
 
+        private static string Day(object date)
+        {
+            return ((DateTime)date).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
         private static DataTable Table(string title, params string[] columns)
         {
             var table = new DataTable(title);
@@ -218,6 +224,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         {
             object practice = parameters == null ? null : parameters["PracticeID"];
             string ofPractice = practice == null ? null : Store.Eq("PracticeID", Convert.ToInt32(practice, CultureInfo.InvariantCulture));
+            string ofPatient = Store.Eq("PatientID", Convert.ToInt32(parameters == null ? null : parameters["PatientID"], CultureInfo.InvariantCulture));
             DateTime? begin = Date(parameters, "BeginDate", "StartDate", "DateStart"), end = Date(parameters, "EndDate", "DateEnd");
             DataTable report;
             switch ((reportPath ?? "").Trim('/'))
@@ -254,6 +261,41 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                         decimal patient = group.Where(c => c["AssignedInsurancePolicyID"] == DBNull.Value).Sum(c => (decimal)c["Balance"]), total = group.Sum(c => (decimal)c["Balance"]);
                         report.Rows.Add(group.Key, group.First()["PatientName"], group.Sum(c => (decimal)c["Charges"]), group.Sum(c => (decimal)c["Receipts"]), group.Sum(c => (decimal)c["Adjustments"]), total - patient, patient, total);
                     }
+                    return report;
+                case "Patient Transactions Detail":
+                    report = Table("Patient Transactions Detail", "Date", "Claim ID:int", "Procedure", "Transaction", "Charges:decimal", "Payments:decimal", "Adjustments:decimal");
+                    DataTable claims = ClaimBroker.Claims(ofPatient);
+                    foreach (DataRow t in ClaimBroker.History(Store.And(ofPatient, "ClaimTransactionTypeCode IN ('CST', 'PAY', 'ADJ')")).Rows)
+                    {
+                        string code = (string)t["ClaimTransactionTypeCode"];
+                        report.Rows.Add(Day(t["PostingDate"]), t["ClaimID"], claims.Rows.Find(t["ClaimID"])["ProcedureCode"], t["TransactionDescription"], code == "CST" ? t["Amount"] : 0m, code == "PAY" ? t["Amount"] : 0m, code == "ADJ" ? t["Amount"] : 0m);
+                    }
+                    return report;
+                case "Patient Balance Detail":
+                    report = Table("Patient Balance Detail", "Claim ID:int", "Date of Service", "Procedure", "Billed To", "Charges:decimal", "Receipts:decimal", "Adjustments:decimal", "Balance:decimal");
+                    foreach (DataRow c in ClaimBroker.Claims(ofPatient).Select(null, "DateOfService, ClaimID"))
+                        report.Rows.Add(c["ClaimID"], Day(c["DateOfService"]), c["ProcedureCode"], c["AssignedToDisplayName"], c["Charges"], c["Receipts"], c["Adjustments"], c["Balance"]);
+                    return report;
+                case "Patient Statement":
+                    report = Table("Patient Statement", "Date of Service", "Procedure", "Charges:decimal", "Balance:decimal");
+                    foreach (DataRow c in ClaimBroker.Claims(Store.And(ofPatient, "AssignedInsurancePolicyID IS NULL", "ClaimStatusCode <> 'C'")).Select("Balance > 0", "DateOfService, ClaimID"))
+                        report.Rows.Add(Day(c["DateOfService"]), c["ProcedureCode"], c["Charges"], c["Balance"]);
+                    return report;
+                case "Patient Financial History":
+                    report = Table("Patient Financial History", "Date of Service", "Claim ID:int", "Procedure", "Charges:decimal", "Patient Payments:decimal", "Insurance Payments:decimal", "Adjustments:decimal", "Balance:decimal");
+                    foreach (DataRow c in ClaimBroker.Claims(ofPatient).Select(null, "DateOfService, ClaimID"))
+                        report.Rows.Add(Day(c["DateOfService"]), c["ClaimID"], c["ProcedureCode"], c["Charges"], c["PatientPayments"], c["InsurancePayments"], c["Adjustments"], c["Balance"]);
+                    return report;
+                case "Patient Detail":
+                    report = Table("Patient Detail", "Patient ID:int", "Patient", "Date of Birth", "Charges:decimal", "Receipts:decimal", "Adjustments:decimal", "Balance:decimal");
+                    DataRow[] all = ClaimBroker.Claims(ofPatient).Select();
+                    foreach (DataRow p in Store.Copy("PATIENT", ofPatient).Rows)
+                        report.Rows.Add(p["PatientID"], p["LastName"] + ", " + p["FirstName"], p["DOB"] == DBNull.Value ? "" : Day(p["DOB"]), all.Sum(c => (decimal)c["Charges"]), all.Sum(c => (decimal)c["Receipts"]), all.Sum(c => (decimal)c["Adjustments"]), all.Sum(c => (decimal)c["Balance"]));
+                    return report;
+                case "Itemization of Charges":
+                    report = Table("Itemization of Charges", "Date of Service", "Procedure", "Description", "Units:decimal", "Charges:decimal");
+                    foreach (DataRow c in ClaimBroker.Claims(ofPatient).Select(null, "DateOfService, ClaimID"))
+                        report.Rows.Add(Day(c["DateOfService"]), c["ProcedureCode"], c["ProcedureName"], ClaimBroker.Amount(c["ServiceUnitCount"]), c["Charges"]);
                     return report;
                 case "Claims Status Summary":
                     report = Table("Claims Status Summary", "Status", "Claims:int", "Charges:decimal", "Balance:decimal");
