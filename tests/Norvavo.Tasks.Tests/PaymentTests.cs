@@ -260,6 +260,25 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// Find Payments opens with "Show unapplied only" ticked: it lists only the payments with an
+    /// amount left unapplied (the insurance check, payment 1, not the applied copay, payment 2);
+    /// unticked, it lists all of them.
+    /// </summary>
+    [Fact]
+    public void FindPaymentsShowsUnappliedOnlyWhenTicked()
+    {
+        WithTasks(tasks =>
+        {
+            GenericTaskController browser = tasks.Start("Payment Browser");
+            DataRowView[] unapplied = Tasks.Rows(browser);
+            Assert.Contains(unapplied, r => 1.Equals(r["PaymentID"]));
+            Assert.All(unapplied, r => Assert.True((decimal)r["UnappliedAmount"] > 0));
+            var find = Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls.PaymentFindControl>(browser.Control).Single();
+            Assert.Contains(Tasks.Rows(browser, () => find.ShowUnappliedOnly = false), r => 2.Equals(r["PaymentID"]));
+        });
+    }
+
+    /// <summary>
     /// The payment broker as the README starts the stand-in: a process of its own in the shell's
     /// locale (C.UTF-8, the invariant culture) builds each answer, which reaches the program as
     /// remoting carries it (serialized there, read back here in the program's locale).
@@ -544,6 +563,30 @@ public class PaymentTests : IDisposable
             Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Named<Button>(payment.Control, "PostButton").PerformClick()));
             Assert.Equal("The payment is more than the charge.", Named<Label>(payment.Control, "ServiceLineMessageLabel").Text);
             Assert.True(Named<Control>(payment.Control, "ServiceLineMessagePanel").Visible);
+        });
+    }
+
+    /// <summary>
+    /// The PPO's check (payment 1, applied to Thomas Reyes's visit: $60.00 on claim 1, $20.00 on
+    /// claim 2, which it settled) opened as Find Payments opens it: its Apply tab lists both lines
+    /// under Show Only's Selected, with what was paid on them; Show Only > All lists each line
+    /// once, with no message.
+    /// </summary>
+    [Fact]
+    public void SavedInsurancePaymentListsItsLines()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("PaymentID", 1, true);
+            parameters.Add("Editing", true);
+            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesSimpleGrid")).Single();
+            Func<int[]> claims = () => lines.Rows.Cast<DataGridViewRow>().Select(r => (int)((DataRowView)r.DataBoundItem)["ClaimID"]).ToArray();
+            Assert.Equal(new[] { 1, 2 }, claims());
+            Assert.Equal(20m, lines.Rows[1].Cells["ExternalPayment"].Value);
+            Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Pick(Named<ComboBox>(payment.Control, "EncounterFiltersComboBox"), "All")));
+            Assert.Equal(new[] { 1, 2 }, claims());
         });
     }
 

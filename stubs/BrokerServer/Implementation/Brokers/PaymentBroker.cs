@@ -284,7 +284,9 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             // Whether the payment's unposted amounts include the line (the screen keeps it).
             lines.Columns.Add("Included", typeof(bool)).DefaultValue = false;
             // The screen's "Show Only" lists: a settled line (its claim completed) is not offered
-            // for posting (IsSelected false); denials, reversals are what the EOB rules mark.
+            // for posting (IsSelected false) unless this payment paid it (a saved payment's
+            // Selected lines are those it was applied to); denials, reversals are what the EOB
+            // rules mark.
             foreach (string flag in new[] { "IsSettled", "HasDenials", "IsReversed" })
                 lines.Columns.Add(flag, typeof(bool)).DefaultValue = false;
             foreach (DataRow line in lines.Rows)
@@ -303,7 +305,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 line["TotalPayment"] = Store.Copy(ClaimBroker.Transactions, Store.And(Store.Eq("ClaimID", line["ClaimID"]), Store.Eq("PaymentID", paymentID), "ClaimTransactionTypeCode = 'PAY'")).Select().Sum(t => ClaimBroker.Amount(t["Amount"]));
                 line["IsDraft"] = false;
                 line["IsSettled"] = (string)claim["ClaimStatusCode"] == "C";
-                line["IsSelected"] = !(bool)line["IsSettled"];
+                line["IsSelected"] = !(bool)line["IsSettled"] || (decimal)line["TotalPayment"] != 0;
                 line["HasDenials"] = line["IsReversed"] = false;
             }
             return lines;
@@ -354,14 +356,14 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         public QueryServiceResponse GetPaymentSummary(int practiceID, PaymentAppliedStatus appliedStatus, SearchCriteria sc) => GetPaymentSummary(practiceID, appliedStatus, sc, null, null, null);
 
         /// <summary>
-        /// The practice's payments (PAYMENTS), all, applied (nothing left unapplied) or unapplied,
-        /// taken in the office or online (onlineStatus "Online"/"Office", else both).
+        /// The practice's payments (PAYMENTS), all, applied (nothing left unapplied) or unapplied
+        /// (Unapplied or UnappliedOnly: some amount left unapplied), taken in the office or online (onlineStatus "Online"/"Office", else both).
         /// </summary>
         public QueryServiceResponse GetPaymentSummary(int practiceID, PaymentAppliedStatus appliedStatus, SearchCriteria sc, string sortColumn, string sortOrder, string onlineStatus)
         {
             Session();
             DataTable payments = Payments(Store.And(Store.Eq("PracticeID", practiceID), onlineStatus == "Online" ? "Online = true" : onlineStatus == "Office" ? "Online = false" : null), "PAYMENTS");
-            string applied = appliedStatus == PaymentAppliedStatus.Applied ? "UnappliedAmount <= 0" : appliedStatus == PaymentAppliedStatus.Unapplied ? "UnappliedAmount > 0" : null;
+            string applied = appliedStatus == PaymentAppliedStatus.Applied ? "UnappliedAmount <= 0" : appliedStatus == PaymentAppliedStatus.Unapplied || appliedStatus == PaymentAppliedStatus.UnappliedOnly ? "UnappliedAmount > 0" : null;
             string sort = !string.IsNullOrEmpty(sortColumn) && payments.Columns.Contains(sortColumn) ? sortColumn + (sortOrder != null && sortOrder.StartsWith("D", StringComparison.OrdinalIgnoreCase) ? " DESC" : "") : "PostingDate DESC, PaymentID DESC";
             return Store.Search(payments, sc, applied, sort, Domains);
         }
