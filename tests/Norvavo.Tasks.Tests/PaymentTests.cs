@@ -87,6 +87,15 @@ public class PaymentTests : IDisposable
         return tasks.Start("Receive Payment New", parameters);
     }
 
+    /// <summary>Opens a saved payment as Find Payments opens it.</summary>
+    private static GenericTaskController OpenPayment(Tasks tasks, int paymentId)
+    {
+        var parameters = new GeneralParameters();
+        parameters.Add("PaymentID", paymentId, true);
+        parameters.Add("Editing", true);
+        return tasks.Start("Receive Payment New", parameters);
+    }
+
     private static T Named<T>(Control root, string name) where T : Control
     {
         return Ui.All<T>(root).First(c => c.Name == name);
@@ -245,10 +254,7 @@ public class PaymentTests : IDisposable
     {
         WithTasks(tasks =>
         {
-            var parameters = new GeneralParameters();
-            parameters.Add("PaymentID", 2, true);
-            parameters.Add("Editing", true);
-            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            GenericTaskController payment = OpenPayment(tasks, 2);
             Assert.Equal("Patient", Named<ComboBox>(payment.Control, "PayerTypeComboBox").Text);
             Assert.Equal("Cash", Named<ComboBox>(payment.Control, "PaymentMethodComboBox").Text);
             payment.OnTaskActivated();
@@ -373,10 +379,7 @@ public class PaymentTests : IDisposable
         Save(payment, DialogResult.Yes);
         paymentId = (int)StoredPayments().Single(p => (string)p["PaymentNumber"] == reference)["PaymentID"];
 
-        var parameters = new GeneralParameters();
-        parameters.Add("PaymentID", paymentId, true);
-        parameters.Add("Editing", true);
-        payment = tasks.Start("Receive Payment New", parameters);
+        payment = OpenPayment(tasks, paymentId);
         var menu = (ContextMenu)payment.Control.GetType().GetField("_refundsButtonContextMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(payment.Control);
         typeof(ContextMenu).GetMethod("OnPopup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
         MenuItem item = menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Refund Unapplied Amount...");
@@ -577,10 +580,7 @@ public class PaymentTests : IDisposable
     {
         WithTasks(tasks =>
         {
-            var parameters = new GeneralParameters();
-            parameters.Add("PaymentID", 1, true);
-            parameters.Add("Editing", true);
-            GenericTaskController payment = tasks.Start("Receive Payment New", parameters);
+            GenericTaskController payment = OpenPayment(tasks, 1);
             DataGridView lines = Ui.All<DataGridView>(Named<Control>(payment.Control, "ServiceLinesSimpleGrid")).Single();
             Func<int[]> claims = () => lines.Rows.Cast<DataGridViewRow>().Select(r => (int)((DataRowView)r.DataBoundItem)["ClaimID"]).ToArray();
             Assert.Equal(new[] { 1, 2 }, claims());
