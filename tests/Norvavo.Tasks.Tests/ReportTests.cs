@@ -55,6 +55,15 @@ public class ReportTests
         return viewer;
     }
 
+    /// <summary>The report viewer the program has just opened, shown: its title, and its page.</summary>
+    private static string OpenedReport(string title)
+    {
+        GenericTaskController viewer = PracticeSection.Open().CurrentTask.Task;
+        PracticeSection.Show(viewer);
+        Assert.Equal(title, viewer.Title);
+        return Page(viewer);
+    }
+
     /// <summary>The payments report over 2024: its total is the seeded payments' sum.</summary>
     [Fact]
     public void PaymentsReportTotalsTheSeededPayments()
@@ -83,10 +92,7 @@ public class ReportTests
         dynamic page = Field<object>(saved, "_detail");
         Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/1")));
 
-        GenericTaskController viewer = practice.CurrentTask.Task;
-        PracticeSection.Show(viewer);
-        Assert.Equal("Payments Summary", viewer.Title);
-        string shown = Page(viewer);
+        string shown = OpenedReport("Payments Summary");
         Assert.Contains("<td>Insurance</td>", shown);
         Assert.DoesNotContain("<td>Patient</td>", shown);
         Assert.Equal("100.00", Total(shown, 3));
@@ -136,10 +142,7 @@ public class ReportTests
         GenericTaskController patient = PracticeSection.Start("Patient Detail", new SimpleDetailParameters(2, true));
         MenuItem item = Field<ContextMenu>(patient.Control, "_printPatientReportsContextMenu").MenuItems.Cast<MenuItem>().Single(i => i.Text == "Patient Balance Detail");
         Assert.Empty(Messages(DialogResult.OK, item.PerformClick));
-        GenericTaskController viewer = PracticeSection.Open().CurrentTask.Task;
-        PracticeSection.Show(viewer);
-        Assert.Equal("Patient Balance Detail", viewer.Title);
-        string page = Page(viewer);
+        string page = OpenedReport("Patient Balance Detail");
         Assert.Contains("<td>99203</td>", page);
         Assert.DoesNotContain("99214", page);
         Assert.Equal("110.00", Total(page, 4));
