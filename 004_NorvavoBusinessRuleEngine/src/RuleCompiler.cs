@@ -412,8 +412,8 @@ namespace Norvavo.BusinessRule.Engine
             // Compile our code into an assembly
             CompilerResults compilerResults = cpd.CompileAssemblyFromDom(compilerParams, compileUnit);
 
-            // Warnings are also counted in Errors, so any warning aborts compilation.
-            if (compilerResults.Errors.Count > 0)
+            // Warnings are also counted in Errors, so only actual errors abort compilation.
+            if (compilerResults.Errors.HasErrors)
             {
                 RuleLog.AppendLog("Compile::CompileRule", "Compilation failed, enumerating errors and attaching source code");
                 RuleLog.AppendBinaryLog(RuleLog.BinaryLogEntry.ActionType.Error, "CompileError");
