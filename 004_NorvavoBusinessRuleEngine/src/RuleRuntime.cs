@@ -85,8 +85,8 @@ namespace Norvavo.BusinessRule.Engine
             if (false == _bags.ContainsKey(bagName))
                 this.AddDataBag(bagName, new Dictionary<string,object>());
             _bags[bagName][name] = value;
-            RuleLog.AppendLog("RuleRuntime::SetData", string.Format("Setting bag '{0}' field '{1}' to '{2}'", bagName, name, value.ToString()));
-            RuleLog.AppendBinaryLog(RuleLog.BinaryLogEntry.ActionType.Note, string.Format("Set {0}/{1}={2}", bagName, name, value.ToString()));
+            RuleLog.AppendLog("RuleRuntime::SetData", string.Format("Setting bag '{0}' field '{1}' to '{2}'", bagName, name, value));
+            RuleLog.AppendBinaryLog(RuleLog.BinaryLogEntry.ActionType.Note, string.Format("Set {0}/{1}={2}", bagName, name, value));
         }
         /// <summary>
         /// Each step ID names an XML element with a matching id. It also names a class
