@@ -269,7 +269,7 @@ namespace Norvavo.Data.Records
 		public static void PrintAllRowValues(DataRow row, DataRowVersion version)
 		{
 #if TRACE
-			int columnCount = row.ItemArray.Length;
+			int columnCount = row.Table.Columns.Count;
 			for (int i = 0; i < columnCount; i++)
 			{
 				Trace.Write(row[i, version]);
