@@ -197,8 +197,10 @@ namespace Norvavo.Data.Records
             }
             set
             {
-                // Parse fills only the parts it finds, so fields from an earlier value, such as
-                // the degree, can survive a new assignment.
+                // Parse fills only the parts it finds, so fields from an earlier value are cleared
+                // first.
+                m_title = m_pedigree = m_degree = "";
+                m_firstName = m_middleName = m_lastName = "";
                 Parse(value);
             }
         }
