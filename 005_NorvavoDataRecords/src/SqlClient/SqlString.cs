@@ -140,7 +140,7 @@ namespace Norvavo.Data.Records.SqlClient
 		/// <param name="criteria"></param>
 		public void AddIntSqlCriteria(int criteria, string field, bool optional)
 		{
-			if (optional)
+			if (optional || 0 < criteria)
 			{
 				if (null != field && 0 < criteria)
 				{
@@ -149,7 +149,7 @@ namespace Norvavo.Data.Records.SqlClient
 				else if (null != field)
 				{
 					// With optional set, any value is added whether or not it is positive; without
-					// it, nothing is added.
+					// it, only positive values are added.
 					m_andCriteria.Add(field+" = "+criteria);
 				}
 			}	
