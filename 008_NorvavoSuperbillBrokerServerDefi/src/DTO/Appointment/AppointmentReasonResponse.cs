@@ -23,8 +23,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition.DTO.Appointment
             sb.AppendFormat(",StackTrace={0}", StackTrace);
             sb.AppendFormat(",Errors=[");
 
-            // Errors must be non-null here; an empty list prints as "[]".
-            foreach (var responseError in Errors)
+            // A null or empty list prints as "[]".
+            foreach (var responseError in Errors ?? new List<ResponseError>())
             {
                 sb.AppendFormat("responseError={{ {0} }}", responseError);
             }
