@@ -42,7 +42,7 @@ namespace Norvavo.Superbill.BrokerServer.Definition.DTO.Provider
         /// </summary>
         public int removedBy { get; set; }
 
-        [JsonProperty(PropertyName = "removedAt")]
+        [JsonProperty(PropertyName = "removedAt", NullValueHandling = NullValueHandling.Ignore)]
         [JsonConverter(typeof(UnixDateTimeConverter))]
         public DateTime removedAt { get; set; }
 
