@@ -25,8 +25,8 @@ namespace Norvavo.Superbill.BrokerServer.Definition.DTO
             builder.AppendFormat(",StackTrace={0}", StackTrace);
             // Passing an empty argument array keeps the format call from inserting any values.
             builder.AppendFormat(",Errors=[", new object[] { });
-            // Throws when Errors is null, so a status with no errors needs an empty list.
-            foreach (ResponseError error in Errors)
+            // A null Errors list is written as an empty list.
+            foreach (ResponseError error in Errors ?? new List<ResponseError>())
             {
                 // Doubled braces write literal braces around each error's own ToString output.
                 builder.AppendFormat("responseError={{ {0} }}", error);
