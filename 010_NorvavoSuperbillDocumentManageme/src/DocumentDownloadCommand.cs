@@ -178,18 +178,31 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 				}
 				else
 				{
-					// A failed file is neither removed nor followed by the next, so no
-					// document-complete event is raised.
+					// A failed file is removed and followed by the next; the document is reported
+					// as not completed.
 					_isCompleted= false;
+					if (e.Exception != null)
+						_lastException = e.Exception;
+					RemoveFileFromDownloadList((FileRequestInfo)_downloadFileList[0]);
+
+					if (!DownloadNextFile() && DownloadDocumentComplete != null)
+						DownloadDocumentComplete(this, new DownloadDocumentCompleteEventArgs(_isCompleted, _lastException, _pagesDownloaded, _totalDocumentSize));
 				}
 			}
 			catch(Exception exe)
 			{
 				e.Exception = exe;
 				_lastException = exe;
+				_isCompleted = false;
 				// The exception is recorded but not rethrown, and the remaining files are not
-				// started.
+				// started; the caller is told through the document-complete event.
 				System.Console.WriteLine("Exception occurred in DocumentDownloadCommand.PhysicalData_DownloadComplete(): " + exe.Message);
+				if (_downloadFileList.Count > 0)
+				{
+					_downloadFileList.Clear();
+					if (DownloadDocumentComplete != null)
+						DownloadDocumentComplete(this, new DownloadDocumentCompleteEventArgs(_isCompleted, _lastException, _pagesDownloaded, _totalDocumentSize));
+				}
 			}
 		}
 

@@ -252,6 +252,35 @@ public class DocumentTests
     }
 
     [Fact]
+    public void DownloadGoesOnPastAPageTheStoreNoLongerHas()
+    {
+        PracticeSection.Open();
+        string gone = Path.Combine(Path.GetTempPath(), "old-card-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(gone, "%PDF-1.4 old card");
+        bool completed;
+        Upload(gone, out completed);
+        DataRow goneFile = SavedFile(Path.GetFileName(gone));
+        Assert.True(new DMSClient().RemoveDocument(DMSRecordType.Patient, 0, (int)goneFile["DMSDocumentID"]));
+        string path = Path.Combine(Path.GetTempPath(), "new-card-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(path, "%PDF-1.4 new card");
+        Upload(path, out completed);
+        DataRow file = SavedFile(Path.GetFileName(path));
+        string target = Path.GetTempFileName();
+
+        var download = new DocumentDownloadCommand(false);
+        DownloadDocumentCompleteEventArgs downloaded = null;
+        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
+        download.GetDocument(new ArrayList {
+            FileRequestInfo.CreateFileDownloadRequestInfo((int)goneFile["DMSDocumentID"], (int)goneFile["DMSFileInfoID"], (Guid)goneFile["DMSFileInfoKey"], (decimal)goneFile["SizeInBytes"], Path.GetTempFileName()),
+            FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target) });
+
+        Assert.NotNull(downloaded);
+        Assert.False(downloaded.Completed);
+        Assert.Equal(1, downloaded.Pages);
+        Assert.Equal(File.ReadAllText(path), File.ReadAllText(target));
+    }
+
+    [Fact]
     public void RemovedDocumentTakesItsFileOutOfTheStore()
     {
         PracticeSection.Open();
