@@ -67,6 +67,8 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 			}
 			
 			_pagesDownloaded = 0;
+			_isCompleted = true;
+			_lastException = null;
 			_totalDocumentDownloaded = 0;
 			// The total is taken from the sizes declared in the requests, not from the downloaded
 			// data.

@@ -91,6 +91,8 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		private void AddDocument(DataSet documentInfo, ICollection fileUploadRequestInfo, bool isNew)
 		{
 			_isNewDocument = isNew;
+			_isCompleted = true;
+			_lastException = null;
 			_pagesUploaded = 0;
 			_totalDocumentUploaded = 0;
 			_totalDocumentSize= 0;
@@ -115,15 +117,10 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 			_totalDocumentSize = (decimal)GetDocumentSize(fileUploadRequestInfo);
 
 			// With no files the details are saved straight away and no completion event is raised.
+			// No file was replaced, so the listed files are still the document's and none is deleted.
 			if (!UploadNextFile())
 			{
 				SaveDocumentInfo();
-				if (!_isNewDocument)
-				{
-					// Requires a physical access object, which is created only when a file has
-					// been uploaded.
-					RemoveDeletedFiles();
-				}
 			}
 		}
 
