@@ -563,6 +563,8 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 				// not release the wait immediately.
 				_allDone.Reset();
 
+				_downloadedLength = 0;
+
 				_requestState = new RequestState();
 
 				_requestState.Request = _request;
@@ -711,9 +713,10 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 				{
 					//Some other web exception
 					_allDone.Set();
-					// WebEx.Response can be null here, which throws from inside the handler after
-					// the wait has been released.
-					requestState.Exception = new ApplicationException(HttpGetResponseString(WebEx.Response));
+					// WebEx.Response is null when a network error occurs.
+					requestState.Exception = WebEx.Response != null
+						? new ApplicationException(HttpGetResponseString(WebEx.Response))
+						: (Exception)WebEx;
 				}
 			}
 			catch (Exception ex)
@@ -817,6 +820,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 			{
 				// Allow reset.
 				_allDone.Reset();
+				_downloadedLength = 0;
 				_requestState = new RequestState();
 				_requestState.Request = _request;
 				_requestState.SourceFilename = _fileName;
@@ -917,7 +921,10 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 				{
 					//Some other web exception
 					_allDone.Set();
-					requestState.Exception = new ApplicationException(HttpGetResponseString(WebEx.Response));
+					// WebEx.Response is null when a network error occurs.
+					requestState.Exception = WebEx.Response != null
+						? new ApplicationException(HttpGetResponseString(WebEx.Response))
+						: (Exception)WebEx;
 				}
 			}
 			catch (Exception ex)
