@@ -101,7 +101,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
             //Open target file the first time we call this function (download target file will be locked until download is completed).
             if (_targetStream == null)
             {
-                _targetStream = File.OpenWrite(_targetFilename);
+                _targetStream = new FileStream(_targetFilename, FileMode.Create, FileAccess.Write, FileShare.None);
             }
             _targetStream.Write(_buffer, 0, bytesRead);
         }

@@ -239,6 +239,7 @@ public class DocumentTests
         Upload(path, out completed);
         DataRow file = SavedFile(Path.GetFileName(path));
         string target = Path.GetTempFileName();
+        File.WriteAllText(target, "%PDF-1.4 an earlier and longer page at the same place");
 
         var download = new DocumentDownloadCommand(false);
         DownloadDocumentCompleteEventArgs downloaded = null;
