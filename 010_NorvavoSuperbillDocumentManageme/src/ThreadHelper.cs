@@ -34,7 +34,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
                 _getLogicalCallContext.Invoke(source, null) as LogicalCallContext;
             if (sourceLogicalCallContext != null)
             {
-                sourceLogicalCallContext.Clone();
+                _setLogicalCallContext.Invoke(target, new object[] { sourceLogicalCallContext.Clone() });
             }
         }
     }
