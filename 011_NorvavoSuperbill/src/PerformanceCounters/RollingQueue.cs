@@ -48,12 +48,15 @@ namespace Norvavo.Superbill.PerformanceCounters
 
         private void EnqueueEntry()
         {
-            _queue.Enqueue(new RollingQueueEntry
+            lock (_queueLock)
             {
-                TimeStamp = DateTime.UtcNow,
-                EntryValue = 0
-            });
-            UpdateRollingQueue();
+                _queue.Enqueue(new RollingQueueEntry
+                {
+                    TimeStamp = DateTime.UtcNow,
+                    EntryValue = 0
+                });
+                UpdateRollingQueue();
+            }
         }
 
         //this is not needed at this time. dequeue entries when rolling window ends in the update rolling queue function
@@ -77,7 +80,10 @@ namespace Norvavo.Superbill.PerformanceCounters
                     break;
             }
 
-            return _queue.Count;
+            lock (_queueLock)
+            {
+                return _queue.Count;
+            }
         }
 
         #region private fields
