@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Configuration;
 using System.Reflection;
 using System.Xml;
+using System.Linq;
 using System.Resources;
 using System.ComponentModel;
 
@@ -422,12 +423,13 @@ namespace Norvavo.Superbill.Windows.EvroZo
 			if (request.Url.Contains("reportsdisplay"))
 			{
 				int reportId = 0;
-				if (request.Url.Contains("/"))
+				string reportsDisplayTail = request.Url.Substring(request.Url.IndexOf("reportsdisplay") + "reportsdisplay".Length);
+				if (reportsDisplayTail.StartsWith("/"))
 				{
-					// The report id is the second '/'-separated segment: "reportsdisplay/42" gives
-					// 42. A URL without '/' keeps 0, which opens the Reporting Dashboard. A
-					// non-numeric segment makes Int32.Parse throw.
-					reportId = Int32.Parse(request.Url.Split('/')[1]);
+					// The report id is the segment right after "reportsdisplay": "reportsdisplay/42"
+					// gives 42. A URL with no segment after it keeps 0, which opens the Reporting
+					// Dashboard. A non-numeric segment makes Int32.Parse throw.
+					reportId = Int32.Parse(reportsDisplayTail.Split('/')[1]);
 				}
 
 				WindowController windowController = sender as WindowController;
@@ -647,7 +649,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
 			// Second pass over the same children. It drops everything except saved-reports and
 			// icd-readiness, and also drops Report V3 Viewer when the user holds none of the
 			// report permissions.
-			foreach (XmlElement element in reportsMenu.ChildNodes)
+			foreach (XmlElement element in reportsMenu.ChildNodes.Cast<XmlElement>().ToList())
 			{
 				if (String.Compare(element.Attributes["name"].Value, "saved-reports", true) != 0
 					&& String.Compare(element.Attributes["name"].Value, "icd-readiness", true) != 0)
