@@ -315,7 +315,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement
 
 			// When the customer has no active practices and the signup settings carry a signup
 			// edition, the subscription chooser is hidden.
-			if ( activeResponse.Response == 0 && _practiceActivationControl.OriginalSubscriptionEditionDatasource[0]["SignupEdition"] != System.DBNull.Value )
+			if ( activeResponse.Response == 0 && _practiceActivationControl.OriginalSubscriptionEditionDatasource != null
+				&& _practiceActivationControl.OriginalSubscriptionEditionDatasource[0]["SignupEdition"] != System.DBNull.Value )
 			{
 				_practiceActivationControl.Visible = false;
 			}
