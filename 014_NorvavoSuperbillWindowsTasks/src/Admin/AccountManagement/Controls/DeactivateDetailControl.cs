@@ -357,18 +357,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement.Controls
                     if (bypassDeactivationReason)
                     {
                         _general.retentionNo.Checked = true;
-                        _saveButton.Enabled = true;
+                        if (_saveButton != null) _saveButton.Enabled = true;
                     }
                     else
                     {
-                        _saveButton.Enabled = false;
+                        if (_saveButton != null) _saveButton.Enabled = false;
                         _general.retentionNo.Checked = false;
                     }
                     // Yes is cleared and the decline button text is restored, so a callback
                     // request does not survive a change of reason or answer.
                     _general.retentionYes.Checked = false;
                     _general.policyControl.Visible = false;
-                    _cancelButton.Text = NoCancelMessage;
+                    if (_cancelButton != null) _cancelButton.Text = NoCancelMessage;
                 }
             }
         }
@@ -406,13 +406,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement.Controls
             {
                 _general.policyControl.SetText(AppearanceManager.RebrandString("You will receive a phone call from a Contoso representative as soon as possible.  Thank you for giving Contoso the opportunity to discuss this with you."), null);
                 retentionOfferSelected();
-                _cancelButton.Text = CancelRetentionMessage;
+                if (_cancelButton != null) _cancelButton.Text = CancelRetentionMessage;
             }
             else
             {
-                _cancelButton.Text = NoCancelMessage;
+                if (_cancelButton != null) _cancelButton.Text = NoCancelMessage;
             }
-            _saveButton.Enabled = false;
+            if (_saveButton != null) _saveButton.Enabled = false;
         }
 
         void RetentionOffer_No(object sender, EventArgs args)
@@ -422,13 +422,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement.Controls
                 _general.policyControl.SetText(_policyText, _policyBullets);
                 retentionOfferSelected();
                 // Confirm is enabled only while No is checked.
-                _saveButton.Enabled = true;
+                if (_saveButton != null) _saveButton.Enabled = true;
             }
             else
             {
-                _saveButton.Enabled = false;
+                if (_saveButton != null) _saveButton.Enabled = false;
             }
-            _cancelButton.Text = NoCancelMessage;
+            if (_cancelButton != null) _cancelButton.Text = NoCancelMessage;
         }
 
         /// <summary>
