@@ -127,9 +127,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls
 
                 if (Editing)
                 {
-                    // When editing a local code, Save is enabled by the ProcedureCodeEdit
-                    // permission, separately from the ReadOnly value computed above.
-                    _saveButton.Enabled = SystemSettingsController.HasPermission(Norvavo.Superbill.BrokerServer.Definition.SecurityPermission.ProcedureCodeEdit);
+                    // When editing a local code, Save follows the DiagnosisCodeEdit permission alone,
+                    // even while SetReadOnly leaves only the local settings editable.
+                    _saveButton.Enabled = SystemSettingsController.HasPermission(Norvavo.Superbill.BrokerServer.Definition.SecurityPermission.DiagnosisCodeEdit);
                 }
                 else
                 {
