@@ -329,9 +329,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls
                       _general.UnitCountText.ReadOnly = false;
                       _general.UnitOfMeasureComboBox.Enabled = true;
                        string selectedUnitOfMeasure = string.Empty;
-                       // Preselects row 0's code. BindUnitOfMeasure has already cleared that row's
-                       // name, so row 0 acts as the blank entry.
-                       if (DBNull.Value != _unitOfMeasureDt.Rows[0]["Code"])
+                       // Preselects the procedure's stored unit, or row 0's code when none is stored.
+                       // BindUnitOfMeasure has already cleared that row's name, so row 0 acts as the blank entry.
+                       if (DBNull.Value != _procedureDV[0]["CodeNdcUnitOfMeasure"])
+                       {
+                           selectedUnitOfMeasure = _procedureDV[0]["CodeNdcUnitOfMeasure"].ToString();
+                       }
+                       else if (DBNull.Value != _unitOfMeasureDt.Rows[0]["Code"])
                        {
                            selectedUnitOfMeasure = _unitOfMeasureDt.Rows[0]["Code"].ToString();
                        }
