@@ -90,8 +90,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 
                     // Do not allow user's privileges to flow to the thread
                     System.Threading.ExecutionContext.SuppressFlow();
-                    _reportingExportAsync.RunWorkerAsync(e);
-                    System.Threading.ExecutionContext.RestoreFlow();
+                    try
+                    {
+                        _reportingExportAsync.RunWorkerAsync(e);
+                    }
+                    finally
+                    {
+                        System.Threading.ExecutionContext.RestoreFlow();
+                    }
                 }
                 // Navigation is cancelled even when the user dismisses the save dialog.
                 cancel = true;
@@ -215,7 +221,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
                             sessCookie.Value = part.Split('=')[1];
                         }
                     }
-                    cookieContainer.Add(sessCookie);
+                    if (!string.IsNullOrEmpty(sessCookie.Name))
+                        cookieContainer.Add(sessCookie);
                 }
             }
             return cookieContainer;

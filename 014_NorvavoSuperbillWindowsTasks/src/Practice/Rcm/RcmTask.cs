@@ -213,7 +213,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                             cookToSend.Value = field.Split('=')[1];
                         }
                     }
-                    container.Add(cookToSend);
+                    if (!string.IsNullOrEmpty(cookToSend.Name))
+                        container.Add(cookToSend);
                 }
             }
             return container;

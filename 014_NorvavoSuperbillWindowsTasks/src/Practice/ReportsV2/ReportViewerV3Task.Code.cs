@@ -585,7 +585,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         /// Builds one cookie from the set-cookie entry. The part containing "asp.net" supplies name
         /// and value, and a part containing "path" supplies the path. The domain is the data URL's
         /// host, so the container sends the cookie there. If no part contains "asp.net", the cookie
-        /// has no name and Add throws, which the worker reports.
+        /// has no name and is not added.
         /// </summary>
         private CookieContainer GetSessionCookieContainer(string dataUrl, WebResponse loginResp)
         {
@@ -612,7 +612,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                             cookie.Value = cookieAtt.Split('=')[1];
                         }
                     }
-                    container.Add(cookie);
+                    if (!string.IsNullOrEmpty(cookie.Name))
+                        container.Add(cookie);
                 }
             }
             return container;

@@ -218,7 +218,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                                 cookie.Value = str.Split('=')[1];
                             }                          
                         }
-                        container.Add(cookie);
+                        if (!string.IsNullOrEmpty(cookie.Name))
+                            container.Add(cookie);
                     }
                 }
                 return container;
