@@ -98,7 +98,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             else
                 PopulateDetail();
 
-            // In shared mode this view is the "PROCEDURE" table, not "ProcedureCodeCategory".
+            // In both modes this view is the "ProcedureCodeCategory" table.
             _detail.ProcedureCodeCategoryDataSource = _procedureCodeCategoryDV;
 
             if (_editing)
@@ -206,9 +206,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 
                 if (_editing)
                 {
-                    // The shared broker has no category call, so the procedure detail for this ID
-                    // is loaded instead.
-                    QueryServiceResponse response = broker.GetProcedureDetail(_procedureCodeCategoryID);
+                    // The category detail for this ID is loaded from the shared broker.
+                    QueryServiceResponse response = broker.GetProcedureCodeCategoryDetail(_procedureCodeCategoryID);
 
                     if (!response.Success)
                     {
@@ -218,11 +217,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
                     }
 
                     _data = response.Data;
-                    _procedureCodeCategoryDV = _data.Tables["PROCEDURE"].DefaultView;
+                    _procedureCodeCategoryDV = _data.Tables["ProcedureCodeCategory"].DefaultView;
                 }
                 else
                 {
-                    CreateServiceResponse response = broker.CreateProcedureDetail();
+                    CreateServiceResponse response = broker.CreateProcedureCodeCategoryDetail();
 
                     if (!response.Success)
                     {
@@ -233,13 +232,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 
                     _data = response.BlankData;
 
-                    DataHelper.SetNotNullableDefaults(_data.Tables["PROCEDURE"]);
+                    DataHelper.SetNotNullableDefaults(_data.Tables["ProcedureCodeCategory"]);
 
-                    _procedureCodeCategoryDV = _data.Tables["PROCEDURE"].DefaultView;
+                    _procedureCodeCategoryDV = _data.Tables["ProcedureCodeCategory"].DefaultView;
                     DataRowView drv = _procedureCodeCategoryDV.AddNew();
-                    // The shared "PROCEDURE" table keys on ProcedureCodeDictionaryID, so the ID is
+                    // The "ProcedureCodeCategory" table keys on ProcedureCodeCategoryID, so the ID is
                     // read from that column.
-                    _procedureCodeCategoryID = (int)drv["ProcedureCodeDictionaryID"];
+                    _procedureCodeCategoryID = (int)drv["ProcedureCodeCategoryID"];
                 }
             }
             catch (Exception ex)
