@@ -50,11 +50,22 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.General
         }
 
         /// <summary>
-        /// Finalizer disposes the HTML control when the task is collected.
+        /// Finalizer disposes the HTML control on its owning UI thread when the task is collected.
         /// </summary>
         ~AdminHomeTask()
         {
-            ((IDisposable)_htmlControl).Dispose();
+            Control control = _htmlControl as Control;
+            if (control != null && !control.IsDisposed && control.IsHandleCreated)
+            {
+                try
+                {
+                    control.BeginInvoke(new MethodInvoker(control.Dispose));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The handle was destroyed meanwhile; nothing is left to dispose here.
+                }
+            }
         }        
 
         private bool Link_Click(string link)
