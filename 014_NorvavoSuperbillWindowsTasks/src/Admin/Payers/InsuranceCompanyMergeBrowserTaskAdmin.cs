@@ -100,6 +100,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
                 }
             }
 
+            if (!qsr.Success)
+            {
+                ExceptionHandler.HandleServiceResponseError(qsr, String.Empty, false);
+                return qsr;
+            }
+
             // _browserCM is taken again on every load because each query returns a new table.
             _browserDT = qsr.Data.Tables["INSURANCECOMPANIES"];
             _browserCM = (CurrencyManager)_bindingContext[_browserDT];
