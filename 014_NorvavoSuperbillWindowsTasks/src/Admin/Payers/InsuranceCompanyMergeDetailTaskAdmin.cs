@@ -411,7 +411,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
         {
             // Pushes any edit still pending in a bound control into the current row. Without it,
             // the last value typed would be missing from the saved detail.
-            _planCM.EndCurrentEdit();
+            if (_planCM != null)
+            {
+                _planCM.EndCurrentEdit();
+            }
 
 
             DataRow selectedRow = GetSelectedRow();
@@ -431,7 +434,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 
 
             // Fresh detail from the server, with the grid row's editable values laid over it.
-            DataSet plan = GetDetailFromSummaryRow(selectedRow);
+            DataSet plan;
+            try
+            {
+                plan = GetDetailFromSummaryRow(selectedRow);
+            }
+            catch (Exception e)
+            {
+                ExceptionHandler.HandleException(e);
+                return;
+            }
 
             ArrayList errorMessages;
             if (!ValidateData(plan, out errorMessages))
@@ -456,7 +468,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 
         private void Event_PlanCM_CurrentChanged(object sender, EventArgs e)
         {
-            DataRowView selected = _planCM.Current as DataRowView;
+            DataRow selected = GetSelectedRow();
+            if (selected == null)
+            {
+                return;
+            }
 
             // Clearinghouse payer and insurance program are set by hand on each selection change,
             // because they are not kept current by a plain binding.
@@ -550,7 +566,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 		{
 			// Drops edits pending in the bound controls for the current row. Edits already
 			// committed and rows already removed stay in the caller's table.
-			_planCM.CancelCurrentEdit();
+			if (_planCM != null)
+			{
+				_planCM.CancelCurrentEdit();
+			}
 			Close();
 		}
 

@@ -190,7 +190,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 
 			// Loads the full detail record for the surviving plan and writes the edited grid
 			// values over it, so validation and the update run on the complete record.
-			DataSet details = GetDetailFromSummaryRow(summaryRow); //fills out the columns that are missing from the merge results
+			DataSet details;
+			try
+			{
+				details = GetDetailFromSummaryRow(summaryRow); //fills out the columns that are missing from the merge results
+			}
+			catch (Exception e)
+			{
+				ExceptionHandler.HandleException(e);
+				return;
+			}
 			ArrayList results;
 			// Nothing reaches the back end unless validation passes; all messages are shown
 			// together in a single box.
@@ -434,8 +443,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 				query = insPlanBroker.GetInsurancePlanDetail(id);
 				if (!query.Success)
 				{
-					// Thrown out of Event_Save with no catch on that path, unlike the save
-					// methods, which catch their own errors.
+					// Event_Save catches it and reports it, like the save methods do.
 					throw new Exception("Error creating merge detail");
 				}
 			}
