@@ -508,9 +508,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Practices.Controls
 				if( ToggleDNIS != null )			
 					ToggleDNIS(this, toggleArgs);		// allow this event to be handled in derived sink
 
-				// The handler decides the new caption; if no subscriber sets ButtonText it stays
-				// empty, so the button loses its text and the success message shows the
-				// allocated-number wording.
+				// A failed toggle leaves the caption as it was and shows no result.
+				// The handler sets Success only when the toggle worked; on failure it stays null.
+				if (toggleArgs.Success != true)
+					return;
+
+				// The handler decides the new caption.
 				_toggleDNISButton.Text = toggleArgs.ButtonText;
 				MessageBox.Show(this, 
 					toggleArgs.ButtonText == "Get kFax Number" ? 
