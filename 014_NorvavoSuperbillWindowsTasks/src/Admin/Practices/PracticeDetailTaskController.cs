@@ -75,11 +75,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Practices
             {
                 string practiceName = "";
 
-                // This needs at least one practice row; a failed detail load leaves _generalDV
+                // The name needs at least one practice row; a failed detail load leaves _generalDV
                 // unset.
-                DataRowView rowView = _generalDV[0];
+                if (_generalDV != null && _generalDV.Count > 0)
+                {
+                    DataRowView rowView = _generalDV[0];
 
-                practiceName = rowView["Name"].ToString();
+                    practiceName = rowView["Name"].ToString();
+                }
 
                 string title = string.Format("Edit Practice - {0} ({1})", practiceName, this._practiceID);
 
