@@ -156,7 +156,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security.Controls
         protected override void EnforceSecurity()
         {
             // Editing picks the permission: AdminEditRole while editing, AdminViewRoles otherwise.
-            // Save follows the permission alone, not _setReadOnly.
+            // Save follows AdminEditRole alone in both modes, not _setReadOnly.
             if (this.Editing)
             {
                 this.ReadOnly = (!SystemSettingsController.HasPermission(SecurityPermission.AdminEditRole)) || _setReadOnly;
@@ -165,7 +165,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security.Controls
             else
             {
                 this.ReadOnly = (!SystemSettingsController.HasPermission(SecurityPermission.AdminViewRoles)) || _setReadOnly;
-                _saveButton.Enabled = SystemSettingsController.HasPermission(SecurityPermission.AdminViewRoles);
+                _saveButton.Enabled = SystemSettingsController.HasPermission(SecurityPermission.AdminEditRole);
             }
             
             base.EnforceSecurity();
