@@ -125,10 +125,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security {
                 // first, figure out if this is an EHR customer
                 if (_Response.Success && _Response.Data.Tables.Count > 0 && _Response.Data.Tables[0].Rows.Count > 0) {
                     // check if customer is an EHR customer
-                    if (_Response.Data.Tables[0].Rows[0]["CompanyTypeID"] != null)
+                    if (_Response.Data.Tables[0].Rows[0]["CompanyTypeID"] != null && !Convert.IsDBNull(_Response.Data.Tables[0].Rows[0]["CompanyTypeID"]))
                         EhrCustomer = Convert.ToInt32(_Response.Data.Tables[0].Rows[0]["CompanyTypeID"]) == (int)Norvavo.Superbill.Windows.Tasks.Controllers.AccessControl.CompanyType.EHR;
                     // read the customer's creation date
-                    if (_Response.Data.Tables[0].Rows[0]["CreatedDate"] != null)
+                    if (_Response.Data.Tables[0].Rows[0]["CreatedDate"] != null && !Convert.IsDBNull(_Response.Data.Tables[0].Rows[0]["CreatedDate"]))
                         _CreatedDate = Convert.ToDateTime(_Response.Data.Tables[0].Rows[0]["CreatedDate"]);
                 }
                 IAuthenticationBroker _AuthenticationBroker = BrokerFactory.GetAuthenticationBroker();

@@ -277,13 +277,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 // cutoff) and not internal support, which lead to the newer task name.
                 if (response.Success && response.Data.Tables.Count > 0 && response.Data.Tables[0].Rows.Count > 0)
                 {
-                    // Indexing a DataRow gives DBNull, not null, for an empty cell, so this check
-                    // does not catch that case.
-                    if (response.Data.Tables[0].Rows[0]["CompanyTypeID"] != null)
+                    // Indexing a DataRow gives DBNull, not null, for an empty cell, so that is
+                    // checked too.
+                    if (response.Data.Tables[0].Rows[0]["CompanyTypeID"] != null && !Convert.IsDBNull(response.Data.Tables[0].Rows[0]["CompanyTypeID"]))
                     {
                         isInternalSupport = (Convert.ToInt32(response.Data.Tables[0].Rows[0]["CompanyTypeID"]) == (int)CompanyType.NorvavoSupport);
                     }
-                    if (response.Data.Tables[0].Rows[0]["CreatedDate"] != null)
+                    if (response.Data.Tables[0].Rows[0]["CreatedDate"] != null && !Convert.IsDBNull(response.Data.Tables[0].Rows[0]["CreatedDate"]))
                     {
                         customerCreatedDate = Convert.ToDateTime(response.Data.Tables[0].Rows[0]["CreatedDate"]);
                     }
