@@ -124,9 +124,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts
         protected override void OnUnload()
         {
             DataRowView dataRowView = null;
-            // The first row of the default view is passed to the caller along with _result.
+            // The first row of the default view, if data was loaded, is passed to the caller along with _result.
             // _result is true only after a successful save that closed the task.
-            dataRowView = this._workerscompData.Tables[_WorkersCompTable].DefaultView[0];
+            if (this._workerscompData != null)
+                dataRowView = this._workerscompData.Tables[_WorkersCompTable].DefaultView[0];
 
             DataRowViewResultObject result = new DataRowViewResultObject(this._result, dataRowView);
 
