@@ -53,14 +53,22 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
         }
 
         /// <summary>
-        /// Removes only an entry whose key equals methodName exactly. A key that is not present is
-        /// ignored rather than raising an error.
+        /// Removes every entry cached for methodName, whatever its parameter hash. A name with no
+        /// entries is ignored rather than raising an error.
         /// </summary>
         public void ClearCache(string methodName)
         {
-            if (_cache.ContainsKey(methodName))
+            List<string> keys = new List<string>();
+            foreach (string key in _cache.Keys)
             {
-                _cache.Remove(methodName);
+                if (key.StartsWith(methodName + ":", StringComparison.Ordinal))
+                {
+                    keys.Add(key);
+                }
+            }
+            foreach (string key in keys)
+            {
+                _cache.Remove(key);
             }
         }
 
