@@ -251,8 +251,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
                         object methodArg = parameters[parameter];
 
                         // Arguments match only when both the type and the value are equal, so 1
-                        // and 1L are treated as different. A null argument would throw here.
-                        if (cacheLookup.GetType() != methodArg.GetType() || !cacheLookup.Equals(methodArg))
+                        // and 1L are treated as different. Two null arguments match each other.
+                        if (!Equals(cacheLookup, methodArg) || (cacheLookup != null && cacheLookup.GetType() != methodArg.GetType()))
                         {
                             foundMismatch = true;
                             break;
