@@ -12,10 +12,10 @@ namespace Norvavo.Superbill.Windows.Tasks.CodeCorrect
     {
         private Input _input = new Input();
         /// <summary>
-        /// Static, so it is shared by every InputWriter: the last constructed writer's schema is
-        /// the one GetCodeCorrectItemCollection reads.
+        /// Per instance, so each InputWriter's own schema is the one GetCodeCorrectItemCollection
+        /// reads.
         /// </summary>
-        private static XmlDocument _ccInput = new XmlDocument();
+        private XmlDocument _ccInput = new XmlDocument();
 
         public InputWriter(XmlDocument xmlDoc)
         {
@@ -207,6 +207,11 @@ namespace Norvavo.Superbill.Windows.Tasks.CodeCorrect
 
             foreach (XmlNode node in nodeList)
             {
+                if (node.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
+
                 // Gathers every same-named sibling, so repeated schema elements become one list of
                 // values under a single name.
                 XmlNodeList siblingNodes = node.SelectNodes(string.Format("../{0}", node.Name));
