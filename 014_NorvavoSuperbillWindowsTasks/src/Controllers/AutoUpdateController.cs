@@ -161,11 +161,29 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
         private void AsyncDownload()
         {
-            bool result = Download();
-            _downloadResult = result;
-            if (this.DownloadComplete != null)
+            bool result = false;
+
+            try
             {
-                this.DownloadComplete(this, EventArgs.Empty);
+                result = Download();
+            }
+            catch (Exception e)
+            {
+                //Ignore any exceptions
+            }
+
+            _downloadResult = result;
+
+            try
+            {
+                if (this.DownloadComplete != null)
+                {
+                    this.DownloadComplete(this, EventArgs.Empty);
+                }
+            }
+            catch (Exception e)
+            {
+                //Ignore any exceptions
             }
         }
 
@@ -416,7 +434,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
                 rs.ResponseStream.BeginRead(rs.Buffer, 0, BUFFER_SIZE, new AsyncCallback(ReadCallback), rs);
             }
-            catch (WebException we)
+            catch (Exception we)
             {
                 _allDone.Set();
             }
@@ -447,7 +465,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                     _allDone.Set();
                 }
             }
-            catch (WebException ie)
+            catch (Exception ie)
             {
                 _allDone.Set();
             }
