@@ -801,12 +801,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                     System.Windows.Forms.Control nextControl = this._browser.GetNextControl( currentControl, true );
 
                     // Skips forward past controls that are not tab stops. This loops until one is
-                    // found.
-                    while( true ) {
+                    // found or none remain.
+                    while( nextControl!=null ) {
                         if( nextControl.TabStop==true )
                             break;
                         nextControl = _browser.GetNextControl( nextControl, true );
                     }
+                    if( nextControl==null )
+                        break;
                     // Shift+Tab steps back one from the tab stop that was found.
                     if( ( ( args.KeyData & Keys.Tab ) == Keys.Tab) && args.Shift )
                         nextControl = _browser.GetNextControl( nextControl, false);
@@ -1097,7 +1099,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// acting.
         /// </summary>
         protected BrowserEventArgs CreateBrowserEventArgs() {
-            if( _bindingManager.Position < 0 ) return null;
+            if( _bindingManager==null || _bindingManager.Position < 0 ) return null;
 
             DataRowView currentRow = _bindingManager.Current as DataRowView;
             if( currentRow ==null ) return null;

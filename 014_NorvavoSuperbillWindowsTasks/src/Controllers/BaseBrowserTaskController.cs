@@ -1298,9 +1298,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                     {
                         Control currentControl = (Control)sender;
                         Control nextCtrl = _browser.GetNextControl(currentControl, true);
-                        while (!nextCtrl.TabStop)
+                        while (nextCtrl != null && !nextCtrl.TabStop)
                         {
                             nextCtrl = _browser.GetNextControl(nextCtrl, true);
+                        }
+                        if (nextCtrl == null)
+                        {
+                            break;
                         }
 
                         if (((args.KeyData & Keys.Tab) == Keys.Tab) && (args.Shift))

@@ -489,10 +489,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 				case Keys.Tab:
 					Control temp = ( Control ) sender;
 					Control next = _tabbedBrowser.GetNextControl( temp, true );
-					while ( !next.TabStop )
+					while ( next != null && !next.TabStop )
 					{
 						next = _tabbedBrowser.GetNextControl( next, true );
 					}
+					if ( next == null )
+						break;
 					if ( ( e.KeyData & Keys.Tab ) == Keys.Tab && e.Shift )
 					{
 						next = _tabbedBrowser.GetNextControl( next, false );
