@@ -811,6 +811,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 }
                 catch (NullReferenceException)
                 {
+                    // A null response (no query run, as the task chose) is not shown; the events
+                    // go back on so the find bar works again.
+                    DetachUIEvents();
+                    AttachUIEvents();
                 }
                 catch (Exception ex1)
                 {
