@@ -115,12 +115,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers {
             string pattern = "Kareoid={0}&account={1}&name={2}&email={3}&phone={4}&practice={5}&taxid={6}";
             string message = taskMessageContent;
             if (message.Contains(pattern)) {
-                string fomattedUrl = string.Format(pattern, SystemSettingsController.CustomerId.ToString(), SystemSettingsController.CustomerName.Replace(' ', '+'), SystemSettingsController.UserInfo.Rows[0]["UserName"].ToString().Replace(' ', '+'),
-                    SystemSettingsController.UserInfo.Rows[0]["UserEmail"], (practiceData != null && practiceData.Table.Columns.Contains("Phone")) ? practiceData["Phone"] : string.Empty, (practiceData != null && practiceData.Table.Columns.Contains("Name")) ? practiceData["Name"].ToString().Replace(' ', '+') : string.Empty,
-                    (practiceData != null && practiceData.Table.Columns.Contains("EIN")) ? practiceData["EIN"] : string.Empty);
+                string fomattedUrl = string.Format(pattern, EncodeQueryValue(SystemSettingsController.CustomerId.ToString()), EncodeQueryValue(SystemSettingsController.CustomerName), EncodeQueryValue(SystemSettingsController.UserInfo.Rows[0]["UserName"]),
+                    EncodeQueryValue(SystemSettingsController.UserInfo.Rows[0]["UserEmail"]), (practiceData != null && practiceData.Table.Columns.Contains("Phone")) ? EncodeQueryValue(practiceData["Phone"]) : string.Empty, (practiceData != null && practiceData.Table.Columns.Contains("Name")) ? EncodeQueryValue(practiceData["Name"]) : string.Empty,
+                    (practiceData != null && practiceData.Table.Columns.Contains("EIN")) ? EncodeQueryValue(practiceData["EIN"]) : string.Empty);
                 message = message.Replace(pattern, fomattedUrl);
             }
             return message;
+        }
+        private static string EncodeQueryValue(object value) {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty).Replace("%20", "+");
         }
         private void LoadTaskMessageInfo() {
             LoadTaskMessageInfo(TaskName);
