@@ -33,7 +33,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// <summary>
         /// Singleton instaneous
         /// </summary>
-        public CashingController Instance
+        public static CashingController Instance
         {
             get
             {
