@@ -69,11 +69,20 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 // Throws if the file already exists; Download checks first, but another process
                 // could create it in between.
                 Stream dest = this.Create();
-                Stream src = response.GetResponseStream();
-                StreamHelper.CopyStream(src, dest);
+                try
+                {
+                    Stream src = response.GetResponseStream();
+                    StreamHelper.CopyStream(src, dest);
 
-                src.Close();
-                dest.Close();
+                    src.Close();
+                    dest.Close();
+                }
+                catch
+                {
+                    dest.Close();
+                    File.Delete(this.Filename);
+                    throw;
+                }
 
                 return true;
             }
