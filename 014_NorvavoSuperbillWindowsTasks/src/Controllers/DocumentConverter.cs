@@ -121,7 +121,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             }
 
             if (lines.Count > 0)
-                File.WriteAllLines(returnFile, lines.ToArray(), System.Text.Encoding.ASCII);
+                File.WriteAllLines(returnFile, lines.ToArray(), System.Text.Encoding.UTF8);
             
             return returnFile;
         }
