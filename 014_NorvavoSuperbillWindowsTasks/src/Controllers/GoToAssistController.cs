@@ -27,7 +27,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 				// The representative list is fetched synchronously on the UI thread, so the wait
 				// cursor covers the network call.
 				Cursor.Current = Cursors.WaitCursor;
-				List<SupportRep> reps = GetLiveSupportReps();
+				List<SupportRep> reps;
+				try
+				{
+					reps = GetLiveSupportReps();
+				}
+				catch(WebException)
+				{
+					reps = new List<SupportRep>();
+				}
 
 				dlg.Representatives = reps;
 				
