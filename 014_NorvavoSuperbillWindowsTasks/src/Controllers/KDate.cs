@@ -43,8 +43,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         {
             if (e.DesiredType != typeof(DateTime))
                 return;
+            string text = e.Value == null ? "" : (e.Value.ToString() ?? "").Trim();
+            if (text.Length == 0 || text == (_formatValueIfNull ?? "").Trim())
+            {
+                e.Value = DBNull.Value;
+                return;
+            }
             // Keeps only the date part and drops the time. Unparseable text throws.
-            e.Value = DateTime.Parse(e.Value.ToString()).Date;
+            e.Value = DateTime.Parse(text).Date;
         }
 
         private void _handleConvertEventFormat(object source, ConvertEventArgs e)
@@ -54,7 +60,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
             // DBNull and blank values display as the configured placeholder instead of failing the
             // cast below.
-            if ((e.Value is DBNull) || ((e.Value.ToString() ?? "").Trim().Length == 0))
+            if ((e.Value == null) || (e.Value is DBNull) || ((e.Value.ToString() ?? "").Trim().Length == 0))
             {
                 e.Value = _formatValueIfNull;
                 return;
@@ -70,7 +76,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             if (e.DesiredType != typeof(string))
                 return;
 
-            if ((e.Value is DBNull) || ((e.Value.ToString() ?? "").Trim().Length == 0))
+            if ((e.Value == null) || (e.Value is DBNull) || ((e.Value.ToString() ?? "").Trim().Length == 0))
             {
                 e.Value = _formatValueIfNull;
                 return;
