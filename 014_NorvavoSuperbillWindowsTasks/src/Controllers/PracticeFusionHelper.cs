@@ -217,7 +217,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
             // Only the first row of the first table is read; any status other than "C" counts as
             // not connected.
-            if (Convert.ToString(_integrationData.Tables[0].Rows[0]["PracticeFusionStatus"]) == "C")
+            if (_integrationData != null && Convert.ToString(_integrationData.Tables[0].Rows[0]["PracticeFusionStatus"]) == "C")
             {
                 practiceFusionConnected = true;
             }
