@@ -133,6 +133,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             // current batch when one controller prints several.
             this._totalFormsCount = 0;
             this._totalFormsPrintedCount = 0;
+            this._currentFormsExceptions = new Dictionary<int, Exception>();
 
             _printingStarted = DateTime.Now;
             List<int> excludedDocuments = new List<int>();
@@ -171,10 +172,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The key is the document ID, so a second failure for the same ID throws from
-                    // Add inside the catch and escapes the loop. The dictionary also keeps entries
-                    // from earlier batches run on this controller.
-                    _currentFormsExceptions.Add(documentID, ex);
+                    // The key is the document ID, so a later failure for the same ID replaces the
+                    // earlier one. Each batch starts with an empty dictionary.
+                    _currentFormsExceptions[documentID] = ex;
                 }
             }
 
@@ -192,9 +192,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 {
                 }
             }
+            _filesToDelete.Clear();
 
-            // The out parameter refers to the controller's own dictionary, not a copy, so later
-            // batches add to what the caller holds.
+            // The out parameter refers to the controller's dictionary for this batch, not a copy.
             errors = _currentFormsExceptions;
             stats = new PrintDocumentBatchStatistics(
                 _printingStarted, _printingEnded, _totalFormsCount, _totalFormsPrintedCount, excludedDocuments);
@@ -663,15 +663,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         private void PrintScannedDocument(XmlDocument dataDoc)
         {
             // Only one set of scan settings is read, from the first ScanSettings element.
-            // SelectSingleNode returning null makes OuterXml throw before the default fallback can
-            // run.
+            // When there is no ScanSettings element, the default settings are used.
             var cmd = new DocumentDownloadCommand(false); // Don't merge, just do transformations
 
             XmlNodeList nodes = dataDoc.SelectNodes("//dms/document");
 
             // Prepare the settings xmldoc
             var settingsDoc = new XmlDocument();
-            settingsDoc.LoadXml(dataDoc.SelectSingleNode("//dms/ScanSettings").OuterXml);
+            XmlNode settingsNode = dataDoc.SelectSingleNode("//dms/ScanSettings");
+            if (settingsNode != null)
+            {
+                settingsDoc.LoadXml(settingsNode.OuterXml);
+            }
             if (settingsDoc.DocumentElement == null)
             {
                 // ProcessingModeCompleteDocument/dms element lacks scan settings,
@@ -1128,8 +1131,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         private BusinessRuleFormType _type;
 
         /// <summary>
-        /// This maps a scanned-image ID to its temp file path. It lives for the controller's
-        /// lifetime, so a later batch reuses entries whose files were already deleted.
+        /// This maps a scanned-image ID to its temp file path. It is emptied after each batch,
+        /// once its files are deleted.
         /// </summary>
         private Hashtable _filesToDelete = new Hashtable();
         private DateTime _printingStarted = System.DateTime.Now;
