@@ -3,6 +3,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 	using System;
 	using System.Collections;
 	using System.IO;
+	using System.Globalization;
+	using System.Security;
 	using System.Text;
 	using System.Xml;
 	using System.Drawing;
@@ -60,7 +62,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 			if (false == GetPrintableSize(ref printableX, ref printableY, ref printableWidth, ref printableHeight, owner))
 				return;
 
-			writer.WriteRaw(String.Format("<?xml version=\"1.0\" standalone=\"yes\"?>\r\n<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"8.5in\" height=\"11in\" topOffset=\"0.0in\" leftOffset=\"0.0in\" dpi=\"{0}\">", dpi));
+			writer.WriteRaw(String.Format(CultureInfo.InvariantCulture, "<?xml version=\"1.0\" standalone=\"yes\"?>\r\n<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"8.5in\" height=\"11in\" topOffset=\"0.0in\" leftOffset=\"0.0in\" dpi=\"{0}\">", dpi));
 
 			// An empty status and empty notes give no header, so the image starts at the top of
 			// the printable area.
@@ -74,7 +76,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 					// same amount, so the image never overlaps the text.
 					printableY		+= statusLineHeight;
 					printableHeight	-= statusLineHeight;
-					writer.WriteRaw(String.Format("<text x=\"{0}in\" y=\"{1}in\">Status: ", printableX, printableY));
+					writer.WriteRaw(String.Format(CultureInfo.InvariantCulture, "<text x=\"{0}in\" y=\"{1}in\">Status: ", printableX, printableY));
 					// WriteString escapes the user text, unlike the surrounding WriteRaw markup.
 					writer.WriteString(status);
 					writer.WriteRaw("</text>");
@@ -84,7 +86,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 				{
 					printableY		+= statusLineHeight;
 					printableHeight	-= statusLineHeight;
-					writer.WriteRaw(String.Format("<text x=\"{0}in\" y=\"{1}in\">Notes: ", printableX, printableY));
+					writer.WriteRaw(String.Format(CultureInfo.InvariantCulture, "<text x=\"{0}in\" y=\"{1}in\">Notes: ", printableX, printableY));
 					writer.WriteString(notes);
 					writer.WriteRaw("</text>");
 				}
@@ -94,7 +96,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 				printableY		+= statusLineHeight/2;
 				printableHeight	-= statusLineHeight/2;
 
-			writer.WriteRaw(String.Format("<line x1=\"{0}in\" y1=\"{1}in\" x2=\"{2}in\" y2=\"{1}in\" />", printableX, printableY, printableWidth + printableX));
+			writer.WriteRaw(String.Format(CultureInfo.InvariantCulture, "<line x1=\"{0}in\" y1=\"{1}in\" x2=\"{2}in\" y2=\"{1}in\" />", printableX, printableY, printableWidth + printableX));
 				printableY		+= statusLineHeight/2;
 				printableHeight	-= statusLineHeight/2;
 			}
@@ -102,9 +104,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 			// Runs after the header offsets, so the image is fitted into the space that remains.
 			AdjustPrintableSize(ref printableWidth, ref printableHeight, ref printableX, ref printableY, scanSizeInInches);
 
-			writer.WriteRaw(String.Format("<image x=\"{0}in\" y=\"{1}in\" width=\"{2}in\" height=\"{3}in\" xlink:href=\"{4}\"/>" +
+			writer.WriteRaw(String.Format(CultureInfo.InvariantCulture, "<image x=\"{0}in\" y=\"{1}in\" width=\"{2}in\" height=\"{3}in\" xlink:href=\"{4}\"/>" +
 											"</svg>", 
-											printableX, printableY, printableWidth, printableHeight, filename));
+											printableX, printableY, printableWidth, printableHeight, SecurityElement.Escape(filename)));
 				
 			writer.Flush();		
 			
