@@ -460,12 +460,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 bool ret = false;
                 try
                 {
-                    TwainCapability capability = _twainSession.GetCapability(TwainCapabilityType.Duplex, TwainGetCapabilityMode.QuerySupport);
+                    TwainCapability capability = _twainSession.GetCapability(TwainCapabilityType.Duplex, TwainGetCapabilityMode.GetCurrent);
 
                     // Only a single-value answer is read; any other container shape counts as no
                     // duplex.
                     if (capability.Information.ContainerType == TwainContainerType.OneValue)
-                        ret = ((int)capability.OneValue.Value != DuplexNone);
+                        ret = (Convert.ToInt32(capability.OneValue.Value) != DuplexNone);
                 }
                 catch { }
                 
@@ -543,7 +543,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             Visible = false;
 
             // The whole scan runs inside Load, and the form closes itself at the end.
-            InitTwainSession();
+            try
+            {
+                InitTwainSession();
+            }
+            catch (Exception ex)
+            {
+                if (AcquireFinished != null)
+                    AcquireFinished(this, new TwainAcquireFinishedEventArgs(0, ex.Message));
+
+                Close();
+                return;
+            }
 
             AcquireImage();
         }
@@ -636,6 +647,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 CloseTwainSession();
 
             _disposed = true;
+            base.Dispose();
             GC.SuppressFinalize(this);
         }
         #endregion
