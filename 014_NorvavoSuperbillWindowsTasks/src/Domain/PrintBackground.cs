@@ -171,9 +171,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Domain
             {
                 return MapPrintIdPrintDetailsId[_printignFormIDAdjusted];
             }
-            // An ID missing from the map falls back to the form ID itself, not to the stored
-            // details ID.
-            return PrintingFormID;
+            // An ID missing from the map falls back to the stored details ID.
+            return PrintingFormDetailsID;
         }
 
         /// <summary>
