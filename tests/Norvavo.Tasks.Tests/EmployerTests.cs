@@ -128,7 +128,7 @@ public class EmployerTests
         }
     }
 
-    /// <summary>A name is required: the screen says so, stays open and stores nothing.</summary>
+    /// <summary>A name is required: the screen says so, stays open and stores nothing; closed then, it tells its caller nothing was saved.</summary>
     [Fact]
     public void SaveWithoutNameIsRefused()
     {
@@ -136,11 +136,15 @@ public class EmployerTests
         {
             tasks.Start("Employer Detail", new SimpleDetailParameters(-1, false));
             EmployerDetailTaskController detail = Detail(tasks);
+            bool? saved = null;
+            detail.Result += (sender, e) => saved = e.ResultObject.Success;
             Type(detail, "");
             Ui.Find<Button>(detail.Control, "Save").PerformClick();
 
             Assert.False(detail.IsClosed);
             Assert.Contains("Please provide the name of the employer.", ((EmployerDetailControl)detail.Control).ErrorMessage);
+            detail.Close();
+            Assert.False(saved);
         }
     }
 

@@ -113,7 +113,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Employers {
 		/// </summary>
 		protected override void OnUnload() {
 		  DataRowView rowView = null;
-			rowView = _employerData.Tables[_EmployerTable].DefaultView[0];
+			if (_employerData != null)
+				rowView = _employerData.Tables[_EmployerTable].DefaultView[0];
 			DataRowViewResultObject resultObject = new DataRowViewResultObject(this._result, rowView);
 			base.OnResult(resultObject);
 
@@ -249,7 +250,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Employers {
 				}
 
 				_detail.ErrorMessage = allMessages;
-				_result = true;
+				_result = false;
 				return false;
 			}			
 			if (!SaveEmployerData(_employerData)) return false;
