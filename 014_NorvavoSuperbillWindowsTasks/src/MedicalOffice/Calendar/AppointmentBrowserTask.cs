@@ -183,7 +183,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 			{				
                 // Recurring rows ask whether to act on the series or the single occurrence; other
                 // rows get the usual allowed-check and yes/no confirm.
-                bool isRecurring = (bool)e.Row["IsRecurring"];
+                bool isRecurring = !string.IsNullOrEmpty(e.Row["IsRecurring"].ToString()) && (bool)e.Row["IsRecurring"];
                 if (isRecurring)
                 {
                     RecurringSelectionType selectionType;	
@@ -222,7 +222,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
                 IAppointmentBroker appointmentBroker = BrokerFactory.GetAppointmentBroker ();
                 int appointmentID = (int)args.Row[EDIT_ID_COLUMN_NAME];
 
-                bool isRecurring = (bool)args.Row["IsRecurring"];
+                bool isRecurring = !string.IsNullOrEmpty(args.Row["IsRecurring"].ToString()) && (bool)args.Row["IsRecurring"];
                 // Recurring rows delete only the occurrence whose start date is passed in a
                 // one-row table.
                 if (isRecurring)
