@@ -307,7 +307,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 				}
 
 				// check to see if the appointment was deleted by someone else
-				if (_appointment.Tables[_AppointmentTable].Rows.Count == 0)
+				if (_appointment == null || _appointment.Tables[_AppointmentTable].Rows.Count == 0)
 				{
 					// outside process deleted appointment, user clicked on it, add a control to set appointment not exist
 					SetAppointmentNoLongerExists();
@@ -751,7 +751,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 			DataRow row = _appointment.Tables[_AppointmentTable].Rows[0];
 
 			DataView dv = GetDefaultPatientCase(patientID);
-			if (dv.Count > 0)
+			if (dv != null && dv.Count > 0)
 			{
 				row["PatientCaseID"] = dv[0]["PatientCaseID"];
 				row["PatientCaseName"] = dv[0]["Name"];
@@ -965,6 +965,10 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 		private DataSet GetAppointmentDetail(DateTime start, DateTime end)
 		{
 			DataSet set = GetAppointmentDetail();
+			if (set == null)
+			{
+				return null;
+			}
 
 			set.Tables[_AppointmentTable].Rows[0][ParameterStartDate] = start;
 			set.Tables[_AppointmentTable].Rows[0][ParameterEndDate] = end;
@@ -1105,6 +1109,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 			catch (Exception ex)
 			{
 				ExceptionHandler.HandleException(ex);
+				return false;
 			}
 			finally
 			{
