@@ -36,7 +36,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             _data = GetCalendarOptions(_practiceID);
             // Binds the control to the default view of the options table, so edits in the control
             // change _data directly. Validation and save then work on that same data set.
-            _optionsControl.OptionsData = _data.Tables[_CalendarOptionsTable].DefaultView;
+            if (_data != null)
+                _optionsControl.OptionsData = _data.Tables[_CalendarOptionsTable].DefaultView;
             _optionsControl.Save += Event_Save;
             // Ctrl+S runs the same handler as the save button, including validation.
             RegisterShortcut(new ShortcutEntry(Event_Save, Shortcut.CtrlS, typeof(SaveButton)));
@@ -114,6 +115,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 		void Event_Save(object sender, EventArgs e)
 		{
             
+            if (_data == null)
+                return;
 			_optionsControl.EndCurrentEdit();    // while in edit mode on the grid when the modify button is pressed the changes are not incorporated into the dataview, force edit mode to exit
 
             //Validate
@@ -258,6 +261,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception exception)
             {
                 ExceptionHandler.HandleException(exception);
+                return false;
             }
             finally
             {
