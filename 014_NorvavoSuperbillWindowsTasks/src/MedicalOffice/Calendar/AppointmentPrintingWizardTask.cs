@@ -624,7 +624,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             else
             {
                 _cancelled = true;
-                UpdateProgressFinished();
+                _step2.Invoke(new MethodInvoker(UpdateProgressFinished));
             }
             return;
         }
