@@ -224,8 +224,9 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             }
             catch (Exception ex)
             {
-                // Exceptions are only reported here, and then the method returns true.
+                // Exceptions are reported here, and then the method returns false.
                 ExceptionHandler.HandleException(ex);
+                return false;
             }
             finally
             {
