@@ -192,6 +192,17 @@ public class CalendarTests
         weekly["RangeType"] = AppointmentHelper.RangeEndByDate;
         weekly["RangeEndDate"] = start.AddDays(-1);
         Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
+
+        // day 31 of every month from Wednesday 10 April 2024, a 30-day month: the first is 30 April;
+        // with no end, a count left from an earlier choice does not move the end
+        weekly["Type"] = AppointmentHelper.TypeMonthly;
+        weekly["MonthlyType"] = AppointmentHelper.MonthlyTypeDayXOfMonth;
+        weekly["MonthlyNumMonths"] = 1;
+        weekly["MonthlyDayOfMonth"] = 31;
+        weekly["RangeType"] = AppointmentHelper.RangeNoEndDate;
+        weekly["RangeEndOccurrences"] = 3;
+        Assert.Equal(new DateTime(2024, 4, 30), AppointmentHelper.GetStartDateFromRecurrence(new DateTime(2024, 4, 10, 12, 0, 0), weekly));
+        Assert.Equal(start, AppointmentHelper.GetEndDateFromOccurrences(new DateTime(2024, 4, 30, 12, 0, 0), start, weekly));
     }
 
     /// <summary>

@@ -153,7 +153,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
             // Occurrence count is checked for DBNull separately, because validation requires it
             // only when the range type is "end after occurrences". For other range types the end
             // date passed in is returned unchanged.
-            if (GetRecurrenceErrors(recurrence, startDate).Count > 0 || recurrence["RangeEndOccurrences"] == DBNull.Value)
+            if (GetRecurrenceErrors(recurrence, startDate).Count > 0 || recurrence["RangeEndOccurrences"] == DBNull.Value
+                || (string)recurrence["RangeType"] != RangeEndAfterOccurrences)
             {
                 return currentEndDate;
             }
@@ -873,9 +874,9 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
                     {
                         int dayOfMonth = (int)recurrence["MonthlyDayOfMonth"];
                         // If the chosen day has already passed this month, the series starts next
-                        // month. Building the date in the current month first means that a
-                        // dayOfMonth larger than the month's length makes the DateTime constructor
-                        // throw, even though validation allows days up to 31.
+                        // month. When the date is built in the current month, a dayOfMonth larger
+                        // than the month's length is moved back to the month's last day, since
+                        // validation allows days up to 31.
                         if (effectiveStart.Day > dayOfMonth)
                         {
                             effectiveStart = new DateTime(effectiveStart.Year, effectiveStart.Month, dayOfMonth, effectiveStart.Hour, effectiveStart.Minute, effectiveStart.Second);
@@ -885,7 +886,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
                         }
                         else
                         {
-                            effectiveStart = new DateTime(effectiveStart.Year, effectiveStart.Month, dayOfMonth, effectiveStart.Hour, effectiveStart.Minute, effectiveStart.Second);
+                            effectiveStart = new DateTime(effectiveStart.Year, effectiveStart.Month, Math.Min(dayOfMonth, DateTime.DaysInMonth(effectiveStart.Year, effectiveStart.Month)), effectiveStart.Hour, effectiveStart.Minute, effectiveStart.Second);
                         }
                         break;
                     }
