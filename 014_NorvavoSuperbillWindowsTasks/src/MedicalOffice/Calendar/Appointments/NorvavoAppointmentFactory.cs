@@ -127,7 +127,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
             if (childRows.Length == 0) { // No relations found, try old school
                 if (!(row.Table.Constraints.Contains("AppointmentToResourceRelation")) && row.Table.DataSet.Tables.Contains(_AppointmentDetailResource)) { // Old school, fill in the off-the-scene relations dynamically
                     // 1 is providers
-                    var resources = row.Table.DataSet.Tables[_AppointmentDetailResource].Select("AppointmentResourceTypeID = 1");
+                    var resources = row.Table.DataSet.Tables[_AppointmentDetailResource].Select("AppointmentResourceTypeID = 1 AND " + _AppointmentID + " = " + a.ID);
                     foreach (var r in resources) {
                         var encounterTemplateID = r[_DefaultEncounterTemplateID] == DBNull.Value ? -1 : (int)r[_DefaultEncounterTemplateID];
                         var provider = new AppointmentProvider(Convert.ToString(r[_DoctorName]), encounterTemplateID);
@@ -135,7 +135,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
                         a.Providers.Add((int)r["ResourceID"], provider);
                     }
                     // 2 is practice resources
-                    resources = row.Table.DataSet.Tables[_AppointmentDetailResource].Select("AppointmentResourceTypeID = 2");
+                    resources = row.Table.DataSet.Tables[_AppointmentDetailResource].Select("AppointmentResourceTypeID = 2 AND " + _AppointmentID + " = " + a.ID);
                     foreach (var r in resources) {
                         a.PracticeResources.Add((int)r["ResourceID"], Convert.ToString(r[_DoctorName]));
                     }
