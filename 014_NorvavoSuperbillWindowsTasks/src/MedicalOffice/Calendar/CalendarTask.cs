@@ -968,9 +968,9 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 
             if (appointment.RecurringAppointment)
             {
-                if (e.SelectionType == RecurringSelectionType.Series)
+                if (e.SelectionType != RecurringSelectionType.Series)
                 {                    
-                    // Changing status on the whole series first creates a standalone appointment
+                    // Changing status on a single occurrence first creates a standalone appointment
                     // from the recurring one. The document check is on and overbooking and
                     // timeblock conflicts are forced, so only a document question can appear. The
                     // status is then written to the new appointment's ID.
@@ -1364,6 +1364,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             }
 
             bool reload = (newStatus != 0);
+            _calendarSettings.ServiceLocationID = _currentServiceLocation;
             SetDefaultAppointmentOptions(dt.DefaultView);
 
             if (reload)
