@@ -944,13 +944,13 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 
         /// <summary>
         /// Returns null for any appointment type other than a patient appointment, which hides the
-        /// status label. The type is the first character of the trimmed, upper-cased value, so an
-        /// empty value throws here.
+        /// status label. The type is the first character of the trimmed, upper-cased value, and an
+        /// empty value counts as not a patient appointment.
         /// </summary>
         private EligibilityStatus? DetermineEligibilityStatus(DataRowView row)
         {
-            var appointmentType = row["AppointmentType"].ToString().ToUpper().Trim()[0];
-            if (appointmentType != 'P')
+            var appointmentTypeText = row["AppointmentType"].ToString().ToUpper().Trim();
+            if (appointmentTypeText.Length == 0 || appointmentTypeText[0] != 'P')
             {
                 return null;
             }
@@ -1761,8 +1761,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 
                 // The end is built on the start picker's day with the end picker's hour and
                 // minute, so one occurrence never spans days unless the user agrees below.
-                DateTime dTip = _recurrenceControl.StartTimePicker.Date;
-                DateTime end = new DateTime(dTip.Year, _recurrenceControl.StartTimePicker.Date.Month, _recurrenceControl.StartTimePicker.Date.Day, _recurrenceControl.EndTimePicker.Date.Hour,
+                DateTime dTip = start;
+                DateTime end = new DateTime(dTip.Year, dTip.Month, dTip.Day, _recurrenceControl.EndTimePicker.Date.Hour,
                     _recurrenceControl.EndTimePicker.Date.Minute, 0);
 
                 // The end time is earlier than the start time. For example, 22:00 to 01:00 asks
