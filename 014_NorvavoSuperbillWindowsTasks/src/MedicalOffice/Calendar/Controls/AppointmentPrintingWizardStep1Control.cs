@@ -186,7 +186,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
             {
                 // When no order is selected, the order falls back to last name. This also applies
                 // while the order combo box is hidden because the feature is off.
-                if (DBNull.Value == _general.EncounterOrderCombobox.SelectedValue)
+                if (null == _general.EncounterOrderCombobox.SelectedValue || DBNull.Value == _general.EncounterOrderCombobox.SelectedValue)
                     return "PrintEncounterFormsByLastName";
                 return _general.EncounterOrderCombobox.SelectedValue.ToString();
             }
