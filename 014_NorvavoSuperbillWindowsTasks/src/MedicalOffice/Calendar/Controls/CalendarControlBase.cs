@@ -955,7 +955,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
             {
                 CopyAppointment();
             }
-            else if (e.KeyData == (Keys.Control | Keys.V))
+            else if (e.KeyData == (Keys.Control | Keys.V) && _securityNewAppointment)
             {
                 PasteAppointment();
             }
