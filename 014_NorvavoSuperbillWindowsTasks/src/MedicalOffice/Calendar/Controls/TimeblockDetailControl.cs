@@ -843,10 +843,10 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 			System.DateTime startDate = new System.DateTime(((System.DateTime)_recurrence.StartDatePicker.ObjectValue).Year, 
 				((System.DateTime)_recurrence.StartDatePicker.ObjectValue).Month, ((System.DateTime)_recurrence.StartDatePicker.ObjectValue).Day,
 				_recurrence.StartTimePicker.Date.Hour, _recurrence.StartTimePicker.Date.Minute, 0);
-			// The end keeps its own date from the end time picker, while the start takes the date
-			// worked out from the recurrence, so the two can fall on different days.
-			System.DateTime endDate = new System.DateTime(_recurrence.EndTimePicker.Date.Year, 
-				_recurrence.EndTimePicker.Date.Month, _recurrence.EndTimePicker.Date.Day, 
+			// The end takes the same day as the start, worked out from the recurrence, with the
+			// time from the end time picker.
+			System.DateTime endDate = new System.DateTime(startDate.Year, 
+				startDate.Month, startDate.Day, 
 				_recurrence.EndTimePicker.Date.Hour, _recurrence.EndTimePicker.Date.Minute, 0);
 
 			// For this to happen, one of the dates must be different. Specifying the start
