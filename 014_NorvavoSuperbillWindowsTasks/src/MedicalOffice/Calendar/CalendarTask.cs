@@ -573,6 +573,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception ex)
             {
                 ExceptionHandler.HandleException(ex);
+                return false;
             }
             finally
             {
@@ -611,6 +612,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception ex)
             {
                 ExceptionHandler.HandleException(ex);
+                return false;
             }
             finally
             {
@@ -652,6 +654,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception ex)
             {
                 ExceptionHandler.HandleException(ex);
+                return false;
             }
             finally
             {

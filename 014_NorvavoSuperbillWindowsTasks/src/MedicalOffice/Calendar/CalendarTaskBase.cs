@@ -773,7 +773,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 			{
 				// Deleting a whole series can affect many visible occurrences, so everything is
 				// reloaded. A single occurrence is deleted by its start date and only removed
-				// locally.
+				// locally, or the calendar is reloaded if the delete fails.
 				if (e.SelectionType == RecurringSelectionType.AllInSeries)
 				{
 					DeleteAppointment(e.Appointment.ID);
@@ -781,8 +781,10 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 				}
 				else
 				{
-					DeleteRecurringAppointment(e.Appointment.ID, e.Appointment.StartDate);
-					_calendarControl.RemoveAppointment(e.Appointment);
+					if (DeleteRecurringAppointment(e.Appointment.ID, e.Appointment.StartDate))
+						_calendarControl.RemoveAppointment(e.Appointment);
+					else
+						ReloadAppointmentData();
 				}
 			}
 		}

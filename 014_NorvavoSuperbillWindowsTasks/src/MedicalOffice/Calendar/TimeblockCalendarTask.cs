@@ -138,8 +138,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         }
 
         /// <summary>
-        /// Moves a block to new times and possibly a new resource; false is returned only when the
-        /// service reports failure.
+        /// Moves a block to new times and possibly a new resource; false is returned when the
+        /// service reports failure or an exception is handled.
         /// </summary>
         protected override bool UpdateAppointment(int appointmentID, DateTime startDate, DateTime endDate, bool allDay, NorvavoAppointmentBase appointment, ResourceInfo destinationResource, bool modifyTimeOnly, bool forceSaveWithOverbooking, bool forceSaveWithTimeblockViolation, DateTime? calendarDate)
         {
@@ -192,6 +192,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception e)
             {
                 ExceptionHandler.HandleException(e);
+                return false;
             }
             finally
             {
@@ -283,6 +284,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception e)
             {
                 ExceptionHandler.HandleException(e);
+                return false;
             }
             finally
             {
@@ -318,6 +320,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception e)
             {
                 ExceptionHandler.HandleException(e);
+                return false;
             }
             finally
             {
