@@ -242,6 +242,21 @@ public class CalendarTests
     }
 
     /// <summary>
+    /// A new time block drawn on the calendar from 8:00 to 9:30 opens with that end.
+    /// </summary>
+    [Fact]
+    public void NewTimeblockOpensWithItsEnd()
+    {
+        DateTime start = new DateTime(2024, 3, 6, 8, 0, 0);
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController task = tasks.Start("Timeblock Detail", Parameters("Editing", false, "StartDate", start, "EndDate", start.AddMinutes(90),
+                "AppointmentResourceTypeID", 1, "ResourceID", 1, "ResourceDisplayName", "Ellen Harper"));
+            Assert.Equal(start.AddMinutes(90), Field<Norvavo.Windows.Forms.TimePicker>(task, "_detailControl._general.EndTimePicker").Date);
+        }
+    }
+
+    /// <summary>
     /// A new appointment's patient picked with Patient... in the patient selector shows, with the
     /// patient's case, before it is saved.
     /// </summary>

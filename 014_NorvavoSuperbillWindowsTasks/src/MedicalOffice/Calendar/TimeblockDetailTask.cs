@@ -609,7 +609,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
                 dr[TimeblockDetailTask.ParameterTimeblockID] = _timeblockID;
                 dr[TimeblockDetailTask.ParameterPracticeID] = _practiceID;
                 dr[TimeblockDetailTask.ParameterStartDate] = _startDate;
-                dr[TimeblockDetailTask.ParameterEndDate] = _startDate;
+                dr[TimeblockDetailTask.ParameterEndDate] = _endDate;
                 dr["AllDay"] = 0;
                 dr["TimeblockColor"] = -1;
                 dr[TimeblockDetailTask.ParameterAppointmentResourceTypeID] = _appointmentResourceTypeID;
@@ -938,6 +938,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             catch (Exception exp)
             {
                 ExceptionHandler.HandleException(exp);
+                return false;
             }
             finally
             {
