@@ -179,7 +179,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
                 XmlDocument dataDoc = new XmlDocument();
                 // The DataSet is re-read as XML so the XSLT can be applied to it. The root element
                 // is the "dashboard" DataSet.
-                dataDoc.LoadXml(bindingDoc.GetXml());
+                dataDoc.LoadXml((bindingDoc ?? new DataSet("dashboard")).GetXml());
                 AddBrowserTypeToXml(dataDoc);
                 LoadHtmlDashboardData(templateDoc, dataDoc);
             }
