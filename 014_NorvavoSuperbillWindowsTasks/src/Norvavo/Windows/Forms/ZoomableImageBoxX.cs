@@ -86,6 +86,7 @@ namespace Norvavo.Windows.Forms
         Button _rotate;
         IRasterImage _original;
         int _rotateDegrees = 0;
+        bool _ownsOriginal = false;
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern int GetScrollPos(int hWnd, int nBar);
@@ -147,7 +148,9 @@ namespace Norvavo.Windows.Forms
                     _rotateDegrees = 0;
 
 
+                bool ownsOriginal = _ownsOriginal && _original == value;
                 _original        = value;
+                _ownsOriginal = ownsOriginal;
 
                 IRasterImage newImage = _original;
 
@@ -162,7 +165,9 @@ namespace Norvavo.Windows.Forms
                         // The stored original is replaced by a clone, so later rotations always
                         // start from an unrotated copy. They never start from the image being
                         // displayed.
-                        _original = _original.CloneAll();
+                        if (!ownsOriginal)
+                            _original = _original.CloneAll();
+                        _ownsOriginal = true;
 
                         if (_rotateDegrees != 0)
                         {
@@ -609,7 +614,7 @@ namespace Norvavo.Windows.Forms
                 }
                 else if (e.KeyCode == Keys.Up && (int)e.Modifiers == 0 && _picture.VerticalScroll != null)
                 {
-                    vertValue -= 10;
+                    vertValue = Math.Max(0, vertValue - 10);
                     if (SetScrollPos(_picture.Handle, SBS_VERT, vertValue, true) != -10)
                         PostMessage(_picture.Handle, WM_VSCROLL, (SB_THUMBPOSITION + 0x10000 * vertValue), IntPtr.Zero);
                 }
@@ -623,7 +628,7 @@ namespace Norvavo.Windows.Forms
                 }
                 else if (e.KeyCode == Keys.Left && (int)e.Modifiers == 0 && _picture.HorizontalScroll != null)
                 {
-                    horzValue -= 10;
+                    horzValue = Math.Max(0, horzValue - 10);
 
                     if (SetScrollPos(_picture.Handle, SBS_HORZ, horzValue, true) != -10)
                         PostMessage(_picture.Handle, WM_HSCROLL, (SB_THUMBPOSITION + 0x10000 * horzValue), IntPtr.Zero);
