@@ -472,12 +472,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls
 			// row 0; a page number beyond the view's row count throws here, before the try block,
 			// so the message handler and the page update below never run.
 			DataRowView current = _documentInfoDV[e.Current - 1];
-			// The previous page's image is disposed before the next one loads, so only one page
-			// image is held at a time; if the load then fails the box still refers to the disposed
-			// image until a later load replaces it.
+			// The previous page's image is detached and disposed before the next one loads, so only
+			// one page image is held at a time; if the load then fails the box shows no image.
 			if (_zoomableImage.Image != null)
 			{
-				_zoomableImage.Image.Dispose();
+				IDisposable previousImage = _zoomableImage.Image;
+				_zoomableImage.Image = null;
+				previousImage.Dispose();
 			}
 			try
 			{
@@ -510,9 +511,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement.Controls
 		/// </summary>
 		public void SaveDocumentScanDetail()
 		{
-			// EndEdit commits pending edits only on the first row of each view: the document row
-			// and the first page row; pending edits on other page rows are not committed here.
+			// EndEdit commits pending edits on the document row, the first page row and the
+			// current page row.
 			_documentDV[0].EndEdit();
+			_documentInfoBM.EndCurrentEdit();
 			_documentInfoDV[0].EndEdit();
 		}
 		#endregion
