@@ -794,7 +794,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			string documentPath = tempFolder.GetTempFileUsingFileName(originalFilename);
 			// Each opened file gets its own temp folder, keyed by local path, so the same document
 			// can be opened twice without the copies clashing.
-			_fileInfo.Add(documentPath, new DocumentInfo(null, tempFolder));
+			_fileInfo.Add(documentPath, new DocumentInfo(fileInfoDataRow, tempFolder));
 
 			// Every local copy of a stored file is tracked under that file's key, so after an
 			// upload changes the key, every open copy can be moved to the new one.
