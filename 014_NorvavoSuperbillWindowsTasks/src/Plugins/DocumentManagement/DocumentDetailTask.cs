@@ -361,7 +361,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 			// An unchanged file skips the file checks, so an Edit that only changes the details
 			// does not need the file on disk.
-			if(!FileChanged)
+			if(!FileChanged && _mode != DocumentDetailEditMode.Add)
 				return true;
 
 			if(_detail.FilePath != "")
@@ -804,6 +804,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 					// The configuration must hold entries for ".exe" and ".html", or First throws.
 					// Each signature is compared in BitConverter's hyphenated hex form, "XX-XX".
 					var isExeFile = IsExecutableFile(fs, list.First(a => a.Extension == ".exe").Signature);
+					fs.Seek(0, SeekOrigin.Begin);
 
 					return isExeFile || IsHtmlFile(fs, list.First(a => a.Extension == ".html").Signature);
 				}
