@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using System.Reflection;
 using System.Collections;
@@ -136,12 +137,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
             /// <summary>
             /// Dimensions are given as strings because decimal constants cannot be attribute
-            /// arguments. They are parsed with the current culture.
+            /// arguments. They are parsed with the invariant culture.
             /// </summary>
             public PageSizeDimensionsAttribute(string width, string height)
             {
-                this.Width = decimal.Parse(width);
-                this.Height = decimal.Parse(height);
+                this.Width = decimal.Parse(width, CultureInfo.InvariantCulture);
+                this.Height = decimal.Parse(height, CultureInfo.InvariantCulture);
             }
 
             public SizeF Size
@@ -158,8 +159,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             /// </summary>
             public static SizeF GetPageSize(Enum e)
             {
+                FieldInfo field = e.GetType().GetField(e.ToString());
+                if (field == null)
+                    return new SizeF(8.5f, 11.0f);
+
                 PageSizeDimensionsAttribute attr =
-                    (PageSizeDimensionsAttribute)PageSizeDimensionsAttribute.GetCustomAttribute(e.GetType().GetField(e.ToString()),
+                    (PageSizeDimensionsAttribute)PageSizeDimensionsAttribute.GetCustomAttribute(field,
                     typeof(PageSizeDimensionsAttribute));
 
                 if (attr == null)
