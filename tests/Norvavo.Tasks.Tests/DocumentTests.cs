@@ -172,7 +172,8 @@ public class DocumentTests
 
     /// <summary>
     /// The seeded scanned letter's printing wizard (Find Documents' Print): choosing "Status:"
-    /// makes the status list usable, "Pages:" the page range box.
+    /// makes the status list usable, "Pages:" the page range box; a page range it cannot read
+    /// ("1 2") is refused with its message.
     /// </summary>
     [Fact]
     public void PrintingWizardTakesAPageRangeOrAStatus()
@@ -187,6 +188,9 @@ public class DocumentTests
             Assert.True(statuses.Enabled && !pages.Enabled);
             Ui.Find<RadioButton>(wizard.Control, "Pages:").PerformClick();
             Assert.True(pages.Enabled && !statuses.Enabled);
+            pages.Text = "1 2";
+            Assert.Empty(Press(wizard.Control, "Print"));
+            Assert.Equal("Sorry, you entered an invalid character into the page range.", Field<Label>(wizard, "_wizardControl._message").Text);
         }
     }
 

@@ -374,10 +374,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                     }
 
                     // The character check above allows only digits, spaces, commas and dashes, so
-                    // a part such as "1 2" still reaches int.Parse and fails there with a
-                    // FormatException, not an ArgumentException.
-                    fromVal = int.Parse(rangeItems[0].Trim());
-                    toVal = int.Parse(rangeItems[1].Trim());
+                    // a part such as "1 2" still reaches the parse below and is rejected there.
+                    if (!int.TryParse(rangeItems[0].Trim(), out fromVal) || !int.TryParse(rangeItems[1].Trim(), out toVal))
+                    {
+                        throw new System.ArgumentException(VALIDATION_ERROR_PAGE_RANGE_INVALID_CHARACTER);
+                    }
 
                     // Equal ends are refused as well, so a single page must be written as "4" and
                     // not "4-4".
@@ -390,9 +391,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                 }
                 else
                 {
-                    // The trimmed item goes straight into the filter text. Only digits and inner
-                    // spaces can reach this point, because of the character check.
-                    sbFilter.AppendFormat("(SortOrder = {0}) OR ", item.Trim());
+                    // The trimmed item must parse as a number before it goes into the filter text.
+                    // Only digits and inner spaces can reach this point, because of the character check.
+                    if (!int.TryParse(item.Trim(), out fromVal))
+                    {
+                        throw new System.ArgumentException(VALIDATION_ERROR_PAGE_RANGE_INVALID_CHARACTER);
+                    }
+                    sbFilter.AppendFormat("(SortOrder = {0}) OR ", fromVal);
                 }
             }
 
