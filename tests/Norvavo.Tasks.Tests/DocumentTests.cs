@@ -63,7 +63,8 @@ public class DocumentTests
     /// <summary>
     /// The seeded scanned document opened as Find Documents' Info... and Open... open it (its
     /// scan detail, started through the documents' area): its name and label show and its page
-    /// comes from the document store, which offers Print; a new label saved is stored.
+    /// comes from the document store, which offers Print; a new label saved is stored, and so is
+    /// one chosen before Process.
     /// </summary>
     [Fact]
     public void SeededScanOpensWithItsLabelAndPage()
@@ -86,6 +87,15 @@ public class DocumentTests
             Assert.Empty(Press(scan.Control, "Save"));
             Assert.True(scan.IsClosed);
             Assert.Equal(4, new DMSClient().GetDocumentDetail(1).Tables["Document"].Rows[0]["DocumentLabelTypeID"]);
+
+            scan = tasks.Start("Document Scan Detail", Parameters("PracticeID", Session.PracticeId, "EditPermissions", new SecurityPermissions(SecurityPermission.ScannedDocumentEdit), "DMSDocumentId", 1));
+            Ui.WaitFor(() => Ui.Find<Button>(scan.Control, "Print").Enabled);
+            label = Field<ComboBox>(scan, "_detail._detailControl.DocumentLabelType");
+            label.SelectedValue = 1;
+            Type(label, null);
+            Assert.Empty(Press(scan.Control, "Process"));
+            Assert.True(scan.IsClosed);
+            Assert.Equal(1, new DMSClient().GetDocumentDetail(1).Tables["Document"].Rows[0]["DocumentLabelTypeID"]);
         }
     }
 

@@ -136,7 +136,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			 * If Document is not going as a new document
 			 *  Then It could have a label that is set to visible = 0 and we need to also show this as an option in the combo
 			 */
-			if(!_detail.Document.Table.Rows[0]["DMSDocumentID"].Equals(-1))
+			if(!_detail.Document.Table.Rows[0]["DMSDocumentID"].Equals(-1) && _detail.Document[0]["DocumentLabelTypeID"] != DBNull.Value)
 			{
 				// An existing document keeps its current label in the list even when that label is
 				// hidden. For example, label 7 gives "Visible = 1 OR DocumentLabelTypeID = 7".

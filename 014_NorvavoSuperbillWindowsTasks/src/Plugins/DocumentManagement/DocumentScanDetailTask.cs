@@ -257,11 +257,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
         /// <param name="e"></param>
         private void Event_Detail_Process(object sender, EventArgs e)
         {
+            // As in Save, the control's edits are written into the data set first, so validation
+            // and the update see what the user entered.
+            _detail.SaveDocumentScanDetail();
+
             if (!ValidateData())
                 return;
 
-            // Process does not call SaveDocumentScanDetail before validating, unlike Save, so it
-            // validates and sends whatever the data set already holds.
             bool updateResult = _dms.UpdateDocumentDetail(_documentDataSet);
             if (updateResult)
             {
@@ -435,8 +437,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         // Hidden labels are filtered out, but the document's current label is
                         // always kept in the list so its own value still shows even if that label
                         // is no longer visible.
-                        _detail.DocumentLabelTypes.RowFilter = "Visible = 1 OR DocumentLabelTypeID = " + _detail.Document[0]["DocumentLabelTypeID"];
-                        _detail.SetSelectedIndexOnDocumentLabelType(Convert.ToInt32(_detail.Document[0]["DocumentLabelTypeID"]));
+                        if (_detail.Document[0]["DocumentLabelTypeID"] == DBNull.Value)
+                        {
+                            _detail.DocumentLabelTypes.RowFilter = "Visible = 1";
+                        }
+                        else
+                        {
+                            _detail.DocumentLabelTypes.RowFilter = "Visible = 1 OR DocumentLabelTypeID = " + _detail.Document[0]["DocumentLabelTypeID"];
+                            _detail.SetSelectedIndexOnDocumentLabelType(Convert.ToInt32(_detail.Document[0]["DocumentLabelTypeID"]));
+                        }
                     }
                     else
                     {
