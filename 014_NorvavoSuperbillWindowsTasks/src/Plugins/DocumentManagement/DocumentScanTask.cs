@@ -137,6 +137,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
         private DocumentScanSettings _documentScanSettings;
 
+        /// <summary>
+        /// Scanner whose settings the configuration controls currently hold
+        /// </summary>
+        private string _configuredDeviceName;
+
         // This lock is used by worker thread to report the scanning state
         private static ReaderWriterLock RWLock;
 
@@ -455,6 +460,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         // Saved settings for this scanner are applied only after all lists are
                         // filled, because selecting by value needs the list items to be present.
                         LoadDefaultConfig();
+                        _configuredDeviceName = _documentScanControl.CurrentDeviceName;
                         _documentScanControl.ScanEnabled = true;
                     }
                 }
@@ -584,6 +590,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             if (_documentScanControl.ScanEnabled)
             {
                 ScanSettings settings = CopyScanSettings();
+                settings.AcquireSourceName = _configuredDeviceName;
                 _documentScanSettings.UpdateScanSettings(settings);
             }
         }
@@ -667,19 +674,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                 imageFormat = RasterImageFormat.TifLzw;
             }
 
-            // A failed save is only logged; the file name is still added to the list, so a later
-            // size count or upload can meet a missing or empty file.
+            // A failed save is only logged, and the file name is not added to the list.
             try
             {
                 RasterCodecs rasterCodecs = new RasterCodecs();
                 rasterCodecs.Save(image, createdFileName, imageFormat, bitsperpixel);
+                _scannedImageFiles.Add(createdFileName);
             }
             catch (Exception e)
             {
                 System.Diagnostics.Debug.Print(e.StackTrace);
             }
-
-            _scannedImageFiles.Add(createdFileName);
 
             return createdFileName;
         }
@@ -1002,6 +1007,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             if (_documentScanControl.PostScanOption1.Checked)     // add, go to list
             {
                 DataSet uploadRequestDataSet = UpdateDocumentUploadInfo();
+                if (uploadRequestDataSet == null)
+                {
+                    MessageBox.Show(_control, "Sorry, the document information could not be retrieved.", this.Title, MessageBoxButtons.OK);
+                    return;
+                }
                 StartDocumentTransferTask(uploadRequestDataSet, _fileUploadRequests);
             }
             else if (_documentScanControl.PostScanOption2.Checked)    // add, continue to scan
@@ -1087,6 +1097,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             // DocumentFileInfo and DocumentToRecordAssociation tables; if the call fails it throws
             // or returns null.
             DataSet outputDataSet = GetDocumentDetail(-1);
+            if (outputDataSet == null)
+            {
+                return null;
+            }
 
             DataTable docInfoTable = outputDataSet.Tables["Document"];
             DataRow docInfoRow = docInfoTable.NewRow();
@@ -1246,7 +1260,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                 // If the list has no PixelTypeRGB entry the selection stays unchanged, so a saved
                 // 24-bit depth falls back to colour-mode value 3, which the getter also maps to 24
                 // bits.
-                if ((int)_documentScanControl.ColorModeList.SelectedValue != (int)colorMode)
+                if (_documentScanControl.ColorModeList.SelectedIndex < 0 ||
+                    (int)_documentScanControl.ColorModeList.SelectedValue != (int)colorMode)
                 {
                     if (value == 24)    // VC4.1 grayRGB 24bit
                     {
