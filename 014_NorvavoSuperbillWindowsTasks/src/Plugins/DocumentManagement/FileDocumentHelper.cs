@@ -24,6 +24,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		private int _fileChangeInterval = 2000;
 		private IntPtr _applicationHandle = IntPtr.Zero;
 		private IntPtr _directoryHandle = IntPtr.Zero;
+		private Process _process = null;
 		private byte[] _originalHash = null;
 		private byte[] _currentModifiedHash = null;
 		private bool _continueToCheckForChanges = false;
@@ -45,6 +46,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		private static extern IntPtr FindFirstChangeNotification(string lpPathName, bool bWatchSubtree, uint dwNotifyFilter); 
 		[DllImport("kernel32.dll", SetLastError=true)]
 		private static extern bool CloseHandle(IntPtr hObject); 
+		[DllImport("kernel32.dll", SetLastError=true)]
+		private static extern bool FindCloseChangeNotification(IntPtr hChangeHandle);
 
 		public FileDocumentHelper ()
 		{
@@ -78,6 +81,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 					// for example when an already running program takes over the file; closing is
 					// then detected through the file lock instead.
 					_applicationHandle = p.Handle;
+					_process = p;
 					_handleFound = true;
 				}
 				catch (InvalidOperationException)
@@ -85,6 +89,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 					_handleFound = false;
 				}
 				_continueToCheckForChanges = true;
+				if (_handleFound)
+					ExecuteWaitForApplication();
 
 				// The folder watch runs on a thread-pool thread, so OpenDocument returns
 				// immediately.
@@ -98,9 +104,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			_continueToCheckForChanges = false;
 			if (_applicationHandle != IntPtr.Zero)
-				CloseHandle(_applicationHandle);
+			{
+				_process.Dispose();
+				_applicationHandle = IntPtr.Zero;
+			}
 			if (_directoryHandle != IntPtr.Zero)
-				CloseHandle(_directoryHandle);
+			{
+				FindCloseChangeNotification(_directoryHandle);
+				_directoryHandle = IntPtr.Zero;
+			}
 		}
 
 		private void ExecuteWaitForApplication()
@@ -157,7 +169,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			{
 				// The folder is the path up to and including the last backslash; with no backslash
 				// this yields an empty string. A new notification handle is requested on each pass
-				// and the old one is not closed here.
+				// and the previous one is closed first.
+				if (_directoryHandle != IntPtr.Zero)
+					FindCloseChangeNotification(_directoryHandle);
 				_directoryHandle = FindFirstChangeNotification(_path.Substring(0,_path.LastIndexOf("\\")+1), false, FILE_NOTIFY_CHANGE_LAST_WRITE);  
 
 				status = WaitForSingleObject(_directoryHandle, Int32.MaxValue);
@@ -193,6 +207,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			try
 			{
 				byte[] checkModifiedHash = CalculateHash();
+				if (_originalHash == null)
+				{
+					_originalHash = checkModifiedHash;
+					_currentModifiedHash = checkModifiedHash;
+					if (_originalHash == null)
+						return true;
+				}
 		
 				// Hashes are compared as ASCII strings, so each byte above 127 decodes to the same
 				// character; two different hashes can therefore compare equal.
@@ -227,7 +248,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 			try
 			{
-				using(FileStream stream = new FileStream(_path, FileMode.Open))
+				using(FileStream stream = new FileStream(_path, FileMode.Open, FileAccess.Read))
 				{
 					_fileCurrentlyLocked = false;
 					MD5 md5 = new MD5CryptoServiceProvider();
