@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Leadtools.Twain
 {
-    public enum TwainGetCapabilityMode { GetCurrent, GetDefault, QuerySupport }
+    public enum TwainGetCapabilityMode { GetCurrent, GetDefault, GetValues, QuerySupport }
 
     public enum TwainSetCapabilityMode { Set }
 

@@ -98,9 +98,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             DataTable ds = CreateTwainCapabilityDataTable("ColorModes");
             DataRow dr;
 
-            // The values are read with GetCurrent; the enumeration is walked only when the source
+            // The values are read with GetValues; the enumeration is walked only when the source
             // returns an Enumeration container. Otherwise the table is empty.
-            TwainCapability twainColorModes = _twainSession.GetCapability(TwainCapabilityType.ICAP_PIXELTYPE, TwainGetCapabilityMode.GetCurrent);// Get the supported & current Color Mode
+            TwainCapability twainColorModes = _twainSession.GetCapability(TwainCapabilityType.ICAP_PIXELTYPE, TwainGetCapabilityMode.GetValues);// Get the supported & current Color Mode
 
             if (twainColorModes.Information.ContainerType == TwainContainerType.Enumeration)
             {
@@ -158,7 +158,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
             DataTable ds = CreateTwainCapabilityDataTable("PageSizes");
             DataRow dr;
 
-            TwainCapability twainPageSizes = _twainSession.GetCapability(TwainCapabilityType.ICAP_SUPPORTEDSIZES, TwainGetCapabilityMode.GetCurrent);
+            TwainCapability twainPageSizes = _twainSession.GetCapability(TwainCapabilityType.ICAP_SUPPORTEDSIZES, TwainGetCapabilityMode.GetValues);
 
             if (twainPageSizes.Information.ContainerType == TwainContainerType.Enumeration)
             {
@@ -222,7 +222,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
         {
             DataTable ds = null;
 
-            TwainCapability twainResolutions = _twainSession.GetCapability(TwainCapabilityType.ICAP_XRESOLUTION, TwainGetCapabilityMode.GetCurrent);
+            TwainCapability twainResolutions = _twainSession.GetCapability(TwainCapabilityType.ICAP_XRESOLUTION, TwainGetCapabilityMode.GetValues);
 
             if (twainResolutions.Information.ContainerType == TwainContainerType.Enumeration)
                 ds = LoadImageResolutionsFromEnumeration(twainResolutions);
