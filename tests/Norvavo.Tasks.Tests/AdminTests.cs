@@ -373,9 +373,9 @@ public class AdminTests
         {
             GenericTaskController accounts = Open(tasks, "user-account-ehr", new GeneralParameters());
             Assert.Equal("User Accounts", accounts.Title);
-            Assert.Contains("redirectTo=/admin-ui/#/user-accounts", PageAddress(accounts));
+            Assert.Contains("redirectTo=%2Fadmin-ui%2F%23%2Fuser-accounts", PageAddress(accounts));
             GenericTaskController twoFactor = Open(tasks, "Two Factor Authentication");
-            Assert.Contains("redirectTo=/admin-ui/#/two-factor-authentication", PageAddress(twoFactor));
+            Assert.Contains("redirectTo=%2Fadmin-ui%2F%23%2Ftwo-factor-authentication", PageAddress(twoFactor));
             GenericTaskController crosswalk = Open(tasks, "Diagnosis Crosswalk");
             Assert.Contains("/login/index?Token=" + SystemSettingsController.Access_Token + "&Redirect=/Reporting/Crosswalk/1/0/SecureIndex", PageAddress(crosswalk));
         }
@@ -428,7 +428,7 @@ public class AdminTests
     {
         var invoices = new InvoiceHistoryTask(Session.PracticeId);
         Assert.Equal("Invoice History", invoices.Title);
-        Assert.Contains("redirectTo=/invoice-history-ui/", PageAddress(invoices));
+        Assert.Contains("redirectTo=%2Finvoice-history-ui%2F", PageAddress(invoices));
     }
 
     /// <summary>A payer record (INSURANCECOMPANY or INSURANCEPLAN) shared by every practice, made through the broker.</summary>

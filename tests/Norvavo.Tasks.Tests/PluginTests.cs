@@ -373,6 +373,6 @@ public class PluginTests
         string webApps;
         Assert.True(Norvavo.Superbill.Windows.Tasks.ServiceRegistryRepository.GetInstance().TryGetCachedServiceEndpoint("GalvatronWebappBase", out webApps));
         Assert.StartsWith(webApps + "login-ui/api/Login/sso?accessToken=", address);
-        Assert.EndsWith("&pm=True&redirectTo=/messages-ui/#/newmessage", address);
+        Assert.EndsWith("&pm=True&redirectTo=%2Fmessages-ui%2F%23%2Fnewmessage", address);
     }
 }

@@ -56,7 +56,7 @@ namespace Norvavo.Superbill.Windows.Tasks.PatientPaymentPortal
 			var url = String.Format(URL_FORMAT, patientId);
 
 			// build the launch url, including the targeted patient's url.
-			var target = String.Format("{0}login-ui/api/Login/sso?accessToken={1}&pm=true&redirectTo={2}", domain, ssoToken, url);
+			var target = String.Format("{0}login-ui/api/Login/sso?accessToken={1}&pm=true&redirectTo={2}", domain, ssoToken, Uri.EscapeDataString(url));
 
 			// launch the galvatron app, log in the user, redirect to /payments-ui patient.
 			Process.Start(target);

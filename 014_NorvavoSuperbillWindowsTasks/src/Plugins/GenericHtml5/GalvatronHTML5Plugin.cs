@@ -68,11 +68,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5
 
             var webRoot = getWebRoot();
             // The web root supplies scheme, host and port; path and query are replaced. The
-            // redirect is inserted as is, so a redirect holding '&' or '#' would spill into the
-            // login query.
+            // redirect is escaped so that any '&' or '#' it holds stays inside its parameter.
             var uriBuilder = new UriBuilder(webRoot)
             {
-                Path = "/login-ui/api/Login/sso", Query = string.Format("accessToken={0}&pm={1}&redirectTo={2}", token,pm,redirect)
+                Path = "/login-ui/api/Login/sso", Query = string.Format("accessToken={0}&pm={1}&redirectTo={2}", token,pm,Uri.EscapeDataString(redirect ?? string.Empty))
             };
             return uriBuilder.ToString();
         }
@@ -127,8 +126,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5
                 //supress execution context due to deadlock
 
                 System.Threading.ExecutionContext.SuppressFlow();
-                Control.Invoke(action);
-                System.Threading.ExecutionContext.RestoreFlow();
+                try
+                {
+                    Control.Invoke(action);
+                }
+                finally
+                {
+                    System.Threading.ExecutionContext.RestoreFlow();
+                }
             }
             else
             {
@@ -163,8 +168,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5
                 //supress execution context due to deadlock
 
                 System.Threading.ExecutionContext.SuppressFlow();
-                Control.Invoke(action);
-                System.Threading.ExecutionContext.RestoreFlow();
+                try
+                {
+                    Control.Invoke(action);
+                }
+                finally
+                {
+                    System.Threading.ExecutionContext.RestoreFlow();
+                }
             }
             else
             {
@@ -196,12 +207,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5
                     System.Threading.ExecutionContext.SuppressFlow();
                    // The new token must be built and the redirect issued on the browser's thread;
                    // with a null redirect the query ends in "redirectTo=".
-                   Browser.Invoke(new Action(() =>
+                   try
                    {
-                       reauthUrl = GetAuthUrl(null);
-                       requestResponse.Redirect(reauthUrl);
-                   }));
-                    System.Threading.ExecutionContext.RestoreFlow();
+                       Browser.Invoke(new Action(() =>
+                       {
+                           reauthUrl = GetAuthUrl(null);
+                           requestResponse.Redirect(reauthUrl);
+                       }));
+                   }
+                   finally
+                   {
+                       System.Threading.ExecutionContext.RestoreFlow();
+                   }
                 }
             }
         }
