@@ -29,6 +29,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
         private int _batchId;
         private DateTime _dateToDrop;
         private DataTable _StatementsData;
+        private bool _isBatchReady;
         /// <summary>
         /// Delivery flags start true and are only cleared by SetPatientActiveInDataTable;
         /// GenerateBatchForPatient resets them before each run.
@@ -146,11 +147,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
 
             //Update statements table so that only selected patient is Active
             SetAllPatientsInactiveInDataTable();
-            // Must run after every row is cleared so no other patient stays active; a
-            // GenerateBatch null result throws here.
+            // Must run after every row is cleared so no other patient stays active; it is not
+            // reached when GenerateBatch returns null.
             SetPatientActiveInDataTable(patientId);
 
             UpdateServiceResponse response = broker.UpdateStatementDetail(_StatementsData.DataSet);
+            _isBatchReady = response.Success;
             if (!response.Success)
             {
                 ExceptionHandler.HandleServiceResponseError(response);
@@ -205,9 +207,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
         {
             _isTextSetup = true;
             _isEmailSetup = true;
+            _isBatchReady = false;
             FillPreviousBatchSummary();
             //This gets DataTable with all patients who have balances
             this._StatementsData = this.GenerateBatch(email,paper,text);
+            if (this._StatementsData == null)
+                return;
             this.UpdateStatementsBatch(patientId);
         }
 
@@ -218,6 +223,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
         public bool SendToClearingHouse(bool email, bool paper, bool text)
         {
             bool letsContinue = true;
+            if (!_isBatchReady)
+                return false;
             try
             {
                 IBillBroker broker = BrokerFactory.GetBillBroker();
@@ -244,7 +251,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
                         MessageBoxHelper.ShowInformation(getCurrentBatchSummary(email, paper, text));
                     }
                 }
-                else if (text && !_isTextSetup)
+                else if (text && !paper && !_isTextSetup)
                 {
                     MessageBoxHelper.ShowInformation(getCurrentBatchSummary(email, paper, text));
                 }
