@@ -1184,8 +1184,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory.Controls
             UpdateButtons();
             if (CurrentView != null)
             {
-                // Only "Charges Summary" with no selected row hides the charge option here.
-                if ((CurrentRow == null) && (CurrentView.Name == "Charges Summary"))
+                // The charge option is shown only for "Charges Summary" with a selected row.
+                if (((CurrentRow == null) && (CurrentView.Name == "Charges Summary")) || (CurrentView.Name != "Charges Summary"))
                 {
                     _control.panelAddNoteToChargeCheck.Visible = false;
                 }
