@@ -319,7 +319,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.PatientHistory
                 LoadProviderData(providerData == null ? new DataTable() : providerData.Tables["DOCTORS"]);
 
                 DataSet collectionCategoryData = GetCollectionCategoryList();
-                _detail.CollectionCategoryData = collectionCategoryData.Tables["CollectionCategoryList"].DefaultView;
+                if (collectionCategoryData != null)
+                {
+                    _detail.CollectionCategoryData = collectionCategoryData.Tables["CollectionCategoryList"].DefaultView;
+                }
 
                 _setupLoaded = true;
             }
