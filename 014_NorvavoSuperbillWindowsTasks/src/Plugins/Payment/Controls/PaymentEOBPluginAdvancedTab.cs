@@ -27,6 +27,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             set
             {
                 _grid.DataSource = value;
+                if (SyncTooltip != null)
+                {
+                    validate_allowedValue_Changed(this, EventArgs.Empty);
+                }
             }
         }
 
@@ -94,6 +98,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
                 // SizeChanged; this re-runs the colour check and moves the tooltip to the label's
                 // new right edge.
                 ExpectedAllowed.SizeChanged += validate_allowedValue_Changed;
+                ExpectedAllowed.TextChanged += validate_allowedValue_Changed;
             }
 
         }
