@@ -335,6 +335,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             set
             {
                 _serviceLineByPayment = value;
+                _recommendedMessage = "";
                 if (_serviceLineByPayment != null)
                 {
                     foreach (DataRow row in _serviceLineByPayment.Rows)
