@@ -43,7 +43,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
         {
             // Amounts are kept as captured text, including "$" and any parentheses, for example
             // "($12.00)". The lazy groups stop at the first " of ".
-            Match match = Regex.Match(note, @"era report : (\w+) : (\$.*?|\(\$.*?\)) of (\$.*?|\(\$.*?\))", RegexOptions.IgnoreCase);
+            Match match = Regex.Match(note, @"era report : (\w+) : (\$.*?|\(\$.*?\)) of (\$\S*|\(\$.*?\))", RegexOptions.IgnoreCase);
 
             if (match.Success)
             {
