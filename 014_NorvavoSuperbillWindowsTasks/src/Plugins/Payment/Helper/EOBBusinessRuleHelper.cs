@@ -1055,6 +1055,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
 
 			// Indicate whether to ignore the adjustment.
 			Boolean ignoreAdjustment = false;
+			this._isCOxxOA23AdjustmentsIncluded = false;
 
             // Total adjustment amount
             Decimal adjustmentTypeCOAmount = 0;
@@ -1100,7 +1101,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
                             if (CustomerSettingsController.Instance.UseUpdatedSecondaryERALogic)
                             {
                                 // if the claim contains OAXXX and COXXX adjustment, we need to combine and compare the amount
-                                if (HasOAxxAndCOxxAdjustments(ref ignoredCOList, out adjustmentTypeCOAmount, out adjustmentTypeOAAmount, ref ignoredOAList))
+                                List<string> foundCOList = new List<string>();
+                                List<string> foundOAList = new List<string>();
+                                if (HasOAxxAndCOxxAdjustments(ref foundCOList, out adjustmentTypeCOAmount, out adjustmentTypeOAAmount, ref foundOAList))
                                 {
                                     // The CO and OA totals cover the whole proposed EOB, not just
                                     // this item. If their sum equals the prior payment plus prior
@@ -1112,6 +1115,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
                                     {
                                         ignoreAdjustment = true;
                                         this._isCOxxOA23AdjustmentsIncluded = true;
+                                        foreach (string code in foundCOList) { if (!ignoredCOList.Contains(code)) { ignoredCOList.Add(code); } }
+                                        foreach (string code in foundOAList) { if (!ignoredOAList.Contains(code)) { ignoredOAList.Add(code); } }
                                         continue;
                                     }
                                 }
