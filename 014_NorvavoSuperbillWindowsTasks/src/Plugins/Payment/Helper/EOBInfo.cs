@@ -645,12 +645,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
                     {
                         if ((item.DescriptionCode == descriptionCode) || (descriptionCode == ""))
                         {
-                            // An item is counted only when its category is a key and that key's
+                            // An item is left out only when its category is a key and that key's
                             // list holds its reason code. An item whose category is not a key is
-                            // left out. An empty dictionary counts every item, and a null
+                            // counted. An empty dictionary counts every item, and a null
                             // dictionary throws.
                             var bIgnore = (ignoreDescriptionReasonCodes.ContainsKey(item.Category)) ? ignoreDescriptionReasonCodes[item.Category].Contains(item.DescriptionReasonCode) : false;
-                            if ((bIgnore) || (ignoreDescriptionReasonCodes.Count == 0))
+                            if ((!bIgnore) || (ignoreDescriptionReasonCodes.Count == 0))
                             {
                                 var key = item.DescriptionCode;
 
