@@ -359,6 +359,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
                 // store value of current claim
                 int currentClaim = _claimID;
+                int currentEncounter = _encounterID;
 
                 foreach (DataRowView row in draftClaims)
                 {
@@ -376,8 +377,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
                                 // load data for current claim
                                 this.UpdateClaimData(false);
                             }
-                            // Claims already loaded are not refiltered here, so the rules run
-                            // against whatever the views held before.
+                            else
+                            {
+                                // Claims already loaded are refiltered so the rules run on their own rows.
+                                _encounterID = _claimToEncounter[_claimID];
+                                this.FilterData(_claimID);
+                            }
                             this.ExecuteBusinessRules(true);
                         }
                         else
@@ -389,11 +394,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
                 // The current claim is handled last so the views are left filtered on it when the
                 // method returns.
+                _claimID = currentClaim;
+                _encounterID = currentEncounter;
                 if (currentClaimIsDraft)
                 {
-                    _claimID = currentClaim;
                     FilterData(_claimID);
                     this.ExecuteBusinessRules(true);
+                }
+                else if (_loadedClaims.Contains(_claimID))
+                {
+                    FilterData(_claimID);
                 }
 
                 _allowExecuteBusinessRulesOnDataModified = true;
@@ -667,8 +677,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
             }
             else
             {
-                ReadData(this.GetClaimDetailForPayment(_claimID));
-                this.AddLoadedClaim(_claimID, _encounterID);
+                DataSet claimData = this.GetClaimDetailForPayment(_claimID);
+                if (claimData != null)
+                {
+                    ReadData(claimData);
+                    this.AddLoadedClaim(_claimID, _encounterID);
+                }
             }
         }
 
@@ -940,11 +954,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
             if (_paymentClaimDetails.Count > 0)
             {
                 
-                // A null or empty EOBXml keeps the current _eob, or creates a new one when it is
-                // null.
+                // A null or empty EOBXml starts a new EOB.
                 if (_paymentClaimDetails[0]["EOBXml"] != DBNull.Value && _paymentClaimDetails[0]["EOBXml"].ToString() != "")
                 {
                     _eob = Helper.EOBSimpleAdvancedHelper.DeserializeEOB(Convert.ToString(_paymentClaimDetails[0]["EOBXml"]));
+                }
+                else
+                {
+                    _eob = new EOBInfo();
                 }
 
                 // don't check _eob != null because we never serialize a null object - if the eob object is null, it will always serialize to an empty string
