@@ -886,7 +886,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 			_serviceLineChangedEventEnabled = true;
 			SetDefaultEncounterPosition();
 			SetDefaultPatientServiceLinesPosition();
-			OnCurrentServiceLineChanged(_serviceLineByPatientBindingSource, ServiceLineSelectionEventArgs.EventTypeEnum.None);
+			OnCurrentServiceLineChanged(ServiceLineSelectionEventArgs.EventTypeEnum.None);
 		}
 
 		private void SetDefaultEncounterServiceLinesPosition()
@@ -1025,6 +1025,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
 			System.Data.DataRowView paymentRow = (_paymentBindingSource.Current as System.Data.DataRowView);
 			System.Data.DataSet newDataSet = this.GetEncounterServicesDataByEncounter(encounterID, (int) paymentRow["PaymentID"]);
+			if (newDataSet == null)
+			{
+				this.ResumeDataBindings();
+				_serviceLineChangedEventEnabled = true;
+				return;
+			}
 
 			System.Data.DataView patientsView = newDataSet.Tables["ENCOUNTERS"].DefaultView;
 			if (patientsView.Count > 0)
@@ -1066,6 +1072,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
 			System.Data.DataRowView paymentRow = (_paymentBindingSource.Current as System.Data.DataRowView);
 			System.Data.DataSet newDataSet = this.GetEncounterServicesDataByPatient(patientID, (int) paymentRow["PaymentID"]);
+			if (newDataSet == null)
+			{
+				this.ResumeDataBindings();
+				_serviceLineChangedEventEnabled = true;
+				return;
+			}
 
 			System.Data.DataView serviceLinesView = newDataSet.Tables["SERVICELINES"].DefaultView;
 			if (serviceLinesView.Count == 0)
