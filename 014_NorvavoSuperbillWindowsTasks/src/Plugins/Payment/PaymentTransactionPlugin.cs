@@ -133,7 +133,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
                 _detail.ClaimID = _claimID;
                 // A negative claim ID disables the control; zero and above enable it.
                 _detail.Enabled = _claimID >= 0;
-                _remittanceRemarks = GetRemittanceRemarks();  //If it is a new claim, it will retrieve a datatable with NO rows set for Remittance Remarks
+                _remittanceRemarks = GetRemittanceRemarks() ?? _remittanceRemarks;  //If it is a new claim, it will retrieve a datatable with NO rows set for Remittance Remarks
             }
         }
 
@@ -199,8 +199,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
                     _claimTransactions.Table.Columns.Add("DetailDescription", typeof(string));
                 }
 
-                RefreshTransactions();
                 _detail.ClaimTransactionDataSource = _claimTransactions;
+                RefreshTransactions();
             }
         }
 
@@ -1110,7 +1110,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
                     // This makes one broker call per denial row each time descriptions are
                     // formatted, and formatting also runs whenever the posting date is set.
                     paymentClaim = GetPaymentClaim(claimId, paymentId);
-                    if(paymentClaim.Rows.Count > 0)
+                    if(paymentClaim != null && paymentClaim.Rows.Count > 0)
                     {
                         var clp = EOBSimpleAdvancedHelper.DeserializeEOB(Convert.ToString(paymentClaim.Rows[0]["EOBXml"]));
                         var remarkCodes = EOBSimpleAdvancedHelper.GetRemarkCodesFromEob(clp);
