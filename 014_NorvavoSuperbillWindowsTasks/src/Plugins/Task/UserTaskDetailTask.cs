@@ -135,7 +135,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
 					// Any type of 0 or below means no related record and is written as DBNull
 					// before the row goes to the broker.
 					_data.Tables[0].Rows[0]["RecordTypeID"] = 
-						(int)_data.Tables[0].Rows[0]["RecordTypeID"] <= 0 ? System.DBNull.Value : _data.Tables[0].Rows[0]["RecordTypeID"];
+						_data.Tables[0].Rows[0]["RecordTypeID"] == DBNull.Value || (int)_data.Tables[0].Rows[0]["RecordTypeID"] <= 0 ? System.DBNull.Value : _data.Tables[0].Rows[0]["RecordTypeID"];
 					
 					ITaskBroker broker = BrokerFactory.GetTaskBroker();	
 					broker.UpdateTask(_data);
@@ -455,6 +455,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
 	
 				this._taskSubject = taskTable.Rows[0]["Subject"].ToString();
 				_detail.Data = this._data;
+			}
+			else
+			{
+				throw new InvalidOperationException("The task could not be loaded.");
 			}
 		}	
 	
