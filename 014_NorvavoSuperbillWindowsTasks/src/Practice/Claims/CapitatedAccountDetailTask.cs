@@ -496,9 +496,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims {
                     return false;
                 }
             } catch (Exception exception) {
-                // An exception is reported but the method still returns true, so the caller closes
-                // the task as if the save succeeded.
+                // An exception is reported and the method returns false, so the caller keeps the
+                // task open.
                 ExceptionHandler.HandleException(exception);
+                return false;
             } finally {
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }
