@@ -229,8 +229,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
                 ReadOnly = !_hasViewPaymentPermission;
             }
 
-            _general.AddPaymentButton.Enabled = (ReadOnly == false && _removePaymentPermission == true);
-			_general.RemovePaymentButton.Enabled = (ReadOnly == false);
+            _general.AddPaymentButton.Enabled = (ReadOnly == false);
+			_general.RemovePaymentButton.Enabled = (ReadOnly == false && _removePaymentPermission == true);
 			_general.PaymentsGrid.ReadOnly = ReadOnly;
             _save.Enabled = !ReadOnly;
             // Save && New additionally requires the view-payment right, because it goes on to open
