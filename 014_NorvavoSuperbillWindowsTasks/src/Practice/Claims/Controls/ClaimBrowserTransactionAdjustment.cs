@@ -126,6 +126,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls {
                 if (secondtransaction != null) {
                     // The status-change transaction shares the adjustment's posting date and
                     // notes, so both post together as one entry.
+                    secondtransaction.PracticeID = transaction.PracticeID;
                     secondtransaction.PostingDate = transaction.PostingDate;
                     secondtransaction.Notes = transaction.Notes;
                     transactions.Add(secondtransaction);

@@ -372,6 +372,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             {
                 // adds the Adjustment transaction should be added here,
                 ClaimAdjustmentTransaction adjTransaction = new ClaimAdjustmentTransaction();
+                adjTransaction.PracticeID = transaction.PracticeID;
                 adjTransaction.PostingDate = (DateTime)_dtPostingDate.ObjectValue;
                 adjTransaction.Notes = _txtMemo.Text;
                 adjTransaction.AdjustmentAmount = decimal.Parse(_txtAdjustAmount.Text);
@@ -391,6 +392,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 						break;
 					case 'S':
 						ClaimSettleTransaction settleTrans = new ClaimSettleTransaction();
+						settleTrans.PracticeID = transaction.PracticeID;
 						settleTrans.PostingDate = (DateTime)_dtPostingDate.ObjectValue;
 						settleTrans.Notes = _txtMemo.Text;
 						transactions.Add(settleTrans);
@@ -398,6 +400,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 
 					case 'R':
 						ClaimRebillTransaction rebillTrans = new ClaimRebillTransaction();
+						rebillTrans.PracticeID = transaction.PracticeID;
 						rebillTrans.PostingDate = (DateTime)_dtPostingDate.ObjectValue;
 						rebillTrans.Notes = _txtMemo.Text;
 						transactions.Add(rebillTrans);
@@ -406,6 +409,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					case 'A':
 						ClaimAutoBillTransaction billTrans = new ClaimAutoBillTransaction();
 						billTrans.AssignedInsurancePolicyID = Convert.ToInt32(code.Substring(1));
+						billTrans.PracticeID = transaction.PracticeID;
 						billTrans.PostingDate = (DateTime)_dtPostingDate.ObjectValue;
 						billTrans.Notes = _txtMemo.Text;
 						transactions.Add(billTrans);
@@ -414,6 +418,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					default:
 						ClaimAssignmentTransaction assignTrans = new ClaimAssignmentTransaction();
 						assignTrans.AssignedInsurancePolicyID = Convert.ToInt32(code);
+						assignTrans.PracticeID = transaction.PracticeID;
 						assignTrans.PostingDate = (DateTime)_dtPostingDate.ObjectValue;
 						assignTrans.Notes = _txtMemo.Text;
 						transactions.Add(assignTrans);

@@ -287,6 +287,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					case 'S':
 					{
 						ClaimSettleTransaction t = new ClaimSettleTransaction();
+						t.PracticeID = payment.PracticeID;
 						t.PostingDate = payment.PostingDate;
 						t.Notes = payment.Notes;
 						theTransactions.Add( t );
@@ -295,6 +296,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					case 'R':
 					{
 						ClaimRebillTransaction r = new ClaimRebillTransaction();
+						r.PracticeID = payment.PracticeID;
 						r.PostingDate = payment.PostingDate;
 						r.Notes = payment.Notes;
 						theTransactions.Add( r );
@@ -306,6 +308,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 						// The code's remaining characters are the insurance policy ID, so "A42"
 						// gives policy 42; a non-numeric tail throws here.
 						t.AssignedInsurancePolicyID = Convert.ToInt32(theValue.Substring(1));
+						t.PracticeID = payment.PracticeID;
 						t.PostingDate = payment.PostingDate;
 						t.Notes = payment.Notes;
 						theTransactions.Add( t );
@@ -314,6 +317,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					default:
 					{
 						ClaimAssignmentTransaction a = new ClaimAssignmentTransaction();
+						a.PracticeID = payment.PracticeID;
 						a.PostingDate = payment.PostingDate;
 						a.Notes = payment.Notes;
 						theTransactions.Add( a );
