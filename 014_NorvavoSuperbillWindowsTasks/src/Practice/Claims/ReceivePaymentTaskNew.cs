@@ -1022,7 +1022,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		{
 			// A posting date equal to the closing date is also rejected; only dates strictly after
 			// it pass.
-			if (_closingDate.isSet && (_closingDate.Date >= newPosting))
+			if (_closingDate.isSet && (_closingDate.Date.Date >= newPosting.Date))
 				return false;
 
 			return true;

@@ -778,7 +778,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 			// answering No, or lacking the permission, fails validation with the closing date in
 			// the message.
 			if( closingTheBooksDate.isSet && 
-				(closingTheBooksDate.Date >= proposedPostingDate) )
+				(closingTheBooksDate.Date.Date >= proposedPostingDate.Date) )
 			{
 				if( SystemSettingsController.HasPermission( SecurityPermission.CanEditClosedClaims ) )
 				{
