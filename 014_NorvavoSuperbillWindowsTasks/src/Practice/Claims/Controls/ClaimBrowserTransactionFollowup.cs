@@ -59,8 +59,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 		}
 		protected override bool ValidateData()
 		{
-			// No checks are made, so an empty date picker reaches GetTransactionDetails and fails
-			// the DateTime cast there.
+			// The date picker allows an empty value, but the transaction needs a follow-up date.
+			if (FollowupDateEdit.ObjectValue == null)
+			{
+				return ReturnValidationError("You must select a valid follow-up date.");
+			}
 			return true;
 		}
 
