@@ -573,9 +573,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 				}
 
 				// This runs even when no closing date is set or the control is forced read-only.
-				// It can therefore re-enable the case button after EnforceSecurity disabled it.
+				// The case button stays disabled when the control is read-only or patient edit is not permitted.
 				_generalControl.CaseButton.Enabled = CustomerSettingsController.EncounterApprovedCaseSelectorEnabled
-													 && (PostingDTValid() || _CanOverrideClaimChargeEditRestrictions);
+													 && (PostingDTValid() || _CanOverrideClaimChargeEditRestrictions)
+													 && !this.ReadOnly && SystemSettingsController.HasPermission(SecurityPermission.PatientEdit);
 			}
 		}
 
