@@ -798,7 +798,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
         private void RefreshAdjustmentCodes()
         {
             // if KMB feature is disabled, we should not show the "Uncollectible" option on the adjustments dropdown
-            if (!ClaimsArea.KMBUncollectibleFeatureEnabled)
+            if (!ClaimsArea.KMBUncollectibleFeatureEnabled && _dvAdjustmentCodes != null)
                 _dvAdjustmentCodes.RowFilter = "KMBUncollectibleFlag = 0";
         }
 
