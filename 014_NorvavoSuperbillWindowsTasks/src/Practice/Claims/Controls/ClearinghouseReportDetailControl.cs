@@ -439,7 +439,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             if (transform != null)
             {
                 System.Xml.XmlDocument data = new System.Xml.XmlDocument();
-                data.LoadXml(xml);
+                try
+                {
+                    data.LoadXml(xml);
+                }
+                catch (System.Xml.XmlException)
+                {
+                    return ret;
+                }
 
                 HtmlFileContents.TransformSource = transform;
                 HtmlFileContents.TransformData = data;
