@@ -619,6 +619,10 @@ public class PaymentTests : IDisposable
             foreach (char key in "%B4111111111111111^REYES/THOMAS^2912101?;4111111111111111=2912101?\r")
                 typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(amount, new object[] { new KeyPressEventArgs(key) });
             Assert.Equal("THOMAS REYES", Named<Control>(authorization.Control, "CardholderNameEdit").Text);
+            // Swiped, the screen shows the card's fields (and its mode choice), not a bank account's.
+            Assert.True(Named<Control>(authorization.Control, "CardholderNameEdit").Visible);
+            Assert.True(Named<Control>(authorization.Control, "SwipeCardRadio").Visible);
+            Assert.False(Named<Control>(authorization.Control, "AccountNumberEdit").Visible);
             Assert.Empty(ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<Button>(authorization.Control, "Process Payment").PerformClick()));
 
             GenericTaskController view = tasks.Manager.CurrentTask.Task;

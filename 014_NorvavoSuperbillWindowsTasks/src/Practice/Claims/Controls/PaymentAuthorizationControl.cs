@@ -257,13 +257,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
                         errors.Add("Card Security Code should be 3 to 4 digits long.");
                     }
 
-                    // The month and year must be numeric. Convert.ToInt32 throws on other text,
-                    // and it returns 0 for a null string.
-                    int year = Convert.ToInt32("20" + this.ExpirationYear);
-                    int month = Convert.ToInt32(this.ExpirationMonth);
+                    // The month and year must be numeric. Missing or non-numeric text is reported
+                    // as an error.
+                    int year;
+                    int month;
+                    if (_general.ExpirationYearEdit.Text.Length < 2
+                        || !int.TryParse("20" + this.ExpirationYear, out year)
+                        || !int.TryParse(this.ExpirationMonth, out month))
+                    {
+                        errors.Add("Expiration date should be entered.");
+                    }
                     // An expiry in the current month still passes. A card is rejected only once
                     // its month is earlier than the current month.
-                    if (year < DateTime.Now.Year || (year == DateTime.Now.Year && month < DateTime.Now.Month))
+                    else if (year < DateTime.Now.Year || (year == DateTime.Now.Year && month < DateTime.Now.Month))
                     {
                         errors.Add("Expiration date can't be in the past.");
                     }
@@ -374,9 +380,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
                 this.ClearFields();
             }
 
-            // None and CreditCardNotPresent show the credit layout, and ECheck shows the bank
-            // layout. CreditCardPresent shows neither group, which leaves both groups hidden.
-            bool credit = mode == ChargeModes.None || mode == ChargeModes.CreditCardNotPresent;
+            // None, CreditCardPresent and CreditCardNotPresent show the credit layout, and ECheck
+            // shows the bank layout.
+            bool credit = mode != ChargeModes.ECheck;
 
             _general.SwipeCardRadio.Visible =
             _general.EnterInfoRadio.Visible =
