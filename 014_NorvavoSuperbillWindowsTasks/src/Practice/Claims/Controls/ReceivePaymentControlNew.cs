@@ -1151,7 +1151,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
                     _general.AppointmentLookupBox.Enabled = _allowAppointments;
                     _general.label10.Visible = false;
                     _general.AdjudicationDatePicker.Visible = false;
-                    _saveAndPrintReceiptButton.Enabled = true;
+                    _saveAndPrintReceiptButton.Enabled = !ReadOnly;
                     break;
 
                 case PayerTypeState.Insurance:
