@@ -425,11 +425,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             AddBinding(_general.Memo, "Text", data, "Description");
             AddBinding(_general.RecipientType, "SelectedValue", data, "RecipientTypeCode");
 
-            // BindData forces Insurance as the recipient type right after binding, so the
-            // selection comes from here rather than from the bound RecipientTypeCode of the
-            // current row. UpdateRecipientState runs explicitly afterwards because it rebinds
+            // BindData defaults the recipient type to Insurance only when the bound row supplies
+            // no RecipientTypeCode, so an existing refund keeps its own recipient type.
+            // UpdateRecipientState runs explicitly afterwards because it rebinds
             // PaymentSource to the column for that state.
-            _general.RecipientType.SelectedValue = "I";
+            if (_general.RecipientType.SelectedValue == null)
+            {
+                _general.RecipientType.SelectedValue = "I";
+            }
             UpdateRecipientState();
         }
 
