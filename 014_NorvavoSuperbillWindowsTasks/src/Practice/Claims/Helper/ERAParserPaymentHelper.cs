@@ -232,10 +232,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
             foreach (DataRow row in eraClaimTable.Rows)
             {
                 // Claim rows with an ID that does not parse are skipped. claimStatusCode is
-                // declared outside the loop and is not reset, so a row with a null status keeps
-                // the previous row's code.
+                // reset for each row, so a row with a null status is treated as unknown.
                 if (Int32.TryParse(Convert.ToString(row["ClaimID"]), out claimID) && Int32.TryParse(Convert.ToString(row["EncounterID"]), out encounterID) && Int32.TryParse(Convert.ToString(row["PatientID"]), out patientID))
                 {
+                    claimStatusCode = -1;
                     if (row["ClaimStatusCode"] != DBNull.Value)
                         Int32.TryParse(Convert.ToString(row["ClaimStatusCode"]), out claimStatusCode);
 
