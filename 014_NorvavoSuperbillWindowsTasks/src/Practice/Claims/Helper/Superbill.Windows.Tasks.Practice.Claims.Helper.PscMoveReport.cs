@@ -170,7 +170,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
 					// Dashes are stripped, so "12345-6789" is stored as "123456789", the same form
 					// used in the update links.
 					dataRow["ZipCode"] = row.NewAddress.ZipCode.Replace("-", "");
-					dataRow["Country"] = row.NewAddress.Country;
+					dataRow["Country"] = (object)row.NewAddress.Country ?? dataRow["Country"];
 				}
 			}
 
