@@ -111,7 +111,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 if (!queryResult.Success)
                 {
                     ExceptionHandler.HandleServiceResponseError(queryResult, "", false);
-                    return null;
+                    return EmptyStatementData();
                 }
                 data = queryResult.Data;
 
@@ -157,6 +157,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             {
                 Cursor.Current = Cursors.Default;
             }
+            return data ?? EmptyStatementData();
+        }
+
+        private DataSet EmptyStatementData()
+        {
+            DataSet data = new DataSet();
+            DataTable table = data.Tables.Add(_patientStatementTable);
+            table.Columns.Add("DisplayPatientName", typeof(string));
+            table.Columns.Add("FileContents", typeof(string));
             return data;
         }
 
