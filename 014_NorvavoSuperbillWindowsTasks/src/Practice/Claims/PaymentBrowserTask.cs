@@ -496,9 +496,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             Norvavo.Superbill.Windows.Tasks.Domain.ClosingTheBooksDate closingDate = GetClosingDate(_practiceId);
             DateTime dDate = Convert.ToDateTime(e.Row["PostingDate"]).Date;
 
-            // When confirmation is off, the applied-payment and closed-period checks are all
-            // skipped and the delete goes ahead.
-            if (ConfirmDelete)
+            // The applied-payment and closed-period checks always run; the generic delete prompt
+            // is shown only when confirmation is on.
             {
                 //Check business rule
                 if (!DeleteAllowed(e.Row))
@@ -526,7 +525,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                         return;
                     }
                 }
-                else
+                else if (ConfirmDelete)
                 {
                     msg = FormatDeleteMessage(e.Row, _deleteConfirmMessage);
                     if (DialogResult.Yes != MessageBox.Show(msg, Form.ActiveForm != null ? Form.ActiveForm.Text : "", MessageBoxButtons.YesNo))
