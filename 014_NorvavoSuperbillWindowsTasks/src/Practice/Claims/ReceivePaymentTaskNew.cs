@@ -2274,9 +2274,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 					DataRow row = serviceLines.NewRow();
 					row["PatientId"] = serviceLine["PatientId"];
 					// Only the part of the procedure code before the first hyphen is sent. A code
-					// without a hyphen makes Substring throw, and the catch in SavePaymentData
-					// reports it.
-					row["ProcedureCode"] = serviceLine["ProcedureCode"].ToString().Substring(0, serviceLine["ProcedureCode"].ToString().IndexOf("-"));
+					// without a hyphen is sent whole.
+					string procedureCode = serviceLine["ProcedureCode"].ToString();
+					int hyphenIndex = procedureCode.IndexOf("-");
+					row["ProcedureCode"] = hyphenIndex >= 0 ? procedureCode.Substring(0, hyphenIndex) : procedureCode;
 					row["EncounterID"] = serviceLine["EncounterID"];
 					row["DateOfService"] = serviceLine["DateOfService"];
 					serviceLines.Rows.Add(row);
