@@ -199,15 +199,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			DateTime minPostDateForData = Convert.ToDateTime(e.Row["MinPaymentPostingDate"]).Date;
 			string message;
 
-			// When ConfirmDelete is off, every check below is skipped, including DeleteAllowed and
-			// the closed-period rule, and the row is deleted straight away.
-			if (ConfirmDelete)
+			if (!DeleteAllowed(e.Row))
 			{
-				if (!DeleteAllowed(e.Row))
-				{
-					return;
-				}
+				return;
+			}
 
+			// When ConfirmDelete is off, the ordinary confirmation is skipped, but the
+			// closed-period rule still applies.
+			if (ConfirmDelete || (closingDate.isSet && (minPostDateForData <= closingDate.Date)))
+			{
 				// Closing Books Notice
 				if (closingDate.isSet && (minPostDateForData <= closingDate.Date))
 				{
