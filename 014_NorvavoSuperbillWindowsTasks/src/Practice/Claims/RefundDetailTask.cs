@@ -650,6 +650,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			catch (Exception e)
 			{
 				ExceptionHandler.HandleException(e);
+				return false;
 			}
 			finally
 			{
