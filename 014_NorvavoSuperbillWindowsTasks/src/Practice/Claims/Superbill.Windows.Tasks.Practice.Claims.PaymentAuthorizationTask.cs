@@ -234,7 +234,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             GetData();
             // None is not handled by the parent's switch, so closing the view without a button
             // leaves the authorization screen open.
-            _resultObject = _data.Success ? PaymentAuthViewResult.Approved : PaymentAuthViewResult.None;
+            _resultObject = _data != null && _data.Success ? PaymentAuthViewResult.Approved : PaymentAuthViewResult.None;
             InitDetail();
         }
 
