@@ -62,8 +62,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             int hash = 17;
             hash = hash * 23 + this.serviceDT.GetHashCode();
             hash = hash * 23 + this.procedureID.GetHashCode();
-            // A null procedureModifier throws here.
-            hash = hash * 23 + this.procedureModifier.GetHashCode();
+            // A null procedureModifier contributes zero.
+            hash = hash * 23 + (this.procedureModifier == null ? 0 : this.procedureModifier.GetHashCode());
             hash = hash * 23 + this.diagnosisID.GetHashCode();
             return hash;
         }
