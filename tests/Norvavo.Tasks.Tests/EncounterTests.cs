@@ -238,6 +238,29 @@ public class EncounterTests
     }
 
     /// <summary>
+    /// Refresh All Fees (the charge grid's menu) puts every charge's fee back from the case's
+    /// contract, the last line's too: fees typed over on both lines are replaced.
+    /// </summary>
+    [Fact]
+    public void RefreshAllFeesResetsEveryLine()
+    {
+        EncounterDetailTaskController task = NewEncounter(3);
+        AddCharge(task, 1, null);
+        AddCharge(task, 4, null);
+        GridView grid = ChargeGrid(task);
+        for (int line = 0; line < 2; line++)
+        {
+            grid.FocusedRowHandle = line;
+            Type(grid, "ServiceChargeAmount", 50m);
+            grid.UpdateCurrentRow();
+        }
+        Assert.Equal(new object[] { 50m, 50m }, new[] { grid.GetRowCellValue(0, "ServiceChargeAmount"), grid.GetRowCellValue(1, "ServiceChargeAmount") });
+        AdminTests.Field<ToolStripMenuItem>(Ui.All<EncounterChargesControl>(task.Control).First(), "mnuRefreshAllFees").PerformClick();
+        Assert.Equal(new object[] { 110.00m, 28.00m }, new[] { grid.GetRowCellValue(0, "ServiceChargeAmount"), grid.GetRowCellValue(1, "ServiceChargeAmount") });
+        Dialogs.Answer(DialogResult.Yes, () => task.Close());
+    }
+
+    /// <summary>
     /// Approving a new encounter stores it approved, and the broker makes a claim for its charge.
     /// </summary>
     [Fact]

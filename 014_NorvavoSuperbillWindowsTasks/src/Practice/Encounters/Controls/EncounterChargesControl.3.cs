@@ -561,9 +561,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // Pending editor input is posted first, so fees are refreshed from the values the user
             // sees.
             _gridView.PostEditor();
-            // The loop stops one short of RowCount. The fee, units and unbundled ID outputs are
+            // The loop covers every row up to RowCount. The fee, units and unbundled ID outputs are
             // discarded; only the per-line total is recalculated.
-            for (int i = 0; i < (_gridView.RowCount - 1); i++)
+            for (int i = 0; i < _gridView.RowCount; i++)
             {
                 RefreshProcedureFee(_gridView.GetRowHandle(i), out fee, out units, out unbundledID);
                 CalcTotalForLine(_gridView.GetRowHandle(i));
