@@ -583,7 +583,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                         if (ProcedureID.HasValue && ProcedureID < 0) //procedure is a macro
                         {
                             ProcedureID = -ProcedureID;
-                            System.Data.DataTable dt = this.LoadMacro(ProcedureID.Value).Tables[0];
+                            System.Data.DataSet macroData = this.LoadMacro(ProcedureID.Value);
+                            if (macroData == null)
+                                return;
+                            System.Data.DataTable dt = macroData.Tables[0];
                             ExplodeMacro(e.RowHandle, dt);
 
                             for (int x = 0; x < this._gridView.RowCount - 1; x++)
@@ -888,7 +891,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 ExceptionHandler.HandleException(e);
             }
 
-            return response.Data;
+            return response != null ? response.Data : null;
         }
     }
 }
