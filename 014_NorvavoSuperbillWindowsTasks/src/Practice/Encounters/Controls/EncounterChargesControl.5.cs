@@ -960,19 +960,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             DataRow currentRow = _gridView.GetDataRow(_gridView.FocusedRowHandle);
 
             decimal applyPaymentAmount = 0;
-            if (currentRow != null)
+            if (currentRow != null && currentRow["ApplyPayment"] != DBNull.Value)
             {
                 // The cast expects ApplyPayment to hold a decimal on the focused row.
                 applyPaymentAmount = (decimal)currentRow["ApplyPayment"];
             }
 
             _gridView.DataController.DeleteRow(_gridView.FocusedRowHandle);
-            // The removed row's payment is moved onto the first row, replacing its value, only
-            // when more than one row remains.
-            if (_gridView.RowCount > 1)
+            // The removed row's payment is added to the first row's payment whenever any row
+            // remains.
+            if (_gridView.RowCount > 0)
             {
                 currentRow = _gridView.GetDataRow(0);
-                currentRow["ApplyPayment"] = applyPaymentAmount;
+                currentRow["ApplyPayment"] = (currentRow["ApplyPayment"] != DBNull.Value ? Convert.ToDecimal(currentRow["ApplyPayment"]) : 0) + applyPaymentAmount;
             }
 
             // The totals and orphan diagnosis counts are recalculated after the row set changes.
