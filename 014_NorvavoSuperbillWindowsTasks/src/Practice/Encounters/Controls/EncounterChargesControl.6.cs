@@ -454,6 +454,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void HandleResolveProcedureResponse(QueryServiceResponse resp, DataRow row)
         {
+                if (!resp.Success || resp.Data == null || resp.Data.Tables.Count == 0 || resp.Data.Tables[0].Rows.Count == 0)
+                    return;
                 // Rewrites the lookup's display text as "code : description", using the first cell
                 // of the first result row. It then marks the row so it is not fetched again.
                 row["DisplayMember"] = row["ProcedureCode"].ToString() + " : " + resp.Data.Tables[0].Rows[0][0].ToString();
@@ -491,6 +493,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             // A lookup row removed from its table while the request was pending is ignored.
             if (row.RowState == System.Data.DataRowState.Detached)
+            {
+                return;
+            }
+            if (!resp.Success || resp.Data == null || resp.Data.Tables.Count == 0 || resp.Data.Tables[0].Rows.Count == 0)
             {
                 return;
             }
@@ -567,6 +573,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
             worker.RunWorkerCompleted += delegate(object obj, RunWorkerCompletedEventArgs completedArgs)
             {
+                if (completedArgs.Error != null)
+                {
+                    worker.Dispose();
+                    return;
+                }
+
                 if (procedureDescData != null)
                 {
                     HandleResolveProcedureResponse(procedureDescData.Response, procedureDescData.DescriptionRow);
