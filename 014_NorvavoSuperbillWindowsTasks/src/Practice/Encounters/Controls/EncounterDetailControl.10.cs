@@ -241,6 +241,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 eligibilitySummaries = new List<EligibilitySummary>();
                 policyNumbers = new List<string>();
                 payerSupportFlags = new List<bool>();
+                List<EligibilitySummary> caseSummaries = eligibilitySummaries;
+                List<string> casePolicyNumbers = policyNumbers;
+                List<bool> caseSupportFlags = payerSupportFlags;
 
                 // The response holds every case for the patient. The row filter narrows it to the
                 // requested case, and an empty result is treated like no case.
@@ -270,6 +273,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     // gets which result.
                     worker.RunWorkerCompleted += delegate(object obj, RunWorkerCompletedEventArgs completedArgs)
                     {
+                        if (completedArgs.Error != null)
+                        {
+                            worker.Dispose();
+                            ExceptionHandler.HandleException(completedArgs.Error);
+                            return;
+                        }
+                        if (caseSummaries != eligibilitySummaries)
+                        {
+                            worker.Dispose();
+                            return;
+                        }
+                        policiesDV = (DataView)completedArgs.Result;
                         if (_selectedCase["PrimaryInsuranceName"] != DBNull.Value)
                         {
                             if (policiesDV.Count > 0)
@@ -367,13 +382,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                             QueryServiceResponse policyResp = broker.GetInsurancePoliciesByPatientCase(Convert.ToInt32(_selectedCase["PatientCaseID"]));
                             if (!policyResp.Success)
                                 ExceptionHandler.HandleServiceResponseError(policyResp, "", false);
-                            policiesDV = policyResp.Data.Tables[0].DefaultView;
+                            DataView casePoliciesDV = policyResp.Data.Tables[0].DefaultView;
                             // The end-date comparison builds a literal from
                             // DateTime.Now.ToString(), so it depends on the current culture's date
                             // format. Only active policies ending today or later are kept.
-                            policiesDV.RowFilter = "Active = 1 AND (PolicyEndDate IS NULL OR PolicyEndDate >= '"+ DateTime.Now.ToString() + "')";
+                            casePoliciesDV.RowFilter = "Active = 1 AND (PolicyEndDate IS NULL OR PolicyEndDate >= '"+ DateTime.Now.ToString() + "')";
+                            doWorkArgs.Result = casePoliciesDV;
 
-                            foreach (DataRowView policy in policiesDV)
+                            foreach (DataRowView policy in casePoliciesDV)
                             {
                                 EligibilitySummary eligibilitySummary = new EligibilitySummary
                                 {
@@ -383,18 +399,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                                     PracticeID = _practiceID
                                 };
 
-                                eligibilitySummaries.Add(this.EligibilitySummary(eligibilitySummary));
+                                caseSummaries.Add(this.EligibilitySummary(eligibilitySummary));
 
                                 if (policy["PolicyNumber"] != null && policy["InsuranceCompanyPlanID"] != null)
                                 {
-                                    policyNumbers.Add(policy["PolicyNumber"].ToString());
-                                    payerSupportFlags.Add(EligibilityHelper.GetSupportEligibilityCheckFlag(Convert.ToInt32(policy["InsuranceCompanyPlanID"])));
+                                    casePolicyNumbers.Add(policy["PolicyNumber"].ToString());
+                                    caseSupportFlags.Add(EligibilityHelper.GetSupportEligibilityCheckFlag(Convert.ToInt32(policy["InsuranceCompanyPlanID"])));
                                 }
 
 
                                 // Eligibility is checked for at most two policies, primary and
                                 // secondary. Any further policies on the case are not requested.
-                                if (eligibilitySummaries.Count == 2)
+                                if (caseSummaries.Count == 2)
                                 {
                                     break;
                                 }
