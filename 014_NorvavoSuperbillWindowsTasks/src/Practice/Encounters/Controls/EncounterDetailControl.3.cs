@@ -54,18 +54,22 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     AddNewAmbulanceTransportRow(_data);
                     // The computed column shows entries such as "A1 - Some text", with Definition
                     // trimmed, for the certification lookups.
-                    _data.Tables[_AmbulanceCertificationInformationTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    if (!_data.Tables[_AmbulanceCertificationInformationTable].Columns.Contains("CodeDefinition"))
+                        _data.Tables[_AmbulanceCertificationInformationTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceCertificationInfoDV = new DataView(_data.Tables[_AmbulanceCertificationInformationTable]);
-                    _data.Tables[_AmbulanceCertificationCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    if (!_data.Tables[_AmbulanceCertificationCodeTable].Columns.Contains("CodeDefinition"))
+                        _data.Tables[_AmbulanceCertificationCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceCertificationCodeDV = new DataView(_data.Tables[_AmbulanceCertificationCodeTable]);
-                    _data.Tables[_AmbulanceTransportCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    if (!_data.Tables[_AmbulanceTransportCodeTable].Columns.Contains("CodeDefinition"))
+                        _data.Tables[_AmbulanceTransportCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceTransportCodeDV = new DataView(_data.Tables[_AmbulanceTransportCodeTable]);
                     _ambulanceTransportDV = new DataView(_data.Tables[_AmbulanceTransportInformationTable]);
 
-                    _data.Tables[_AmbulanceTransportReasonCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    if (!_data.Tables[_AmbulanceTransportReasonCodeTable].Columns.Contains("CodeDefinition"))
+                        _data.Tables[_AmbulanceTransportReasonCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceTransportReasonCodeDV = new DataView(_data.Tables[_AmbulanceTransportReasonCodeTable]);
                     // The ambulance binding manager must exist before BindAmbulance runs.
@@ -150,14 +154,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             if (e.Column.ColumnName.ToUpper() == "AMOUNTPAID")
             {
                 if (this._generalView.encounterChargesControl.CurrentPaymentAppliedAmount > 0 &&
-                    this._generalView.encounterChargesControl.CurrentPaymentAppliedAmount > (decimal)e.ProposedValue)
+                    this._generalView.encounterChargesControl.CurrentPaymentAppliedAmount > (e.ProposedValue is decimal ? (decimal)e.ProposedValue : 0m))
                 {
                     MessageBox.Show("Sorry, you can't set the payment amount to an amount less than the currently applied amount of " + this._generalView.encounterChargesControl.CurrentPaymentAppliedAmount.ToString("C"));
                     // Setting the proposed value back to the stored value cancels the change
                     // without throwing. The edit box is then reset, because it still shows the
                     // rejected text.
                     e.ProposedValue = e.Row[e.Column];
-                    this._generalView.AmountPaidEdit.Text = ((decimal)e.ProposedValue).ToString("C");
+                    this._generalView.AmountPaidEdit.Text = e.ProposedValue is decimal ? ((decimal)e.ProposedValue).ToString("C") : string.Empty;
                 }
             }
         }
@@ -591,7 +595,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 _generalView.SubmitReasonEditCMS1500.Properties.ValueMember = "SubmitReasonID";
                 _generalView.SubmitReasonEditCMS1500.Properties.DataSource = _submitReasonDVCMS1500;
 
-                _submitReasonDVUB04 = new DataView(value.Tables["SubmitReason"]);
+                _submitReasonDVUB04 = new DataView(value.Tables["SubmitReason"].Copy());
                 _submitReasonDVUB04.Table.Columns["Name"].Expression = "InstitutionalName";
                 _generalView.SubmitReasonEditUB04.Properties.DisplayMember = "Code";
                 _generalView.SubmitReasonEditUB04.Properties.ValueMember = "SubmitReasonID";
