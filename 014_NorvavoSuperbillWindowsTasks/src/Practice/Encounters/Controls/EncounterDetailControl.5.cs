@@ -59,7 +59,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                         DataRow row = grid.GetDataRow(grid.FocusedRowHandle);
                         // The type value is put into the filter text as it stands, so it must be
                         // numeric for the filter expression to parse.
-                        clone.RowFilter = String.Format("[HealthCodeTypeID] = {0}", row != null && row["HealthCodeTypeID"] != null ? row["HealthCodeTypeID"].ToString() : "-1");
+                        clone.RowFilter = String.Format("[HealthCodeTypeID] = {0}", row != null && row["HealthCodeTypeID"] != null && row["HealthCodeTypeID"] != DBNull.Value ? row["HealthCodeTypeID"].ToString() : "-1");
                         edit.Properties.DataSource = clone;
                     }
                 }
