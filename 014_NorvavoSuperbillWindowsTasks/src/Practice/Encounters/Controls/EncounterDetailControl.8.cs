@@ -189,7 +189,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // One factory is shared by all twelve lookups.
             var factory = new FutureBrokerFactory();
             // All twelve lookups are started on the calling thread, before the worker exists.
-            // Their results are also read on this thread by the tooltip code just below.
+            // Their results are read by the tooltip code below once the worker has completed.
             var resolverData1 = ResolveDiagnosisDescription(diagID1, factory);
             var resolverData2 = ResolveDiagnosisDescription(diagID2, factory);
             var resolverData3 = ResolveDiagnosisDescription(diagID3, factory);
@@ -206,71 +206,74 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // If DisplayMember already contains a colon, it is used as is. Otherwise the first
             // cell of the first response table is appended after " : ". For example, a
             // DisplayMember of "E11.9" with a first cell of "Type 2 diabetes" becomes "E11.9 :
-            // Type 2 diabetes". This path needs Response.Data to hold at least one table with one
-            // row. A null result sets "", which also clears any tooltip left from an earlier
-            // binding.
+            // Type 2 diabetes". If the first response table is missing or empty, nothing is
+            // appended after the separator. A null result sets "", which also clears any tooltip
+            // left from an earlier binding.
+            Action setToolTips = () =>
+            {
             _generalView.orphanDiagCode1.ToolTip = (resolverData1 != null) ?
                 (resolverData1.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData1.DescriptionRow["DisplayMember"].ToString()
                     : resolverData1.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData1.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData1.Response)) : "";
             // Same tooltip rule as for slot 1.
             _generalView.orphanDiagCode2.ToolTip = (resolverData2 != null) ?
                 (resolverData2.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData2.DescriptionRow["DisplayMember"].ToString()
                     : resolverData2.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData2.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData2.Response)) : "";
             _generalView.orphanDiagCode3.ToolTip = (resolverData3 != null) ?
                 (resolverData3.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData3.DescriptionRow["DisplayMember"].ToString()
                     : resolverData3.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData3.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData3.Response)) : "";
             _generalView.orphanDiagCode4.ToolTip = (resolverData4 != null) ?
                 (resolverData4.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData4.DescriptionRow["DisplayMember"].ToString()
                     : resolverData4.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData4.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData4.Response)) : "";
             _generalView.orphanDiagCode5.ToolTip = (resolverData5 != null) ?
                 (resolverData5.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData5.DescriptionRow["DisplayMember"].ToString()
                     : resolverData5.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData5.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData5.Response)) : "";
             _generalView.orphanDiagCode6.ToolTip = (resolverData6 != null) ?
                 (resolverData6.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData6.DescriptionRow["DisplayMember"].ToString()
                     : resolverData6.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData6.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData6.Response)) : "";
             _generalView.orphanDiagCode7.ToolTip = (resolverData7 != null) ?
                 (resolverData7.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData7.DescriptionRow["DisplayMember"].ToString()
                     : resolverData7.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData7.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData7.Response)) : "";
             _generalView.orphanDiagCode8.ToolTip = (resolverData8 != null) ?
                 (resolverData8.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData8.DescriptionRow["DisplayMember"].ToString()
                     : resolverData8.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData8.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData8.Response)) : "";
             _generalView.orphanDiagCode9.ToolTip = (resolverData9 != null) ?
                 (resolverData9.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData9.DescriptionRow["DisplayMember"].ToString()
                     : resolverData9.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData9.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData9.Response)) : "";
             _generalView.orphanDiagCode10.ToolTip = (resolverData10 != null) ?
                 (resolverData10.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData10.DescriptionRow["DisplayMember"].ToString()
                     : resolverData10.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData10.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData10.Response)) : "";
             _generalView.orphanDiagCode11.ToolTip = (resolverData11 != null) ?
                 (resolverData11.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData11.DescriptionRow["DisplayMember"].ToString()
                     : resolverData11.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData11.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData11.Response)) : "";
             // Slot 12 is the last editor. No more than twelve codes are supported.
             _generalView.orphanDiagCode12.ToolTip = (resolverData12 != null) ?
                 (resolverData12.DescriptionRow["DisplayMember"].ToString().Contains(":") ?
                     resolverData12.DescriptionRow["DisplayMember"].ToString()
                     : resolverData12.DescriptionRow["DisplayMember"].ToString() +
-                      " : " + resolverData12.Response.Data.Tables[0].Rows[0][0].ToString()) : "";
+                      " : " + FirstCellText(resolverData12.Response)) : "";
+            };
 
             // A new worker is created on every rebind. Each one disposes itself when it completes,
             // so repeated rebinds do not keep workers alive.
@@ -327,11 +330,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
                 // Disposal happens here, after every response is handled. The lambda captures the
                 // worker, so this is the only reference left that releases it.
+                setToolTips();
                 worker.Dispose();
             };
 
             // This returns at once, and the method ends before either handler has run.
             worker.RunWorkerAsync();
+        }
+
+        private static string FirstCellText(QueryServiceResponse response)
+        {
+            var tables = response.Data.Tables;
+            return (tables.Count > 0 && tables[0].Rows.Count > 0) ? tables[0].Rows[0][0].ToString() : "";
         }
     }
 }

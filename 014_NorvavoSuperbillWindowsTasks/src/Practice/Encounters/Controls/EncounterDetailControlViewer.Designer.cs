@@ -142,6 +142,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             if (resp != null)
             {
+                if (resp.Data.Tables.Count == 0 || resp.Data.Tables[0].Rows.Count == 0)
+                    return;
                 row["DisplayMember"] = row["DiagnosisCode"] + " : " +
                                        resp.Data.Tables[0].Rows[0][0];
             }
