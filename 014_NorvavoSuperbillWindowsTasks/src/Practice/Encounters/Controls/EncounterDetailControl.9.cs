@@ -589,45 +589,49 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
             _LockProceduresChanges = true;
 
-            // Only the modifier and the date of service trigger a fee lookup. Any other column
-            // change passes straight through.
-            if (e.Column.ColumnName == "ProcedureModifier1" || e.Column.ColumnName == "ProcedureDateOfService")
+            try
             {
-                DateTime serviceDate;
-                try
+                // Only the modifier and the date of service trigger a fee lookup. Any other column
+                // change passes straight through.
+                if (e.Column.ColumnName == "ProcedureModifier1" || e.Column.ColumnName == "ProcedureDateOfService")
                 {
-                    // If CurrentServiceDate throws, today's date is used instead.
-                    serviceDate = CurrentServiceDate;
-                }
-                catch
-                {
-                    serviceDate = DateTime.Today;
-                }
+                    DateTime serviceDate;
+                    try
+                    {
+                        // If CurrentServiceDate throws, today's date is used instead.
+                        serviceDate = CurrentServiceDate;
+                    }
+                    catch
+                    {
+                        serviceDate = DateTime.Today;
+                    }
 
-                string modifier = e.Row["ProcedureModifier1"].ToString();
-                // Column values do not yet hold the proposed value at ColumnChanging time. The
-                // incoming value is used for whichever column is changing.
-                if (e.Column.ColumnName == "ProcedureModifier1")
-                    modifier = e.ProposedValue.ToString();
+                    string modifier = e.Row["ProcedureModifier1"].ToString();
+                    // Column values do not yet hold the proposed value at ColumnChanging time. The
+                    // incoming value is used for whichever column is changing.
+                    if (e.Column.ColumnName == "ProcedureModifier1")
+                        modifier = e.ProposedValue.ToString();
 
-                if (e.Column.ColumnName == "ProcedureDateOfService")
-                    serviceDate = (DateTime)e.ProposedValue;
+                    if (e.Column.ColumnName == "ProcedureDateOfService")
+                        serviceDate = (DateTime)e.ProposedValue;
 
-                decimal newFee = GetProcedureFee(CurrentPatientCase, serviceDate, CurrentServiceLocation, (int)e.Row["PROCEDURECODEDICTIONARYID"], modifier, (int)e.Row["EncounterDiagnosisID1"], CurrentDoctor);
-                decimal currentFee = (decimal)e.Row["ServiceChargeAmount"];
+                    decimal newFee = GetProcedureFee(CurrentPatientCase, serviceDate, CurrentServiceLocation, (int)e.Row["PROCEDURECODEDICTIONARYID"], modifier, (int)e.Row["EncounterDiagnosisID1"], CurrentDoctor);
+                    decimal currentFee = (decimal)e.Row["ServiceChargeAmount"];
 
-                // A fee of zero or less, or one equal to the current fee, never prompts. The user
-                // must confirm before the charge is replaced.
-                if (newFee > 0 && newFee != currentFee
-                    && MessageBox.Show(string.Format("Would you like to set a new fee for this procedure - {0:c2}? ", newFee), "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                {
-                    e.Row["ServiceChargeAmount"] = newFee;
+                    // A fee of zero or less, or one equal to the current fee, never prompts. The user
+                    // must confirm before the charge is replaced.
+                    if (newFee > 0 && newFee != currentFee
+                        && MessageBox.Show(string.Format("Would you like to set a new fee for this procedure - {0:c2}? ", newFee), "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    {
+                        e.Row["ServiceChargeAmount"] = newFee;
+                    }
                 }
             }
-
-            // Not reached if GetProcedureFee or a cast throws. The lock would then stay set and
-            // skip all later fee checks.
-            _LockProceduresChanges = false;
+            finally
+            {
+                // The lock is released even if GetProcedureFee or a cast throws.
+                _LockProceduresChanges = false;
+            }
         }
 
         private void General_DataColumnChanged(object sender, DataColumnChangeEventArgs e)
