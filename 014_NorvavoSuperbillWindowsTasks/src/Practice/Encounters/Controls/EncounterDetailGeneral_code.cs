@@ -106,6 +106,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             // Index 1 is read only when at least two policy numbers exist.
             if (EncountersArea.PatientEligibilityCheckFeatureEnabledPractices[this.PracticeId]
+                    && EncounterDetailControl.policyNumbers != null
                     && EncounterDetailControl.policyNumbers.Count > 1)
             {
                 // An empty policy number shows no tooltip.
@@ -372,6 +373,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             this.secondaryEligibilityCheckLayoutItem.Visibility = LayoutVisibility.Always;
             this.secondaryEligibilityReportLayoutItem.Visibility = LayoutVisibility.Always;
             this.secondaryInsurancePolicyCheckboxLayoutItem.Visibility = LayoutVisibility.Always;
+            this.SecondaryInsuranceGroup.Visibility = LayoutVisibility.Always;
             if (isPatientEligibilityCheckFeatureEnabled)
             {
                 if (string.IsNullOrEmpty(this.lblPrimaryInsurance.Text))
