@@ -6,7 +6,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
     {
         public ICD10DiagnosisFindControl()
         {
-            // Layout is suspended while controls are moved, and nothing here resumes it.
+            // Layout is suspended while controls are moved, and resumed once they are in place.
             mainPanel.SuspendLayout();
             this.SuspendLayout();
 
@@ -18,6 +18,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             _findNow.Text = "&Find";
             
             _showAll.Visible = false;
+
+            mainPanel.ResumeLayout();
+            this.ResumeLayout();
         }
         
     }
