@@ -305,7 +305,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
 			_generalView.Patient.DataBindings.Clear();
 			_generalView.Doctor.DataBindings.Clear();
+			_generalView.SSN.DataBindings.Clear();
 			_generalView.DateOfService.DataBindings.Clear();
+			_generalView.DateCreated.DataBindings.Clear();
+			_generalView.DateSync.DataBindings.Clear();
 			_generalView.ServiceLocation.DataBindings.Clear();
 			_generalView.txtPracticeNotes.DataBindings.Clear();
 		}
