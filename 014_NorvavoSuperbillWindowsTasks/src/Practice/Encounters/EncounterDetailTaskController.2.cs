@@ -391,7 +391,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 
             // Attaches the documents table only after validation and permission checks, so an
             // aborted save never adds it.
-            if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached)
+            if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached
+                && _encounterData.Tables.IndexOf(_documentContainer.DocumentsAttachedtoNewEncounter) < 0)
             {
                 _encounterData.Tables.Add(_documentContainer.DocumentsAttachedtoNewEncounter);
             }
@@ -515,7 +516,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 }
             }
            
-            if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached)
+            if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached
+                && _encounterData.Tables.IndexOf(_documentContainer.DocumentsAttachedtoNewEncounter) < 0)
             {
                 _encounterData.Tables.Add(_documentContainer.DocumentsAttachedtoNewEncounter);
             }
@@ -757,7 +759,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                     }
                 }
                 
-                if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached)
+                if (_documentContainer != null && _documentContainer._NewEncounterDocumentsAttached
+                    && _encounterData.Tables.IndexOf(_documentContainer.DocumentsAttachedtoNewEncounter) < 0)
                 {
                     _encounterData.Tables.Add(_documentContainer.DocumentsAttachedtoNewEncounter);
                 }
