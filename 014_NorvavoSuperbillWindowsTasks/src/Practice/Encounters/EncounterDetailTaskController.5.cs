@@ -607,7 +607,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 string message = "";
                 //checking if the business violation ends with "^OVERRIDE". 
                 //if so, split off the marker, ask the user and resend with the violation as validation message
-                if (response.BusinessViolation.Trim().EndsWith("^OVERRIDE"))
+                if (response.BusinessViolation != null && response.BusinessViolation.Trim().EndsWith("^OVERRIDE"))
                 {
                     validationMessage += response.BusinessViolation;
                     response.BusinessViolation = response.BusinessViolation.Split('^')[0];
