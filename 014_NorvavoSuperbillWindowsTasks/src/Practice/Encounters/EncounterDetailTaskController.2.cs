@@ -721,6 +721,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                                 encounterBroker.TrackBypassingCodeCheckErrors(ccErrorDiagnosis);
                             }
                         }
+                        else
+                        {
+                            // The code check could not run; its error is shown, and the approval stops.
+                            return;
+                        }
                     }
                 }
 

@@ -567,7 +567,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 			}
 			if (!PerformCodeCheck(out errors))
 			{
-				DisplayErrors(errors);
+				// With no errors the check could not run, and its own message stays shown.
+				if (errors.Count > 0)
+					DisplayErrors(errors);
 				return;
 			}
 			_detail.ErrorMessage = "Code check did not find any errors.";

@@ -369,6 +369,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             errorMessages = new ArrayList();
 
             DataSet encounterValidationRelatedInfo = GetEncounterValidationRelatedInfo();
+            if (encounterValidationRelatedInfo == null)
+            {
+                return false;
+            }
 
             DataTable dtRevenueCodes = _detail.RevenueCodes;
 
@@ -418,6 +422,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             }
 
             XmlDocument result = GetCodeCorrectResult(dsInput);
+            if (result == null)
+            {
+                return false;
+            }
 
             XmlNodeList errors = result.SelectNodes("Errors/Error");
             foreach (XmlNode error in errors)
@@ -439,7 +447,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 // Populating diagnosis codes
                 var diagId = string.Format("Icd10OrphanDiagCode{0}", i);
                 var orphanDiagId =_encounterData.Tables[_OrphanDxCodesTable].Rows.OfType<DataRow>().Select(row => row[diagId]).FirstOrDefault();
-                if (!DBNull.Value.Equals(orphanDiagId) && !string.IsNullOrEmpty(orphanDiagId.ToString()))
+                if (orphanDiagId != null && !DBNull.Value.Equals(orphanDiagId) && !string.IsNullOrEmpty(orphanDiagId.ToString()))
                 {
                     code = _detail.ICD10DiagnosesData.Rows.OfType<DataRow>().Where(row =>
                         row["DiagnosisCodedictionaryID"].ToString() == orphanDiagId.ToString())
