@@ -539,12 +539,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
         {
             // Handlers are removed and plugins detached before Dispose. The result is reported
             // before Dispose so listeners receive it while the controller is still usable.
-            base.ClosingMessage.Dispose();
+            base.ClosingMessage?.Dispose();
             _duplicateBackgroundWorker.DoWork                   -= Event_DuplicateBackgroundWorker_DoWork;
             _duplicateBackgroundWorker.RunWorkerCompleted       -= Event_DuplicateBackgroundWorker_RunWorkerCompleted;
             _duplicateBackgroundWorker.Dispose();
-            _encounterData.Tables[_EncounterTable].ColumnChanging -= EncounterTable_ColumnChanging;
-            _encounterData.Tables[_ProceduresTable].ColumnChanging -= EncounterProcedureTable_ColumnChanging;
+            if (_encounterData != null)
+            {
+                _encounterData.Tables[_EncounterTable].ColumnChanging -= EncounterTable_ColumnChanging;
+                _encounterData.Tables[_ProceduresTable].ColumnChanging -= EncounterProcedureTable_ColumnChanging;
+            }
             DetachPluginControl(_documentContainer);
             DetachPluginControl(_userTaskContainer);
             DetachPluginControl(_icdDiagnosisSummary);
@@ -679,6 +682,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                         _isNewEncounterConvertCodes = true;
                         Detail_SaveAsDraft(sender, e);
                         _isNewEncounterConvertCodes = false;
+
+                        if (!_result)
+                        {
+                            isCancel = true;
+                            return;
+                        }
                     }
                     SwitchToCodeConvertTask();
                     isCancel = true;
