@@ -66,18 +66,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             if (eSuperbillsEnabled || eStatementsEnabled)
             {
                 DataSet dsPracticeData = FetchPracticeData();
-                DataRow practiceRow = dsPracticeData.Tables["PRACTICE"].Rows[0];
+                DataTable practiceTable = dsPracticeData.Tables["PRACTICE"];
+                DataRow practiceRow = (practiceTable != null && practiceTable.Rows.Count > 0) ? practiceTable.Rows[0] : null;
 
                 // Claims can be sent only when three things hold: configuration allows it, the
                 // practice's e-claims enrollment has reached Completed, and the practice's own
                 // send flag is set.
-                _eClaimsSendEnabled = eSuperbillsEnabled
+                _eClaimsSendEnabled = eSuperbillsEnabled && practiceRow != null
                                         && ((int)practiceRow["EClaimsEnrollmentStatusID"] == ((int)eClaimsEnrollmentStatus.Completed)
                                             && (bool)practiceRow["EClaimsSendEnabled"]);
 
                 // Statements follow the same pattern: configuration, enrollment and the practice's
                 // send flag must all be true.
-                _eStatementsSendEnabled = eStatementsEnabled
+                _eStatementsSendEnabled = eStatementsEnabled && practiceRow != null
                                           && (bool)practiceRow["EnrolledForEStatements"]
                                           && (bool)practiceRow["EStatementsSendEnabled"];
             }
