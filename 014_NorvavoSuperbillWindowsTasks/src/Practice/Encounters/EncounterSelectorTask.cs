@@ -173,10 +173,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                             searchTitle = "Provider";
                             break;
                         case EncounterSearchQueryDomain.ProviderName:
-                            searchTitle = "Date";
+                            searchTitle = "Provider Name";
                             break;
                         case EncounterSearchQueryDomain.ServiceDateRange:
-                            searchTitle = "Encounter ID";
+                            searchTitle = "Date";
                             break;
                         case EncounterSearchQueryDomain.PatientName:
                             searchTitle = "Patient Name";
