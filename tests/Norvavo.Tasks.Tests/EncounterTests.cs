@@ -10,6 +10,7 @@ using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters;
 using Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls;
+using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Xunit;
 
@@ -125,12 +126,18 @@ public class EncounterTests
     /// <summary>
     /// A new encounter with two charges (99213 typed, 85025 picked, shown by their codes, their
     /// fees from the case's contract) pointing at a diagnosis (I10) is saved as a draft; the screen
-    /// then opens the next new encounter.
+    /// then opens the next new encounter, and the encounter browser left open lists it.
     /// </summary>
     [Fact]
     public void AddEncounterWithChargeAndDiagnosis()
     {
         EncounterDetailTaskController task = NewEncounter(1);
+        PracticeSection.Open().SwitchTo(new TaskRequest("Encounter Browser", new GeneralParameters("DefaultTab", (int)EncounterFilter.All, true)));
+        GenericTaskController browser = PracticeSection.Open().CurrentTask.Task;
+        PracticeSection.Show(browser);
+        int before = AdminTests.Rows(browser).Length;
+        PagingGrid browserGrid = Ui.All<PagingGrid>(browser.Control).First();
+        Func<DataView> listed = () => browserGrid.DataSource as DataView ?? ((DataTable)browserGrid.DataSource).DefaultView;
         Assert.Equal("New Encounter - Reyes, Thomas J (1)", task.Title);
         AddCharge(task, "99213", 1);
         AddCharge(task, 4, 1);
@@ -146,6 +153,9 @@ public class EncounterTests
         Assert.Equal(new[] { 1, 4 }, lines.Select(l => (int)l["ProcedureCodeDictionaryID"]));
         Assert.Equal(new[] { 110.00m, 28.00m }, lines.Select(l => (decimal)l["ServiceChargeAmount"]));
         Assert.All(lines, l => Assert.Equal(1, l["EncounterDiagnosisID5"]));
+        Ui.WaitFor(() => listed().Count == before + 1);
+        Assert.Contains(listed().Cast<DataRowView>(), r => r["EncounterID"].Equals(stored["EncounterID"]));
+        browser.Close();
     }
 
     /// <summary>

@@ -172,6 +172,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 						detailGeneralParameters.Add("TaskId", _encounterDetailTaskId--, true);
 					
 					EncounterDetailTaskController encounterDetailTask = new EncounterDetailTaskController(_encounterLookupData, detailGeneralParameters);
+					encounterDetailTask.Result += UpdateEncounterHandler;
 
 					task = encounterDetailTask;
 					break;
