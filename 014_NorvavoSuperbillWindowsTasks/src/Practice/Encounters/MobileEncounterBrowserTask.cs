@@ -135,10 +135,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                             searchTitle = "Provider";
                             break;
                         case MobileEncounterSearchQueryDomain.ProviderName:
-                            searchTitle = "Date";
+                            searchTitle = "Provider Name";
                             break;
                         case MobileEncounterSearchQueryDomain.ServiceDateRange:
-                            searchTitle = "Encounter ID";
+                            searchTitle = "Date";
                             break;
                         case MobileEncounterSearchQueryDomain.PatientName:
                             searchTitle = "Patient";
