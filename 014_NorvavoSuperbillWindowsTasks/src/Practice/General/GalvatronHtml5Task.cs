@@ -45,9 +45,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General {
 					// Suppressing flow keeps the caller's execution context off the UI-thread
 					// delegate; RestoreFlow must then run on this same thread.
 					System.Threading.ExecutionContext.SuppressFlow();
-					// Invoke blocks until the task has launched on the UI thread.
-					Control.Invoke(new MethodInvoker(() => { LaunchTaskFromUri(uri); }));
-					System.Threading.ExecutionContext.RestoreFlow();
+					try {
+						// Invoke blocks until the task has launched on the UI thread.
+						Control.Invoke(new MethodInvoker(() => { LaunchTaskFromUri(uri); }));
+					} finally {
+						System.Threading.ExecutionContext.RestoreFlow();
+					}
 				}
 				catch (Exception)
 				{
@@ -141,8 +144,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General {
 			var method = new MethodInvoker(() => { Section.SwitchTo(task); });
 			if (Control.InvokeRequired) {
 				System.Threading.ExecutionContext.SuppressFlow();
-				Control.Invoke(method);
-				System.Threading.ExecutionContext.RestoreFlow();
+				try {
+					Control.Invoke(method);
+				} finally {
+					System.Threading.ExecutionContext.RestoreFlow();
+				}
 			} else {
 				method();
 			}

@@ -356,8 +356,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                 System.Threading.ExecutionContext.SuppressFlow();
                 // Invoke is synchronous, so the task switch finishes before the navigation handler
                 // returns.
-                Control.Invoke(invoker);
-                System.Threading.ExecutionContext.RestoreFlow();
+                try
+                {
+                    Control.Invoke(invoker);
+                }
+                finally
+                {
+                    System.Threading.ExecutionContext.RestoreFlow();
+                }
                 return;
             }
             invoker();

@@ -220,10 +220,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     if (Control.InvokeRequired)
                     {
                         ExecutionContext.SuppressFlow();
+                        try
                         {
                         Control.Invoke(act);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
                     }
                     else
                         act();
@@ -237,10 +241,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     if (Control.InvokeRequired)
                     {
                     ExecutionContext.SuppressFlow();
+                        try
                         {
                         Control.Invoke(act);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
                     }
                     else
                         act();
