@@ -42,7 +42,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
                 supportPage = AuthNavigate(url);
             // The support page opens in the default browser through the shell, and the task then
             // closes at once.
-            System.Diagnostics.Process.Start(supportPage);
+            if (!string.IsNullOrEmpty(supportPage))
+                System.Diagnostics.Process.Start(supportPage);
             Close();
         }
 
@@ -144,7 +145,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
                 ds.TryGetServiceAddressByName("Website.Help", out supportWebsiteUrl);
                 // Only the Redirect part is escaped, and a null url becomes empty: "a b" is sent
                 // as "a%20b".
-                tokenUrl = supportWebsiteUrl + string.Format(HELP_WEBSITE_FORMAT, token, oauthToken, SystemSettingsController.CustomerId, Uri.EscapeUriString(url ?? string.Empty));
+                tokenUrl = supportWebsiteUrl + string.Format(HELP_WEBSITE_FORMAT, token, oauthToken, SystemSettingsController.CustomerId, Uri.EscapeDataString(url ?? string.Empty));
 
                 _detailhtmlControl = new GenericHtml5Plugin(tokenUrl);
                 _detailhtmlControl.PopupBehaviour = PopupBehaviourType.NavigateDefaultBrowser;
