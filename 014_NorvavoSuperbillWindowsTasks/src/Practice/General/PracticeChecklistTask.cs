@@ -185,12 +185,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
                 bool isMyNorvavoPartner = false;
                 if (custResp.Success && custResp.Data.Tables.Count > 0 && custResp.Data.Tables[0].Rows.Count > 0)
                 {
-                    if (custResp.Data.Tables[0].Rows[0]["CompanyTypeID"] != null)
+                    if (custResp.Data.Tables[0].Rows[0]["CompanyTypeID"] != DBNull.Value)
                     {
                         isMyNorvavoPartner = Convert.ToInt32(custResp.Data.Tables[0].Rows[0]["CompanyTypeID"]) == 2;
                     }
 
-                    if (custResp.Data.Tables[0].Rows[0]["CreatedDate"] != null)
+                    if (custResp.Data.Tables[0].Rows[0]["CreatedDate"] != DBNull.Value)
                     {
                         createdDate = Convert.ToDateTime(custResp.Data.Tables[0].Rows[0]["CreatedDate"]);
                     }
