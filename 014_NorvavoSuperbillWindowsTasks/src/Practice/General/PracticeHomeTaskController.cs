@@ -1813,9 +1813,9 @@ $('#toggle_chart_button').attr('src', '{1}');
                 DashboardSettings settingsData = new DashboardSettings();
                 var title = GetHTML("chart_title");
                 if (title.ToUpper() == "PAYMENT VELOCITY")
-                    settingsData.ChartType = _html5Control != null ? DASHBOARD_CHART_TYPE_AR_AGING : DASHBOARD_CHART_TYPE_DRO;
+                    settingsData.ChartType = DASHBOARD_CHART_TYPE_DRO;
                 else
-                    settingsData.ChartType = _html5Control != null ? DASHBOARD_CHART_TYPE_DRO : DASHBOARD_CHART_TYPE_AR_AGING;
+                    settingsData.ChartType = DASHBOARD_CHART_TYPE_AR_AGING;
 
                 PreferenceValue pValue = UserPreferencesHelper.PracticeHomeDashboardSettings;
                 pValue.Value = settingsData.ToString();
