@@ -961,13 +961,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 
 		private void Attorney_Edit(object sender, EventArgs e)
 		{
-			// Attorney_Edit registers no result handler, so Blocked is never cleared through
-			// Attorney_Edit_Result.
+			// Attorney_Edit_Result clears Blocked when the attorney detail window closes.
 			DataView AllInsurances = GetInsuranceDataForAttorney();
 
 			TaskRequest request = new TaskRequest();
 			request.TaskName = "Case To Attorney Detail";
 			request.RequestMode = RequestMode.Modal;
+			request.ResultHandler = new TaskResultHandler(Attorney_Edit_Result);
 			request.Parameters = new DataBoundDetailParameters(
 				_detail.AttorneysDataSource, 
 				AllInsurances,
