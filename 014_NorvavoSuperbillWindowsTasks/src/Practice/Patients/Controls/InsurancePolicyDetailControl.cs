@@ -1054,9 +1054,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 			{
 				DataRowView current = _bindingManager.Current as DataRowView;
 				// Shows checks for this policy plus those with no policy id yet. The id is put
-				// straight into the filter text, so a new row whose id is DBNull gives
-				// "InsurancePolicyID =  OR ..." and the filter fails to parse.
-				_eligibilityData = new DataView(value.Table, string.Format("InsurancePolicyID = {0}"+" OR InsurancePolicyID IS NULL",current["InsurancePolicyID"]), "InsurancePolicyID", DataViewRowState.CurrentRows );
+				// straight into the filter text; a new row with no id yet shows only checks with
+				// no policy id.
+				string policyId = Convert.ToString(current["InsurancePolicyID"]);
+				string filter = policyId == "" ? "InsurancePolicyID IS NULL" : string.Format("InsurancePolicyID = {0}"+" OR InsurancePolicyID IS NULL",policyId);
+				_eligibilityData = new DataView(value.Table, filter, "InsurancePolicyID", DataViewRowState.CurrentRows );
 
 				_eligibilityCheckView.Grid.DataSource = _eligibilityData;
 
