@@ -1549,7 +1549,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
         private void SyncWithEHR_Click(object sender, EventArgs e)
         {            
             // Without a selected case there is nothing to sync, so the click does nothing.
-            if (_casesBM.Current == null)
+            if (_casesBM.Count == 0 || _casesBM.Position < 0 || _casesBM.Current == null)
                 return;
             int selectedCaseId = Convert.ToInt32(((System.Data.DataRowView)_casesBM.Current)["PatientCaseID"]);
             
