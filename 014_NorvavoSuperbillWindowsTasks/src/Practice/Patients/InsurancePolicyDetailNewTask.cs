@@ -197,8 +197,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 			// The row is added through the view and committed with EndEdit. Until EndEdit it is a
 			// pending row that would be dropped on CancelEdit.
 			DataRowView newRecordView = _eligibilityData.AddNew();
-			// The payer name is read from row 0 of the policy view, not from _newRow.
-			newRecordView["PayerName"] = _insuranceData[0]["InsuranceCompanyName"];
+			// The payer name is read from _newRow, the policy being added.
+			newRecordView["PayerName"] = _newRow["InsuranceCompanyName"];
 			newRecordView["RequestDate"] = DateTime.Now;
 			newRecordView["EligibilityStatus"] = (int)eligibilityCheckResult.EligibilityStatus;
 			if (eligibilityCheckResult.XML!=null) newRecordView["Response"] = eligibilityCheckResult.XML;
@@ -291,7 +291,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 				_result = SavePatientCaseData(_patientCaseData);
 
 				// Close the form
-				this.Close();
+				if (_result) this.Close();
 			}
 		}
 
@@ -305,10 +305,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 
 				// Start the next PolicT task. That is, call "Insurance Policy New Task" again. 
 				// This is essentially the same as clicking on "Add Secondary Insurance" button from the previous screen
-				StartInsurancePolicyTask();
+				if (_result) StartInsurancePolicyTask();
 
 				// Close the form
-				this.Close();
+				if (_result) this.Close();
 			}
 		}
 		
@@ -404,9 +404,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 
 		protected override void OnUnload()
 		{
-			// Index 0 assumes the policy being added is the first row of the view; with existing
-			// policies on the case this returns a different row than _newRow.
-			DataRowView newRowView = _insuranceData[0];
+			// The policy being added is the row created by AddNew.
+			DataRowView newRowView = _newRow;
 
 			DataRowViewResultObject resultObject = new DataRowViewResultObject(_result,newRowView);
 			
