@@ -503,10 +503,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             }
 
 
-            // Zip length is enforced only when the row's country is not USA by AddressHelper. Five
-            // or nine characters pass, e.g. "12345" or "123456789". This entry does not clear
-            // "valid".
-            if (!AddressHelper.IsCountry(drPatient, Country.USA, "country") &&
+            // Zip length is enforced only for a domestic row: no country, the country list's
+            // "USA", or USA by AddressHelper. Five or nine characters pass, e.g. "12345" or
+            // "123456789". This entry does not clear "valid".
+            string patientCountry = drPatient["Country"].ToString().Trim();
+            if ((patientCountry == "" || patientCountry.Equals("USA", StringComparison.OrdinalIgnoreCase) || AddressHelper.IsCountry(drPatient, Country.USA, "country")) &&
                 drPatient["ZipCode"].ToString().Length != 5 &&
                 drPatient["ZipCode"].ToString().Length != 9)
             {
@@ -543,9 +544,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 				var drCase = data.Tables["CASEDETAILS"].Rows[0];
 
 				value = drCase["PayerScenarioID"];
-				// The scenario must be a boxed Int32 of 1 or more. Convert.ToInt32 runs before the
-				// type test, so a DBNull here throws instead of adding the entry.
-				if (value == null || Convert.ToInt32(value) < 1 || !typeof(Int32).Equals(value.GetType()))
+				// The scenario must be a boxed Int32 of 1 or more. The type test runs before
+				// Convert.ToInt32, so a DBNull here adds the entry.
+				if (value == null || !typeof(Int32).Equals(value.GetType()) || Convert.ToInt32(value) < 1)
 				{
 					tmpErrorMessages.Add(new PatientValidationEntry(true, _ValidationError_InvalidPayerScenario));
 					valid = false;
