@@ -143,6 +143,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
             set
             {
                 _companyDS = value;
+                BindData();
             }
         }
 
@@ -181,9 +182,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
         {
             set
             {
-                // This setter does not call BindData. Group types must be set before another
-                // source triggers binding, or binding waits for a later setter.
+                // Binding starts here too once every other required source is present.
                 _grpIDsDV = GetDataViewWithNullValueItem(value.Table);
+                BindData();
             }
         }
 
@@ -440,7 +441,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
         public void SetFocusToEDIPayerID()
         {
             //This is meant to navigate to the electronic claims tab, so as to focus the field EDIIDBox
-            _tabs.SelectedIndex = 2;
+            _tabs.SelectedIndex = _behaviorHidePaperClaims ? 1 : 2;
             _electronicClaimsAdmin.SetFocusToEDIPayerID();
         }
 
@@ -639,10 +640,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
         private void BindData()
         {
 
-            // Each source setter calls this, so it returns until the company view, the identifier
-            // views, the format views, the review codes and the clearinghouses are all present.
+            // Each source setter calls this, so it returns until the company view, the company
+            // data set, the identifier views, the format views, the review codes and the
+            // clearinghouses are all present.
             // Billing forms and practice settings are optional and bind only when available.
             if (_companyDV == null ||
+                _companyDS == null ||
                 _refProviderDV == null ||
                 _indIDsDV == null ||
                 _grpIDsDV == null ||
