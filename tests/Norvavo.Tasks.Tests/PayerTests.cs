@@ -79,6 +79,22 @@ public class PayerTests
     }
 
     /// <summary>
+    /// New in the company browser opens the company detail for a new company.
+    /// </summary>
+    [Fact]
+    public void NewInTheInsuranceCompanyBrowserOpensTheCompanyDetail()
+    {
+        using (Tasks tasks = PayerTasks())
+        {
+            GenericTaskController browser = tasks.Start("Insurance Company Browser");
+            Ui.Find<Button>(browser.Control, "New...").PerformClick();
+
+            GenericTaskController detail = Assert.IsType<Norvavo.Superbill.Windows.Tasks.Practice.Payers.InsuranceCompanyDetailTask>(tasks.Manager.CurrentTask.Task);
+            Dialogs.Answer(DialogResult.Yes, () => detail.Close());
+        }
+    }
+
+    /// <summary>
     /// A plan is opened and changed; the change is stored.
     /// </summary>
     [Fact]

@@ -200,9 +200,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			this.NewTaskName = EDIT_TASK_NAME;
 			this.EditIDColumnName = EDIT_ID_COLUMN_NAME;
 
-            // New opens a different task name than Edit, even though both start from
+            // New opens the same task name as Edit, since both start from
             // EDIT_TASK_NAME.
-            NewTaskName = NewTaskName + " Galvatron";
+            NewTaskName = EDIT_TASK_NAME;
 		
 			// Runs after the buttons are added.
 			EnforceSecurity();
