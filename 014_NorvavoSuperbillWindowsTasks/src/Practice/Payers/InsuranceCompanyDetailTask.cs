@@ -599,6 +599,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 					_companyID = (int) row["InsuranceCompanyID"];
 				}
 
+				_originalData = _data.Copy();
+
 				_detail.ReviewCodesDataSource = GetReviewCodeData();
 				_detail.InsuranceCompanyDataSource = _companyDV;
 
@@ -897,7 +899,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			// uses the value saved before the overwrite.
 			if (oldLastDuplicate == null
 				|| !oldLastDuplicate.Address.Equals(fields.Address)
-				|| oldLastDuplicate.Name.Equals(fields.Name, StringComparison.OrdinalIgnoreCase))
+				|| !oldLastDuplicate.Name.Equals(fields.Name, StringComparison.OrdinalIgnoreCase))
 			{
 				DialogResult result;
 				using (new CursorScope(Cursors.Default))
@@ -1037,8 +1039,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 		private bool IsAccountSpecificDataDirty()
 		{
 			// _originalData is copied in PopulateDetail before lookup tables are merged into
-			// _data. It is never set in the shared-data path, so this comparison depends on the
-			// non-shared load having run.
+			// _data. In the shared-data path it is copied in PopulateSharedDetail.
 			DataTable originalTable = _originalData.Tables["INSURANCECOMPANY"];
 			DataTable currentTable = _data.Tables["INSURANCECOMPANY"];
 
