@@ -164,15 +164,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             // Disposed first so no async duplicate result arrives while the task is closing.
             _duplicateChecker.Dispose();
 
-            DataRowView row;
+            DataRowView row = null;
             // When editing, the row comes from the control's binding; when creating, from the
             // first row of the default view. The same row is returned whether or not the save
             // succeeded. _result tells the caller which case applies.
-            if (_editing)
+            if (_data != null && _editing)
             {
                 row = _detail.BindingContext[_detail.PlanDataSource].Current as DataRowView;
             }
-            else
+            else if (_data != null)
             {
                 row = _data.Tables["INSURANCEPLAN"].DefaultView[0];
             }
@@ -673,11 +673,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             }
 
             // Shows the warning only if there was no earlier report, or the address changed, or
-            // the name matches the earlier report ignoring case. Otherwise the same duplicate is
+            // the name differs from the earlier report ignoring case. Otherwise the same duplicate is
             // treated as already reported, so the same match is not announced again while the user
             // types.
             if (lastDuplicate == null || !lastDuplicate.Address.Equals(fields.Address) ||
-                lastDuplicate.Name.Equals(fields.Name, StringComparison.OrdinalIgnoreCase))
+                !lastDuplicate.Name.Equals(fields.Name, StringComparison.OrdinalIgnoreCase))
             {
                 DialogResult result;
                 using(new CursorScope(Cursors.Default))
