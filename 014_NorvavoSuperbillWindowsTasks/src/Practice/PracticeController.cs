@@ -639,8 +639,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
 
 				ICustomerBroker broker = BrokerFactory.GetCustomerBroker();
 
-				response = new UpdateServiceResponse();
-				broker.UpdateToSKMBCustomerUserDetails(SystemSettingsController.CustomerId, SystemSettingsController.UserId, 
+				response = broker.UpdateToSKMBCustomerUserDetails(SystemSettingsController.CustomerId, SystemSettingsController.UserId, 
 					_practiceName, _practiceID, KMBTermsofService.isCustomerAdmin ,KMBTermsofService.isTermsofServiceAccepted);
 
 				if (!response.Success)
