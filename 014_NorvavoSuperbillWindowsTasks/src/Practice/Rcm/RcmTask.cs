@@ -64,7 +64,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                 // .../api/export/pdf/... splits into "api", "export", "pdf", which gives "pdf".
                 string saveFormat = url.Substring(index).Split('/')[2];
                 string filePath = null;
-                if (InitSaveDialog(saveFormat, ref filePath))
+                if (!_rcmExportAsync.IsBusy && InitSaveDialog(saveFormat, ref filePath))
                 {
                     var exportInfo = new ExportInfo()
                     {
@@ -73,8 +73,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                         Content = null
                     };
 
-                    // A BackgroundWorker runs one job at a time, so a second export started while
-                    // one is still running throws InvalidOperationException.
+                    // A BackgroundWorker runs one job at a time, so no second export starts while
+                    // one is still running (it would throw InvalidOperationException).
                     _rcmExportAsync.RunWorkerAsync(exportInfo);
                 }
 
