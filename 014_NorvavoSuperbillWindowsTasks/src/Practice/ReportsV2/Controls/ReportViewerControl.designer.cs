@@ -54,6 +54,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
         public void Dispose()
         {
             _htmlControl.Dispose();
+            base.Dispose();
         }
 
 		public ReportViewerParameters ReportParametersContainerControl
