@@ -279,9 +279,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.DirectPrinting
 				PrintJob job = new PrintJob(reportConfigID, reportPartitionID,
 					reportPath, parameters, settings);
 
-				// Enqueue locks the queue object itself while PrintNextJob dequeues under _lock,
-				// so the two are guarded by different locks.
-				lock (_printJobQueue)
+				// Enqueue and the dequeue in PrintNextJob are both guarded by _lock.
+				lock (_lock)
 				{
 					_printJobQueue.Enqueue(job);
 				}
