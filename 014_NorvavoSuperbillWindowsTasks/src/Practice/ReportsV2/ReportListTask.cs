@@ -66,18 +66,21 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
             {
                 XmlDocument xmlData = new XmlDocument();
 
-                // GetData returns null when the broker call fails or throws, so the lines below
-                // then throw from the constructor.
+                // GetData returns null when the broker call fails or throws, and then nothing
+                // is rendered.
                 _data = GetData();
-                // Only the Description column is rebranded before the rows reach the page.
-                AppearanceManager.RebrandDataRows(_data.Tables["REPORT"], new[] { "Description" });
-                // Rows the user may not open are dropped before the XML is built, so the page
-                // never shows their links.
-                EnforceSecurity(_data);
-                xmlData.LoadXml(_data.GetXml());
-                _htmlControl.TransformSource = xmlTemplate;
-                _htmlControl.TransformData = xmlData;
-                _htmlControl.RenderWithFilter(_htmlControl.GetRenderFilterHandler());
+                if (_data != null)
+                {
+                    // Only the Description column is rebranded before the rows reach the page.
+                    AppearanceManager.RebrandDataRows(_data.Tables["REPORT"], new[] { "Description" });
+                    // Rows the user may not open are dropped before the XML is built, so the page
+                    // never shows their links.
+                    EnforceSecurity(_data);
+                    xmlData.LoadXml(_data.GetXml());
+                    _htmlControl.TransformSource = xmlTemplate;
+                    _htmlControl.TransformData = xmlData;
+                    _htmlControl.RenderWithFilter(_htmlControl.GetRenderFilterHandler());
+                }
             }
 
             SetTitle(title);
