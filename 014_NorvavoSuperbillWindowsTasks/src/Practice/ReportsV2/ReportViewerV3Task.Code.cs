@@ -194,7 +194,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     string exportType = url.Substring(beginIndex).Split('/')[2];
 
                     string filePath = null;
-                    if (InitSaveDialog(exportType, ref filePath))
+                    if (!_reportingExportAsync.IsBusy && InitSaveDialog(exportType, ref filePath))
                     {
                         ExportInfo exportInfo = new ExportInfo();
                         exportInfo.FileName = filePath;
@@ -203,12 +203,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
 
                         // Keeps the worker thread from capturing this thread's execution context.
                         // RestoreFlow has to run on the same thread after SuppressFlow.
-                        // RunWorkerAsync throws while an earlier export is still running.
+                        // RunWorkerAsync would throw while an earlier export is still running,
+                        // so no export starts then.
                         ExecutionContext.SuppressFlow();
+                        try
                         {
                         _reportingExportAsync.RunWorkerAsync(exportInfo);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
 
                         retVal = true;
                     }
