@@ -474,7 +474,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 }
 
                 heightStr = nodeList[0].InnerXml.Substring(0, i);
-                height = Convert.ToDouble(heightStr);
+                height = Convert.ToDouble(heightStr, System.Globalization.CultureInfo.InvariantCulture);
 
                 // Assumes a PageWidth element exists whenever PageHeight does; if it is missing,
                 // indexing throws and InitializeReport reports an error.
@@ -489,7 +489,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 }
 
                 widthStr = nodeList[0].InnerXml.Substring(0, i);
-                width = Convert.ToDouble(widthStr);
+                width = Convert.ToDouble(widthStr, System.Globalization.CultureInfo.InvariantCulture);
 
                 // Landscape only when the page is strictly wider than it is tall, so a square page
                 // prints in portrait.
