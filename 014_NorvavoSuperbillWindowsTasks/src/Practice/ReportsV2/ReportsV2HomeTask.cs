@@ -68,14 +68,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 {
                     XmlDocument xmlDocument = new XmlDocument();
                     _data = this.GetData();
-                    // Assumes GetData succeeded; a failed service call returns null and
-                    // EnforceSecurity then throws.
-                    EnforceSecurity(_data);
-                    string toBeLoaded = _data.GetXml();
-                    xmlDocument.LoadXml(toBeLoaded);
-                    htmlControl.TransformSource = XSLTemplate;
-                    htmlControl.TransformData = xmlDocument;
-                    htmlControl.RenderWithFilter(htmlControl.GetRenderFilterHandler());
+                    // A failed service call returns null; GetData has already reported it, so
+                    // nothing is rendered.
+                    if (_data != null)
+                    {
+                        EnforceSecurity(_data);
+                        string toBeLoaded = _data.GetXml();
+                        xmlDocument.LoadXml(toBeLoaded);
+                        htmlControl.TransformSource = XSLTemplate;
+                        htmlControl.TransformData = xmlDocument;
+                        htmlControl.RenderWithFilter(htmlControl.GetRenderFilterHandler());
+                    }
                 }
                 base.SetTitle("Reports Home");
                 _loadedBehavior = true;
