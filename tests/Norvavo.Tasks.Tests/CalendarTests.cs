@@ -192,6 +192,17 @@ public class CalendarTests
         weekly["RangeType"] = AppointmentHelper.RangeEndByDate;
         weekly["RangeEndDate"] = start.AddDays(-1);
         Assert.Equal(new[] { "The recurrence end date has to be after the start date." }, AppointmentHelper.GetRecurrenceErrors(weekly, start));
+
+        // day 31 of every month from Wednesday 10 April 2024, a 30-day month: the first is 30 April;
+        // with no end, a count left from an earlier choice does not move the end
+        weekly["Type"] = AppointmentHelper.TypeMonthly;
+        weekly["MonthlyType"] = AppointmentHelper.MonthlyTypeDayXOfMonth;
+        weekly["MonthlyNumMonths"] = 1;
+        weekly["MonthlyDayOfMonth"] = 31;
+        weekly["RangeType"] = AppointmentHelper.RangeNoEndDate;
+        weekly["RangeEndOccurrences"] = 3;
+        Assert.Equal(new DateTime(2024, 4, 30), AppointmentHelper.GetStartDateFromRecurrence(new DateTime(2024, 4, 10, 12, 0, 0), weekly));
+        Assert.Equal(start, AppointmentHelper.GetEndDateFromOccurrences(new DateTime(2024, 4, 30, 12, 0, 0), start, weekly));
     }
 
     /// <summary>
@@ -228,6 +239,21 @@ public class CalendarTests
         dates.Rows.Add(start.Date, start.Date.AddDays(7));
         DataTable found = BrokerFactory.GetAppointmentBroker().GetAppointmentsByDate(Session.PracticeId, 1, 2, -1, dates, false, false, false).Data.Tables["Appointment"];
         Assert.Equal(new[] { start, start.AddDays(1), start.AddDays(2) }, found.Select("Subject = 'Inventory count'", "StartDate").Select(r => (DateTime)r["StartDate"]).ToArray());
+    }
+
+    /// <summary>
+    /// A new time block drawn on the calendar from 8:00 to 9:30 opens with that end.
+    /// </summary>
+    [Fact]
+    public void NewTimeblockOpensWithItsEnd()
+    {
+        DateTime start = new DateTime(2024, 3, 6, 8, 0, 0);
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController task = tasks.Start("Timeblock Detail", Parameters("Editing", false, "StartDate", start, "EndDate", start.AddMinutes(90),
+                "AppointmentResourceTypeID", 1, "ResourceID", 1, "ResourceDisplayName", "Ellen Harper"));
+            Assert.Equal(start.AddMinutes(90), Field<Norvavo.Windows.Forms.TimePicker>(task, "_detailControl._general.EndTimePicker").Date);
+        }
     }
 
     /// <summary>

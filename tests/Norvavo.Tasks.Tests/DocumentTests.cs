@@ -63,7 +63,8 @@ public class DocumentTests
     /// <summary>
     /// The seeded scanned document opened as Find Documents' Info... and Open... open it (its
     /// scan detail, started through the documents' area): its name and label show and its page
-    /// comes from the document store, which offers Print; a new label saved is stored.
+    /// comes from the document store, which offers Print; a new label saved is stored, and so is
+    /// one chosen before Process.
     /// </summary>
     [Fact]
     public void SeededScanOpensWithItsLabelAndPage()
@@ -86,6 +87,15 @@ public class DocumentTests
             Assert.Empty(Press(scan.Control, "Save"));
             Assert.True(scan.IsClosed);
             Assert.Equal(4, new DMSClient().GetDocumentDetail(1).Tables["Document"].Rows[0]["DocumentLabelTypeID"]);
+
+            scan = tasks.Start("Document Scan Detail", Parameters("PracticeID", Session.PracticeId, "EditPermissions", new SecurityPermissions(SecurityPermission.ScannedDocumentEdit), "DMSDocumentId", 1));
+            Ui.WaitFor(() => Ui.Find<Button>(scan.Control, "Print").Enabled);
+            label = Field<ComboBox>(scan, "_detail._detailControl.DocumentLabelType");
+            label.SelectedValue = 1;
+            Type(label, null);
+            Assert.Empty(Press(scan.Control, "Process"));
+            Assert.True(scan.IsClosed);
+            Assert.Equal(1, new DMSClient().GetDocumentDetail(1).Tables["Document"].Rows[0]["DocumentLabelTypeID"]);
         }
     }
 
@@ -172,7 +182,8 @@ public class DocumentTests
 
     /// <summary>
     /// The seeded scanned letter's printing wizard (Find Documents' Print): choosing "Status:"
-    /// makes the status list usable, "Pages:" the page range box.
+    /// makes the status list usable, "Pages:" the page range box; a page range it cannot read
+    /// ("1 2") is refused with its message.
     /// </summary>
     [Fact]
     public void PrintingWizardTakesAPageRangeOrAStatus()
@@ -187,6 +198,9 @@ public class DocumentTests
             Assert.True(statuses.Enabled && !pages.Enabled);
             Ui.Find<RadioButton>(wizard.Control, "Pages:").PerformClick();
             Assert.True(pages.Enabled && !statuses.Enabled);
+            pages.Text = "1 2";
+            Assert.Empty(Press(wizard.Control, "Print"));
+            Assert.Equal("Sorry, you entered an invalid character into the page range.", Field<Label>(wizard, "_wizardControl._message").Text);
         }
     }
 
@@ -239,6 +253,7 @@ public class DocumentTests
         Upload(path, out completed);
         DataRow file = SavedFile(Path.GetFileName(path));
         string target = Path.GetTempFileName();
+        File.WriteAllText(target, "%PDF-1.4 an earlier and longer page at the same place");
 
         var download = new DocumentDownloadCommand(false);
         DownloadDocumentCompleteEventArgs downloaded = null;
@@ -248,6 +263,35 @@ public class DocumentTests
         Assert.True(completed);
         Assert.Equal(new FileInfo(path).Length, (decimal)file["SizeInBytes"]);
         Assert.True(downloaded.Completed);
+        Assert.Equal(File.ReadAllText(path), File.ReadAllText(target));
+    }
+
+    [Fact]
+    public void DownloadGoesOnPastAPageTheStoreNoLongerHas()
+    {
+        PracticeSection.Open();
+        string gone = Path.Combine(Path.GetTempPath(), "old-card-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(gone, "%PDF-1.4 old card");
+        bool completed;
+        Upload(gone, out completed);
+        DataRow goneFile = SavedFile(Path.GetFileName(gone));
+        Assert.True(new DMSClient().RemoveDocument(DMSRecordType.Patient, 0, (int)goneFile["DMSDocumentID"]));
+        string path = Path.Combine(Path.GetTempPath(), "new-card-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(path, "%PDF-1.4 new card");
+        Upload(path, out completed);
+        DataRow file = SavedFile(Path.GetFileName(path));
+        string target = Path.GetTempFileName();
+
+        var download = new DocumentDownloadCommand(false);
+        DownloadDocumentCompleteEventArgs downloaded = null;
+        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
+        download.GetDocument(new ArrayList {
+            FileRequestInfo.CreateFileDownloadRequestInfo((int)goneFile["DMSDocumentID"], (int)goneFile["DMSFileInfoID"], (Guid)goneFile["DMSFileInfoKey"], (decimal)goneFile["SizeInBytes"], Path.GetTempFileName()),
+            FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target) });
+
+        Assert.NotNull(downloaded);
+        Assert.False(downloaded.Completed);
+        Assert.Equal(1, downloaded.Pages);
         Assert.Equal(File.ReadAllText(path), File.ReadAllText(target));
     }
 

@@ -811,6 +811,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 }
                 catch (NullReferenceException)
                 {
+                    // A null response (no query run, as the task chose) is not shown; the events
+                    // go back on so the find bar works again.
+                    DetachUIEvents();
+                    AttachUIEvents();
                 }
                 catch (Exception ex1)
                 {
@@ -1298,9 +1302,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                     {
                         Control currentControl = (Control)sender;
                         Control nextCtrl = _browser.GetNextControl(currentControl, true);
-                        while (!nextCtrl.TabStop)
+                        while (nextCtrl != null && !nextCtrl.TabStop)
                         {
                             nextCtrl = _browser.GetNextControl(nextCtrl, true);
+                        }
+                        if (nextCtrl == null)
+                        {
+                            break;
                         }
 
                         if (((args.KeyData & Keys.Tab) == Keys.Tab) && (args.Shift))

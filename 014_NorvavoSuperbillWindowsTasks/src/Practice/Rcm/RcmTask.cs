@@ -64,7 +64,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                 // .../api/export/pdf/... splits into "api", "export", "pdf", which gives "pdf".
                 string saveFormat = url.Substring(index).Split('/')[2];
                 string filePath = null;
-                if (InitSaveDialog(saveFormat, ref filePath))
+                if (!_rcmExportAsync.IsBusy && InitSaveDialog(saveFormat, ref filePath))
                 {
                     var exportInfo = new ExportInfo()
                     {
@@ -73,8 +73,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                         Content = null
                     };
 
-                    // A BackgroundWorker runs one job at a time, so a second export started while
-                    // one is still running throws InvalidOperationException.
+                    // A BackgroundWorker runs one job at a time, so no second export starts while
+                    // one is still running (it would throw InvalidOperationException).
                     _rcmExportAsync.RunWorkerAsync(exportInfo);
                 }
 
@@ -213,7 +213,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                             cookToSend.Value = field.Split('=')[1];
                         }
                     }
-                    container.Add(cookToSend);
+                    if (!string.IsNullOrEmpty(cookToSend.Name))
+                        container.Add(cookToSend);
                 }
             }
             return container;
@@ -355,8 +356,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
                 System.Threading.ExecutionContext.SuppressFlow();
                 // Invoke is synchronous, so the task switch finishes before the navigation handler
                 // returns.
-                Control.Invoke(invoker);
-                System.Threading.ExecutionContext.RestoreFlow();
+                try
+                {
+                    Control.Invoke(invoker);
+                }
+                finally
+                {
+                    System.Threading.ExecutionContext.RestoreFlow();
+                }
                 return;
             }
             invoker();

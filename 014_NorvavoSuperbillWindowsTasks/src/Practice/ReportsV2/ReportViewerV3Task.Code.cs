@@ -194,7 +194,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     string exportType = url.Substring(beginIndex).Split('/')[2];
 
                     string filePath = null;
-                    if (InitSaveDialog(exportType, ref filePath))
+                    if (!_reportingExportAsync.IsBusy && InitSaveDialog(exportType, ref filePath))
                     {
                         ExportInfo exportInfo = new ExportInfo();
                         exportInfo.FileName = filePath;
@@ -203,12 +203,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
 
                         // Keeps the worker thread from capturing this thread's execution context.
                         // RestoreFlow has to run on the same thread after SuppressFlow.
-                        // RunWorkerAsync throws while an earlier export is still running.
+                        // RunWorkerAsync would throw while an earlier export is still running,
+                        // so no export starts then.
                         ExecutionContext.SuppressFlow();
+                        try
                         {
                         _reportingExportAsync.RunWorkerAsync(exportInfo);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
 
                         retVal = true;
                     }
@@ -220,10 +225,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     if (Control.InvokeRequired)
                     {
                         ExecutionContext.SuppressFlow();
+                        try
                         {
                         Control.Invoke(act);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
                     }
                     else
                         act();
@@ -237,10 +246,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                     if (Control.InvokeRequired)
                     {
                     ExecutionContext.SuppressFlow();
+                        try
                         {
                         Control.Invoke(act);
                     }
+                        finally
+                        {
                         ExecutionContext.RestoreFlow();
+                        }
                     }
                     else
                         act();
@@ -585,7 +598,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         /// Builds one cookie from the set-cookie entry. The part containing "asp.net" supplies name
         /// and value, and a part containing "path" supplies the path. The domain is the data URL's
         /// host, so the container sends the cookie there. If no part contains "asp.net", the cookie
-        /// has no name and Add throws, which the worker reports.
+        /// has no name and is not added.
         /// </summary>
         private CookieContainer GetSessionCookieContainer(string dataUrl, WebResponse loginResp)
         {
@@ -612,7 +625,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                             cookie.Value = cookieAtt.Split('=')[1];
                         }
                     }
-                    container.Add(cookie);
+                    if (!string.IsNullOrEmpty(cookie.Name))
+                        container.Add(cookie);
                 }
             }
             return container;
