@@ -243,24 +243,43 @@ public class DocumentTests
         return new DMSClient().GetDocumentDetail((int)documents.Rows[0]["DMSDocumentID"]).Tables["DocumentFileInfo"].Rows[0];
     }
 
+    /// <summary>A new file of the text, uploaded as a new document; answers its stored file.</summary>
+    private static DataRow UploadedFile(string name, string text, out string path)
+    {
+        path = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllText(path, text);
+        bool completed;
+        Upload(path, out completed);
+        Assert.True(completed);
+        return SavedFile(Path.GetFileName(path));
+    }
+
+    private static FileRequestInfo Request(DataRow file, string target)
+    {
+        return FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target);
+    }
+
+    /// <summary>Downloads the requested files with one download command; answers its completion.</summary>
+    private static DownloadDocumentCompleteEventArgs Download(params FileRequestInfo[] requests)
+    {
+        var download = new DocumentDownloadCommand(false);
+        DownloadDocumentCompleteEventArgs downloaded = null;
+        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
+        download.GetDocument(new ArrayList(requests));
+        return downloaded;
+    }
+
     [Fact]
     public void UploadedFileIsListedWithItsSizeAndDownloadsTheSame()
     {
         PracticeSection.Open();
-        string path = Path.Combine(Path.GetTempPath(), "referral-" + Guid.NewGuid().ToString("N") + ".pdf");
-        File.WriteAllText(path, "%PDF-1.4 referral from Dr. Okafor");
-        bool completed;
-        Upload(path, out completed);
-        DataRow file = SavedFile(Path.GetFileName(path));
+        string path;
+        DataRow file = UploadedFile("referral", "%PDF-1.4 referral from Dr. Okafor", out path);
         string target = Path.GetTempFileName();
         File.WriteAllText(target, "%PDF-1.4 an earlier and longer page at the same place");
 
-        var download = new DocumentDownloadCommand(false);
-        DownloadDocumentCompleteEventArgs downloaded = null;
-        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
-        download.GetDocument(new ArrayList { FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target) });
+        DownloadDocumentCompleteEventArgs downloaded = Download(Request(file, target));
 
-        Assert.True(completed);
         Assert.Equal(new FileInfo(path).Length, (decimal)file["SizeInBytes"]);
         Assert.True(downloaded.Completed);
         Assert.Equal(File.ReadAllText(path), File.ReadAllText(target));
@@ -270,24 +289,14 @@ public class DocumentTests
     public void DownloadGoesOnPastAPageTheStoreNoLongerHas()
     {
         PracticeSection.Open();
-        string gone = Path.Combine(Path.GetTempPath(), "old-card-" + Guid.NewGuid().ToString("N") + ".pdf");
-        File.WriteAllText(gone, "%PDF-1.4 old card");
-        bool completed;
-        Upload(gone, out completed);
-        DataRow goneFile = SavedFile(Path.GetFileName(gone));
+        string gone;
+        DataRow goneFile = UploadedFile("old-card", "%PDF-1.4 old card", out gone);
         Assert.True(new DMSClient().RemoveDocument(DMSRecordType.Patient, 0, (int)goneFile["DMSDocumentID"]));
-        string path = Path.Combine(Path.GetTempPath(), "new-card-" + Guid.NewGuid().ToString("N") + ".pdf");
-        File.WriteAllText(path, "%PDF-1.4 new card");
-        Upload(path, out completed);
-        DataRow file = SavedFile(Path.GetFileName(path));
+        string path;
+        DataRow file = UploadedFile("new-card", "%PDF-1.4 new card", out path);
         string target = Path.GetTempFileName();
 
-        var download = new DocumentDownloadCommand(false);
-        DownloadDocumentCompleteEventArgs downloaded = null;
-        download.DownloadDocumentComplete += (sender, e) => downloaded = e;
-        download.GetDocument(new ArrayList {
-            FileRequestInfo.CreateFileDownloadRequestInfo((int)goneFile["DMSDocumentID"], (int)goneFile["DMSFileInfoID"], (Guid)goneFile["DMSFileInfoKey"], (decimal)goneFile["SizeInBytes"], Path.GetTempFileName()),
-            FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target) });
+        DownloadDocumentCompleteEventArgs downloaded = Download(Request(goneFile, Path.GetTempFileName()), Request(file, target));
 
         Assert.NotNull(downloaded);
         Assert.False(downloaded.Completed);
