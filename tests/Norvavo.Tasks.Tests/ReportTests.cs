@@ -96,6 +96,15 @@ public class ReportTests
         Assert.Contains("<td>Insurance</td>", shown);
         Assert.DoesNotContain("<td>Patient</td>", shown);
         Assert.Equal("100.00", Total(shown, 3));
+
+        // Saved without parameters, with a timeframe: it opens as of today.
+        int id = Store.Add("REPORTCUSTOMIZATION", new { PracticeID = Session.PracticeId, UserID = Store.Value("REPORTCUSTOMIZATION", 1, "UserID"), ReportId = 4, Name = "Aging today", ParametersJson = "", Timeframe = "Today" });
+        practice.CloseAllTasks();
+        practice.Shortcuts.First(s => s.Text == "Sa&ved Reports").Invoke();
+        page = Field<object>(practice.CurrentTask.Task, "_detail");
+        Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/" + id)));
+        Assert.Contains("<tr><td>Total</td>", OpenedReport("A/R Aging Summary"));
+        Store.Delete("REPORTCUSTOMIZATION", id);
     }
 
     /// <summary>

@@ -104,7 +104,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 XmlNode paramValueType = null;
                 if (!isV3Report)
                 {
-                    paramValueType = reportParamValues.Xml.SelectSingleNode("//parameters/basicParameters/basicParameter[@type=\"CustomDateRange\"]");
+                    paramValueType = reportParamValues.Xml != null ? reportParamValues.Xml.SelectSingleNode("//parameters/basicParameters/basicParameter[@type=\"CustomDateRange\"]") : null;
                     if (paramValueType != null)
                     {
                         // Enum.Parse ignores case but throws for a timeframe that is not a range
@@ -121,7 +121,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
 	            }
 	            else if (!dateRangeType.HasValue)
 	            {
-		            XmlNode paramType = reportParamValues.Xml.SelectSingleNode("//parameters/basicParameters/basicParameter[@type=\"CustomDate\"]");
+		            XmlNode paramType = reportParamValues.Xml != null ? reportParamValues.Xml.SelectSingleNode("//parameters/basicParameters/basicParameter[@type=\"CustomDate\"]") : null;
 		            // Only when the report has neither a date nor a date range parameter is
 		            // TimeFrame passed as a separate parameter.
 		            if (paramType == null && paramValueType == null)
@@ -130,14 +130,24 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
 		            }
 		            else
 		            {
-						// This and the range branch write into CustomizedParameters, which is null
-						// when the saved JSON was empty, and Hashtable.Add throws if the key
+						// This and the range branch write into CustomizedParameters, creating it
+						// when the saved JSON was empty; Hashtable.Add throws if the key
 						// already exists.
+						if (reportCustomizationDetails.CustomizedParameters == null)
+						{
+							reportCustomizationDetails.CustomizedParameters = new Hashtable();
+							pms.Add("ReportOverrideParameters", reportCustomizationDetails.CustomizedParameters);
+						}
 						reportCustomizationDetails.CustomizedParameters.Add("CustomDate", ReportCustomDateSetting.ReportDateType.Today);
 		            }
 	            }
 	            else
 	            {
+		            if (reportCustomizationDetails.CustomizedParameters == null)
+		            {
+			            reportCustomizationDetails.CustomizedParameters = new Hashtable();
+			            pms.Add("ReportOverrideParameters", reportCustomizationDetails.CustomizedParameters);
+		            }
 		            reportCustomizationDetails.CustomizedParameters.Add("CustomDateRange", dateRangeType.ToString());
 	            }
 	        }
