@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Drawing.Printing;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 
 using Norvavo.Superbill.Windows.Tasks.Controllers;
@@ -43,12 +44,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.TextPrinting {
 
             _settings = new PrinterAlignmentController();
             _documentReader = new StringReader(text);
-            // float.Parse uses the current culture, so under a culture whose decimal separator is
-            // a comma, "15.75" does not parse as fifteen and three quarters.
-            _titleFont = new Font("Times New Roman", float.Parse("15.75"), FontStyle.Regular, GraphicsUnit.Point);
-            _titleDetailsFont = new Font("Courier New", float.Parse("9"), FontStyle.Regular, GraphicsUnit.Point);
-            _footerFont = new Font("Times New Roman", float.Parse("9.75"), FontStyle.Regular, GraphicsUnit.Point);
-            _mainTextFont = new Font("Courier New", float.Parse("9.75"), FontStyle.Regular, GraphicsUnit.Point);
+            // float.Parse uses the invariant culture, so "15.75" parses as fifteen and three
+            // quarters whatever the current decimal separator is.
+            _titleFont = new Font("Times New Roman", float.Parse("15.75", CultureInfo.InvariantCulture), FontStyle.Regular, GraphicsUnit.Point);
+            _titleDetailsFont = new Font("Courier New", float.Parse("9", CultureInfo.InvariantCulture), FontStyle.Regular, GraphicsUnit.Point);
+            _footerFont = new Font("Times New Roman", float.Parse("9.75", CultureInfo.InvariantCulture), FontStyle.Regular, GraphicsUnit.Point);
+            _mainTextFont = new Font("Courier New", float.Parse("9.75", CultureInfo.InvariantCulture), FontStyle.Regular, GraphicsUnit.Point);
 
             // The line count splits on '\n' only, while ReadLine also breaks on '\r' alone, so
             // text with lone carriage returns yields more printed lines than counted.
@@ -136,14 +137,23 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.TextPrinting {
         }
 
         /// <summary>
+        /// Raises PrintDocument.BeginPrint event
+        /// </summary>
+        /// <param name="e">PrintEventArgs</param>
+        protected override void OnBeginPrint(PrintEventArgs e) {
+            base.OnBeginPrint(e);
+            _currentPage = 0;
+        }
+
+        /// <summary>
         /// Raises PrintDocument.PrintPage event
         /// </summary>
         /// <param name="args">PrintDocument.PrintPageEventArgs</param>
         protected override void OnPrintPage(PrintPageEventArgs args) {
             base.OnPrintPage(args);
 
-            // The page counter is never reset, so printing the same instance a second time
-            // continues numbering from the previous run.
+            // The page counter is reset when printing begins, so printing the same instance a
+            // second time numbers pages from one.
             _currentPage++;
             float yvalue = args.MarginBounds.Top;
             float xvalue = args.MarginBounds.Left;
@@ -269,9 +279,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.TextPrinting {
                 g.DrawString(line, font, Brushes.Black, xPos + OffsetLeft, yPos + OffsetTop, new StringFormat());
                 ++i;
             }
-            // The return ignores the reader; when total pages is 0, the current page never equals
-            // it and printing does not end on its own.
-            return (_currentPage == _totalPages) ? false : true;
+            // The return ignores the reader; printing ends once the current page reaches the
+            // total pages.
+            return (_currentPage >= _totalPages) ? false : true;
         }
         #endregion
 
