@@ -197,9 +197,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 Cursor.Current = Cursors.Default;
             }
 
-            // This runs even after an early return or exception above. If loading failed,
-            // _categoryDV may be null or empty, and indexing row 0 then throws.
-            this.UpdateTitle(Convert.ToString(this._categoryDV[0]["Name"]), this._categoryID);
+            // This runs even after an exception above. If loading failed, _categoryDV may be
+            // null or empty, so the title is updated only when a row exists.
+            if (this._categoryDV != null && this._categoryDV.Count > 0)
+                this.UpdateTitle(Convert.ToString(this._categoryDV[0]["Name"]), this._categoryID);
         }
 
         #endregion Initialization / Population
