@@ -453,6 +453,17 @@ public class SettingsTests : IDisposable
         }
     }
 
+    /// <summary>Closing the Books refuses tomorrow as the closing date, at any time of day.</summary>
+    [Fact]
+    public void ClosingDateOfTomorrowIsRefused()
+    {
+        GenericTaskController closing = Menu("Closing the &Books");
+        Field<CheckBox>(closing, "_optionsControl._control.CloseTheBook").Checked = true;
+        Field<Norvavo.Windows.Forms.DatePicker>(closing, "_optionsControl._control.NewClosingDate").ObjectValue = DateTime.Today.AddDays(1);
+        Assert.Contains("you cannot pick a date in the future", Assert.Single(Press(closing.Control, "Save")));
+        Assert.Null(Store.Value("PRACTICE", Session.PracticeId, "ClosingDate"));
+    }
+
     /// <summary>
     /// Merchant Integration keeps what was typed: saved, it is there when the screen is opened
     /// again.

@@ -182,7 +182,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             }
 
             //if closing date is in the future, show error
-            if (newClosingDate >= DateTime.Now.AddDays(1))
+            if (newClosingDate.Date > DateTime.Today)
             {
                 MessageBox.Show(_control, _ClosingDateMustBeInPast);
                 return false;
