@@ -464,6 +464,16 @@ public class SettingsTests : IDisposable
         Assert.Null(Store.Value("PRACTICE", Session.PracticeId, "ClosingDate"));
     }
 
+    /// <summary>A collection category that no longer exists opens with the broker's message.</summary>
+    [Fact]
+    public void RemovedCollectionCategoryOpensWithItsMessage()
+    {
+        GenericTaskController detail = null;
+        List<string> shown = Messages(DialogResult.OK, () => detail = PracticeSection.Start("Collection Category Detail Task", new SimpleDetailParameters(999, true)));
+        Assert.Contains("The collection category no longer exists.", Assert.Single(shown));
+        Assert.Equal("Edit Collection Category", detail.Title);
+    }
+
     /// <summary>
     /// Merchant Integration keeps what was typed: saved, it is there when the screen is opened
     /// again.

@@ -51,14 +51,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             PopulateDetail();
             _detail.CollectionCategoryDataSource = _CollectionCategoryDV;
 
-            if (_editing)
+            if (_editing && _CollectionCategoryDV != null && _CollectionCategoryDV.Count > 0)
             {
-                // Assumes the view has a row; a failed load leaves it null and this line throws.
+                // Uses the first row of the view; a failed load falls back to a plain title below.
                 SetTitle(string.Format("Edit Collection Category - {0} ({1})", _CollectionCategoryDV[0]["CollectionCategoryName"], _CollectionCategoryDV[0]["CollectionCategoryID"]));
             }
             else
             {
-                SetTitle("New Collection Category");
+                SetTitle(_editing ? "Edit Collection Category" : "New Collection Category");
             }
 
             // The closing prompt watches this view for unsaved changes and is turned off after a
