@@ -114,6 +114,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 info.Filename = dialog.FileName;
                 info.URL = downloadUrl;
                 // The download runs off the UI thread so the browser stays responsive.
+                if (_templateDownloadAsync.IsBusy)
+                {
+                    _templateDownloadAsync = new BackgroundWorker();
+                    _templateDownloadAsync.DoWork += new DoWorkEventHandler(Event_DownloadTemplate_DoWork);
+                }
                 _templateDownloadAsync.RunWorkerAsync(info);
             }
         }
