@@ -325,6 +325,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 			this.PasswordTextbox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.PasswordTextbox.Margin = new System.Windows.Forms.Padding(5,5, 5, 0);
             this.PasswordTextbox.Name = "PasswordTextbox";
+            this.PasswordTextbox.UseSystemPasswordChar = true;
             this.PasswordTextbox.TabIndex = 2;
             // 
             // LoginTextbox
