@@ -414,7 +414,8 @@ public class SettingsTests : IDisposable
 
     /// <summary>
     /// Patient Statement Options opens with the mailing houses and their statement formats; the
-    /// mailing house chosen, with the practice's login there, is stored.
+    /// mailing house chosen, with the practice's login there, is stored. "30 days" pasted into the
+    /// days between statements keeps its number.
     /// </summary>
     [Fact]
     public void PatientStatementOptionsSaveTheMailingHouse()
@@ -426,6 +427,9 @@ public class SettingsTests : IDisposable
         Type(fields.MailingHouseCombobox, null);
         Type(fields.LoginTextbox, "lakeside");
         Type(fields.PasswordTextbox, "mailing-2024");
+        fields.DaysBetweenStatementsTextbox.SelectAll();
+        fields.DaysBetweenStatementsTextbox.Paste("30 days");
+        Assert.Equal("30", fields.DaysBetweenStatementsTextbox.Text);
         Assert.Empty(Press(options.Control, "Save"));
         Assert.True(options.IsClosed);
         Assert.Equal(1, Store.Value("PRACTICE", Session.PracticeId, "EStatementsVendorID"));

@@ -258,13 +258,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 
         /// <summary>
         /// This removes the character just before the caret, which is the one most recently typed,
-        /// and puts the caret back in its place. With the caret at 0 the index becomes -1 and
-        /// Remove throws. It assumes the bad character was typed at the caret. For pasted text,
-        /// only one character is removed.
+        /// and puts the caret back in its place. With the caret at 0 the last character is removed
+        /// instead. It assumes the bad character was typed at the caret. For pasted text, setting
+        /// Text runs the handler again with the caret at 0, so characters go from the end until
+        /// the text is valid.
         /// </summary>
         private void RemoveInvalidCharacter(TextBox txt)
         {
             var index = txt.SelectionStart;
+            if (index < 1)
+            {
+                index = txt.Text.Length;
+            }
             txt.Text = txt.Text.Remove(index - 1, 1);
             txt.Select(index - 1, 0);
         }
