@@ -344,11 +344,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 
         private void SelectDefaults()
         {
-            // The encounter default is looked up as a claim type Id, and its caption is then
-            // selected in a combo box that holds layout names; it only shows when the caption
-            // equals a layout name.
+            // The encounter default is stored as an encounter layout Id, and that layout's name is
+            // selected in the combo box that holds layout names.
             int claimTypeDefaultId = (int)_encounterOptionsDV.Table.Rows[0]["EOClaimTypeDefaultID"];
-            string encounterCaption = GetClaimTypeById(claimTypeDefaultId).Caption;
+            string encounterCaption = GetEncounterLayoutTypeById(claimTypeDefaultId).Name;
 
             // An empty caption is not selected, so the combo box keeps whatever
             // EncounterLayoutUpdate picked.
