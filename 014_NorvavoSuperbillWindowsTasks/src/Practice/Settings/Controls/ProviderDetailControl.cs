@@ -160,9 +160,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
             set
             {
                 _classicProviderNumbersTabVisible = value;
-                // Index 1 is the second tab added, which is Claim Settings or Provider Numbers
-                // depending on mode, not necessarily the Provider Numbers tab.
-                _tabs.TabPages[1].Visible = value;
+                // Index 1 is the second tab added, which is Provider Numbers only outside new
+                // mode; in new mode it is Claim Settings and is left as it is.
+                if (!CustomerSettingsController.Instance.IsNewMode)
+                    _tabs.TabPages[1].Visible = value;
             }
         }
 
@@ -178,15 +179,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
         {
             get
             {
-                // A null Active value also disables the management button as a side effect of
-                // reading this property.
+                // A null Active value also disables the management button, when one exists, as a
+                // side effect of reading this property.
                 if (this._doctorDV[0]["Active"] != DBNull.Value)
                 {
                     return bool.Parse(this._doctorDV[0]["Active"].ToString());
                 }
                 else
                 {
-                    this._providerManagementButton.Enabled = false;
+                    if (this._providerManagementButton != null)
+                        this._providerManagementButton.Enabled = false;
                     return false;
                 }
             }
