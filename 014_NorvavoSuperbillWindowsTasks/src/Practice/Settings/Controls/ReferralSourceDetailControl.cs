@@ -28,6 +28,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
         private DataView        _view;
         private bool            _newRecord;
         private MessagePanel    _messagePanel;
+        private Button          _saveButton;
 
         /// <summary>
         /// Required designer variable.
@@ -91,6 +92,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
             set
             {
                 _newRecord = value;
+                _saveButton.Enabled = SystemSettingsController.HasPermission(_newRecord 
+                                    ? SecurityPermission.PracticeAppointmentReferralSourceAdd 
+                                    : SecurityPermission.PracticeAppointmentReferralSourceEdit
+                                );
             }
         }
 
@@ -163,8 +168,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
             Button saveButton = new Button();
             saveButton.Text = "Save";
             saveButton.Click += saveButton_Click;
-            // The permission is read once, using whatever _newRecord holds at the time this runs.
-            // Setting NewRecord afterwards does not change whether the button is enabled.
+            _saveButton = saveButton;
+            // The permission is read here, using whatever _newRecord holds at the time this runs.
+            // Setting NewRecord afterwards reads it again and updates whether the button is enabled.
             saveButton.Enabled = SystemSettingsController.HasPermission(_newRecord 
                                     ? SecurityPermission.PracticeAppointmentReferralSourceAdd 
                                     : SecurityPermission.PracticeAppointmentReferralSourceEdit
