@@ -96,8 +96,8 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         }
 
         /// <summary>
-        /// The form numbers the categories it adds itself (from 1, as UpdateEncounterTemplateDetail
-        /// reads them), so its category tables carry no key.
+        /// The form numbers the categories it adds itself (past the ids it holds, as
+        /// UpdateEncounterTemplateDetail reads them), so its category tables carry no key.
         /// </summary>
         private static DataSet WithFreeCategoryIds(DataSet data)
         {
@@ -124,7 +124,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
 
         /// <summary>
         /// Saves the form with its categories and codes. The form numbers the categories it adds
-        /// from 1, so each new category gets a negative id first, and the codes of the form that
+        /// itself, so each new category gets a negative id first, and the codes of the form that
         /// name that category by name follow it to its new id.
         /// </summary>
         public UpdateServiceResponse UpdateEncounterTemplateDetail(DataSet data)

@@ -754,6 +754,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
         {
         }
 
+        private static int NextCategoryID(DataTable table, string column)
+        {
+            foreach (DataRow row in table.Rows)
+            {
+                object value = row.RowState == DataRowState.Deleted ? row[column, DataRowVersion.Original] : row[column];
+                if (value is int && (int)value >= idGenerator)
+                    idGenerator = (int)value + 1;
+            }
+            return idGenerator++;
+        }
+
         private void Event_AddDiagnosis(object sender, EventArgs args)
         {
             // Fails only when the list is empty and nothing was typed; a typed name with an empty
@@ -773,9 +784,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
                 {
                     DataRowView newRow = _templateDiagnosisCategoriesDV.AddNew();
                     // New category IDs come from a counter shared by diagnosis and procedure
-                    // categories and by every instance, starting at 1, so within one run two new
-                    // categories never get the same ID.
-                    newRow["DiagnosisCategoryID"] = idGenerator++;
+                    // categories and by every instance, moved past the highest ID already in the
+                    // table, so a new category never reuses an existing ID.
+                    newRow["DiagnosisCategoryID"] = NextCategoryID(_templateDiagnosisCategoriesDV.Table, "DiagnosisCategoryID");
                     newRow["EncounterTemplateID"] = _templateID;
                     newRow["Name"] = diagnosisCategory;
 
@@ -1036,7 +1047,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
                 if (procedureCategory.Length != 0)
                 {
                     DataRowView newRow = _templateProcedureCategoriesDV.AddNew();
-                    newRow["ProcedureCategoryID"] = idGenerator++;
+                    newRow["ProcedureCategoryID"] = NextCategoryID(_templateProcedureCategoriesDV.Table, "ProcedureCategoryID");
                     newRow["EncounterTemplateID"] = _templateID;
                     newRow["Name"] = procedureCategory;
 
