@@ -25,6 +25,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         private DataView _hl7PartnersDV;
         private int _practiceID;
         private bool _result;
+        private bool _saveSucceeded;
 
         /// <summary>
         /// customerID is used only to build the control; all loads and saves use practiceID.
@@ -99,6 +100,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
         private void Save(bool close)
         {
+            _saveSucceeded = false;
             using (new CursorScope(Cursors.WaitCursor))
             {
                 try
@@ -114,6 +116,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                     }
                     else if (response.Success)
                     {
+                        _saveSucceeded = true;
                         // The task closes and reports success only when the caller asked it to
                         // close.
                         if (close)
@@ -140,13 +143,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         }
 
         /// <summary>
-        /// Saves without closing, then reloads so the control shows the status that is now stored
-        /// on the server.
+        /// Saves without closing and, once saved, reloads so the control shows the status that is
+        /// now stored on the server; a failed save keeps the edits on screen.
         /// </summary>
         private void Event_UpdatePracticeFusionStatus(object sender, Norvavo.Windows.Tasks.EventArgs<string> e)
         {
             Save(false);
-            PopulateDetail();
+            if (_saveSucceeded)
+            {
+                PopulateDetail();
+            }
         }
 
         protected override void OnUnload()
