@@ -23,6 +23,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         /// </summary>
         private int _practiceID = -1;
         private int _customerID = -1;
+        private bool _claimsEnabled;
+        private bool _patientStatementsEnabled;
 
         /// <summary>
         /// Tasks are registered first, then feature-gated tasks, then shortcuts. Shortcut tags
@@ -107,8 +109,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             catch { }
 
             // These two tasks are registered only behind configuration, while StartTask still has
-            // cases for both. Their menu shortcuts are registered unconditionally in
-            // SetupShortcuts.
+            // cases for both. Their menu shortcuts are registered in SetupShortcuts only when
+            // the matching task is registered.
             if (claimsEnabled)
                 RegisterTask(typeof(PracticeElectronicClaimsOptionsTaskController));
 
@@ -121,6 +123,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 PracticeElectronicPatientStatementsOptionsTaskController.isfeaturepatientcollectionsEnabled = CustomerSettingsController.IsFeatureEnabled(_practiceID, "dark-feature.patient-collections");
             }
 
+            _claimsEnabled = claimsEnabled;
+            _patientStatementsEnabled = patientStatementsEnabled;
             SetupShortcuts();
         }
 
@@ -569,8 +573,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             RegisterShortcut(contracts);
             RegisterShortcut(templates);
             RegisterShortcut(options);
-            RegisterShortcut(patientStatement);
-            RegisterShortcut(claims);
+            if (_patientStatementsEnabled)
+                RegisterShortcut(patientStatement);
+            if (_claimsEnabled)
+                RegisterShortcut(claims);
             RegisterShortcut(report);
             RegisterShortcut(closingBooks);
             RegisterShortcut(appOptions);
