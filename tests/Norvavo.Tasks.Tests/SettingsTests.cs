@@ -479,6 +479,32 @@ public class SettingsTests : IDisposable
     }
 
     /// <summary>
+    /// Practice Information asks a US practice (the country list's "USA") for its 9-digit ZIP
+    /// code; a practice in another country saves with its own 5-digit postal code.
+    /// </summary>
+    [Fact]
+    public void PracticeZipPlus4IsAskedOfUSAddressesOnly()
+    {
+        try
+        {
+            GenericTaskController detail = Menu("P&ractice Information");
+            var address = Field<Norvavo.Windows.Forms.AutoAddressControl>(detail, "_detail._generalControl.PracticeAddress");
+            Address(address, "100 Main Street", "Springfield", "IL", "62701");
+            Assert.EndsWith(": A 9-digit zip code is required for the practice address.", Assert.Single(Press(detail.Control, "Save")));
+            Assert.False(detail.IsClosed);
+            address.AddressCountry = "Mexico";
+            Type(address, null);
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Mexico", Store.Value("PRACTICE", Session.PracticeId, "Country"));
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { ZipCode = "627011234", Country = "USA", Active = true });
+        }
+    }
+
+    /// <summary>
     /// Merchant Integration keeps what was typed: saved, it is there when the screen is opened
     /// again.
     /// </summary>
