@@ -46,7 +46,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 }
 
                 // If GetData failed, _ds is still null when this call is made.
-                BrokerFactory.GetPracticeBroker().UpdatePracticeGetewayConfig(_practiceID, _ds);
+                var resp = BrokerFactory.GetPracticeBroker().UpdatePracticeGetewayConfig(_practiceID, _ds);
+                if (!resp.Success)
+                {
+                    ExceptionHandler.HandleServiceResponseError(resp, "The merchant account options could not be saved.", false);
+                    return;
+                }
 
                 Close();
             });
