@@ -103,9 +103,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 		//------------------------------------------------------------------------
 		protected override void OnUnload()
 		{
-			// Row 0 of the macro table is returned even on cancel. This needs LoadData to have
-			// succeeded, because _tblProcedureMacro is null if both broker calls failed.
-			DataRowViewResultObject result = new DataRowViewResultObject(_result, _tblProcedureMacro.DefaultView[0]);
+			// Row 0 of the macro table is returned even on cancel. If LoadData failed or the
+			// table is empty, no row is returned.
+			DataRowView row = (_tblProcedureMacro != null && _tblProcedureMacro.DefaultView.Count > 0) ? _tblProcedureMacro.DefaultView[0] : null;
+			DataRowViewResultObject result = new DataRowViewResultObject(_result, row);
 			OnResult(result);
 			base.OnUnload();
 		}
@@ -217,14 +218,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 			catch (Exception e)
 			{
 				ExceptionHandler.HandleException(e);
+				return false;
 			}
 			finally
 			{
 				Cursor.Current = Cursors.Default;
 			}
 
-			// An exception caught above still reaches this line and returns true, and the message
-			// stays empty in that case.
+			// Only a successful update reaches this line.
 			return true;
 		}
 
@@ -242,7 +243,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 			// DataSet.
 			_detail.EndEditProcedureMacro();
 
-			string message;
+			string message = string.Empty;
 			List<string> errorMessages = new List<string>();
 			errorMessages = ValidateData();
             // SaveData is reached only when validation found no errors, because the &&
@@ -252,6 +253,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 _result = true;
                 this.Close();
             }
+            else if (errorMessages.Count > 0)
+                ExceptionHandler.HandleValidationError(string.Join(Environment.NewLine, errorMessages.ToArray()));
+            else if (!string.IsNullOrEmpty(message))
+                ExceptionHandler.HandleValidationError(message);
 		}
 		//------------------------------------------------------------------------
 		private void Event_Cancel(object sender, EventArgs arg)
