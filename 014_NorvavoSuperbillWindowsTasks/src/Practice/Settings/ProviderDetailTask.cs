@@ -964,6 +964,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
                     }
 
                      ExceptionHandler.HandleServiceResponseError(response, string.Empty, false);
+                     return false;
                 }
                 else {
                     // A new provider's rows were created with DoctorID -1. The generated id is
