@@ -91,16 +91,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             }
             else
             {
-                // A new row is left in place on cancel, and the result event is not raised for it,
-                // so the caller must remove it.
+                // A new row is removed on cancel; an existing row has its edits rolled back.
                 if (currentRowView.IsNew)
-                    return;
+                    currentRowView.Delete();
                 else
                     currentRowView.Row.RejectChanges();
             }
 
-            // This is reached only for saved rows or for existing rows whose edits were rolled
-            // back.
+            // This is reached for saved rows, removed new rows, and existing rows whose edits
+            // were rolled back.
             OnResult(new ResultObject(_result));
 
             base.OnUnload();
