@@ -33,7 +33,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
       private ReportOptionsControl _optionsControl ;
 
       /// <summary>
-      /// Null when loading the practice failed; Event_Save then fails on its first row.
+      /// Null when loading the practice failed; Event_Save then saves nothing.
       /// </summary>
       private DataView _data;
       private int _practiceID = -1;
@@ -70,6 +70,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
 		private void Event_Save( object sender, EventArgs e )
 		{
+         if ( _data == null )
+            return;
+
          // The control must write its values into _data first, because the check below reads the
          // row and not the control.
          _optionsControl.SaveReportOptions();
