@@ -225,7 +225,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
 		private void Event_Save(object sender, EventArgs args)
 		{
+			if (_data == null || !_data.Tables.Contains("SERVICELOCATIONS") || _data.Tables["SERVICELOCATIONS"].Rows.Count < 1)
+			{
+				ExceptionHandler.HandleNoDataError();
+				return;
+			}
+
 			DataRow newLocation = _data.Tables["SERVICELOCATIONS"].Rows[0];
+
+			// Moves edits from the UI into the row; this happens before the override flag is
+			// read, so the flag reflects the form.
+			_detail.SaveServiceLocationDetail();
 
 			// An EIN is kept only when the override flag is set; otherwise it is cleared before
 			// validation and save.
@@ -235,9 +245,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 				newLocation["EIN"] = DBNull.Value;
 			}
 
-			// Moves edits from the UI into the row; this happens after the EIN is cleared, so a
-			// cleared EIN stays cleared unless the control writes EIN again.
-			_detail.SaveServiceLocationDetail();
 			ArrayList errors = new ArrayList();
 
 			// Check if ein is valid.
