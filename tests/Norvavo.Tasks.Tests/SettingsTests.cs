@@ -321,6 +321,14 @@ public class SettingsTests : IDisposable
         Assert.Equal("Equipment", found["TypeName"]);
     }
 
+    /// <summary>The settings area's Settings home opens on the practice's settings, with their Practice and Options sections.</summary>
+    [Fact]
+    public void SettingsHomeOpensOnThePracticeSettings()
+    {
+        using (Tasks tasks = new Tasks(new SettingsArea(Session.PracticeId)))
+            Assert.Subset(new HashSet<string>(Sections(Open(tasks, "Settings Home"))), new HashSet<string> { "Practice", "Options" });
+    }
+
     /// <summary>
     /// Contracts and fee schedules are kept by the contracts web page: the menu opens it signed in
     /// with the session's token, on the customer's and practice's start page.

@@ -131,6 +131,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             // labels use that prefix rather than Settings.
             switch (request.Type.ToString())
             {
+                case "Norvavo.Superbill.Windows.Tasks.Practice.Settings.SettingsHomeTask":
+                    t = new SettingsHomeTask(true);
+                    break;
+
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Settings.PracticeDetailTask":
                     t = new PracticeDetailTask(_practiceID, true);
                     break;
