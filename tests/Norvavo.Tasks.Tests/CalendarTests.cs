@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -389,6 +390,36 @@ public class CalendarTests
         saved.Resources = new List<AppointmentResourceSetting>();
         saved.Save();
         return id;
+    }
+
+    /// <summary>
+    /// The calendar's saved settings outlast a start at which another program held the settings
+    /// file: they are read once it is free, and a change made then is saved beside them.
+    /// </summary>
+    [Fact]
+    public void CalendarSettingsOutlastAStartWithTheFileHeld()
+    {
+        int practice = Session.PracticeId + 100;
+        CalendarSettings settings = CalendarSettings.Load(practice);
+        settings.ServiceLocationID = 2;
+        settings.Resources.Clear();
+        settings.Save();
+        object local = Field<object>(UserPreferencesController.Preferences, "_local");
+        string file = (string)local.GetType().GetProperty("SettingsFilePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(local);
+        FieldInfo started = typeof(UserPreferencesController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+        using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+        {
+            started.SetValue(null, null);
+            Assert.NotNull(UserPreferencesController.Preferences);
+        }
+        settings = CalendarSettings.Load(practice);
+        settings.Resources.Add(new AppointmentResourceSetting { AppointmentResourceTypeID = 1, ResourceID = 2 });
+        settings.Save();
+
+        started.SetValue(null, null);
+        settings = CalendarSettings.Load(practice);
+        Assert.Equal(2, settings.ServiceLocationID);
+        Assert.Equal(2, Assert.Single(settings.Resources).ResourceID);
     }
 
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>

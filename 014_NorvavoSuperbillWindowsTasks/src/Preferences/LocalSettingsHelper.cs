@@ -29,6 +29,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
         /// </summary>
         static bool _userWarnedOfSaveFailure = false;
 
+        /// <summary>
+        /// Set when an existing settings file could not be read, so saves leave it untouched until
+        /// ReadUnreadableSettingsFile reads it.
+        /// </summary>
+        bool _settingsFileUnreadable = false;
+
         private string SettingsFileDirectory
         {
             get
@@ -58,7 +64,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
 
             // Order matters: common application data is tried first, then per-user local data on
             // access denial. Any other failure leaves an in-memory Settings, and later saves go to
-            // whatever folder was last set.
+            // whatever folder was last set, unless an existing file there could not be read: that
+            // file is read again before each later get, set or delete.
             try
             {
                 try
@@ -76,6 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
             {
                 //some other problem, load with a new set of settings
                 _settings = new Settings();
+                _settingsFileUnreadable = File.Exists(this.SettingsFilePath);
             }
         }
 
@@ -83,6 +91,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
 
         public void GetSetting(PreferenceValue preference)
         {
+            this.ReadUnreadableSettingsFile();
             Setting setting = _settings.GetSetting(preference);
 
             if (setting != null)
@@ -113,12 +122,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
         {
             // Each single set or delete writes the file immediately. The list versions write it
             // once after all changes.
+            this.ReadUnreadableSettingsFile();
             this.SetSettingValues(preference);
             this.SaveSettingsFile();
         }
 
         public void SetSettings(List<PreferenceValue> preferences)
         {
+            this.ReadUnreadableSettingsFile();
             foreach (PreferenceValue preference in preferences)
             {
                 this.SetSettingValues(preference);
@@ -142,12 +153,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
 
         public void DeleteSetting(PreferenceValue preference)
         {
+            this.ReadUnreadableSettingsFile();
             _settings.DeleteSetting(preference);
             this.SaveSettingsFile();
         }
 
         public void DeleteSettings(List<PreferenceValue> preferences)
         {
+            this.ReadUnreadableSettingsFile();
             foreach (PreferenceValue preference in preferences)
             {
                 _settings.DeleteSetting(preference);
@@ -156,6 +169,26 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
             this.SaveSettingsFile();
         }
         #endregion
+
+        /// <summary>
+        /// Reads a settings file that could not be read before, so that its stored settings are
+        /// used and saved again once it can be read. Until then nothing changes.
+        /// </summary>
+        private void ReadUnreadableSettingsFile()
+        {
+            if (_settingsFileUnreadable)
+            {
+                try
+                {
+                    this.LoadSettingsFile();
+                    _settingsFileUnreadable = false;
+                }
+                catch
+                {
+                    //still unreadable, keep the in-memory settings and leave the file alone
+                }
+            }
+        }
 
         /// <summary>
         /// A missing file is created with empty settings at once. This makes permission problems
@@ -201,6 +234,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
 
         private void SaveSettingsFile(bool initializing)
         {
+            if (_settingsFileUnreadable)
+            {
+                _userWarnedOfSaveFailure = true;
+                return;
+            }
+
             lock (_settingsFileLockObject)
             {
                 try
