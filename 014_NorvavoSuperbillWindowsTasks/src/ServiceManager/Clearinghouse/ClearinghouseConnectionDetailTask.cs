@@ -61,7 +61,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
 
 			// use the clearinghouse connection id in the title
 			if ( _editing )
-				SetTitle( string.Format( "Edit Clearinghouse Connection ({0})", System.Convert.ToString( this._clearinghouseConnectionDV[0]["ClearinghouseConnectionID"] ) ) );
+				SetTitle( string.Format( "Edit Clearinghouse Connection ({0})", System.Convert.ToString( this._clearinghouseConnectionID ) ) );
 			else
 				SetTitle( "New Clearinghouse Connection" );
 		}
