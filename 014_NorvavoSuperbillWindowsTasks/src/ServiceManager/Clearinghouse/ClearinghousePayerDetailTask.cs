@@ -62,7 +62,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
 
 			if ( _editing )
 			{
-				SetTitle( string.Format( "Edit Electronic Payer Connection ({0})", Convert.ToString( _payerDV[0]["ClearinghousePayerID"] ) ) );
+				SetTitle( string.Format( "Edit Electronic Payer Connection ({0})", _payerDV != null ? Convert.ToString( _payerDV[0]["ClearinghousePayerID"] ) : Convert.ToString( _payerID ) ) );
 			}
 			else
 			{
