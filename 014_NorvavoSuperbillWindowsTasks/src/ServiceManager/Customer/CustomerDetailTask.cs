@@ -68,7 +68,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 			_detail.DeleteClearinghouseConnection += new System.EventHandler(Event_DeleteClearinghouseConnection);
 
 			BindData();
-			if (_editing)
+			if (_editing && _customerDV != null)
 			{
 				// Editing expects GetCustomerDetail to have returned a customer row, or
 				// _customerDV[0] fails here.
@@ -83,10 +83,22 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 		private void BindData()
 		{
 			_data = GetCustomerDetail();
+			if (_data == null)
+			{
+				return;
+			}
 
 			_customerDV = _data.Tables[_CustomerTable].DefaultView;
-			_editionTypesDV = GetEditionTypes().Tables[0].DefaultView;
-			_partnersDV = GetPartners().Tables[0].DefaultView;
+			DataSet editionTypes = GetEditionTypes();
+			if (editionTypes != null)
+			{
+				_editionTypesDV = editionTypes.Tables[0].DefaultView;
+			}
+			DataSet partners = GetPartners();
+			if (partners != null)
+			{
+				_partnersDV = partners.Tables[0].DefaultView;
+			}
 			if (!_editing)
 			{
 				// A new customer is one added row at index 0; everything below and
@@ -262,8 +274,8 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 			{
 				Cursor.Current = Cursors.Default;
 			}
-			// Reached only after an exception; callers then get null and BindData fails on the
-			// tables.
+			// Reached only after an exception; callers then get null and BindData leaves the
+			// control unbound.
 			return null;
 		}
 
@@ -360,6 +372,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 
 		private void SaveCustomerDetail()
 		{
+			bool inverted = false;
 			try
 			{
 				Cursor.Current = Cursors.WaitCursor;
@@ -367,6 +380,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 
 				//Set the correct value before server persistent
 				_customerDV.Table.Rows[0]["ClaimSettingVisible"] = !(bool)_customerDV.Table.Rows[0]["ClaimSettingVisible"];
+				inverted = true;
 
 				if (!_editing)
 				{
@@ -459,6 +473,10 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 			}
 			finally
 			{
+				if (inverted && !_result)
+				{
+					_customerDV.Table.Rows[0]["ClaimSettingVisible"] = !(bool)_customerDV.Table.Rows[0]["ClaimSettingVisible"];
+				}
 				Cursor.Current = Cursors.Default;
 			}
 		}
@@ -467,6 +485,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 		{
 			ArrayList errorMessages;
 
+			if (_customerDV == null) return;
 			if (ValidateData(out errorMessages))
 			{
 				SaveCustomerDetail();
@@ -517,6 +536,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 
 		private void Event_DeleteClearinghouseConnection(object sender, EventArgs e)
 		{
+			if (_data == null) return;
 			DataView customerDV = _data.Tables[_CustomerTable].DefaultView;
 			CurrencyManager customerCM = ((CurrencyManager)_detail.BindingContext[customerDV]);
 			DataRowView customerView = customerCM.Current as DataRowView;
