@@ -38,9 +38,15 @@ namespace Norvavo.Superbill.Windows.UI.Controls
         // Route external links to the browser
         private void Event_WebBrowser_NavigatingExternal(object sender, WebBrowserNavigatingEventArgs e)
         {
-            var url = e.Url.ToString();
-            // Only an exact string match with the advertisement URL loads inside the pop-up.
-            if (url != this._advertisementURL)
+            var url = e.Url;
+            System.Uri advertisementUri;
+            bool isAdvertisement = System.Uri.TryCreate(this._advertisementURL, System.UriKind.Absolute, out advertisementUri)
+                && url == advertisementUri;
+            // The advertisement URL, named sub-frames and anything requested while the page is still
+            // loading (such as redirects and frames) stay inside the pop-up.
+            if (!isAdvertisement
+                && string.IsNullOrEmpty(e.TargetFrameName)
+                && this._webBrowser.ReadyState == WebBrowserReadyState.Complete)
             {
                 if (e.Url.IsAbsoluteUri
                     && (e.Url.Scheme == System.Uri.UriSchemeHttp || e.Url.Scheme == System.Uri.UriSchemeHttps))
