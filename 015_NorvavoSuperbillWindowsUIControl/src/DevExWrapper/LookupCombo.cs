@@ -87,11 +87,11 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
 			}
 			set
 			{
-				// The editor receives trimmed text, but State is decided from the untrimmed
-				// length, so a value of only spaces leaves an empty editor marked Valid. A null
+				// The editor receives trimmed text, and State is decided from the trimmed
+				// length, so a value of only spaces leaves an empty editor in Editing. A null
 				// value throws here.
 				this.edtText.Text = value.Trim();
-				this.State = value.Length > 0 ? States.Valid : States.Editing;
+				this.State = this.edtText.Text.Length > 0 ? States.Valid : States.Editing;
 			}
 		}
 
