@@ -98,6 +98,8 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
 
                     gfc.DrawLine(p, new Point(0, this.Size.Height - 3), new Point(w, this.Size.Height - 3));
                 }
+
+                gfc.Dispose();
             }
         }
 
