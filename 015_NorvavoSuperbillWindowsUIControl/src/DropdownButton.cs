@@ -470,16 +470,16 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 		{
             // Compute the width of the text to display on the button
             Graphics g = _pushButton.CreateGraphics();
-            // The combo box's Text is the display text of the item just committed, following
+            // The selected item's display text is that of the item just committed, following
             // DisplayMember.
-            SizeF size = g.MeasureString( _dropdownList.Text, _pushButton.Font );
+            SizeF size = g.MeasureString( _dropdownList.GetItemText( _dropdownList.SelectedItem ), _pushButton.Font );
             g.Dispose();
 
             // Set the new width of the push button
             _pushButton.Width = (int)size.Width + 15;
 
 			// prompt an updated rendering of the display text
-			_pushButton.Text = _dropdownList.Text;
+			_pushButton.Text = _dropdownList.GetItemText( _dropdownList.SelectedItem );
 
             // Resize the UC
             this.Width = _pushButton.Width + CHOOSE_BUTTON_WIDTH;
