@@ -43,11 +43,16 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 				}
 				if (text.Bold)
 				{
-					txtFont = new Font(txtFont, FontStyle.Bold);
+					Font boldFont = new Font(txtFont, FontStyle.Bold);
+					if (!ReferenceEquals(txtFont, this.Font))
+						txtFont.Dispose();
+					txtFont = boldFont;
 				}
 				TextRenderer.DrawText(e.Graphics, text.Text, txtFont,
 											new Point(text.Left, 0), txtColor,
 											TextFormatFlags.NoPadding);
+				if (!ReferenceEquals(txtFont, this.Font))
+					txtFont.Dispose();
 			}
 		} 
 		#endregion
