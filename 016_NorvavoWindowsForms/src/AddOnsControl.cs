@@ -200,18 +200,16 @@ namespace Norvavo.Windows.Forms
 		}
 
 		/// <summary>
-		/// Sets bit i for the i-th item in Items, in the order they were added. With three items
-		/// where the first and third are checked, the result is 1 + 4 = 5.
+		/// Sets the bit at each checked item's DisplayOrder, matching AddOnChecked. With items at
+		/// orders 0 and 2 checked, the result is 1 + 4 = 5.
 		/// </summary>
 		private long BuildBitMask()
 		{
 			long result = 0;
-			long powerOfTwo = 1;
 			foreach (AddOnItem item in Items)
 			{
 				if (item.checkBox.Checked)
-					result += powerOfTwo;
-				powerOfTwo += powerOfTwo;
+					result |= 1L << item.DisplayOrder;
 			}
 			return result;
 		}
