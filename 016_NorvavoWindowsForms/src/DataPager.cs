@@ -134,6 +134,7 @@ namespace Norvavo.Windows.Forms
 
         public void ShowProgressIndicator()
         {
+            _progressImage.Visible = true;
             _progressImage.StartAnimation();
             UpdateText();
         }
