@@ -288,14 +288,24 @@ namespace Norvavo.Windows.Forms {
             if (entry != null) {
                 // The toggle is written into the DataRow, so it ends up in the caller's DataTable.
                 entry.row["Hidden"] = !((bool)entry.row["Hidden"]);
-                RenderUI();
-                Select();
-                if (!(bool)entry.row["Hidden"] || this._displayHiddenNotes) {
-                    entry.lblLink.Select();
-                }
-                else {
-                    entry.lblLink.SelectNextControl(entry.lblLink, true, true, true, true);
-                }
+                DataRow row = entry.row;
+                int index = _Sections.IndexOf(entry);
+                // The rebuild runs after the link's handler returns, since it replaces the link.
+                BeginInvoke((MethodInvoker)delegate {
+                    RenderUI();
+                    Select();
+                    if (!(bool)row["Hidden"] || this._displayHiddenNotes) {
+                        foreach (var sec in _Sections) {
+                            if (sec.row == row) {
+                                sec.lblLink.Select();
+                                break;
+                            }
+                        }
+                    }
+                    else if (index >= 0 && index < _Sections.Count) {
+                        _Sections[index].lblLink.Select();
+                    }
+                });
             }
         }
         /// <summary>
