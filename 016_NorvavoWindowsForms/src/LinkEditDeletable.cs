@@ -134,7 +134,7 @@ namespace Norvavo.Windows.Forms
 		}
 
 		[Category("Appearance")]
-		[DefaultValue(false)]
+		[DefaultValue(true)]
 		public bool HighlightText
 		{
 			get
