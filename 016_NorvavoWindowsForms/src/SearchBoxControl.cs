@@ -43,8 +43,8 @@ namespace Norvavo.Windows.Forms
 		/// </summary>
 		public event EventHandler Search
 		{
-			add { _Search += value; }
-			remove { _Search -= value; }
+			add { _Search += value; this.ArrangeControls(); }
+			remove { _Search -= value; this.ArrangeControls(); }
 		}
 
 		/// <summary>
@@ -54,8 +54,8 @@ namespace Norvavo.Windows.Forms
 		private EventHandler _ClearSearch;
 		public event EventHandler ClearSearch
 		{
-			add { _ClearSearch += value; }
-			remove { _ClearSearch -= value; }
+			add { _ClearSearch += value; this.ArrangeControls(); }
+			remove { _ClearSearch -= value; this.ArrangeControls(); }
 		}
 
 		//properties
@@ -216,7 +216,8 @@ namespace Norvavo.Windows.Forms
 			// Unlike ClearResults, this also empties the query and goes back to the first
 			// category.
 			txtSearchText.Text = "";
-			cboSearchIn.SelectedIndex = 0;
+			if(cboSearchIn.Items.Count > 0)
+				cboSearchIn.SelectedIndex = 0;
 			this.UpdateStatus();
 			if (_ClearSearch != null)
 				_ClearSearch(this, null);
