@@ -49,11 +49,11 @@ namespace Norvavo.Windows.Forms
 			get { return _date; }
 			set
 			{
-				// Both values are set together, so TimeChanged is false straight after this
-				// setter.
+				// The original is taken after the box's text has re-read the time, so TimeChanged is
+				// false straight after this setter.
 				_date = value;
-				this._originalDate = value;
 				_comboBox.Text = FormatTime(new TimeSpan(this._date.Hour, this._date.Minute, 0));
+				this._originalDate = _date;
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace Norvavo.Windows.Forms
 			else 
 			{
 				//parse hours 1-12
-				if (Regex.IsMatch(_comboBox.Text, @"^((([1-9])|(1[0-2]))\:([0-5][0-9])[\s]?([AM|PM|am|pm]{2,2}))"))
+				if (Regex.IsMatch(_comboBox.Text, @"^((([1-9])|(1[0-2]))\:([0-5][0-9])[\s]?([AaPp][Mm]))\s*$"))
 					UpdateDate();
 			}
 		}

@@ -209,7 +209,7 @@ public class CalendarTests
     /// <summary>
     /// A new appointment of Marcus Bell's made recurring from its Recurrence... button (daily,
     /// every day, ending after 3) is saved with its recurrence, and the calendar's answer holds
-    /// its three occurrences.
+    /// its three occurrences. A slip typed after its end time leaves the end as it was.
     /// </summary>
     [Fact]
     public void RecurringAppointmentIsSavedWithItsOccurrences()
@@ -221,7 +221,10 @@ public class CalendarTests
                 "AppointmentResourceTypeID", 1, "ResourceID", 2, "ResourceDisplayName", "Marcus Bell, PA-C"));
             Field<RadioButton>(task, "_appointmentControl._generalControl.OtherAppointmentRadioButton").Checked = true;
             Field<TextBox>(task, "_appointmentControl._generalControl.SubjectText").Text = "Inventory count";
-            Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker").Date = start.AddMinutes(30);
+            Norvavo.Windows.Forms.TimePicker end = Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker");
+            end.Date = start.AddMinutes(30);
+            end.Controls.OfType<ComboBox>().Single().Text = "2:30 PMM";   // a slip of the keys after the time
+            Assert.Equal(start.AddMinutes(30), end.Date);
             Ui.Find<Button>(task.Control, "Recurrence...").PerformClick();
             Field<RadioButton>(task, "_appointmentControl._recurrenceControl.Daily").Checked = true;
             Field<RadioButton>(task, "_appointmentControl._recurrenceControl.DailyEveryXDays").Checked = true;
