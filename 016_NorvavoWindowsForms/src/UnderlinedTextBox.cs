@@ -120,6 +120,7 @@ namespace Norvavo.Windows.Forms
                         // than the zigzag baseline.
                         g.DrawLine(p, 0, Size.Height - 7, Convert.ToInt16(g.MeasureString(this.Text, Font).Width * 0.92f), Size.Height - 7);
                     }
+                    g.Dispose();
                 }
 		}
 
