@@ -194,8 +194,13 @@ namespace Norvavo.Windows.UI.Controllers
             // window at a time.
             if (_currentTask != null && _currentTask.Task != null)
             {
-                _currentTask.Task.StartWaiting -= window.Sidebar.StartWait;
-                _currentTask.Task.StopWaiting -= window.Sidebar.StopWait;
+                WindowController previousWindow;
+                if (!_sectionWindows.TryGetValue(_currentTask.Task.Section, out previousWindow))
+                {
+                    previousWindow = window;
+                }
+                _currentTask.Task.StartWaiting -= previousWindow.Sidebar.StartWait;
+                _currentTask.Task.StopWaiting -= previousWindow.Sidebar.StopWait;
                 _currentTask.Task.TitleChanged -= Task_TitleChanged;
                 _currentTask.Task.LayoutIsCustomizableChanged -= Task_LayoutIsCustomizableChanged;
                 if (_currentTask.Task.LayoutIsConfigurable)
@@ -432,20 +437,16 @@ namespace Norvavo.Windows.UI.Controllers
 
         private void CloseSection(GenericSectionController section)
         {
-            //whether or not we force-close the window depends on whether the application wants
-            //to certify that it's vaild to close this window.  If this returns false, then we basically
-            //stay where we are.
-            if (OnSectionClosing(section))
-            {
-                // Fullscreen handlers come off before the window goes, so tasks no longer call
-                // back into a closed window.
-                UnbindFullScreenEvent(section);
+            //the application has already certified in Window_Closing that it's vaild to close this
+            //window, so the section and its window are closed here.
+            // Fullscreen handlers come off before the window goes, so tasks no longer call
+            // back into a closed window.
+            UnbindFullScreenEvent(section);
 
-                _runningSections.Remove(section);
-                // Looked up before CloseWindow, which removes the section from the map.
-                WindowController window = _sectionWindows[section];
-                CloseWindow(window);
-            }
+            _runningSections.Remove(section);
+            // Looked up before CloseWindow, which removes the section from the map.
+            WindowController window = _sectionWindows[section];
+            CloseWindow(window);
         }
 
         private void Task_TitleChanged(object sender, EventArgs e)
@@ -505,8 +506,8 @@ namespace Norvavo.Windows.UI.Controllers
         {
             WindowController controller = sender as WindowController;
 
-            // If any task refuses to close, the whole window stays open and no task is closed.
-            if (!controller.Section.OkToCloseAllTasks())
+            // If any task or the application refuses to close, the whole window stays open and no task is closed.
+            if (!controller.Section.OkToCloseAllTasks() || !OnSectionClosing(controller.Section))
             {
                 e.Cancel = true;
                 return;
@@ -520,8 +521,7 @@ namespace Norvavo.Windows.UI.Controllers
             //we just closed.
             controller.Section.Updated -= TaskList_Updated;
 
-            // OnSectionClosing can still return false here; then the tasks are already closed but
-            // the section stays in the running list.
+            // OnSectionClosing was already asked above, so the section and its window close here.
             CloseSection(controller.Section);
         }
 
