@@ -124,7 +124,8 @@ namespace Norvavo.Windows.UI.Controllers
                 //if we've shifted the sections
                 if (_mainMenu != null)
                 {
-                    // The old managers are unhooked but not disposed when they are replaced.
+                    // The old managers are unhooked but not disposed when they are replaced:
+                    // disposing one disposes the menu system that the new ones are built on.
                     _mainMenu.AddingShortcutLocation -= Menu_AddingShortcutLocation;
                 }
                 if (_toolBar != null)
@@ -137,6 +138,23 @@ namespace Norvavo.Windows.UI.Controllers
 
                 _mainMenu.AddingShortcutLocation += Menu_AddingShortcutLocation;
                 _toolBar.AddingShortcutLocation += Menu_AddingShortcutLocation;
+
+                MarkShortcutsDirty(_applicationShortcuts);
+                MarkShortcutsDirty(_sectionShortcuts);
+                MarkShortcutsDirty(_taskShortcuts);
+                MarkShortcutsDirty(_otherShortcuts);
+            }
+        }
+
+        private static void MarkShortcutsDirty(List<ShortcutEntry> shortcuts)
+        {
+            if (shortcuts == null)
+            {
+                return;
+            }
+            foreach (ShortcutEntry shortcut in shortcuts)
+            {
+                shortcut.Dirty = true;
             }
         }
 
@@ -218,7 +236,8 @@ namespace Norvavo.Windows.UI.Controllers
         {
             foreach (ShortcutEntry shortcut in oldShortcuts)
             {
-                if (_hotkeys.ContainsKey(shortcut.Hotkey))
+                ShortcutEntry mapped;
+                if (_hotkeys.TryGetValue(shortcut.Hotkey, out mapped) && ReferenceEquals(mapped, shortcut))
                 {
                     _hotkeys.Remove(shortcut.Hotkey);
                 }
