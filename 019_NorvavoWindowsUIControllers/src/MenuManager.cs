@@ -178,8 +178,11 @@ namespace Norvavo.Windows.UI.Controllers {
 		private void Configure() {
 			// Each top-level MenuNode registers itself with this manager during construction, so
 			// the result is not kept here.
-			foreach ( XmlElement node in _configuration.ChildNodes ) {
-				new MenuNode( node, _controller, this, _exceptionHandler );
+			foreach ( XmlNode child in _configuration.ChildNodes ) {
+				XmlElement node = child as XmlElement;
+				if ( node != null ) {
+					new MenuNode( node, _controller, this, _exceptionHandler );
+				}
 			}
 		}
 
