@@ -212,10 +212,12 @@ namespace Norvavo.Windows.UI.Controllers {
 			// before its descendants.
 			_manager.AddTrackedMenuNode( configuration, this );
 
-			// The cast assumes every child node is an element; comments or text nodes would throw
-			// here.
-			foreach ( XmlElement child in configuration.ChildNodes ) {
-				AddChild( child, exceptionHandler );
+			// Only element child nodes are built; comments and text nodes are skipped.
+			foreach ( XmlNode child in configuration.ChildNodes ) {
+				XmlElement childElement = child as XmlElement;
+				if ( childElement != null ) {
+					AddChild( childElement, exceptionHandler );
+				}
 			}
 		}
 

@@ -86,6 +86,20 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void CommentsInTheSetupAreSkipped()
+    {
+        using (var form = new Form())
+        using (var menus = new MenuController(_log))
+        {
+            menus.Window = form;
+            menus.Configuration = Xml.Of("<app><menubar><!-- top --><item name='file' type='menu'><!-- inner --><item name='open'/></item></menubar><toolbar/></app>");
+            menus.ApplicationShortcuts = new List<ShortcutEntry> { _file, Entry("&Open", Shortcut.CtrlO, Menu("open")) };
+            var file = (ToolStripMenuItem)form.Controls.OfType<UltraToolbarsDockArea>().Single().Controls.OfType<MenuStrip>().Single().Items[0];
+            Assert.Equal("&Open", file.DropDownItems.Cast<ToolStripItem>().Single().Text);
+        }
+    }
+
+    [Fact]
     public void FailingCommandIsLoggedNotThrown()
     {
         var boom = new ShortcutEntry("&Open", delegate { throw new InvalidOperationException("boom"); }, Shortcut.CtrlO, Menu("open"));
