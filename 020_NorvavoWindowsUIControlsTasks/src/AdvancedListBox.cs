@@ -116,6 +116,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         public void AddItem(object data, Icon icon)
         {
             var l = new AdvancedListItem();
+            l.Font = Styling.Controller.Instance.GetTasksFont();
             l.Text = data.ToString();
             l.Tag = data;
             l.Left = 0;
@@ -124,7 +125,6 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             l.Width = ClientRectangle.Width;
             l.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
             l.Click += Item_Click;
-            l.Font = Styling.Controller.Instance.GetTasksFont();
 
             if (icon != null)
             {
@@ -390,8 +390,11 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                 SizeF size = e.Graphics.MeasureString(text + extra, Font);
                 var textTop = (int) ((Height - size.Height)/2.0f);
 
-                e.Graphics.DrawString(text + extra, Font, SystemBrushes.FromSystemColor(ForeColor), left + offset,
-                    textTop + top);
+                using (var brush = new SolidBrush(ForeColor))
+                {
+                    e.Graphics.DrawString(text + extra, Font, brush, left + offset,
+                        textTop + top);
+                }
             }
         }
     }
