@@ -305,7 +305,10 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                     }
                     else
                     {
-                        _originalBackColor = BackColor;
+                        if (BackColor != HighlightColor)
+                        {
+                            _originalBackColor = BackColor;
+                        }
                         BackColor = HighlightColor;
                     }
                 }
@@ -401,8 +404,11 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                 SizeF size = e.Graphics.MeasureString(text + extra, Font);
                 var textTop = (int) ((Height - size.Height)/2.0f);
 
-                e.Graphics.DrawString(text + extra, Font, SystemBrushes.FromSystemColor(ForeColor), left + offset,
-                    textTop + top);
+                using (var brush = new SolidBrush(ForeColor))
+                {
+                    e.Graphics.DrawString(text + extra, Font, brush, left + offset,
+                        textTop + top);
+                }
             }
         }
     }
