@@ -84,6 +84,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             IRequest _request;
             IRequestCallback _response;
             IHtml5Request _html5Request;
+            internal bool Handled;
           
             public CefRequestResponse(IRequest request, IRequestCallback response)
             {
@@ -100,6 +101,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
 
             public void Cancel()
             {
+                Handled = true;
                 _response.Cancel();
             }
 
@@ -108,6 +110,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                 // The URL must be changed before Continue, or the request proceeds to its old
                 // address.
                 _request.Url = url;
+                Handled = true;
                 _response.Continue(true);
             }
 
@@ -366,7 +369,9 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             // before the load continues.
             Resource_Requested(this, resourceArgs);
 
-            return CefReturnValue.Continue;
+            // A handler that cancelled or redirected has already answered through the callback.
+            callback.Dispose();
+            return requestResponse.Handled ? CefReturnValue.ContinueAsync : CefReturnValue.Continue;
         }
 
         public bool GetAuthCredentials(IWebBrowser browserControl, IBrowser browser, IFrame frame, bool isProxy, string host, int port, string realm, string scheme, IAuthCallback callback)

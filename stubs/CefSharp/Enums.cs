@@ -16,7 +16,8 @@ namespace CefSharp
     public enum CefReturnValue
     {
         Cancel,
-        Continue
+        Continue,
+        ContinueAsync
     }
 
     public enum KeyType
