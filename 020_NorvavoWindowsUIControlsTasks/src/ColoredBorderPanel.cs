@@ -53,9 +53,9 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         {
             base.OnPaint(e);
 
-            // The border is drawn around e.ClipRectangle, the area being repainted, which is not
-            // always the whole panel.
-            ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle, this._borderColor,
+            // The border is drawn around ClientRectangle, the whole panel, not just the area
+            // being repainted.
+            ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle, this._borderColor,
 this._borderWidth, ButtonBorderStyle.Solid, this._borderColor, this._borderWidth,
 ButtonBorderStyle.Solid, this._borderColor, this._borderWidth, ButtonBorderStyle.Solid,
 this._borderColor, this._borderWidth, ButtonBorderStyle.Solid);
