@@ -410,14 +410,13 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                     {
                         case ControlSpacingSortOrder.ControlLocation:
                             // Sorting by location keys on the control itself. Two controls at the
-                            // same Left or Top with the same Name compare equal, and
-                            // SortedList.Add then throws.
+                            // same Left or Top with the same Name are ordered by child index.
                             _controls.Add(c, c);
                             break;
                         case ControlSpacingSortOrder.ControlName:
-                            // Two visible controls with the same Name throw here, as SortedList
-                            // keys must be unique.
-                            _controls.Add(c.Name, c);
+                            // Controls with the same Name keep the order of the Controls
+                            // collection, as the running counter makes every key unique.
+                            _controls.Add(Tuple.Create(c.Name, secondaryOrder++), c);
                             break;
                         case ControlSpacingSortOrder.None:
                             // The running counter keeps the order of the Controls collection and
@@ -576,7 +575,10 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             }
             else
             {
-                return string.Compare(c1.Name, c2.Name);
+                int result = string.Compare(c1.Name, c2.Name);
+                if (result == 0 && c1.Parent != null && c1.Parent == c2.Parent)
+                    result = c1.Parent.Controls.GetChildIndex(c1).CompareTo(c2.Parent.Controls.GetChildIndex(c2));
+                return result;
             }
         }
     }
@@ -601,7 +603,10 @@ namespace Norvavo.Windows.UI.Controls.Tasks
             }
             else
             {
-                return string.Compare(c1.Name, c2.Name);
+                int result = string.Compare(c1.Name, c2.Name);
+                if (result == 0 && c1.Parent != null && c1.Parent == c2.Parent)
+                    result = c1.Parent.Controls.GetChildIndex(c1).CompareTo(c2.Parent.Controls.GetChildIndex(c2));
+                return result;
             }
         }
     }

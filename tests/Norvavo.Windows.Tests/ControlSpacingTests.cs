@@ -62,6 +62,18 @@ public class ControlSpacingTests
         }
     }
 
+    [Theory]
+    [InlineData(ControlSpacingSortOrder.ControlLocation)]
+    [InlineData(ControlSpacingSortOrder.ControlName)]
+    public void UnnamedChildrenAtOnePlaceKeepTheirOrder(ControlSpacingSortOrder order)
+    {
+        var panel = new ControlSpacing { ControlSortOrder = order };
+        var first = new Label { Width = 30, Height = 20 };
+        var second = new Label { Width = 30, Height = 20 };
+        using (Show(panel, first, second))
+            Assert.Equal(new[] { 10, 50 }, new[] { first.Left, second.Left });
+    }
+
     static Label Label(string name, int left) { return new Label { Name = name, Left = left, Width = 30, Height = 20 }; }
 
     [Theory]
