@@ -1653,8 +1653,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
                     errorList.Add( "You must enter a valid EIN in order to override the EIN used for this provider." );
                 }
 
-                // Provider is not international
-                if( _detail.View.Table.Rows.Count > 0 && !AddressHelper.IsCountry( _detail.View[ 0 ], Country.UnitedStates, "country" ) ) {
+                // Provider is not international: no country, the country list's "USA", or its long name
+                string country = _detail.View.Table.Rows.Count > 0 ? _detail.View[ 0 ][ "Country" ].ToString().Trim() : null;
+                if( country == "" || "USA".Equals( country, StringComparison.OrdinalIgnoreCase ) || AddressHelper.IsCountry( country, Country.UnitedStates ) ) {
                     bool isProvider4DigitExtValid = _detail.ValidateZip4( "PROVIDER" );
                     bool isPaytTo4DigitExtValid = _detail.ValidateZip4( "PAYTO" );
 
