@@ -95,8 +95,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             catch
             { }
 
-            // The menu entries for these options are added in SetupShortcuts whatever these flags
-            // are. Only the task registration depends on them.
+            // The menu entries for these options are added in SetupShortcuts only when their task
+            // is registered here.
             if (claimsEnabled)
             {
                 this.RegisterTask(typeof(PracticeElectronicClaimsOptionsTaskController));
@@ -109,7 +109,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
             // Runs after every RegisterTask call, so the shortcuts are added once the task set is
             // complete.
-            this.SetupShortcuts();
+            this.SetupShortcuts(claimsEnabled, patientStatementEnabled);
         }
         #endregion
 
@@ -392,7 +392,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         /// extends its parent, for example { "practice", "settings", "providers-find" } sits under
         /// { "practice", "settings" }.
         /// </summary>
-        private void SetupShortcuts()
+        private void SetupShortcuts(bool claimsEnabled, bool patientStatementEnabled)
         {
             //Settings Home
             ShortcutEntry settingsHomeEntry = new ShortcutEntry(
@@ -488,8 +488,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 new EventHandler(this.Event_StartTask),
                 Shortcut.None,
                 new ShortcutLocation("menubar", new string[] { "practice", "settings", "patient-statement-options" }));
-            // Added whatever the clearinghouse setting is. The task it leads to may not be
-            // registered when the flag is off.
+            // Added only when the clearinghouse setting registered the task it leads to.
             epsOptionsEntry.Tag = new TaskRequest("Electronic Patient Statements Options Browser");
 
             //Electronic Claims Options
@@ -610,8 +609,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             RegisterShortcut(employerEntry);
             RegisterShortcut(attorneyEntry);
             RegisterShortcut(workersCompEntry);
-            RegisterShortcut(epsOptionsEntry);
-            RegisterShortcut(ecOptionsEntry);
+            if (patientStatementEnabled)
+                RegisterShortcut(epsOptionsEntry);
+            if (claimsEnabled)
+                RegisterShortcut(ecOptionsEntry);
             RegisterShortcut(templateEntry);
             RegisterShortcut(appointmentOptionsEntry);
             RegisterShortcut(reportOptionsEntry);
