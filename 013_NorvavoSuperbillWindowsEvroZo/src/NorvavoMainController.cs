@@ -636,7 +636,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
 			// First pass: remembers every static child except the three kept entries. They are put
 			// back after the generated categories below, so they always end up at the bottom of
 			// the reports menu.
-			foreach (XmlElement element in reportsMenu.ChildNodes)
+			foreach (XmlElement element in reportsMenu.ChildNodes.OfType<XmlElement>())
 			{
 				if (String.Compare(element.Attributes["name"].Value, "saved-reports", true) != 0
 					&& String.Compare(element.Attributes["name"].Value, "Report V3 Viewer", true) != 0
@@ -649,7 +649,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
 			// Second pass over the same children. It drops everything except saved-reports and
 			// icd-readiness, and also drops Report V3 Viewer when the user holds none of the
 			// report permissions.
-			foreach (XmlElement element in reportsMenu.ChildNodes.Cast<XmlElement>().ToList())
+			foreach (XmlElement element in reportsMenu.ChildNodes.OfType<XmlElement>().ToList())
 			{
 				if (String.Compare(element.Attributes["name"].Value, "saved-reports", true) != 0
 					&& String.Compare(element.Attributes["name"].Value, "icd-readiness", true) != 0)
