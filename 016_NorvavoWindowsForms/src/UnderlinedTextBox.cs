@@ -108,7 +108,7 @@ namespace Norvavo.Windows.Forms
                     if (_UnderlineKind == Underlines.Zigzag)
                     {
 					    Point[] l = GenerateLines(Convert.ToInt16(g.MeasureString(this.Text, Font).Width * 0.92f), Size.Height - 8);
-					    if (l != null)
+					    if (l != null && l.Length > 1)
 						    g.DrawLines(new Pen(_Color), l);
                     }
                     else

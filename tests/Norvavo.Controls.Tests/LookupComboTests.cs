@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Norvavo.Superbill.Windows.UI.Controls.DevExWrapper;
 using Xunit;
@@ -37,6 +40,24 @@ public class LookupComboTests
         Assert.Equal(state, combo.State);
         Assert.Equal(typed, combo.Text);
         Assert.Equal(calls, combo.Calls);
+    }
+
+    [Fact]
+    public void AShortRejectedEntryIsUnderlinedWithoutError()
+    {
+        var combo = new Upper { Answer = Responses.Invalid };
+        var errors = new List<Exception>();
+        ThreadExceptionEventHandler record = (s, a) => errors.Add(a.Exception);
+        Application.ThreadException += record;
+        using (Ui.Show(combo))
+        {
+            combo.Controls[0].Text = "i";
+            combo.Check();
+            combo.Controls[0].Refresh();
+            Application.ThreadException -= record;
+            Assert.Equal(States.Invalid, combo.State);
+            Assert.Empty(errors);
+        }
     }
 
     [Fact]

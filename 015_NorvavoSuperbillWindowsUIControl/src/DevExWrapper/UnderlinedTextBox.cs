@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
                     // The line spans the measured text width less 1%; e.g. text 200 pixels wide
                     // gives 198 and a zigzag 4 pixels above the bottom edge.
                     Point[] lines = GenerateLines(Convert.ToInt16(gfc.MeasureString(this.Text, this.Font).Width * 0.99), this.Size.Height - 4);
-                    if (lines != null)
+                    if (lines != null && lines.Length > 1)
                     {
                         gfc.DrawLines(new Pen(_Color), lines);
                     }
@@ -126,7 +126,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
             System.Drawing.Point[] opline;
 
             Int32 l = Len / 2;
-            // With Len of 1, l is 0 and an empty array is returned, which draws nothing.
+            // With Len of 1, l is 0 and an empty array is returned; fewer than two points are not drawn.
             opline = new Point[l];
 
             if (Len == 0) return null;
