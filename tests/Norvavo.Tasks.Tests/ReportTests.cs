@@ -97,14 +97,20 @@ public class ReportTests
         Assert.DoesNotContain("<td>Patient</td>", shown);
         Assert.Equal("100.00", Total(shown, 3));
 
-        // Saved without parameters, with a timeframe: it opens as of today.
-        int id = Store.Add("REPORTCUSTOMIZATION", new { PracticeID = Session.PracticeId, UserID = Store.Value("REPORTCUSTOMIZATION", 1, "UserID"), ReportId = 4, Name = "Aging today", ParametersJson = "", Timeframe = "Today" });
-        practice.CloseAllTasks();
-        practice.Shortcuts.First(s => s.Text == "Sa&ved Reports").Invoke();
-        page = Field<object>(practice.CurrentTask.Task, "_detail");
-        Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/" + id)));
-        Assert.Contains("<tr><td>Total</td>", OpenedReport("A/R Aging Summary"));
-        Store.Delete("REPORTCUSTOMIZATION", id);
+        // Saved without parameters, with a timeframe: it opens as of today; so does one whose
+        // report has a blank parameter column, as stored data may hold.
+        int blank = Store.Add("REPORT", new { ReportCategoryID = 0, Name = "Payments, no parameters", TaskName = "Report V2 Viewer", ReportConfigID = 1, ReportPartitionID = 1, ReportPath = "/Payments Summary", ReportParameters = "", V3ReportId = 0 });
+        foreach (var (reportId, title) in new[] { (4, "A/R Aging Summary"), (blank, "Payments, no parameters") })
+        {
+            int id = Store.Add("REPORTCUSTOMIZATION", new { PracticeID = Session.PracticeId, UserID = Store.Value("REPORTCUSTOMIZATION", 1, "UserID"), ReportId = reportId, Name = "As of today", ParametersJson = "", Timeframe = "Today" });
+            practice.CloseAllTasks();
+            practice.Shortcuts.First(s => s.Text == "Sa&ved Reports").Invoke();
+            page = Field<object>(practice.CurrentTask.Task, "_detail");
+            Assert.Empty(Messages(DialogResult.OK, () => page.Browser.Navigate("http://127.0.0.1/task/report-customization/" + id)));
+            Assert.Contains("<tr><td>Total</td>", OpenedReport(title));
+            Store.Delete("REPORTCUSTOMIZATION", id);
+        }
+        Store.Delete("REPORT", blank);
     }
 
     /// <summary>

@@ -313,6 +313,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
             base.OnLoadTask();
 
             System.Xml.XmlDocument xmlDoc = _reportParameterValues.Xml;
+            // A report whose parameter column is blank has no XML; it reads as one without attributes.
+            if (xmlDoc == null)
+                xmlDoc = new System.Xml.XmlDocument { InnerXml = "<parameters />" };
 
             // Convert.ToBoolean accepts "true" or "false" in any case. Any other text throws
             // FormatException, and the integer attributes below behave the same way with
@@ -555,7 +558,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
 
                 //check if there is a parameter that does the version 1 select
                 //on right click context menu for the report
-                System.Xml.XmlNode patientNode = _reportParameterValues.Xml.SelectSingleNode(
+                System.Xml.XmlNode patientNode = _reportParameterValues.Xml == null ? null : _reportParameterValues.Xml.SelectSingleNode(
                         string.Format("{0}[@type=\"Patient\"]", BASIC_PARAMETER_PATH));
 
                 if (patientNode != null)

@@ -110,6 +110,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
 
         private void ParseXmlParameters(System.Xml.XmlDocument xmlParameters)
         {
+            if (xmlParameters == null)
+                return;
+
             if (xmlParameters[PARAMETERS_ID].HasAttribute("print"))
             {
                 _printVisible = bool.Parse(xmlParameters[PARAMETERS_ID].GetAttribute("print"));
