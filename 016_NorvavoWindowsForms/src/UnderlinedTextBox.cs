@@ -108,7 +108,7 @@ namespace Norvavo.Windows.Forms
                     if (_UnderlineKind == Underlines.Zigzag)
                     {
 					    Point[] l = GenerateLines(Convert.ToInt16(g.MeasureString(this.Text, Font).Width * 0.92f), Size.Height - 8);
-					    if (l != null)
+					    if (l != null && l.Length > 1)
 						    g.DrawLines(new Pen(_Color), l);
                     }
                     else
@@ -120,6 +120,7 @@ namespace Norvavo.Windows.Forms
                         // than the zigzag baseline.
                         g.DrawLine(p, 0, Size.Height - 7, Convert.ToInt16(g.MeasureString(this.Text, Font).Width * 0.92f), Size.Height - 7);
                     }
+                    g.Dispose();
                 }
 		}
 

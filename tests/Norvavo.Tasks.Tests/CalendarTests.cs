@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -208,7 +209,7 @@ public class CalendarTests
     /// <summary>
     /// A new appointment of Marcus Bell's made recurring from its Recurrence... button (daily,
     /// every day, ending after 3) is saved with its recurrence, and the calendar's answer holds
-    /// its three occurrences.
+    /// its three occurrences. A slip typed after its end time leaves the end as it was.
     /// </summary>
     [Fact]
     public void RecurringAppointmentIsSavedWithItsOccurrences()
@@ -220,7 +221,10 @@ public class CalendarTests
                 "AppointmentResourceTypeID", 1, "ResourceID", 2, "ResourceDisplayName", "Marcus Bell, PA-C"));
             Field<RadioButton>(task, "_appointmentControl._generalControl.OtherAppointmentRadioButton").Checked = true;
             Field<TextBox>(task, "_appointmentControl._generalControl.SubjectText").Text = "Inventory count";
-            Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker").Date = start.AddMinutes(30);
+            Norvavo.Windows.Forms.TimePicker end = Field<Norvavo.Windows.Forms.TimePicker>(task, "_appointmentControl._generalControl.EndTimePicker");
+            end.Date = start.AddMinutes(30);
+            end.Controls.OfType<ComboBox>().Single().Text = "2:30 PMM";   // a slip of the keys after the time
+            Assert.Equal(start.AddMinutes(30), end.Date);
             Ui.Find<Button>(task.Control, "Recurrence...").PerformClick();
             Field<RadioButton>(task, "_appointmentControl._recurrenceControl.Daily").Checked = true;
             Field<RadioButton>(task, "_appointmentControl._recurrenceControl.DailyEveryXDays").Checked = true;
@@ -389,6 +393,36 @@ public class CalendarTests
         saved.Resources = new List<AppointmentResourceSetting>();
         saved.Save();
         return id;
+    }
+
+    /// <summary>
+    /// The calendar's saved settings outlast a start at which another program held the settings
+    /// file: they are read once it is free, and a change made then is saved beside them.
+    /// </summary>
+    [Fact]
+    public void CalendarSettingsOutlastAStartWithTheFileHeld()
+    {
+        int practice = Session.PracticeId + 100;
+        CalendarSettings settings = CalendarSettings.Load(practice);
+        settings.ServiceLocationID = 2;
+        settings.Resources.Clear();
+        settings.Save();
+        object local = Field<object>(UserPreferencesController.Preferences, "_local");
+        string file = (string)local.GetType().GetProperty("SettingsFilePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(local);
+        FieldInfo started = typeof(UserPreferencesController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+        using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+        {
+            started.SetValue(null, null);
+            Assert.NotNull(UserPreferencesController.Preferences);
+        }
+        settings = CalendarSettings.Load(practice);
+        settings.Resources.Add(new AppointmentResourceSetting { AppointmentResourceTypeID = 1, ResourceID = 2 });
+        settings.Save();
+
+        started.SetValue(null, null);
+        settings = CalendarSettings.Load(practice);
+        Assert.Equal(2, settings.ServiceLocationID);
+        Assert.Equal(2, Assert.Single(settings.Resources).ResourceID);
     }
 
     /// <summary>The entries a calendar collection holds, as the calendar walks them.</summary>

@@ -321,6 +321,14 @@ public class SettingsTests : IDisposable
         Assert.Equal("Equipment", found["TypeName"]);
     }
 
+    /// <summary>The settings area's Settings home opens on the practice's settings, with their Practice and Options sections.</summary>
+    [Fact]
+    public void SettingsHomeOpensOnThePracticeSettings()
+    {
+        using (Tasks tasks = new Tasks(new SettingsArea(Session.PracticeId)))
+            Assert.Subset(new HashSet<string>(Sections(Open(tasks, "Settings Home"))), new HashSet<string> { "Practice", "Options" });
+    }
+
     /// <summary>
     /// Contracts and fee schedules are kept by the contracts web page: the menu opens it signed in
     /// with the session's token, on the customer's and practice's start page.
@@ -414,7 +422,8 @@ public class SettingsTests : IDisposable
 
     /// <summary>
     /// Patient Statement Options opens with the mailing houses and their statement formats; the
-    /// mailing house chosen, with the practice's login there, is stored.
+    /// mailing house chosen, with the practice's login there, is stored. "30 days" pasted into the
+    /// days between statements keeps its number.
     /// </summary>
     [Fact]
     public void PatientStatementOptionsSaveTheMailingHouse()
@@ -426,6 +435,9 @@ public class SettingsTests : IDisposable
         Type(fields.MailingHouseCombobox, null);
         Type(fields.LoginTextbox, "lakeside");
         Type(fields.PasswordTextbox, "mailing-2024");
+        fields.DaysBetweenStatementsTextbox.SelectAll();
+        fields.DaysBetweenStatementsTextbox.Paste("30 days");
+        Assert.Equal("30", fields.DaysBetweenStatementsTextbox.Text);
         Assert.Empty(Press(options.Control, "Save"));
         Assert.True(options.IsClosed);
         Assert.Equal(1, Store.Value("PRACTICE", Session.PracticeId, "EStatementsVendorID"));
@@ -450,6 +462,53 @@ public class SettingsTests : IDisposable
         finally
         {
             Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { MedicalOfficeReportMaxDate = DBNull.Value });
+        }
+    }
+
+    /// <summary>Closing the Books refuses tomorrow as the closing date, at any time of day.</summary>
+    [Fact]
+    public void ClosingDateOfTomorrowIsRefused()
+    {
+        GenericTaskController closing = Menu("Closing the &Books");
+        Field<CheckBox>(closing, "_optionsControl._control.CloseTheBook").Checked = true;
+        Field<Norvavo.Windows.Forms.DatePicker>(closing, "_optionsControl._control.NewClosingDate").ObjectValue = DateTime.Today.AddDays(1);
+        Assert.Contains("you cannot pick a date in the future", Assert.Single(Press(closing.Control, "Save")));
+        Assert.Null(Store.Value("PRACTICE", Session.PracticeId, "ClosingDate"));
+    }
+
+    /// <summary>A collection category that no longer exists opens with the broker's message.</summary>
+    [Fact]
+    public void RemovedCollectionCategoryOpensWithItsMessage()
+    {
+        GenericTaskController detail = null;
+        List<string> shown = Messages(DialogResult.OK, () => detail = PracticeSection.Start("Collection Category Detail Task", new SimpleDetailParameters(999, true)));
+        Assert.Contains("The collection category no longer exists.", Assert.Single(shown));
+        Assert.Equal("Edit Collection Category", detail.Title);
+    }
+
+    /// <summary>
+    /// Practice Information asks a US practice (the country list's "USA") for its 9-digit ZIP
+    /// code; a practice in another country saves with its own 5-digit postal code.
+    /// </summary>
+    [Fact]
+    public void PracticeZipPlus4IsAskedOfUSAddressesOnly()
+    {
+        try
+        {
+            GenericTaskController detail = Menu("P&ractice Information");
+            var address = Field<Norvavo.Windows.Forms.AutoAddressControl>(detail, "_detail._generalControl.PracticeAddress");
+            Address(address, "100 Main Street", "Springfield", "IL", "62701");
+            Assert.EndsWith(": A 9-digit zip code is required for the practice address.", Assert.Single(Press(detail.Control, "Save")));
+            Assert.False(detail.IsClosed);
+            address.AddressCountry = "Mexico";
+            Type(address, null);
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+            Assert.Equal("Mexico", Store.Value("PRACTICE", Session.PracticeId, "Country"));
+        }
+        finally
+        {
+            Store.Update("PRACTICE", Store.Eq("PracticeID", Session.PracticeId), new { ZipCode = "627011234", Country = "USA", Active = true });
         }
     }
 
