@@ -503,11 +503,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             }
 
 
-            // Zip length is enforced only for a domestic row: no country, the country list's
-            // "USA", or USA by AddressHelper. Five or nine characters pass, e.g. "12345" or
+            // Zip length is enforced only for a domestic row (AddressHelper.IsDomestic: no
+            // country, "USA", or its long name). Five or nine characters pass, e.g. "12345" or
             // "123456789". This entry does not clear "valid".
-            string patientCountry = drPatient["Country"].ToString().Trim();
-            if ((patientCountry == "" || patientCountry.Equals("USA", StringComparison.OrdinalIgnoreCase) || AddressHelper.IsCountry(drPatient, Country.USA, "country")) &&
+            if (AddressHelper.IsDomestic(drPatient["Country"].ToString()) &&
                 drPatient["ZipCode"].ToString().Length != 5 &&
                 drPatient["ZipCode"].ToString().Length != 9)
             {

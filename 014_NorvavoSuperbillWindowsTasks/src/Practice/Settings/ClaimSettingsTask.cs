@@ -291,12 +291,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             {
                 errors.Add("You must enter an EIN in the EIN Override field in order to override this provider's standard EIN settings.");
             }
-            // The ZIP+4 checks run only when the override country is the US: none, the country
-            // list's "USA", or the US by AddressHelper. The two results select one of three
-            // messages: practice only, pay-to only, or both.
-            string overrideCountry = _claimSettingsControl.View.Table.Rows.Count > 0 ? Convert.ToString(_claimSettingsControl.View[0]["OverridePracticeCountry"]).Trim() : null;
-            if (overrideCountry != null && (overrideCountry == "" || overrideCountry.Equals("USA", StringComparison.OrdinalIgnoreCase) ||
-                AddressHelper.IsCountry(_claimSettingsControl.View[0], Country.US, "OverridePracticeCountry")))
+            // The ZIP+4 checks run only when the override country is the US (AddressHelper.IsDomestic).
+            // The two results select one of three messages: practice only, pay-to only, or both.
+            if ((_claimSettingsControl.View.Table.Rows.Count > 0) &&
+                (AddressHelper.IsDomestic(Convert.ToString(_claimSettingsControl.View[0]["OverridePracticeCountry"]))))
             {
                 bool validZip4onPracticeOverride = _claimSettingsControl.ValidateZip4("PRACTICE");
                 bool validZip4OnPracticeOverride = _claimSettingsControl.ValidateZip4("PAYTO");

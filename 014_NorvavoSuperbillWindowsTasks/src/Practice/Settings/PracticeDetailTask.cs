@@ -324,8 +324,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
 			// In the United States (no country, the country list's "USA", or its long name), the
 			// ZIP+4 check on the detail control must pass.
-			string country = drPractice["Country"].ToString().Trim();
-			if ((country == "" || country.Equals("USA", StringComparison.OrdinalIgnoreCase) || AddressHelper.IsCountry(drPractice, Country.UnitedStates, "country")) && !_detail.ValidateZip4())
+			if (AddressHelper.IsDomestic(drPractice["Country"].ToString()) && !_detail.ValidateZip4())
 			{
 				ExceptionHandler.HandleValidationError(AddressHelper.ToFourDigitExtensionError("practice", false));
 				return false;

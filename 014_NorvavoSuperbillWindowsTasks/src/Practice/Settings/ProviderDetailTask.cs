@@ -1654,8 +1654,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
                 }
 
                 // Provider is not international: no country, the country list's "USA", or its long name
-                string country = _detail.View.Table.Rows.Count > 0 ? _detail.View[ 0 ][ "Country" ].ToString().Trim() : null;
-                if( country == "" || "USA".Equals( country, StringComparison.OrdinalIgnoreCase ) || AddressHelper.IsCountry( country, Country.UnitedStates ) ) {
+                if( _detail.View.Table.Rows.Count > 0 && AddressHelper.IsDomestic( _detail.View[ 0 ][ "country" ].ToString() ) ) {
                     bool isProvider4DigitExtValid = _detail.ValidateZip4( "PROVIDER" );
                     bool isPaytTo4DigitExtValid = _detail.ValidateZip4( "PAYTO" );
 

@@ -30,6 +30,12 @@ namespace Norvavo.Windows.Forms {
 			return !string.IsNullOrEmpty(text) && string.Compare(text.Trim(), ToCountry(country), true) == 0;
 		}
 
+		public static bool IsDomestic(string text) {
+			// No country, the country list's "USA", or the name the address boxes give the US;
+			// null (no row) is not domestic.
+			return text != null && (text.Trim() == "" || string.Compare(text.Trim(), "USA", true) == 0 || IsCountry(text, Country.UnitedStates));
+		}
+
 		public static string ToCountry(Country country) {
 			switch (country) {
 				case Country.Canada:
