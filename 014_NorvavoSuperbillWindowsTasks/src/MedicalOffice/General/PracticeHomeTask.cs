@@ -1085,16 +1085,16 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
                     dt.Rows.Add(new object[] { "practice_dro", "chart_dro", daysRevenueOutstanding.ToString(), "Reports Home", null, !_reportsAllowed });
                     dt.Rows.Add(new object[] { "benchmark_dro", "benchmark_dro", benchmarkDRO.ToString(), "Reports Home", null, !_reportsAllowed });
 
-                    Hashtable drobank = new Hashtable();
+                    Hashtable droReportDateRange = new Hashtable();
                     // The report link opens on a 90-day window ending today.
-                    drobank.Add("BeginDate", DateTime.Today.AddDays(-90));
-                    drobank.Add("EndDate", DateTime.Today);
+                    droReportDateRange.Add("BeginDate", DateTime.Today.AddDays(-90));
+                    droReportDateRange.Add("EndDate", DateTime.Today);
 
-                    GeneralParameters drobankParami = new GeneralParameters();
-                    drobankParami.Add("ReportName", "Day Revenue Outstanding Analysis");
-                    drobankParami.Add("ReportOverrideParameters", drobank);
+                    GeneralParameters droReportParameters = new GeneralParameters();
+                    droReportParameters.Add("ReportName", "Day Revenue Outstanding Analysis");
+                    droReportParameters.Add("ReportOverrideParameters", droReportDateRange);
 
-                    dt.Rows.Add(new object[] { "dro_report", "dro_report", "", "Report V2 Viewer", drobankParami, !_reportsAllowed });
+                    dt.Rows.Add(new object[] { "dro_report", "dro_report", "", "Report V2 Viewer", droReportParameters, !_reportsAllowed });
                     dt.Rows.Add(new object[] { "reports", "indicatorsM", "", "Reports Home" });
                     
                     _ds.Tables.Add(dt);

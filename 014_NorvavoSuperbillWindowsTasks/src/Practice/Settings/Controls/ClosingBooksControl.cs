@@ -45,13 +45,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 
         protected override void EnforceSecurity()
         {
-            bool flag = SystemSettingsController.HasPermission(SecurityPermission.EnableClosingTheBooks);
-            bool flag2 = SystemSettingsController.HasPermission(SecurityPermission.EditClosingDate);
-            this._control.CloseTheBook.Enabled = flag;
-            this._control.NewClosingDate.Enabled = flag2;
+            bool canCloseTheBooks = SystemSettingsController.HasPermission(SecurityPermission.EnableClosingTheBooks);
+            bool canEditClosingDate = SystemSettingsController.HasPermission(SecurityPermission.EditClosingDate);
+            this._control.CloseTheBook.Enabled = canCloseTheBooks;
+            this._control.NewClosingDate.Enabled = canEditClosingDate;
             // Without the edit-date permission the form is read-only and Save is disabled, even if
             // closing may be toggled.
-            base.ReadOnly = !flag2;
+            base.ReadOnly = !canEditClosingDate;
             this._saveButton.Enabled = !base.ReadOnly;
             base.EnforceSecurity();
         }
