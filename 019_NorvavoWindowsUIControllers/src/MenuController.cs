@@ -180,7 +180,7 @@ namespace Norvavo.Windows.UI.Controllers
             //entire list removing the intersection items, which are unchanged, and adding any new items.  Then, we iterate
             //over the remianing shortcuts to unassign them since they're not in the new collection.  We keep a dirty flag 
             //on hotkeys so we can use this behavior to detect whether or not a shortcut has been changed since it was 
-            //assigned.  This covers the case we bug 2879, referenced below.
+            //assigned.  This covers the case described below.
             if (existingCollection != null && existingCollection.Count > 0)
             {
                 List<ShortcutEntry> differences = new List<ShortcutEntry>(existingCollection);
@@ -204,7 +204,7 @@ namespace Norvavo.Windows.UI.Controllers
 
                 if (differences.Count > 0)
                 {
-                    //bug 2879 has been traced to an error which occurs from the case below:
+                    //an error has been traced to the case below:
 
                     //  * old list is non-empty
                     //  * differences is non-empty because hotkeys wasn't visible to Task.Controllers.CS. (this has been fixed)

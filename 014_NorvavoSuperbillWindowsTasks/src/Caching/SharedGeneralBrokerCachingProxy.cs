@@ -296,7 +296,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
             return this._cache[methodName] as QueryServiceResponse;
         }
 
-        #region CHC-15098
+        #region Medicare fee schedule
 
         public QueryServiceResponse GetMedicareFeeScheduleSelectorInfo()
         {
@@ -308,9 +308,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
             return GetDataForParametrizedMethod(MethodInfo.GetCurrentMethod(), filterXML);
         }
 
-        #endregion CHC-15098
+        #endregion Medicare fee schedule
 
-        #region CHC-15244
+        #region Code check and JWT tokens
 
         public QueryServiceResponse GetCodeCorrectResult(DataSet input)
         {
@@ -353,6 +353,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
             return res.ToString();
         }
 
-        #endregion CHC-15244
+        #endregion Code check and JWT tokens
     }
 }

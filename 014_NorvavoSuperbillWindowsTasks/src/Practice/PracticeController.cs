@@ -560,7 +560,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
 				// the home task stays current.
 				if (onChecklist && GenericHtml5Control.NewInstance() != null)
 				{
-					// EHR-3985- HTML5 Control not required for PM-Core use cases. Practice Checklist will not be available only when users are working in PM-core.
+					// HTML5 Control not required for PM-Core use cases. Practice Checklist will not be available only when users are working in PM-core.
 					var request = new TaskRequest("Practice Checklist");
 					var parameters = new GeneralParameters();
 					parameters.Add("PracticeID", id);

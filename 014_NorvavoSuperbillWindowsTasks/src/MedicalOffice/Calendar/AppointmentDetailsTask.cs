@@ -1096,7 +1096,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 				// save worked, assign new appointment id
 				data.Tables[_AppointmentTable].Rows[0][_AppointmentAppointmentID] = response.GeneratedID;
 
-				// add extra info for bug 27250
+				// add the resources and primary reason to the saved appointment row
 				DataHelper.AddColumn(data.Tables[_AppointmentTable], _AppointmentResources, typeof(string));
 				DataHelper.AddColumn(data.Tables[_AppointmentTable], _AppointmentPrimaryReason, typeof(string));
 				data.Tables[_AppointmentTable].Rows[0][_AppointmentResources] = GetResourcesString();

@@ -1184,7 +1184,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 queryData.Tables[_EncounterProcedureTable].Columns["DiagnosisCode8"].ReadOnly = false;
 
                 // odd case adding claims from an encounter with zero claims... determined to be a bug with AddClaims
-                // proc develops a null value in the dataset, direct DB insert of null claims fixes the problem. (ENG-9474)
+                // proc develops a null value in the dataset, direct DB insert of null claims fixes the problem.
                 queryData.Tables[_EncounterProcedureTable].Columns["ProcedureDateOfService"].AllowDBNull = true;
 
                 // The claim type comes from the encounter's ClaimTypeID and is passed to the

@@ -233,7 +233,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 
                     detailQueryResponse = broker.GetEncounterDetail(_encounterID);
 
-                    //Fix the Auto-add 12 hours to date dba#1235
+                    //Remove the 12 hours added to the health info dates
                     DataSetHelper.RemoveAdded12HoursFromColumn(detailQueryResponse, "ENCOUNTERHEALTHINFO",
                                                                new string[] { "DateFrom", "DateTo" });
                     break;
@@ -323,7 +323,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 case EncounterCommand.Edit:
                     _encounterData = FetchEncounterData(detailQueryResponse, _encounterID);
                     //
-                    // DBA#475 - Recover the start and end time's date from the procedure's service date, and
+                    // Recover the start and end time's date from the procedure's service date, and
                     //				start and end times in Procedures table.
                     //
                     if (_encounterData.Tables[_AppointmentTable].DefaultView.Count > 0)

@@ -253,7 +253,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 			findEncounterShortcut.Tag = new TaskRequest("Encounter Browser");
             findEncounterShortcut.Icon = ResourceLoader.LoadIconFromResourceAsIcon("Encounter_Review");
 
-			// "Procedure Macros" shortcut for settings (bug 35822)
+			// "Procedure Macros" shortcut for settings
 			ShortcutEntry macrosShortcut = new ShortcutEntry(
 				"Procedure &Macros", new EventHandler(this.Event_StartTask), Shortcut.None,
 				new ShortcutLocation("menubar", "settings", "procedure-macros-find")
@@ -423,8 +423,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 ExceptionHandler.HandleException(e);
             }
 
-            //initialize dev express xtralayout control, for bug 78016
-            //to fix bug 109252
+            //initialize dev express xtralayout control
             //initialize dev express grid control
             using (DevExpress.XtraLayout.LayoutControl layout = new DevExpress.XtraLayout.LayoutControl())
             {

@@ -112,8 +112,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             }
         }
 
-        // VS-25840+VS-25841+VS-25839
-
         // UI controls
         private System.Windows.Forms.Label _ERAHeaderLabel;
         private System.Windows.Forms.Label _separatorLabel = new System.Windows.Forms.Label();
@@ -122,7 +120,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
         private System.Windows.Forms.Label _headerLabel = new System.Windows.Forms.Label();
         private System.Windows.Forms.Panel _panel;
 
-        // VS-25902
         private const string HEADER_LABEL_TEXT = "There were errors in posting a new payment from your " +
                 "electronic remittance advice report.  The system has posted as much as possible, the errors " +
                 "are highlighted below.  To view general information about your new draft payment, click the " +
@@ -164,8 +161,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             this._separatorPanel = new System.Windows.Forms.Panel();
             this._panel = new System.Windows.Forms.Panel();
             this.SuspendLayout();
-
-            // VS-25840+VS-25841+VS-25839
 
             // header panel contains label telling user about errors
             System.Windows.Forms.Padding wrapPadding = new System.Windows.Forms.Padding(5);

@@ -726,7 +726,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 		}
 
 		/// <summary>
-		/// This is for defect#19071, need to add action when user changed the 'patient relation to insured'
+		/// Acts on the user's change of the 'patient relation to insured'
 		/// </summary>
 		private void General_PatientRelationToInsuredChanged(object sender, EventArgs e)
 		{
@@ -780,7 +780,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 		}
 
 		/// <summary>
-		/// This is for feature#19386, need to add action when user changed the 'employer policy'
+		/// Acts on the user's change of the 'employer policy'
 		/// </summary>
 		private void General_EmployerPolicyChanged(object sender, EventArgs e)
 		{
