@@ -170,12 +170,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 		{
 			// Address and phone columns are created on the incoming table so its shape matches the
 			// grids that received AddAddressColumn and AddPhoneColumn.
-			DataTable academiaTable = data.Tables["INSURANCEPLANS"];
+			DataTable planTable = data.Tables["INSURANCEPLANS"];
 
-			CreateAddressColumn(academiaTable);
-			CreatePhoneNumberColumn(academiaTable);
+			CreateAddressColumn(planTable);
+			CreatePhoneNumberColumn(planTable);
 
-			return academiaTable;
+			return planTable;
 		}
 		#endregion
 	}
