@@ -166,20 +166,20 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 							new Size(Int32.MaxValue, Int32.MaxValue), TextFormatFlags.TextBoxControl | TextFormatFlags.NoPadding);
 					int MeasuredSegmentWidth = size.Width;
 
-					TextPosition tutton = new TextPosition{Text = segmentWithBold};
-					tutton.Left = CurrentX;
-					tutton.Right = CurrentX + MeasuredSegmentWidth;
-					tutton.Underlined = IsUnderlied;
-					tutton.Bold = bolded;
+					TextPosition textPosition = new TextPosition{Text = segmentWithBold};
+					textPosition.Left = CurrentX;
+					textPosition.Right = CurrentX + MeasuredSegmentWidth;
+					textPosition.Underlined = IsUnderlied;
+					textPosition.Bold = bolded;
 					CurrentX += MeasuredSegmentWidth;
 					// Tooltips are handed to underlined pieces in order; a bold split inside an
 					// underlined segment uses up one tooltip per piece.
 					if (IsUnderlied && tooltips.Count > 0)
 					{
-						tutton.Tooltip = tooltips[0];
+						textPosition.Tooltip = tooltips[0];
 						tooltips.RemoveAt(0);
 					}
-					TextPositions.Add(tutton);
+					TextPositions.Add(textPosition);
 					bolded = !bolded;
 				}
 				

@@ -123,23 +123,23 @@ namespace Norvavo.Superbill.Windows.UI.Controls.DevExWrapper
 
         protected virtual Point[] GenerateLines(Int32 Len, Int32 Baseline)
         {
-            System.Drawing.Point[] opline;
+            System.Drawing.Point[] zigzag;
 
             Int32 l = Len / 2;
             // With Len of 1, l is 0 and an empty array is returned; fewer than two points are not drawn.
-            opline = new Point[l];
+            zigzag = new Point[l];
 
             if (Len == 0) return null;
 
             for (Int32 i = 0; i < l; i++)
             {
-                opline[i].X = i * 2;
+                zigzag[i].X = i * 2;
                 // Points are 2 pixels apart and alternate between Baseline+2 and Baseline, forming
                 // the zigzag.
-                opline[i].Y = Baseline + ((i % 2 == 0) ? 1 : 0) * 2;
+                zigzag[i].Y = Baseline + ((i % 2 == 0) ? 1 : 0) * 2;
             }
 
-            return opline;
+            return zigzag;
         }
     }
 }
