@@ -39,15 +39,15 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
 				case "Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse.ClearinghousePayerDetailTask":
 					// The as-cast yields null for other parameter types, so the next line then
 					// throws NullReferenceException.
-					SimpleDetailParameters s5 = request.Parameters as SimpleDetailParameters;
-					task = new ClearinghousePayerDetailTask(s5.Id, s5.Edit);
+					SimpleDetailParameters payerParameters = request.Parameters as SimpleDetailParameters;
+					task = new ClearinghousePayerDetailTask(payerParameters.Id, payerParameters.Edit);
 					break;
 				case "Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse.ClearinghouseConnectionBrowserTask":
 					task = new ClearinghouseConnectionBrowserTask();
 					break;
 				case "Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse.ClearinghouseConnectionDetailTask":
-					SimpleDetailParameters s7 = request.Parameters as SimpleDetailParameters;
-					task = new ClearinghouseConnectionDetailTask(s7.Id, s7.Edit);
+					SimpleDetailParameters connectionParameters = request.Parameters as SimpleDetailParameters;
+					task = new ClearinghouseConnectionDetailTask(connectionParameters.Id, connectionParameters.Edit);
 					break;
 				case "Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse.ClearinghouseConnectionSelectorTask":
 					task = new ClearinghouseConnectionSelectorTask();
