@@ -716,7 +716,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 					// WebEx.Response is null when a network error occurs.
 					requestState.Exception = WebEx.Response != null
 						? new ApplicationException(HttpGetResponseString(WebEx.Response))
-						: (Exception)WebEx;
+						: WebEx;
 				}
 			}
 			catch (Exception ex)
@@ -924,7 +924,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 					// WebEx.Response is null when a network error occurs.
 					requestState.Exception = WebEx.Response != null
 						? new ApplicationException(HttpGetResponseString(WebEx.Response))
-						: (Exception)WebEx;
+						: WebEx;
 				}
 			}
 			catch (Exception ex)

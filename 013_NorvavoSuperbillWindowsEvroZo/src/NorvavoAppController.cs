@@ -80,7 +80,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
                 // The configured versions are OR-ed together as flags. For example, Tls11 | Tls12
                 // allows both. Aggregate throws on an empty list, so at least one version must be
                 // listed whenever CustomizeTlsVersion is set.
-                ServicePointManager.SecurityProtocol = (SecurityProtocolType)config.SupportedTlsVersions.OfType<SupportedTlsVersionElement>().Select(element => element.Value).Aggregate((combined, version) => combined | version);
+                ServicePointManager.SecurityProtocol = config.SupportedTlsVersions.OfType<SupportedTlsVersionElement>().Select(element => element.Value).Aggregate((combined, version) => combined | version);
             }
         }
 

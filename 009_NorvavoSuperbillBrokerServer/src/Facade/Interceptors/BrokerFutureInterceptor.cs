@@ -27,7 +27,7 @@ namespace Norvavo.Superbill.BrokerServer.Facade.Interceptors
         {
             // The first character of the interface name is dropped. For example, "IPatientBroker"
             // becomes "PatientBroker", matching the well known object names.
-            BatchRequest batchRequest = new BatchRequest(_interfaceType.Substring(1), invocation.Method.Name, (IList<object>)invocation.Arguments);
+            BatchRequest batchRequest = new BatchRequest(_interfaceType.Substring(1), invocation.Method.Name, invocation.Arguments);
             _batch.AddRequest(batchRequest);
             // The return type must be a proxyable class, meaning non-sealed with an accessible
             // constructor. Interfaces, structs and sealed types cannot be proxied this way.
