@@ -36,7 +36,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Advertising
             }
 
             var advertisementBroker = BrokerFactory.GetAdvertisementBroker();
-            var visible = ((GenericResponse<bool>)advertisementBroker.IsAdvertisementVisibleToUser(advertisementID, customerID, userID)).Response;
+            var visible = advertisementBroker.IsAdvertisementVisibleToUser(advertisementID, customerID, userID).Response;
 
             if (visible)
             {

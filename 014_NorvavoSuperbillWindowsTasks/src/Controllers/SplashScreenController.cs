@@ -54,12 +54,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 			_form = new SplashScreenForm();
 		    _form.Closing += _form_Closing;
 		    _form.Icon = ResourceLoader.LoadIconFromResourceAsIcon(AppearanceManager.Strings["application.icon.name"]);
-		    _form.BottomLeftImage = (Image)AppearanceManager.Bitmaps["application.logo.bottomleft"];
+		    _form.BottomLeftImage = AppearanceManager.Bitmaps["application.logo.bottomleft"];
 		    _form.RightTopColor = AppearanceManager.Colors["login.right.top.backcolor"];
-		    _form.BottomRightImage = (Image)AppearanceManager.Bitmaps["application.logo.bottomright"];
+		    _form.BottomRightImage = AppearanceManager.Bitmaps["application.logo.bottomright"];
 		    _form.RightForeColor = AppearanceManager.Colors["login.right.forecolor"];
 		    _form.LeftForeColor = AppearanceManager.Colors["login.left.forecolor"];
-		    _form.TopLeftImage = (Image)AppearanceManager.Bitmaps["application.logo.topleft"];
+		    _form.TopLeftImage = AppearanceManager.Bitmaps["application.logo.topleft"];
 		    _form.ApplicationName = AppearanceManager.Strings["application.name"];
 		    _form.Load += _form_Load;
 		    _form.Activated += _form_Activated;

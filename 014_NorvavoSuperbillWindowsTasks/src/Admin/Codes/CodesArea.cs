@@ -102,7 +102,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
                     // With no parameters, the task opens with id -1 and Edit false, the same
                     // values the New shortcuts use for a new record.
                     var id = parameters != null ? parameters.Id : -1;
-                    task = new ProcedureCodeCategoryDetailTask(id, parameters != null && (bool) parameters.Edit);
+                    task = new ProcedureCodeCategoryDetailTask(id, parameters != null && parameters.Edit);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Admin.Codes.AdjustmentBrowserTask":
                     task = new AdjustmentBrowserTask();

@@ -89,7 +89,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             _findControl.BorderStyle = BorderStyle.FixedSingle;
             _findControl.Dock = DockStyle.Top;
             _browser.FindControl = _findControl;
-            _browser.TopControl = (Control)_findControl;
+            _browser.TopControl = _findControl;
 
             // Mode list for the find control: value 0 is ICD-10 and 1 is ICD-9; other code tests
             // "== 0" to mean ICD-10.

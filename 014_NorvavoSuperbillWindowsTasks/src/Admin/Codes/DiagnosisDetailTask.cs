@@ -89,7 +89,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
                 _detail.UseSharedData = false;
             }
 
-            ((TemplateFormControl)_detail).Editing = _editing;
+            _detail.Editing = _editing;
 
             // UseSharedData must be set before this call, which picks the broker from it.
             PopulateDetail();

@@ -90,7 +90,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security {
             _setPasswordButton.Text = "Reset Password...";
             _setPasswordButton.Click += new EventHandler(Event_SetPassword);
             if (!selector) {
-                ((TemplateFormControl)_browser).AddButton(_setPasswordButton);
+                _browser.AddButton(_setPasswordButton);
             }
 
 			// The delete prompt fills {0} from the "Name" column, which exists only because

@@ -44,7 +44,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security
 
         public override void OnLoadTask()
         {
-            ((TemplateFormControl)_detail).Editing = _editing;
+            _detail.Editing = _editing;
 
             // Must run before the data sources are bound; if a broker call fails the views stay
             // null and the control is bound to nothing.

@@ -110,7 +110,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.General
 
             // _control is chosen once, at construction, from whichever field is set at that
             // moment.
-            _control = _html5Control != null ? (GenericControl)_html5Control : (GenericControl)_htmlControl;
+            _control = _html5Control != null ? _html5Control : (GenericControl)_htmlControl;
             _reportsAllowed = SystemSettingsController.HasAnyPermission(SystemSettingsController.ReportPermissions);
             _dashboardReportsAllowed = SystemSettingsController.HasPermission(SecurityPermission.Reports);
             _enterContactInfoAllowed = SystemSettingsController.HasPermission(SecurityPermission.PracticeDetailModify);

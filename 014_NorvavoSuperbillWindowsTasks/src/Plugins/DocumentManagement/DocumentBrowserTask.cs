@@ -84,10 +84,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			get 
 			{
 				// Returns -1 when the grid has no current row.
-				if ( ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Position >= 0
-					&& ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current != null )
+				if ( _browser.Grid.BindingContext[_browser.Grid.DataSource].Position >= 0
+					&& _browser.Grid.BindingContext[_browser.Grid.DataSource].Current != null )
 				{
-					DataRowView row = ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current as DataRowView;
+					DataRowView row = _browser.Grid.BindingContext[_browser.Grid.DataSource].Current as DataRowView;
 					return (int)row[EDIT_ID_COLUMN_NAME];
 				}
 				else
@@ -171,8 +171,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 		private void ForceSetAllQuery(string text)
 		{
-			((SimpleBrowserControl)_browser).FindControl.SearchText = text;
-			((SimpleBrowserControl)_browser).FindControl.UseDefaultSearchTopic();
+			_browser.FindControl.SearchText = text;
+			_browser.FindControl.UseDefaultSearchTopic();
 			eb.Query = text;
 			eb.QueryDomain = DocumentSearchQueryDomain.All.ToString();
 		}
@@ -240,9 +240,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			PageSize = PAGE_SIZE;
 			ShowAllShortcutDefault = true;
 
-			((NonSearchableBrowserControl)_browser).Grid.SortedColumn = EDIT_ID_COLUMN_NAME;
-			((NonSearchableBrowserControl)_browser).Grid.SortOrder = "DESC";
-			((NonSearchableBrowserControl)_browser).Grid.AfterSortChanged += new EventHandler(Grid_AfterSortChanged);
+			_browser.Grid.SortedColumn = EDIT_ID_COLUMN_NAME;
+			_browser.Grid.SortOrder = "DESC";
+			_browser.Grid.AfterSortChanged += new EventHandler(Grid_AfterSortChanged);
 
 			_openButton = new Button();
 			_openButton.Text = "Open...";
@@ -274,8 +274,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			_createMessageButton.BackColor = AppearanceManager.Colors[ "framework.button.highlight" ];
 			_createMessageButton.Width = 100;
 
-			((NonSearchableBrowserControl)_browser).Grid.MultilineSelectAllowed = true;
-			((NonSearchableBrowserControl)_browser).Grid.SelectedRowsChanged += new EventHandler<Norvavo.Windows.UI.Controls.Tasks.DataEventArgs<SelectedRowsCollection>>( Grid_SelectedRowsChanged );
+			_browser.Grid.MultilineSelectAllowed = true;
+			_browser.Grid.SelectedRowsChanged += new EventHandler<Norvavo.Windows.UI.Controls.Tasks.DataEventArgs<SelectedRowsCollection>>( Grid_SelectedRowsChanged );
 
 			// put when documents are pages in selector mode
 			_add = new Button();
@@ -476,15 +476,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 				// Sorting by Type sends the extension list to the server, because Type is computed
 				// on this client from the registry and is not a stored column.
-				if( ((NonSearchableBrowserControl)_browser).Grid.SortedColumn == "Type" )
+				if( _browser.Grid.SortedColumn == "Type" )
 				{
 					string clientExtensionList = GetClientExtensions();
-					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, ((NonSearchableBrowserControl)_browser).Grid.SortedColumn, ((NonSearchableBrowserControl)_browser).Grid.SortOrder, clientExtensionList);
+					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, _browser.Grid.SortedColumn, _browser.Grid.SortOrder, clientExtensionList);
 				}
 				else
 				{
 					// show everything
-					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, ((NonSearchableBrowserControl)_browser).Grid.SortedColumn, ((NonSearchableBrowserControl)_browser).Grid.SortOrder);
+					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, _browser.Grid.SortedColumn, _browser.Grid.SortOrder);
 				}
 
 				if( !serviceResponse.Success )
@@ -748,7 +748,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 		private void OpenCreateMessageTask()
 		{
-			DataRowView rowView = ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current as DataRowView;
+			DataRowView rowView = _browser.Grid.BindingContext[_browser.Grid.DataSource].Current as DataRowView;
 
 			TaskRequest taskRequest = new TaskRequest( "messages-task" );
 			taskRequest.RequestMode = RequestMode.Modeless;
@@ -766,7 +766,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			int documentID = (int)row[EDIT_ID_COLUMN_NAME];
 
 			DataSet documentInfo = _dms.GetDocumentDetail(documentID);
-			DataTable fileInfoDT = (DataTable)documentInfo.Tables["DocumentFileInfo"];
+			DataTable fileInfoDT = documentInfo.Tables["DocumentFileInfo"];
 			// Opening needs exactly one stored file; a document with none or with several is
 			// refused with a message.
 			if (fileInfoDT.Rows.Count < 1)
@@ -779,7 +779,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 				ExceptionHandler.HandleException( string.Format( "Sorry, this document ({0}) appears to store more than one actual document and cannot be opened.", documentID ) );
 				return;
 			}
-			DataRow fileInfoDataRow = (DataRow)fileInfoDT.Rows[0];
+			DataRow fileInfoDataRow = fileInfoDT.Rows[0];
 			OpenFile( documentID, fileInfoDataRow, (string)documentInfo.Tables[ SHORTCUT_NAME ].Rows[0][ DELETE_COLUMN_NAME ] );
 		}
 
@@ -911,7 +911,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 						}
 					}
 
-					DataTable fileInfoDT = (DataTable)documentInfo.Tables["DocumentFileInfo"];
+					DataTable fileInfoDT = documentInfo.Tables["DocumentFileInfo"];
 					foreach (DataRow fileInfoDataRow in fileInfoDT.Rows)
 					{
 						desiredFilePaths.Add(filePath);
@@ -943,7 +943,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			int documentID = (int)listRow[EDIT_ID_COLUMN_NAME];
 
 			DataSet documentInfo = _dms.GetDocumentDetail(documentID);
-			DataTable fileInfoDT = (DataTable)documentInfo.Tables["DocumentFileInfo"];
+			DataTable fileInfoDT = documentInfo.Tables["DocumentFileInfo"];
 			if (fileInfoDT.Rows.Count < 1)
 			{
 				ExceptionHandler.HandleException( string.Format( "Sorry, this document ({0}) does not appear to have been saved properly. It contains no files.", documentID ) );
@@ -955,7 +955,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 				return;
 			}
 
-			DataRow fileInfoDataRow = (DataRow)fileInfoDT.Rows[0];
+			DataRow fileInfoDataRow = fileInfoDT.Rows[0];
 
 			// Printing downloads to a temp file with the stored extension so the shell can find a
 			// print verb for it.
@@ -974,7 +974,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			int documentID = (int)listRow[EDIT_ID_COLUMN_NAME];
 
 			DataSet documentInfo = _dms.GetDocumentDetail(documentID);
-			DataTable fileInfoDT = (DataTable)documentInfo.Tables["DocumentFileInfo"];
+			DataTable fileInfoDT = documentInfo.Tables["DocumentFileInfo"];
 			if (fileInfoDT.Rows.Count < 1)
 			{
 				ExceptionHandler.HandleException( string.Format( "Sorry, this document ({0}) does not appear to have been saved properly. It contains no files.", documentID ) );
@@ -1014,12 +1014,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			try
 			{
-				if ( ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Position >= 0
-					&& ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current != null )
+				if ( _browser.Grid.BindingContext[_browser.Grid.DataSource].Position >= 0
+					&& _browser.Grid.BindingContext[_browser.Grid.DataSource].Current != null )
 				{
 					Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-					DataRowView rowView = ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current as DataRowView;
-					DocumentType documentType = (DocumentType)GetDocumentType((int)rowView["DocumentTypeID"]);
+					DataRowView rowView = _browser.Grid.BindingContext[_browser.Grid.DataSource].Current as DataRowView;
+					DocumentType documentType = GetDocumentType((int)rowView["DocumentTypeID"]);
 					if( DocumentType.File == documentType )
 					{
 						OpenFile( rowView );
@@ -1044,8 +1044,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			try
 			{
-				if ( ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Position >= 0
-					&& ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current != null )
+				if ( _browser.Grid.BindingContext[_browser.Grid.DataSource].Position >= 0
+					&& _browser.Grid.BindingContext[_browser.Grid.DataSource].Current != null )
 				{
 					Dictionary<DataRowView, DocumentType> items = new Dictionary<DataRowView, DocumentType>();
 					Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
@@ -1054,7 +1054,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 					foreach( UltraGridRow selectedRow in this._currentSelectedRows )
 					{
 						DataRowView rowView = selectedRow.ListObject as DataRowView;
-						DocumentType documentType = (DocumentType)GetDocumentType((int)rowView["DocumentTypeID"]);
+						DocumentType documentType = GetDocumentType((int)rowView["DocumentTypeID"]);
 
 						items.Add( rowView, documentType );
 					}
@@ -1076,12 +1076,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			try
 			{
-				if ( ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Position >= 0
-					&& ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current != null )
+				if ( _browser.Grid.BindingContext[_browser.Grid.DataSource].Position >= 0
+					&& _browser.Grid.BindingContext[_browser.Grid.DataSource].Current != null )
 				{
 					Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-					DataRowView rowView = ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current as DataRowView;
-					DocumentType documentType = (DocumentType)GetDocumentType((int)rowView["DocumentTypeID"]);
+					DataRowView rowView = _browser.Grid.BindingContext[_browser.Grid.DataSource].Current as DataRowView;
+					DocumentType documentType = GetDocumentType((int)rowView["DocumentTypeID"]);
 					if( DocumentType.File == documentType )
 					{
 						SaveFileForPrinting( rowView );
@@ -1129,8 +1129,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
 		private void ShowInfo()
 		{
-			DataRowView rowView = ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current as DataRowView;
-			DocumentType documentType = (DocumentType)GetDocumentType((int)rowView["DocumentTypeID"]);
+			DataRowView rowView = _browser.Grid.BindingContext[_browser.Grid.DataSource].Current as DataRowView;
+			DocumentType documentType = GetDocumentType((int)rowView["DocumentTypeID"]);
 			if( DocumentType.File == documentType )
 			{
 				StartDocumentDetailTask( DocumentDetailEditMode.Edit );
@@ -1436,7 +1436,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 			// Status 0 is the "All" entry.
 			_documentStatus		= (int) _statusFilter.SelectedValue;
 			PopulateBrowser();
-			((SimpleBrowserControl)_browser).FindControl.Focus();
+			_browser.FindControl.Focus();
 		}
 
 		private void StatusList_OnButtonClicked(object sender, EventArgs e)
@@ -1488,8 +1488,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			try
 			{
-				if ( ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Position >= 0
-					&& ((NonSearchableBrowserControl)_browser).Grid.BindingContext[((NonSearchableBrowserControl)_browser).Grid.DataSource].Current != null )
+				if ( _browser.Grid.BindingContext[_browser.Grid.DataSource].Position >= 0
+					&& _browser.Grid.BindingContext[_browser.Grid.DataSource].Current != null )
 				{
 					Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                     StartDocumentDetailTask( DocumentDetailEditMode.Edit, true );

@@ -111,7 +111,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                     // replaced.
                     if (request.Parameters == null)
                     {
-                        request.Parameters = (ParametersObject)documentBrowserParameters;
+                        request.Parameters = documentBrowserParameters;
                     }
 
                     taskController = new DocumentBrowserTask(documentBrowserParameters);

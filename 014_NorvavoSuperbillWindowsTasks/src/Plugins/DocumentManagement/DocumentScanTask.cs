@@ -845,7 +845,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
         {
             ScanSettings settings = new ScanSettings();
 
-            ITwainClient thisInstance = (ITwainClient)this;
+            ITwainClient thisInstance = this;
             settings.AcquireSourceName = thisInstance.AcquireSourceName;
             settings.BitDepth = thisInstance.BitDepth;
             settings.Brightness = thisInstance.Brightness;

@@ -116,7 +116,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         case TwainCapabilityValue.BlackAndWhite:
                             dr = ds.NewRow();
                             dr[CAP_COL_DESCRIPTION] = PIXEL_TYPE_BW;
-                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = (int)arrayValue;
+                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = arrayValue;
                             dr[CAP_COL_SORT_ORDER] = 1;
                             dr[CAP_COL_IS_DEFAULT] = true;
                             ds.Rows.Add(dr);
@@ -124,7 +124,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         case TwainCapabilityValue.Gray:
                             dr = ds.NewRow();
                             dr[CAP_COL_DESCRIPTION] = PIXEL_TYPE_GRAY;
-                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = (int)arrayValue;
+                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = arrayValue;
                             dr[CAP_COL_SORT_ORDER] = 2;
                             dr[CAP_COL_IS_DEFAULT] = false;
                             ds.Rows.Add(dr);
@@ -132,7 +132,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         case TwainCapabilityValue.Rgb:
                             dr = ds.NewRow();
                             dr[CAP_COL_DESCRIPTION] = PIXEL_TYPE_COLOR;
-                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = (int)arrayValue;
+                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = arrayValue;
                             dr[CAP_COL_SORT_ORDER] = 3;
                             dr[CAP_COL_IS_DEFAULT] = false;
                             ds.Rows.Add(dr);
@@ -140,7 +140,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         case TwainCapabilityValue.Palette:
                             dr = ds.NewRow();
                             dr[CAP_COL_DESCRIPTION] = PIXEL_TYPE_PALETTE;
-                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = (int)arrayValue;
+                            dr[CAP_COL_TWAIN_CAPABILITY_VALUE] = arrayValue;
                             dr[CAP_COL_SORT_ORDER] = 4;
                             dr[CAP_COL_IS_DEFAULT] = false;
                             ds.Rows.Add(dr);

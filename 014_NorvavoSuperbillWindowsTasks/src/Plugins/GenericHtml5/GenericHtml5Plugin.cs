@@ -23,7 +23,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.GenericHtml5
         public PopupBehaviourType PopupBehaviour { get { return _popupBehaviour; } set { _popupBehaviour = value; } }
 
         public GenericHtml5Plugin()
-            : this((string)null)
+            : this(null)
         {
         }
 

@@ -38,7 +38,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task {
             base.EnforceSecurity();
             // The double-click handler is wired only when read permission is missing.
             if (!_readPermission) {
-                ((NonSearchableBrowserControl)_browser).Grid.DoubleClick += new EventHandler(Event_GridDoubleClicked);
+                _browser.Grid.DoubleClick += new EventHandler(Event_GridDoubleClicked);
             }
         }
     }

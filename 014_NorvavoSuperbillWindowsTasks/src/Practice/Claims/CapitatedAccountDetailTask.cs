@@ -464,7 +464,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims {
                 DataHelper.SetNotNullableDefaults(data.Tables[_CapitatedAccountTable]);
                 DataRow newRow = data.Tables[_CapitatedAccountTable].NewRow();
                 newRow["CapitatedAccountID"] = -1;
-                newRow["PracticeID"] = (int)this._practiceId;
+                newRow["PracticeID"] = this._practiceId;
                 newRow["Name"] = string.Empty;
                 newRow["Description"] = string.Empty;
 
@@ -594,7 +594,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims {
                         // UnappliedAmount, are set.
                         this._paymentDataBM.SuspendBinding();
                         DataRowView newView = view.AddNew();
-                        newView["PracticeID"] = (int)this._practiceId;
+                        newView["PracticeID"] = this._practiceId;
                         newView["PaymentID"] = paymentId;
                         newView["PaymentAmount"] = paymentData["PaymentAmount"];
                         newView["PayerTypeCode"] = paymentData["PayerTypeCode"];

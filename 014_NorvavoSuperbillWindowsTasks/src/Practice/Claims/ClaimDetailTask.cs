@@ -2007,7 +2007,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         /// <param name="patientID"></param>
         private void DisplayPatientAlerts(int patientID)
         {
-            PatientAlertHelper.DisplayPatientAlerts(patientID, (Controllers.IPatientAlertDetailControl)_detail, PatientAlertSource.Claim);
+            PatientAlertHelper.DisplayPatientAlerts(patientID, _detail, PatientAlertSource.Claim);
         }
         #endregion
     }

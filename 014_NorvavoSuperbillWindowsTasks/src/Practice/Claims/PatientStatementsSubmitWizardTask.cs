@@ -412,7 +412,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                QueryServiceResponse response = (QueryServiceResponse)broker.GetBillingSequences(_practiceId);
+                QueryServiceResponse response = broker.GetBillingSequences(_practiceId);
 
                 if (response.Success) ds = response.Data;
                 else ExceptionHandler.HandleServiceResponseError(response);
@@ -437,7 +437,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             try
             {
                 IBillBroker broker = BrokerFactory.GetBillBroker();
-                QueryServiceResponse response = (QueryServiceResponse)broker.GetStatementFormats(_practiceId, true);
+                QueryServiceResponse response = broker.GetStatementFormats(_practiceId, true);
 
                 if (response.Success)
                 {
@@ -468,7 +468,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             try
             {
             IBillBroker broker = BrokerFactory.GetBillBroker();
-                QueryServiceResponse response = (QueryServiceResponse)broker.GetStatementBatchSummary(-1, _practiceId);
+                QueryServiceResponse response = broker.GetStatementBatchSummary(-1, _practiceId);
 
                 if (response != null)
                 {
@@ -524,7 +524,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 IBillBroker broker = BrokerFactory.GetBillBroker();
                 // -1 for the practice id requests the summary by batch id; the previous-batch
                 // lookup passes -1 for the batch instead.
-                QueryServiceResponse response = (QueryServiceResponse)broker.GetStatementBatchSummary(_batchId, -1);
+                QueryServiceResponse response = broker.GetStatementBatchSummary(_batchId, -1);
 
                 if (response != null)
                 {
@@ -1565,7 +1565,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             try
             {
                 IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
-                QueryServiceResponse practiceResponse = (QueryServiceResponse)broker.GetPracticeAbridgedDetail(_practiceId);
+                QueryServiceResponse practiceResponse = broker.GetPracticeAbridgedDetail(_practiceId);
 
                 if (practiceResponse.Success)
                 {

@@ -155,7 +155,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 // path and the grid agree.
                 UpdateProcedureDataset(_detail._data, dt);
                 _detail._generalView.encounterChargesControl.DataSource = _detail._data.Tables[_ProceduresTable];
-                ((LookUpEdit)_detail._generalView.ICDModeEdit).ItemIndex ^= 1;
+                _detail._generalView.ICDModeEdit.ItemIndex ^= 1;
                 _detail.DisplayICDIndicator(_detail._data.Tables[_ProceduresTable]);
                 // The mode flag on the server is written only after the local mode is flipped, so
                 // both sides record the new map source.

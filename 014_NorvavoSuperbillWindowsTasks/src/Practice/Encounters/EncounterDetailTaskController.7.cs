@@ -385,7 +385,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             if (claimTypeID == (int)ClaimTypeID.UB04 || considersSecondaryAsClaimType)
             {
                 AddRevenueCodes(_encounterData.Tables[_ProceduresTable], dtRevenueCodes);
-                if (((LookUpEdit)_detail._generalView.ICDModeEdit).ItemIndex == 1) // ICD 10
+                if (_detail._generalView.ICDModeEdit.ItemIndex == 1) // ICD 10
                 {
                     AddDiagnosisCodesForUB04(
                         _encounterData.Tables[_EncounterTable],
@@ -393,7 +393,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                         _profLookupData.Tables["ICD10DIAGNOSISCODEDICTIONARY"]
                         );
                 }
-                else if (((LookUpEdit)_detail._generalView.ICDModeEdit).ItemIndex == 0) // ICD 9
+                else if (_detail._generalView.ICDModeEdit.ItemIndex == 0) // ICD 9
                 {
                     AddDiagnosisCodesForUB04(
                         _encounterData.Tables[_EncounterTable],
@@ -404,7 +404,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
               }
             else
             {
-              _encounterData.Tables[_EncounterTable].Rows[0]["DiagnosisMapSource"] = ((LookUpEdit)_detail._generalView.ICDModeEdit).ItemIndex;
+              _encounterData.Tables[_EncounterTable].Rows[0]["DiagnosisMapSource"] = _detail._generalView.ICDModeEdit.ItemIndex;
               errorMessages.AddRange(
                       AddDiagnosisCodesForCMS1500(
                         _encounterData.Tables[_ProceduresTable],

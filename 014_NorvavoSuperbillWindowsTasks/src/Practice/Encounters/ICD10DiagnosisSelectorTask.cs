@@ -42,7 +42,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 
         private void InitBrowser()
         {
-            _browser.TopControl = _browser.FindControl = (FindControl) (_findControl = new ICD10DiagnosisFindControl());
+            _browser.TopControl = _browser.FindControl = _findControl = new ICD10DiagnosisFindControl();
 
             _okButton = new Button();
             _okButton.Text = "OK";

@@ -561,7 +561,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
         private void Event_SearchPatient(object Sender, EligibilityCheckControl.ShowPatientSelectorEventArgs args)
         {
             SearchCriteria query = new SearchCriteria();
-            query.Query = (string)args.RequestedPatient;
+            query.Query = args.RequestedPatient;
             query.QueryDomain = PatientSearchQueryDomain.Patient.ToString();
 
             TaskRequest task = new TaskRequest("Patient Selector");
@@ -588,7 +588,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
         private void Event_PatientValidate(object sender, LookupEventArgs e)
         {
             PatientLookup.Lookup(e, _practiceID);
-            ValidateResponses response = ((ValidateResponses)e.Response);
+            ValidateResponses response = e.Response;
             if (response == ValidateResponses.OK)
             {
                 // This runs only when the lookup validated OK, in which case the first row of the

@@ -603,7 +603,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 				}
 			}
 
-			value = (object)drPatient["Gender"];
+			value = drPatient["Gender"];
 			// "U" is treated the same as no gender, and only as a warning.
 			if (value == null || Convert.ToString(value) == "" || Convert.ToString(value) == "U")
 				tmpErrorMessages.Add(new PatientValidationEntry(false, _ValidationError_MissingGender));

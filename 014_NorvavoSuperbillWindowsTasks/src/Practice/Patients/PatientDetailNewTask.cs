@@ -465,7 +465,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 			// The cancel prompt defaults to its second button so that pressing Enter does not
 			// discard the new record.
 			ClosingMessage = new ClosingMessage(PROMP_CANCEL_TASK, (Form.ActiveForm != null ? Form.ActiveForm.Text : AppearanceManager.Strings["application.name"]),
-				(Control)_detail, MessageBoxDefaultButton.Button2);
+				_detail, MessageBoxDefaultButton.Button2);
 
 			// assign patient data
 			_detail.Data = _patientData;

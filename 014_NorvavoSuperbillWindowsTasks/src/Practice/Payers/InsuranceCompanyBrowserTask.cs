@@ -76,7 +76,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             // picked here; only InitBrowser(true) sets it.
             _displayMode = (SystemSettingsController.HasPermission(SecurityPermission.INSURANCE_COMPANIES_BROWSE_ADVANCED)) ? DisplayMode.EClaimsAndStatus : DisplayMode.EClaims;	
 			// Task name followed by the mode name, so each mode loads its own column set.
-			this.ColumnDefinitionsName = string.Format("{0} {1}", this.TaskName, ((DisplayMode)_displayMode).ToString());
+			this.ColumnDefinitionsName = string.Format("{0} {1}", this.TaskName, _displayMode.ToString());
 			
 			// Columns and the find control must exist before the first PopulateBrowser.
 			this.LoadColumnData();

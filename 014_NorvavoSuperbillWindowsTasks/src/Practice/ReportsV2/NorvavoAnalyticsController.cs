@@ -44,7 +44,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
             return new UriBuilder(webRoot)
             {
                 Path = "/login-ui/api/Login/sso",
-                Query = $"accessToken={(object)accessToken}&redirectTo={(object)HttpUtility.UrlEncode(redirect)}"
+                Query = $"accessToken={accessToken}&redirectTo={HttpUtility.UrlEncode(redirect)}"
             }.ToString();
         }
     }

@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
                 if (type == "CustomDate" || type == "CustomDateRange")
                 {
                     BaseReportCustomDateSetting dateType = type == "CustomDate"
-                        ? (BaseReportCustomDateSetting)new ReportCustomDateSetting(element.GetAttribute("text"))
+                        ? new ReportCustomDateSetting(element.GetAttribute("text"))
                         : new ReportCustomDateRangeSetting(element.GetAttribute("text"));
                     dateType.Name = string.Format("{0:D3}{1}", index++, type);
                     dateType.DefaultValue = _currentParameters != null && _currentParameters.ContainsKey(type)

@@ -174,8 +174,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         {
             // These two entries have no handler; they act only as menu containers whose paths the
             // item locations below extend.
-            RegisterShortcut(new ShortcutEntry("&Other Lists", (EventHandler)null, Shortcut.None, new ShortcutLocation("menubar", "settings", "settings-otherlists")));
-            RegisterShortcut(new ShortcutEntry("Ma&nage Account", (EventHandler)null, Shortcut.None, new ShortcutLocation("menubar", "help", "manage-account")));
+            RegisterShortcut(new ShortcutEntry("&Other Lists", null, Shortcut.None, new ShortcutLocation("menubar", "settings", "settings-otherlists")));
+            RegisterShortcut(new ShortcutEntry("Ma&nage Account", null, Shortcut.None, new ShortcutLocation("menubar", "help", "manage-account")));
 
             var emplNewShortcut = new ShortcutEntry("New &Employer...", new EventHandler(Event_StartTask), Shortcut.None, new ShortcutLocation("menubar", "settings", "settings-otherlists", "employer-new"));
             // An id of -1 with Edit false marks a new, unsaved employer.

@@ -114,7 +114,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
 					// In edit mode the first PAYERSCENARIO row is taken as the record; an empty
 					// table would throw here and land in the catch below.
-					SetErrorMessage((bool)((DataView)_payerScenarioDV).Table.Rows[0]["IsCustomMade"]);
+					SetErrorMessage((bool)_payerScenarioDV.Table.Rows[0]["IsCustomMade"]);
 				}
 				else
 				{
@@ -145,7 +145,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 				_detail.Data = this._payerScenarioDV;
 
 				// then do any other detail setup that is needed.
-				_detail.SetUIForSystemGeneratedScenario( ( _editing ) ? (bool)((DataView)_payerScenarioDV).Table.Rows[0]["IsCustomMade"] : true );
+				_detail.SetUIForSystemGeneratedScenario( ( _editing ) ? (bool)_payerScenarioDV.Table.Rows[0]["IsCustomMade"] : true );
 			}
 			catch ( Exception e )
 			{

@@ -162,9 +162,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             }
             //We will still consider this security model that was part of the Classic Software:
             //Sorry, you cannot delete an active doctor
-            if ((DoctorFilterType)DoctorFilterType.Referral != _providerFilter)
+            if (DoctorFilterType.Referral != _providerFilter)
             {
-                if (isActive == (bool) true)
+                if (isActive == true)
                 {
                 MessageBox.Show(Form.ActiveForm, "Sorry, you cannot delete an active provider.",
                     Form.ActiveForm != null ? Form.ActiveForm.Text : AppearanceManager.Strings["application.name"], MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

@@ -65,7 +65,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             _btnPrint = new Button();
             _btnPrint.Text = "Print";
             _btnPrint.Click += new EventHandler(Event_Print_Click);
-            ((Norvavo.Windows.UI.Controls.Tasks.TemplateFormControl)_browser).AddButton(_btnPrint);
+            _browser.AddButton(_btnPrint);
             SetSearchTopics(typeof(TemplateSearchQueryDomain));
 
             DeleteConfirmMessage = DELETE_CONFIRM_MESSAGE;

@@ -404,7 +404,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
                 QueryServiceResponse serviceResponse = broker.GetEDIVersions();
                 if ( serviceResponse.Success )
                 {
-                    return ( DataTable ) serviceResponse.Data.Tables[0];
+                    return serviceResponse.Data.Tables[0];
                 }
             }
             catch ( Exception ex )

@@ -530,7 +530,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 			{
 				Blocked = true;
 				BlockReason = "Please close the Clearinghouse Connections window first.";
-				BlockTask = (TaskDescription)request.RunningTask;
+				BlockTask = request.RunningTask;
 			}
 		}
 

@@ -326,7 +326,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments
         public override object Clone()
         {
             NorvavoTimeblock a = new NorvavoTimeblock();
-            Clone((NorvavoAppointmentBase)a);
+            Clone(a);
 
             a.Name = this.Name;
 

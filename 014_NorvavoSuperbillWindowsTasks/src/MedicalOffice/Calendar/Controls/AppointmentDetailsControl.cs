@@ -471,7 +471,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
             _saveButton.Text = "Save";
             _saveButton.Click += Event_Save_Click;
             _saveButton.TabIndex = 100;
-            AddButton((Button)_saveButton);
+            AddButton(_saveButton);
 
             _cancelButton = new Button();
             _cancelButton.Text = "Cancel";
@@ -504,7 +504,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
             _eligibilityStatusLabel.FlatAppearance.BorderColor = Color.FromArgb(0, Color.Transparent);
 
             _eligibilityStatusLabel.Visible = false;
-            AddButton((Button)_eligibilityStatusLabel);
+            AddButton(_eligibilityStatusLabel);
 
             _reasonsContextMenu = CreateReasonsContextMenu();
             _resourcesContextMenu = CreateResourcesContextMenu();

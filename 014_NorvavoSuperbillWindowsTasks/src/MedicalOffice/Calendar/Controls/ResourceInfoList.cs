@@ -546,7 +546,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
                         NorvavoTimeblock currentTimeBlock = (NorvavoTimeblock)appointments[i];
                         if (currentTimeBlock.AllowAllServiceLocations == false)
                         {
-                            if (!currentTimeBlock.AllowedServiceLocations.Contains((int)_serviceLocationID.ServiceLocationID))
+                            if (!currentTimeBlock.AllowedServiceLocations.Contains(_serviceLocationID.ServiceLocationID))
                             {
                                 appointments.Remove(currentTimeBlock);
                                 continue;

@@ -407,7 +407,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Helper
 			{
 				// Any failure in the run is swallowed, and an uninitialised result is returned.
 				// Callers cannot tell a failed run from one that raised nothing.
-				ruleRuntime.Run( (Assembly)_ruleSet.Assembly, (XmlDocument)_ruleSet.RuleDocument );
+				ruleRuntime.Run( _ruleSet.Assembly, _ruleSet.RuleDocument );
 
 				// initialize the message
 				returnMessage.Initialize( ruleRuntime );

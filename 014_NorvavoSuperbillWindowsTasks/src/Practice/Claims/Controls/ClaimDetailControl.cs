@@ -430,7 +430,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 					// MinValue against the closing date, so it returns false and the claim is
 					// treated as posted on or before that date.
 					if (_ClaimPostingDT == DateTime.MinValue)
-						MessageBox.Show((IWin32Window)this.Parent, "Can't retrieve Claim Creation Date");
+						MessageBox.Show(this.Parent, "Can't retrieve Claim Creation Date");
 				}
 
 				// hybrid claim and professional does not have ANSI field TypeOfService
@@ -926,7 +926,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
 			return
 				!ClosingDT.isSet
 				|| PostingDTValid() || !_CanOverrideClaimChargeEditRestrictions
-				|| MessageBox.Show((IWin32Window)this.Parent, _Permission_TransactionDeletionAttempt, "Modification confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation,
+				|| MessageBox.Show(this.Parent, _Permission_TransactionDeletionAttempt, "Modification confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation,
 					 MessageBoxDefaultButton.Button2) == DialogResult.Yes;
 		}
 

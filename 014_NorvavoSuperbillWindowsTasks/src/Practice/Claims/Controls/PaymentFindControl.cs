@@ -52,7 +52,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             this._showUnappliedCheckBox.Width = GetNecessaryWidth(this._showUnappliedCheckBox) + 20;
             this._showUnappliedCheckBox.Top = -1;
             this._showUnappliedCheckBox.CheckedChanged += new EventHandler(this.ShowUnapplied_CheckedChanged);
-            this._showUnappliedCheckBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+            this._showUnappliedCheckBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.controlSpacing.Controls.Add(this._showUnappliedCheckBox);
             // The total shift is the checkbox width plus its 20 pixel left gap. For example, 100
             // pixels of text gives a width of 120 and a shift of 140.
@@ -72,7 +72,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             this.controlSpacing.Width += _totalWidthFromNewControls;
 
             //Adding Anchor style to find control
-            this.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+            this.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 
             // Sets the keyboard order to look-for, search-in, checkbox, Find Now, then Show All.
             TabOrderController _myTabOrder = new TabOrderController();

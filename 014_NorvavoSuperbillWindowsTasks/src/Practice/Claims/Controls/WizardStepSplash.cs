@@ -26,7 +26,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             InitializeComponent();
 
             _htmlControl = new GenericHtmlControl();
-            ((Control)_htmlControl).Location = new Point(-5, -5);
+            _htmlControl.Location = new Point(-5, -5);
             this.mainPanel.Controls.Add(_htmlControl);
             
         }

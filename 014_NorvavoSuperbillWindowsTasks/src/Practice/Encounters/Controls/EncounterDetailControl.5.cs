@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     // Type 4 rows edit the code through the diagnosis lookup; every other typed
                     // row uses the general code lookup. Rows with no type keep the column's
                     // default editor.
-                    e.RepositoryItem = type == 4 ? _generalView.DiagnosisRepositoryItem : (RepositoryItem)_generalView.CodeRepositoryItem;
+                    e.RepositoryItem = type == 4 ? _generalView.DiagnosisRepositoryItem : _generalView.CodeRepositoryItem;
                 }
             }
         }

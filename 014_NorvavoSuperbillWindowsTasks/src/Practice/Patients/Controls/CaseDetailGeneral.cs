@@ -310,10 +310,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
             // list is 494 wide starting at -4.
             InsuranceListDetail.Location = new System.Drawing.Point(-1 * WidthAdjust, 0);
             InsuranceListDetail.Size = new System.Drawing.Size(InsurancePanel.Width + WidthAdjust, InsurancePanel.Height + 2);
-            InsuranceListDetail.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top
+            InsuranceListDetail.Anchor = (((System.Windows.Forms.AnchorStyles.Top
                 | System.Windows.Forms.AnchorStyles.Bottom)
                 | System.Windows.Forms.AnchorStyles.Left)
-                | System.Windows.Forms.AnchorStyles.Right)));
+                | System.Windows.Forms.AnchorStyles.Right);
             InsurancePanel.Controls.Add(this.InsuranceListDetail);
             InsuranceListDetail.BringToFront();
         }

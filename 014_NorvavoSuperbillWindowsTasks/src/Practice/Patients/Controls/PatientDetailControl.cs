@@ -512,7 +512,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
             _createMessageButton.BackColor = AppearanceManager.Colors["framework.button.highlight"];
             _createMessageButton.Width = 100;
 
-            AddButton((Button)_save);
+            AddButton(_save);
             AddButton(_cancel);
             AddButton(new Separator());
             AddButton(_checkEligibility);

@@ -64,7 +64,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 
             this.AddControl(_optionsControl);
 
-            ((ComboBox)_optionsControl.BillingSequenceComboBox).SelectedValueChanged += new EventHandler(BillingSequenceComboBox_SelectedValueChanged);
+            _optionsControl.BillingSequenceComboBox.SelectedValueChanged += new EventHandler(BillingSequenceComboBox_SelectedValueChanged);
             _optionsControl.DelayEdit.TextChanged += new EventHandler(DelayEdit_TextChanged);
             _optionsControl.DaysBetweenStatementsTextbox.TextChanged += new EventHandler(DaysBetweenStatementsTextbox_TextChanged);
             _optionsControl.MaxStatementsEdit.TextChanged += new EventHandler(MaxStatementsEdit_TextChanged);

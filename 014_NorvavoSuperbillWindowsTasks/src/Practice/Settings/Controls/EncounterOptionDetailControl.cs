@@ -209,27 +209,27 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 		{
 			if(_encounterOptionsDV != null)
 			{
-				AddBinding((Control) _general.edtSchedulingProvider,	"SelectedValue",	_encounterOptionsDV, "EOSchedulingProviderID");
-				AddBinding((Control) _general.edtRenderingProvider, "SelectedValue", 	_encounterOptionsDV, "EORenderingProviderID");
-                AddBinding((Control)_general.edtSupervisingProvider, "SelectedValue", 	_encounterOptionsDV, "EOSupervisingProviderID");
-				AddBinding((Control) _general.edtServiceLocation,		"SelectedValue",	_encounterOptionsDV, "EOServiceLocationID");
-				AddBinding((Control) _general.edtTimeFormat,			"SelectedValue",	_encounterOptionsDV, "EOTimeFormat");
+				AddBinding(_general.edtSchedulingProvider,	"SelectedValue",	_encounterOptionsDV, "EOSchedulingProviderID");
+				AddBinding(_general.edtRenderingProvider, "SelectedValue", 	_encounterOptionsDV, "EORenderingProviderID");
+                AddBinding(_general.edtSupervisingProvider, "SelectedValue", 	_encounterOptionsDV, "EOSupervisingProviderID");
+				AddBinding(_general.edtServiceLocation,		"SelectedValue",	_encounterOptionsDV, "EOServiceLocationID");
+				AddBinding(_general.edtTimeFormat,			"SelectedValue",	_encounterOptionsDV, "EOTimeFormat");
                 // The background printing index is bound only when the stored value is not DBNull,
                 // since binding DBNull to SelectedIndex fails; when unbound, SaveDetail still
                 // writes the combo box's current index.
                 if (_encounterOptionsDV[0]["EOClaimPrintDefaultBackground"] != System.DBNull.Value)
                 {
-                    AddBinding((Control)_general.DefaultBackgroundPrintingComboBox, "SelectedIndex", _encounterOptionsDV, "EOClaimPrintDefaultBackground");
+                    AddBinding(_general.DefaultBackgroundPrintingComboBox, "SelectedIndex", _encounterOptionsDV, "EOClaimPrintDefaultBackground");
                 }
 
-                AddBinding((Control)_general.cbShowProcedureDescription, "Checked", _encounterOptionsDV, "EOShowProcedureDescription");
-                AddBinding((Control)_general.cbShowDiagnosisDescription, "Checked", _encounterOptionsDV, "EOShowDiagnosisDescription");
-                AddBinding((Control)_general.cbAutoCopay, "Checked", _encounterOptionsDV, "EOPopulateCopay");
-                AddBinding((Control)_general.cbShowAllEncounters, "Checked", _encounterOptionsDV, "EOShowAllEncounters");
-                AddBinding((Control)_general.cbEnableCheckCodesOnApproval, "Checked", _encounterOptionsDV, "EOCheckCodesOnApproval");
-                AddBinding((Control)_general.cbEnableCheckOrphanCodes, "Checked", _encounterOptionsDV, "EOShowOrphanDxCode");
-                AddBinding((Control)_general.cbShowEligibility, "Checked", _encounterOptionsDV, "EnableEligibilityInfoOnEncounter");
-                AddBinding((Control)_general.cbAutoEligibilityCheck, "Checked", _encounterOptionsDV, "EnableAutoEligibilityCheckOnEncounter");
+                AddBinding(_general.cbShowProcedureDescription, "Checked", _encounterOptionsDV, "EOShowProcedureDescription");
+                AddBinding(_general.cbShowDiagnosisDescription, "Checked", _encounterOptionsDV, "EOShowDiagnosisDescription");
+                AddBinding(_general.cbAutoCopay, "Checked", _encounterOptionsDV, "EOPopulateCopay");
+                AddBinding(_general.cbShowAllEncounters, "Checked", _encounterOptionsDV, "EOShowAllEncounters");
+                AddBinding(_general.cbEnableCheckCodesOnApproval, "Checked", _encounterOptionsDV, "EOCheckCodesOnApproval");
+                AddBinding(_general.cbEnableCheckOrphanCodes, "Checked", _encounterOptionsDV, "EOShowOrphanDxCode");
+                AddBinding(_general.cbShowEligibility, "Checked", _encounterOptionsDV, "EnableEligibilityInfoOnEncounter");
+                AddBinding(_general.cbAutoEligibilityCheck, "Checked", _encounterOptionsDV, "EnableAutoEligibilityCheckOnEncounter");
                 // Binding sets Checked without the user clicking, so the message visibility is
                 // synced here as well as in the CheckedChanged handler.
                 _general.labelSmartCheckMessage.Visible = _general.cbAutoEligibilityCheck.Checked;

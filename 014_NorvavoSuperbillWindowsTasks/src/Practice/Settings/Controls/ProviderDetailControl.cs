@@ -496,7 +496,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
             _general.SpecialtyBtn.Click += General_SpecialtySelect;
 
             _general.Dock = DockStyle.Fill;
-            _generalPanel.Controls.Add((Control)_general);
+            _generalPanel.Controls.Add(_general);
 
             _providerNumberPanel = new Panel();
             _providerNumberPanel.Font = new System.Drawing.Font( _providerNumberPanel.Font.FontFamily, 10.0F, GraphicsUnit.Point );
@@ -1251,9 +1251,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 	        _claimSettingsControl.IndividualNPIROEdit.Text = _general.NPI.Text;
 	        // Falls back to empty while _doctorDV is unset, because the constructor calls this
 	        // before any data source is given.
-	        string groupNPI = ((_doctorDV != null) && (_doctorDV.Count > 0)) ? (string)_doctorDV[0]["GroupNPI"].ToString() : string.Empty;
+	        string groupNPI = ((_doctorDV != null) && (_doctorDV.Count > 0)) ? _doctorDV[0]["GroupNPI"].ToString() : string.Empty;
 	        _claimSettingsControl.GroupNPIDisplayEditor.Text = showGroupNPI ? groupNPI : string.Empty;
-	        string groupEIN = ((_doctorDV != null) && (_doctorDV.Count > 0)) ? (string)_doctorDV[0]["GroupEIN"].ToString() : string.Empty;
+	        string groupEIN = ((_doctorDV != null) && (_doctorDV.Count > 0)) ? _doctorDV[0]["GroupEIN"].ToString() : string.Empty;
 	        _claimSettingsControl.TaxIDViewEdit.Text = showEIN ? groupEIN : _general.SSN.Text;
 
 
