@@ -59,7 +59,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             // SplashScreenForm.
             lblSoftwareName.Text = AppearanceManager.Strings["application.name"];
 
-            BackgroundImage = (System.Drawing.Image)AppearanceManager.Bitmaps["application.logo.topright"];
+            BackgroundImage = AppearanceManager.Bitmaps["application.logo.topright"];
 			
             this.exceptionHandler = exceptionHandler;
         }

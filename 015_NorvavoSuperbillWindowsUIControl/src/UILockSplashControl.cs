@@ -23,7 +23,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 			// The logo is drawn as the background behind the transparent message label.
-			BackgroundImage = (Image)AppearanceManager.Bitmaps["application.logo.topright"];
+			BackgroundImage = AppearanceManager.Bitmaps["application.logo.topright"];
 		}
 
 		#region Events

@@ -1065,7 +1065,7 @@ namespace Norvavo.Windows.Forms
         {
             get
             {
-                return (DateTime) this.m_dateTime;
+                return this.m_dateTime;
             }
         }
         #endregion

@@ -56,7 +56,7 @@ namespace Norvavo.Windows.Styling
                 // Always true for items of a control collection, so every child is visited.
                 if (child is Control)
                 {
-                    TraverseControls((Control)child, action);
+                    TraverseControls(child, action);
                 }
             }
         }

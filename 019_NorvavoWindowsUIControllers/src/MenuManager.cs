@@ -109,7 +109,7 @@ namespace Norvavo.Windows.UI.Controllers {
 					if ( isToolbar && entry.Hotkey != System.Windows.Forms.Shortcut.None &&
 							menu.SystemMenuItem.GetType().Equals( typeof( SystemMenuButton ) ) ) {
 						Infragistics.Win.UltraWinToolbars.ButtonTool  btnToolsd = ((SystemMenuButton)menu.SystemMenuItem).Item;
-						Infragistics.Win.UltraWinToolbars.SharedProps btnSharedProps = (Infragistics.Win.UltraWinToolbars.SharedProps)btnToolsd.SharedProps;
+						Infragistics.Win.UltraWinToolbars.SharedProps btnSharedProps = btnToolsd.SharedProps;
 						// Turns an enum name such as CtrlS into "Ctrl+S"; each call appends again,
 						// so assigning twice repeats the suffix.
 						btnSharedProps.Caption += " (" + entry.Hotkey.ToString().Replace( "Ctrl", "Ctrl+" ).Replace( "Shift", "Shift+" ) + ")";

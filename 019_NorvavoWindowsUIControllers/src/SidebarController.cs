@@ -272,7 +272,7 @@ namespace Norvavo.Windows.UI.Controllers
 
         private void FillShortcutList(AdvancedListBox list, List<ShortcutEntry> shortcuts)
         {
-            ((Control)list).SuspendLayout();
+            list.SuspendLayout();
             bool shouldAdd;
 
             // Set Configuration before assigning Shortcuts. The filter runs only during this fill,
@@ -309,7 +309,7 @@ namespace Norvavo.Windows.UI.Controllers
                 }
             }
             list.UpdateDisplay();
-            ((Control)list).ResumeLayout();
+            list.ResumeLayout();
         }
 
         public List<ShortcutEntry> Shortcuts
@@ -399,13 +399,13 @@ namespace Norvavo.Windows.UI.Controllers
 
                 if (null != value)
                 {
-                    ((Control)_windowlistControl).SuspendLayout();
+                    _windowlistControl.SuspendLayout();
                     foreach (TaskDescription window in _windows)
                     {
                         _windowlistControl.AddItem(window);
                     }
                     _windowlistControl.UpdateDisplay();
-                    ((Control)_windowlistControl).ResumeLayout();
+                    _windowlistControl.ResumeLayout();
                 }
                 // The count comes from the list after the refill. With null windows it shows the
                 // count after clearing.
