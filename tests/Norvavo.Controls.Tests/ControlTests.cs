@@ -67,14 +67,14 @@ public class ControlTests
         {
             var s = new TabStrip();
             foreach (var p in panels) s.AddTab("Tab", p);
-            step = forward ? (Action)s.TabNext : s.TabPrevious;
+            step = forward ? s.TabNext : s.TabPrevious;
             tabs = s;
         }
         else
         {
             var s = new PanelSwitchable();
             foreach (var p in panels) s.AddTab("Page", p);
-            step = forward ? (Action)s.TabNext : s.TabPrevious;
+            step = forward ? s.TabNext : s.TabPrevious;
             tabs = s;
         }
         using (Ui.Show(tabs))

@@ -73,7 +73,7 @@ public class HelperTests
     {
         var table = new DataTable();
         table.Columns.Add("country");
-        var row = table.Rows.Add(country == null ? (object)DBNull.Value : country);
+        var row = table.Rows.Add(country == null ? DBNull.Value : country);
         Assert.Equal(canadian, AddressHelper.IsCountry(row, Country.Canada));
         Assert.Equal(canadian, AddressHelper.IsCountry(table.DefaultView[0], Country.Canada));
     }

@@ -329,7 +329,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 DataRow row = stored.NewRow();
                 foreach (DataColumn column in stored.Columns)
                     if (!column.AllowDBNull && column.ColumnName != key)
-                        row[column] = column.DataType == typeof(string) ? (object)"" : Activator.CreateInstance(column.DataType);
+                        row[column] = column.DataType == typeof(string) ? "" : Activator.CreateInstance(column.DataType);
                 foreach (KeyValuePair<string, object> value in values)
                     row[value.Key] = value.Value ?? DBNull.Value;
                 if (key != null && !values.ContainsKey(key))

@@ -147,7 +147,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         protected override ToolStripItem CreateItem(bool inMenu)
         {
-            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            ToolStripItem item = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             item.Click += delegate { OnToolClick(); };
             return item;
         }
@@ -178,7 +178,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         protected override ToolStripItem CreateItem(bool inMenu)
         {
-            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            ToolStripItem item = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             item.Click += delegate { Checked = !Checked; };
             return item;
         }
@@ -202,7 +202,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         protected override ToolStripItem CreateItem(bool inMenu)
         {
-            ToolStripDropDownItem item = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+            ToolStripDropDownItem item = inMenu ? new ToolStripMenuItem() : new ToolStripDropDownButton();
             item.DropDownOpening += delegate { OnBeforeToolDropdown(); };
             item.DropDownClosed += delegate { OnAfterToolCloseup(); };
             foreach (ToolBase tool in Tools)

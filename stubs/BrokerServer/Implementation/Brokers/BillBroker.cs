@@ -165,7 +165,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             foreach (DataRow bill in Store.Copy(Bill, Store.Eq("BillBatchID", batchID)).Rows)
             {
                 List<DataRow> claims = ClaimBroker.Claims("ClaimID IN (" + string.Join(",", Store.Copy(BillClaim, Store.Eq("BillID", bill["BillID"])).Select().Select(b => b["ClaimID"]).DefaultIfEmpty(0)) + ")").Select().ToList();
-                Store.Update(Bill, Store.Eq("BillID", bill["BillID"]), claims.Count == 0 ? (object)new { Active = false } : new { FileContents = Ansi837(claims, (int)bill["BillID"]) });
+                Store.Update(Bill, Store.Eq("BillID", bill["BillID"]), claims.Count == 0 ? new { Active = false } : new { FileContents = Ansi837(claims, (int)bill["BillID"]) });
             }
             Confirm(batchID, "Submitted");
             return new UpdateServiceResponse(batchID);

@@ -53,7 +53,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             {
                 DataRow[] payments = PaymentBroker.WithPayment(Store.Copy(AccountPayments, Store.Eq("CapitatedAccountID", account["CapitatedAccountID"]))).Select();
                 account["TotalAmount"] = payments.Sum(p => ClaimBroker.Amount(p["CapitatedAmount"]));
-                account["MinPaymentPostingDate"] = payments.Where(p => p["PaymentPostingDate"] != DBNull.Value).Select(p => (object)p["PaymentPostingDate"]).OrderBy(d => d).FirstOrDefault() ?? DBNull.Value;
+                account["MinPaymentPostingDate"] = payments.Where(p => p["PaymentPostingDate"] != DBNull.Value).Select(p => p["PaymentPostingDate"]).OrderBy(d => d).FirstOrDefault() ?? DBNull.Value;
             }
             accounts.AcceptChanges();
             return Store.Search(accounts, sc, null, "Name", Domains);

@@ -82,7 +82,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             table.Columns.Add("Indicator", typeof(string));
             table.Columns.Add("Amount", typeof(decimal));
             table.Columns.Add("PercentOfChange", typeof(decimal));
-            Action<string, decimal, decimal> add = (indicator, now, then) => table.Rows.Add(indicator, now, then == 0 ? (object)DBNull.Value : Math.Round((now - then) * 100m / then, 1));
+            Action<string, decimal, decimal> add = (indicator, now, then) => table.Rows.Add(indicator, now, then == 0 ? DBNull.Value : Math.Round((now - then) * 100m / then, 1));
             add("Charges", Charges(practiceID, from, to), Charges(practiceID, before, from));
             add("Payments", Payments(practiceID, from, to), Payments(practiceID, before, from));
             add("Encounters", Count("ENCOUNTER", Store.And(Store.Eq("PracticeID", practiceID), "ServiceDate >= " + Day(from), "ServiceDate < " + Day(to))),

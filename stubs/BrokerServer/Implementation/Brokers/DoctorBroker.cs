@@ -110,7 +110,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             {
                 object name = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomySpecialtyName");
                 object classification = row["TaxonomyCode"] == DBNull.Value ? null : Store.Value("TAXONOMYCODE", row["TaxonomyCode"], "TaxonomyCodeClassification");
-                row["TaxonomyDescription"] = name == null ? (object)DBNull.Value : name + (classification == null ? "" : " -- " + classification);
+                row["TaxonomyDescription"] = name == null ? DBNull.Value : name + (classification == null ? "" : " -- " + classification);
                 row["UserName"] = row["UserID"] == DBNull.Value ? null : Store.Value("USERS", row["UserID"], "UserName");
                 row["GroupNPI"] = Store.Value("PRACTICE", row["PracticeID"], "NPI");
                 row["GroupEIN"] = Store.Value("PRACTICE", row["PracticeID"], "EIN");

@@ -119,7 +119,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static DataTable ProcedureColumns(DataTable lines)
         {
             Store.Join(lines, "PROCEDURECODEDICTIONARY", "ProcedureCodeDictionaryID", "ProcedureCode", "ProcedureName");
-            Records.Fill(lines, "TotalCharge", typeof(decimal), r => r["ServiceChargeAmount"] == DBNull.Value ? (object)null
+            Records.Fill(lines, "TotalCharge", typeof(decimal), r => r["ServiceChargeAmount"] == DBNull.Value ? null
                 : Convert.ToDecimal(r["ServiceChargeAmount"]) * (r["ServiceUnitCount"] == DBNull.Value ? 1m : Convert.ToDecimal(r["ServiceUnitCount"])));
             Records.Fill(lines, "StartTimeText", typeof(string), r => r["StartTime"] is DateTime ? ((DateTime)r["StartTime"]).ToString("HHmm") : null);
             Records.Fill(lines, "EndTimeText", typeof(string), r => r["EndTime"] is DateTime ? ((DateTime)r["EndTime"]).ToString("HHmm") : null);

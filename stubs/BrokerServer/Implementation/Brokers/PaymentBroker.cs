@@ -60,7 +60,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
             foreach (DataRow payment in payments.Rows)
             {
                 string code = Convert.ToString(payment["PayerTypeCode"]);
-                payment["PatientPayerName"] = payment["PayerLastName"] == DBNull.Value ? DBNull.Value : (object)Records.Name(payment, "Payer");
+                payment["PatientPayerName"] = payment["PayerLastName"] == DBNull.Value ? DBNull.Value : Records.Name(payment, "Payer");
                 payment["PayerType"] = code == "P" ? "Patient" : code == "I" ? "Insurance" : "Other";
                 payment["PayerID"] = code == "P" ? payment["PatientPayerID"] : code == "I" ? payment["InsurancePayerID"] : payment["OtherPayerID"];
                 object payer = code == "P" ? payment["PatientPayerName"] : code == "I" ? payment["InsurancePayerName"] : payment["OtherPayerName"];
@@ -398,7 +398,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
                 payment.Columns.Add(column.Split(':')[0], column.EndsWith(":decimal") ? typeof(decimal) : column.EndsWith(":int") ? typeof(int) : column.EndsWith(":date") ? typeof(DateTime) : typeof(string));
             string date = segments.Where(s => s[0] == "DTM" && s.Length > 2 && s[1] == "405").Select(s => s[2]).FirstOrDefault();
             payment.Rows.Add(Decimal(Element("BPR", 2)), plan == null ? DBNull.Value : plan["InsuranceCompanyPlanID"], plan == null ? payerName : plan["PlanName"],
-                date == null ? (object)DBNull.Value : DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), clearinghouseResponseID, plan == null ? BillBroker.Segments((string)text) : (object)DBNull.Value, Element("TRN", 2) ?? "", "ERA from " + payerName);
+                date == null ? DBNull.Value : DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), clearinghouseResponseID, plan == null ? BillBroker.Segments((string)text) : DBNull.Value, Element("TRN", 2) ?? "", "ERA from " + payerName);
 
             var encounterIDs = new List<int>();
             DataTable lines = era.Tables.Add("Claims");

@@ -329,7 +329,7 @@ namespace Norvavo.Superbill.BrokerServer.Implementation
         private static byte[] Render(DataTable report, string format)
         {
             DataColumn[] amounts = report.Columns.Cast<DataColumn>().Where(c => c.DataType == typeof(decimal) || c.DataType == typeof(int)).ToArray();
-            object[] totals = report.Columns.Cast<DataColumn>().Select((c, i) => i == 0 ? "Total" : amounts.Contains(c) && !c.ColumnName.EndsWith("ID") ? (object)report.Compute("SUM([" + c.ColumnName + "])", null) : "").ToArray();
+            object[] totals = report.Columns.Cast<DataColumn>().Select((c, i) => i == 0 ? "Total" : amounts.Contains(c) && !c.ColumnName.EndsWith("ID") ? report.Compute("SUM([" + c.ColumnName + "])", null) : "").ToArray();
             IEnumerable<object[]> rows = report.Rows.Cast<DataRow>().Select(r => r.ItemArray).Concat(new[] { totals });
             switch ((format ?? "").ToUpperInvariant())
             {
