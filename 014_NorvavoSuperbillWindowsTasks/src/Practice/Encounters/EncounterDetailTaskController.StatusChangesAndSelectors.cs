@@ -17,9 +17,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 {
     public partial class EncounterDetailTaskController : GenericDetailTaskController, IDisposable
     {
-        // The OnUpdateEncounter handlers under the name this piece uses.
-        private TaskResultHandler ya { get { return OnUpdateEncounter; } }
-
         private bool UnapproveEncounter(int encounterID)
         {
             try
@@ -322,14 +319,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 
         private void UpdateEncounterEvent()
         {
-            if (ya != null)
+            if (OnUpdateEncounter != null)
             {
                 ResultObject r = new ResultObject(true);
                 ResultEventArgs resultArgs = new ResultEventArgs();
 
                 resultArgs.ResultObject = r;
 
-                ya(this, resultArgs);
+                OnUpdateEncounter(this, resultArgs);
             }
         }
 

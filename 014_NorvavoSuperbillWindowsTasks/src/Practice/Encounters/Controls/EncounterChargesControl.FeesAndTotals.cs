@@ -18,12 +18,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             if (this._gridView.DataRowCount == 0)
             {
                 //query payment dialog
-                if (xj != null)
-                    xj(this, dateRequest);
+                if (_serviceDatesRequest != null)
+                    _serviceDatesRequest(this, dateRequest);
 
                 //query diagnosis form
-                if (xk != null)
-                    xk(this, diagnosisRequest);
+                if (_diagnosesRequest != null)
+                    _diagnosesRequest(this, diagnosisRequest);
 
                 // Only the first line is seeded with the encounter's apply-payment and
                 // patient-responsibility amounts. Later lines start at 0.
@@ -181,14 +181,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             decimal fee = 0;
 
             // Without a fee handler the fee and every out value stay 0.
-            if (this.xi != null)
+            if (this._feeRequest != null)
             {
                 // The fee request takes an int, so a missing diagnosis is sent as -1.
                 if (DiagnosisID == null || DiagnosisID == DBNull.Value)
                     DiagnosisID = -1;
 
                 var rqst = new FeeRequestEventArgs(ServiceDT, ProcedureID, ProcedureModifier, (int)DiagnosisID);
-                fee = this.xi(this, rqst);
+                fee = this._feeRequest(this, rqst);
                 ContractID = rqst.ContractID;
                 AnesthesiaTimeInc = rqst.AnesthesiaTimeInc;
                 RVU = rqst.RVU;
@@ -640,12 +640,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         public void CalcTotalOrphanDiagCodes(List<string> defaultProcedureCodes = null)
         {
             // The count is produced only when a handler is attached.
-            if (this.xh != null)
+            if (this._showOrHideOrphanDiagCodes != null)
             {
                 int uniqueDiagnosisCodesCount = this.CalcTotalUniqueDiagnosisCodes(defaultProcedureCodes);
                 ShowOrHideOrphanDiagnosisCodesEventArgs e = new ShowOrHideOrphanDiagnosisCodesEventArgs();
                 e.UniqueDiagnosisCodesCount = uniqueDiagnosisCodesCount;
-                this.xh(this, e);
+                this._showOrHideOrphanDiagCodes(this, e);
             }
         }
 

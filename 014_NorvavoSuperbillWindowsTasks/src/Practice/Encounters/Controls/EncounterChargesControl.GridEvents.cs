@@ -142,15 +142,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     val = (DateTime)e.Value;
                     if (val < New_minDate)
                         e.Value = New_minDate;
-                    // A cleared Service Date From is filled with the start date supplied by the xj
+                    // A cleared Service Date From is filled with the start date supplied by the ServiceDatesRequest
                     // handler, or with today when the handler supplies none. Other cleared dates
                     // become DBNull.
                     if (val == DateTime.MinValue)
                         if (_gridView.FocusedColumn == colServiceDateFrom)
                         {
                             ServiceDatesRequestEventArgs args = new ServiceDatesRequestEventArgs();
-                            if (xj != null)
-                                xj(this, args);
+                            if (_serviceDatesRequest != null)
+                                _serviceDatesRequest(this, args);
                             if (args.StartDT != null)
                                 e.Value = args.StartDT;
                             else
@@ -165,17 +165,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 }
                 e.Valid = true;
 
-                // Only a From date is passed on to the xo and xp handlers. For the other date
+                // Only a From date is passed on to the ValidateDatesOfService and ValidateProcedureDateOfService handlers. For the other date
                 // columns the method returns here, so the numeric checks below are never reached
                 // for them.
                 ValidateDatesOfServiceEventArgs vdArgs = new ValidateDatesOfServiceEventArgs();
                 if (col == colServiceDateFrom)
                 {
                     vdArgs.FromDate = e.Value;
-                    if (this.xo != null)
-                        xo(this, vdArgs);
-                    if (xp != null)
-                        xp(this, vdArgs);
+                    if (this._validateDatesOfServiceFirst != null)
+                        _validateDatesOfServiceFirst(this, vdArgs);
+                    if (_validateDatesOfServiceSecond != null)
+                        _validateDatesOfServiceSecond(this, vdArgs);
                 }
                 else return;
             }

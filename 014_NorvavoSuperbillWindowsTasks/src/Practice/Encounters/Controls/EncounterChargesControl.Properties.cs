@@ -470,63 +470,51 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             // Each public event is stored in a private delegate field, and subscriptions simply
             // combine into that field.
-            add { xi += value; }
-            remove { xi -= value; }
+            add { _feeRequest += value; }
+            remove { _feeRequest -= value; }
         }
 
         public event ServiceDatesRequestEventHandler ServiceDatesRequest
         {
-            add { xj += value; }
-            remove { xj -= value; }
+            add { _serviceDatesRequest += value; }
+            remove { _serviceDatesRequest -= value; }
         }
 
         public event DiagnosesRequestEventHandler DiagnosesRequest
         {
-            add { xk += value; }
-            remove { xk -= value; }
+            add { _diagnosesRequest += value; }
+            remove { _diagnosesRequest -= value; }
         }
 
         public event ShowProcedureSelectorEventHandler ShowProcedureSelector
         {
-            add { xl += value; }
-            remove { xl -= value; }
+            add { _showProcedureSelector += value; }
+            remove { _showProcedureSelector -= value; }
         }
 
         public event ShowDiagnosisSelectorEventHandler ShowDiagnosisSelector
         {
-            add { xm += value; }
-            remove { xm -= value; }
+            add { _showDiagnosisSelector += value; }
+            remove { _showDiagnosisSelector -= value; }
         }
 
         public event MoveToTheNextControlEventHandler MoveToTheNextControl
         {
-            add { xn += value; }
-            remove { xn -= value; }
+            add { _moveToTheNextControl += value; }
+            remove { _moveToTheNextControl -= value; }
         }
 
         public event ValidateDatesOfServiceEventHandler ValidateDatesOfService
         {
-            add { xo += value; }
-            remove { xo -= value; }
+            add { _validateDatesOfServiceFirst += value; }
+            remove { _validateDatesOfServiceFirst -= value; }
         }
 
         public event ValidateDatesOfServiceEventHandler ValidateProcedureDateOfService
         {
-            add { xp += value; }
-            remove { xp -= value; }
+            add { _validateDatesOfServiceSecond += value; }
+            remove { _validateDatesOfServiceSecond -= value; }
         }
-
-        // The names these pieces give the handler lists that EncounterChargesControl.cs keeps.
-        private FeeRequestEventHandler xi { get { return _feeRequest; } set { _feeRequest = value; } }
-        private ServiceDatesRequestEventHandler xj { get { return _serviceDatesRequest; } set { _serviceDatesRequest = value; } }
-        private DiagnosesRequestEventHandler xk { get { return _diagnosesRequest; } set { _diagnosesRequest = value; } }
-        private ShowProcedureSelectorEventHandler xl { get { return _showProcedureSelector; } set { _showProcedureSelector = value; } }
-        private ShowDiagnosisSelectorEventHandler xm { get { return _showDiagnosisSelector; } set { _showDiagnosisSelector = value; } }
-        private MoveToTheNextControlEventHandler xn { get { return _moveToTheNextControl; } set { _moveToTheNextControl = value; } }
-        private ValidateDatesOfServiceEventHandler xo { get { return _validateDatesOfServiceFirst; } set { _validateDatesOfServiceFirst = value; } }
-        private ValidateDatesOfServiceEventHandler xp { get { return _validateDatesOfServiceSecond; } set { _validateDatesOfServiceSecond = value; } }
-        private ShowDiagnosisSelectorEventHandler xg { get { return _selectDiagnosis; } }
-        private ShowOrHideOrphanDiagnosisCodesEventHandler xh { get { return _showOrHideOrphanDiagCodes; } }
 
         public void SetServiceDT(DateTime StartDT, DateTime EndDT)
         {
@@ -775,11 +763,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         void SelectDiagnosis_Click(object sender, EventArgs e)
         {
             // The diagnosis request is not raised while the procedure column has focus.
-            if (xg != null)
+            if (_selectDiagnosis != null)
                 if (_gridView.FocusedColumn == this.colProcedure)
                     return;
                 else
-                    xg.Invoke(this, null);
+                    _selectDiagnosis.Invoke(this, null);
         }
 
         #endregion

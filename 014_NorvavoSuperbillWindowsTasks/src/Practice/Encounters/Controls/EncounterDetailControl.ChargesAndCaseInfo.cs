@@ -43,8 +43,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void encounterChargesControl_DiagnosesRequest(object sender, DiagnosesRequestEventArgs e)
         {
-            if (this.ne != null)
-                this.ne(sender, e);
+            if (this.RequestLastUsedDiagnoses != null)
+                this.RequestLastUsedDiagnoses(sender, e);
         }
 
         /// <summary>
@@ -52,8 +52,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         /// </summary>
         private decimal encounterChargesControl_FeeRequest(object sender, FeeRequestEventArgs e)
         {
-            if (this.nf != null)
-                return this.nf(sender, e);
+            if (this.FeeRequest != null)
+                return this.FeeRequest(sender, e);
 
             return 0;
         }
@@ -63,16 +63,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         /// </summary>
         private int ShowProcedureSelector(object sender, System.EventArgs e)
         {
-            if (this.ng != null)
-                return this.ng(sender, e);
+            if (this.SelectProcedure != null)
+                return this.SelectProcedure(sender, e);
 
             return -1;
         }
 
         private int ShowDiagnosisSelector(object sender, System.EventArgs e)
         {
-            if (this.nh != null)
-                return this.nh(sender, e);
+            if (this.SelectDiagnosis != null)
+                return this.SelectDiagnosis(sender, e);
 
             return -1;
         }
@@ -205,7 +205,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
             DataRowView drv = _encounterBM.Current as DataRowView;
             // A null response means no case is selected. Copay, insurance labels, ICD options and
-            // authorization are reset, and listeners on nb are notified.
+            // authorization are reset, and listeners on OnReferringPhysicianCleared are notified.
             if (patientCaseSummaryResp == null)
             {
                 this._selectedCase = null;
@@ -219,8 +219,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                 this.DisplayICDButton(false, _generalView.lblPrimaryICDCode, _generalView.layoutControlItemPrimaryICDLabel, true, true);
                 this.DisplayICDButton(false, _generalView.lblSecondaryICDCode, _generalView.layoutControlItemSecondaryICDLabel, true, true);
 
-                if (this.nb != null)
-                    this.nb(this, new System.EventArgs());
+                if (this.OnReferringPhysicianCleared != null)
+                    this.OnReferringPhysicianCleared(this, new System.EventArgs());
 
                 ClearAuthorization();
             }
@@ -662,14 +662,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void edtReferingProvider_DoubleClicked(object sender, System.EventArgs e)
         {
-            if (this.na != null)
-                this.na(this, new System.EventArgs());
+            if (this.ShowReferringPhysicianDetail != null)
+                this.ShowReferringPhysicianDetail(this, new System.EventArgs());
         }
 
         private void edtSupervisingProvider_DoubleClicked(object sender, System.EventArgs e)
         {
-            if (this.nd != null)
-                this.nd(this, new System.EventArgs());
+            if (this.ShowSupervisingPhysicianDetail != null)
+                this.ShowSupervisingPhysicianDetail(this, new System.EventArgs());
         }
 
         /// <summary>

@@ -141,43 +141,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         #endregion Public Events
 
-        #region Handler lists under the names the other pieces use
-
-        private EventHandler ly { get { return SaveAndRebill; } }
-        private EventHandler mh { get { return CreateMessage; } }
-        private EventHandler mi { get { return ShowPatientDetail; } }
-        private EventHandler mj { get { return ShowPatientSelect; } }
-        private EventHandler mk { get { return OnPatientCleared; } }
-        private EventHandler ml { get { return CaseCleared; } }
-        private EventHandler mm { get { return ShowAppointmentDetail; } }
-        private EventHandler mn { get { return ShowAppointmentSelect; } }
-        private EventHandler mo { get { return OnAppointmentCleared; } }
-        private AppointmentSelectionEventHandler mp { get { return AssignAppointment; } }
-        private DoubleStringIntEventHandler mq { get { return AssignPatient; } }
-        private ShowPatientSelectorHandler mr { get { return SelectPatient; } }
-        private EventHandler ms { get { return ShowEligibilityReportPrimary; } }
-        private EventHandler mt { get { return ShowEligibilityReportSecondary; } }
-        private EventHandler mu { get { return ShowCaseDetail; } }
-        private EventHandler mv { get { return ShowCaseSelect; } }
-        private EventHandler mw { get { return ValidateEligibility; } }
-        private EventHandler mx { get { return ShowAuthorizationDetail; } }
-        private EventHandler my { get { return ShowAuthorizationSelect; } }
-        private EventHandler mz { get { return ShowReferringPhysicianSelector; } }
-        private EventHandler na { get { return ShowReferringPhysicianDetail; } }
-        private EventHandler nb { get { return OnReferringPhysicianCleared; } }
-        private EventHandler nc { get { return ShowSupervisingPhysicianSelector; } }
-        private EventHandler nd { get { return ShowSupervisingPhysicianDetail; } }
-        private DiagnosesRequestEventHandler ne { get { return RequestLastUsedDiagnoses; } }
-        private FeeRequestEventHandler nf { get { return FeeRequest; } }
-        private ShowProcedureSelectorEventHandler ng { get { return SelectProcedure; } }
-        private ShowDiagnosisSelectorEventHandler nh { get { return SelectDiagnosis; } }
-        private EventHandler ni { get { return DateOfServiceChanged; } }
-        private EventHandler nj { get { return ProcedureDateOfServiceChanged; } }
-        private EventHandler nk { get { return SelectTabPage; } }
-        private ShowPaymentDetailHandher nm { get { return ShowPayment; } }
-
-        #endregion
-
         #region Private Members
 
         // Re-entry guards of the two ambulance text handlers below.

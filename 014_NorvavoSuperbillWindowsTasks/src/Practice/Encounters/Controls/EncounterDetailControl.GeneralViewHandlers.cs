@@ -61,33 +61,33 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void CreateMessage_Click(object sender, EventArgs e)
         {
-            if (mh != null)
+            if (CreateMessage != null)
             {
-                mh(this, EventArgs.Empty);
+                CreateMessage(this, EventArgs.Empty);
             }
         }
 
         private void General_AppointmentDetail(object sender, EventArgs e)
         {
-            if (mm != null)
+            if (ShowAppointmentDetail != null)
             {
-                mm(sender, e);
+                ShowAppointmentDetail(sender, e);
             }
         }
 
         private void General_AppointmentSelect(object sender, EventArgs e)
         {
-            if (mn != null)
+            if (ShowAppointmentSelect != null)
             {
-                mn(sender, e);
+                ShowAppointmentSelect(sender, e);
             }
         }
 
         private void General_AppointmentCleared(object sender, EventArgs e)
         {
-            if (mo != null)
+            if (OnAppointmentCleared != null)
             {
-                mo(sender, e);
+                OnAppointmentCleared(sender, e);
             }
         }
 
@@ -151,9 +151,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                         // The text is replaced with the stored ticket number before the selection
                         // is raised.
                         arg.Text = (string)appointment["TicketNumber"];
-                        if (mp != null)
+                        if (AssignAppointment != null)
                         {
-                            mp(this, new AppointmentSelectionEventArgs((int)appointment["AppointmentID"], (DateTime)appointment["StartDate"], (DateTime)appointment["EndDate"], (bool)appointment["IsRecurring"]));
+                            AssignAppointment(this, new AppointmentSelectionEventArgs((int)appointment["AppointmentID"], (DateTime)appointment["StartDate"], (DateTime)appointment["EndDate"], (bool)appointment["IsRecurring"]));
                         }
                     }
                 }
@@ -164,75 +164,75 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             // A valid patient opens the detail view. NotFound or MultipleFound opens the selector
             // with the typed text.
-            if (_generalView.PatientEdit.State == LoolupComboControl.States.Valid && mi != null)
+            if (_generalView.PatientEdit.State == LoolupComboControl.States.Valid && ShowPatientDetail != null)
             {
-                mi(this, null);
+                ShowPatientDetail(this, null);
                 return;
             }
 
             if (_generalView.PatientEdit.State == LoolupComboControl.States.MultipleFound || _generalView.PatientEdit.State == LoolupComboControl.States.NotFound)
             {
-                if (mr != null)
+                if (SelectPatient != null)
                 {
                     ShowPatientSelectorEventArgs args = new ShowPatientSelectorEventArgs(_generalView.PatientEdit.Text);
-                    mr(this, args);
+                    SelectPatient(this, args);
                 }
             }
         }
 
         private void General_PatientSelect(object sender, EventArgs e)
         {
-            if (mj != null)
+            if (ShowPatientSelect != null)
             {
-                mj(this, null);
+                ShowPatientSelect(this, null);
             }
         }
 
         public void General_ReferringPhysicial_Select(object sender, EventArgs e)
         {
-            if (mz != null)
+            if (ShowReferringPhysicianSelector != null)
             {
-                mz(this, new EventArgs());
+                ShowReferringPhysicianSelector(this, new EventArgs());
             }
         }
 
         public void General_SupervisingPhysicial_Select(object sender, EventArgs e)
         {
-            if (nc != null)
+            if (ShowSupervisingPhysicianSelector != null)
             {
-                nc(this, new EventArgs());
+                ShowSupervisingPhysicianSelector(this, new EventArgs());
             }
         }
 
         private void General_CaseDetail(object sender, EventArgs e)
         {
-            if (mu != null)
+            if (ShowCaseDetail != null)
             {
-                mu(this, null);
+                ShowCaseDetail(this, null);
             }
         }
 
         private void General_ValidateEligibility(object sender, EventArgs e)
         {
-            if (mw != null)
+            if (ValidateEligibility != null)
             {
-                mw(this, null);
+                ValidateEligibility(this, null);
             }
         }
 
         private void General_EligibilityReportPrimary(object sender, EventArgs e)
         {
-            if (ms != null)
+            if (ShowEligibilityReportPrimary != null)
             {
-                ms(this, null);
+                ShowEligibilityReportPrimary(this, null);
             }
         }
 
         private void General_EligibilityReportSecondary(object sender, EventArgs e)
         {
-            if (mt != null)
+            if (ShowEligibilityReportSecondary != null)
             {
-                mt(this, null);
+                ShowEligibilityReportSecondary(this, null);
             }
         }
 
@@ -262,9 +262,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void General_CaseSelect(object sender, EventArgs e)
         {
-            if (mv != null)
+            if (ShowCaseSelect != null)
             {
-                mv(this, null);
+                ShowCaseSelect(this, null);
             }
         }
 
@@ -319,25 +319,25 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void General_CaseCleared(object sender, EventArgs e)
         {
-            if (ml != null)
+            if (CaseCleared != null)
             {
-                ml(this, e);
+                CaseCleared(this, e);
             }
         }
 
         private void General_AuthorizationSelect(object sender, EventArgs e)
         {
-            if (my != null)
+            if (ShowAuthorizationSelect != null)
             {
-                my(this, null);
+                ShowAuthorizationSelect(this, null);
             }
         }
 
         private void General_AuthorizationDetail(object sender, EventArgs e)
         {
-            if (mx != null)
+            if (ShowAuthorizationDetail != null)
             {
-                mx(this, null);
+                ShowAuthorizationDetail(this, null);
             }
         }
 
@@ -483,13 +483,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     if (arg.Response == LoolupComboControl.ValidateResponses.Found)
                     {
                         arg.Text = (string)patients.Tables[0].Rows[0]["DisplayName"];
-                        if (mq != null)
+                        if (AssignPatient != null)
                         {
                             // -1 marks a patient with no default service location.
                             int defaultServiceLocationId = Convert.IsDBNull(patients.Tables[0].Rows[0]["DefaultServiceLocationID"])
                                 ? -1
                                 : (int)patients.Tables[0].Rows[0]["DefaultServiceLocationID"];
-                            mq(patients.Tables[0].Rows[0]["PatientID"].ToString(), arg.Text, defaultServiceLocationId);
+                            AssignPatient(patients.Tables[0].Rows[0]["PatientID"].ToString(), arg.Text, defaultServiceLocationId);
                         }
                     }
                 }
@@ -498,33 +498,33 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void General_PatientCleared(object sender, EventArgs e)
         {
-            if (mk != null)
+            if (OnPatientCleared != null)
             {
-                mk(this, e);
+                OnPatientCleared(this, e);
             }
         }
 
         private void Event_DateOfService_ObjectValueChanged(object sender, EventArgs e)
         {
-            if (ni != null)
+            if (DateOfServiceChanged != null)
             {
-                ni(this, e);
+                DateOfServiceChanged(this, e);
             }
         }
 
         private void encounterChargesControl_ValidateProcedureDateOfService(object sender, ValidateDatesOfServiceEventArgs e)
         {
-            if (nj != null)
+            if (ProcedureDateOfServiceChanged != null)
             {
-                nj(this, e);
+                ProcedureDateOfServiceChanged(this, e);
             }
         }
 
         private void Event_SelectTabPage(object sender, EventArgs args)
         {
-            if (nk != null)
+            if (SelectTabPage != null)
             {
-                nk(this, EventArgs.Empty);
+                SelectTabPage(this, EventArgs.Empty);
             }
         }
 

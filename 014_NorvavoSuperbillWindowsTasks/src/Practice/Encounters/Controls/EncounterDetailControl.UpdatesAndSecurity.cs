@@ -269,19 +269,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
         private void lblPaymentID_Click(object sender, EventArgs e)
         {
-            if (nm != null)
+            if (ShowPayment != null)
             {
                 // The label text must hold an integer payment id, or Convert.ToInt32 throws.
                 var id = Convert.ToInt32(_generalView.lblPaymentID.Text);
-                nm(this, new ShowPaymentDetailEventArgs(id));
+                ShowPayment(this, new ShowPaymentDetailEventArgs(id));
             }
         }
 
         private void _btnSaveAndRebill_Click(object sender, EventArgs e)
         {
-            if (ly != null)
+            if (SaveAndRebill != null)
             {
-                ly(this, null);
+                SaveAndRebill(this, null);
             }
         }
 
