@@ -461,7 +461,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             // zero and hides the payment fields.
             result = decimal.TryParse(_generalView.AmountPaidEdit.Text.Replace("$", ""), out paid);
             bool visible = result && paid > new decimal(0);//if amount paid is parsable and greater then zero
-            _generalView.PaymentVisible = visible ? EncounterDetailGeneral.PaymentVisibilityLevel.PaymentVisible : EncounterDetailGeneral.PaymentVisibilityLevel.NoneVisible;
+            _generalView.PaymentVisible = visible ? EncounterDetailGeneral.PaymentVisibilityLevel.Yes : EncounterDetailGeneral.PaymentVisibilityLevel.No;
         }
 
         void CustomizationSaveButtonClicked(object sender, EventArgs e)

@@ -264,7 +264,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             }
 
             if (PracticeController.EncounterTimeFormatFeatureEnabled &&
-                _encounterOptions.EOTimeFormat == (int)EOTimeFormat.TwentyFourHours)
+                _encounterOptions.EOTimeFormat == (int)TimeElementsFormat.TwentyFourHourFormat)
             {
                 _generalView.StartTimePicker.Is24HourFormat = true;
                 _generalView.EndTimePicker.Is24HourFormat = true;

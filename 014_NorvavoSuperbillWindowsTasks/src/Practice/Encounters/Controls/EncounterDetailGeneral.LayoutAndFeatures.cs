@@ -16,10 +16,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls {
         public enum PaymentVisibilityLevel {
             Yes = 0,
             No,
-            ReadOnly,
-            // The names EncounterDetailControl gives the first two.
-            PaymentVisible = Yes,
-            NoneVisible = No
+            ReadOnly
         }
 
         /// <summary>
