@@ -167,9 +167,7 @@ namespace Norvavo.BusinessRule.Engine
             // memory stream after this.
             bw.Close();
 
-            byte[] compressedLog = ms.ToArray();
-
-            return compressedLog;
+            return ms.ToArray();
         }
         
         public static void ClearLog()

@@ -15,9 +15,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		/// </summary>
 		public static FileDownloadRequestInfo CreateFileDownloadRequestInfo(int dmsDocumentID, int dmsFileInfoID, Guid dmsFileInfoKey, decimal fileSizeInBytes, string targetFilePath)
 		{
-			FileDownloadRequestInfo retVal = new FileDownloadRequestInfo(dmsDocumentID, dmsFileInfoID, dmsFileInfoKey, fileSizeInBytes, targetFilePath);
-
-			return retVal;
+			return new FileDownloadRequestInfo(dmsDocumentID, dmsFileInfoID, dmsFileInfoKey, fileSizeInBytes, targetFilePath);
 		}
 
 		/// <summary>
@@ -26,9 +24,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		/// </summary>
 		public static FileUploadRequestInfo CreateFileUploadRequestInfo(int dmsDocumentID, int dmsFileInfoID, object dmsFileInfoKey, string sourceFilePath)
 		{
-			FileUploadRequestInfo retVal = new FileUploadRequestInfo(dmsDocumentID, dmsFileInfoID, dmsFileInfoKey, sourceFilePath);
-
-			return retVal;
+			return new FileUploadRequestInfo(dmsDocumentID, dmsFileInfoID, dmsFileInfoKey, sourceFilePath);
 		}
 
 		/// <summary>
@@ -37,9 +33,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		/// </summary>
 		public static FileMetaDataRequestInfo CreateFileMetaDataRequestInfo(string type, object metaData)
 		{
-			FileMetaDataRequestInfo retVal = new FileMetaDataRequestInfo(type, metaData);
-
-			return retVal;
+			return new FileMetaDataRequestInfo(type, metaData);
 		}
 		#endregion
 

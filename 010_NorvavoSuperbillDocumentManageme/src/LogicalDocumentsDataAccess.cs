@@ -53,9 +53,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		{
 			IDMSBroker dmsBroker = BrokerFactory.GetDMSBroker();
 
-			Norvavo.Superbill.BrokerServer.Definition.QueryServiceResponse response = dmsBroker.GetDocumentExtensionList(practiceId);
-
-			return response;
+			return dmsBroker.GetDocumentExtensionList(practiceId);
 		}
 
 		public Norvavo.Superbill.BrokerServer.Definition.QueryServiceResponse GetDocumentList(int practiceID, int documentStatusTypeID, SearchCriteria criteria, string sortColumn, string sortOrder
@@ -63,9 +61,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 		{
 			IDMSBroker dmsBroker = BrokerFactory.GetDMSBroker();
 
-			Norvavo.Superbill.BrokerServer.Definition.QueryServiceResponse response = dmsBroker.GetDocumentList(practiceID, documentStatusTypeID, criteria, sortColumn, sortOrder, clientExtensionXML);
-
-			return response;
+			return dmsBroker.GetDocumentList(practiceID, documentStatusTypeID, criteria, sortColumn, sortOrder, clientExtensionXML);
 		}
 
 		/// <summary>

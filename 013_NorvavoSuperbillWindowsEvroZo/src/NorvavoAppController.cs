@@ -308,8 +308,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
         #region Internal Utilities
         public static SplashScreenController CreateSplashScreenController()
         {
-            SplashScreenController controller = new SplashScreenController();
-            return controller;
+            return new SplashScreenController();
         }
         #endregion
 

@@ -1126,8 +1126,7 @@ namespace Norvavo.Windows.Forms
             }
             protected override Type[] CreateNewItemTypes()
             {
-                Type[] t = new Type[] { typeof(SCLDataGridTableStyle) };
-                return t;
+                return new Type[] { typeof(SCLDataGridTableStyle) };
             }
         }
     }
@@ -1163,11 +1162,10 @@ namespace Norvavo.Windows.Forms
                 // Type.GetType with a namespace-qualified name returns null when that type is not
                 // found in the calling assembly or mscorlib, and then the array holds a null
                 // entry.
-                Type[] t = new Type[] { 
+                return new Type[] { 
                     Type.GetType("SCL.Windows.Forms.Enhanced_Controls.DataGrid.SCLGridLableColumn"),
                     typeof(DataGridTextBoxColumn),
                     typeof(DataGridBoolColumn) };
-                return t;
             }
         }
         #endregion

@@ -339,8 +339,7 @@ namespace Norvavo.Windows.Tasks
 			// Outside Windows (Mono) user32 has no GetGuiResources; the count is then taken as 0.
 			try
 			{
-				uint count = GetGuiResources(Process.GetCurrentProcess().Handle, GuiResourcesFlag.GR_USEROBJECTS);
-				return count;
+				return GetGuiResources(Process.GetCurrentProcess().Handle, GuiResourcesFlag.GR_USEROBJECTS);
 			}
 			catch (EntryPointNotFoundException) { return 0; }
 			catch (DllNotFoundException) { return 0; }

@@ -288,8 +288,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
         public override System.Threading.Tasks.Task<bool> PrintToPdfAsync(string path, PdfPrintSettings settings = null)
         {
             // settings are passed through as given, including null.
-            var task = _browser.PrintToPdfAsync(path, settings);
-            return task;
+            return _browser.PrintToPdfAsync(path, settings);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -333,9 +332,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
 
             // A handler returning true cancels this navigation. userGesture and frame are not
             // passed on.
-            var result = OnBeforeBrowse(cefRequest, navigationType, isRedirect);
-
-            return result;
+            return OnBeforeBrowse(cefRequest, navigationType, isRedirect);
         }
 
         public bool OnOpenUrlFromTab(IWebBrowser browserControl, IBrowser browser, IFrame frame, string targetUrl, WindowOpenDisposition targetDisposition, bool userGesture)
