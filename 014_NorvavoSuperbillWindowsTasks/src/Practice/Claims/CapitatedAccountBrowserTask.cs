@@ -177,8 +177,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         protected override QueryServiceResponse PopulateSummaryData()
         {
             ICapitatedAccountBroker broker = BrokerFactory.GetCapitatedAccountBroker();
-            QueryServiceResponse results = broker.GetCapitatedAccountSummary(_practiceId, eb);
-            return results;
+            return broker.GetCapitatedAccountSummary(_practiceId, eb);
         }
 
         #endregion
@@ -288,8 +287,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             int capitatedAccountId = (int)args.Row[EDIT_ID_COLUMN_NAME];
 
             ICapitatedAccountBroker broker = BrokerFactory.GetCapitatedAccountBroker();
-            UpdateServiceResponse results = broker.DeleteCapitatedAccount(capitatedAccountId);
-            return results;
+            return broker.DeleteCapitatedAccount(capitatedAccountId);
         }
 
         #endregion

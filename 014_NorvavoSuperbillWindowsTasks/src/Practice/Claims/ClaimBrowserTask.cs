@@ -801,8 +801,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
         protected override DataTable FilterData(DataSet data)
         {
-            DataTable dummy = data.Tables[_ClaimSummaryTable];
-            return dummy;
+            return data.Tables[_ClaimSummaryTable];
         }
 
         protected override DataSet GetColumnData(string key)
@@ -924,9 +923,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             }
             // A copy of the table is kept, so the view does not share rows with the response data
             // set.
-            DataView dv = new DataView(response.Data.Tables[0].Copy());
-
-            return dv;
+            return new DataView(response.Data.Tables[0].Copy());
         }
 
         private void InitClaimStatusMenu()

@@ -35,9 +35,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             // Null parameters or a missing key give an empty anchor, so the URL is just
             // "/patient-collections-ui/#".
             string dunningMessagesAnchor = parameters != null && parameters.ContainsKey("DunningMessagesSettingUrl") ? Convert.ToString(parameters["DunningMessagesSettingUrl"]) : "";
-            string url = @"/patient-collections-ui/#" + dunningMessagesAnchor;
-
-            return url;
+            return @"/patient-collections-ui/#" + dunningMessagesAnchor;
         }
 
         public override void Activate(ParametersObject parameter)

@@ -553,8 +553,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             int deletedId = (int)args.Row[EDIT_ID_COLUMN_NAME];
 
             IPaymentBroker broker = BrokerFactory.GetPaymentBroker();
-            UpdateServiceResponse response = broker.DeletePayment(deletedId);
-            return response;
+            return broker.DeletePayment(deletedId);
         }
 
         #region Detail events

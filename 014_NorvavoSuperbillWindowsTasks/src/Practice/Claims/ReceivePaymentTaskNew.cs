@@ -1489,8 +1489,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		private PaymentDuplicateChecker.PaymentFields GetPaymentFieldsForDupeCheck()
 		{
 			DataRow row = _paymentDataSet.Tables[PAYMENT_TABLE].Rows[0];
-			var fields = _paymentDuplicateChecker.GetPaymentFieldsFromRow(row);
-			return fields;
+			return _paymentDuplicateChecker.GetPaymentFieldsFromRow(row);
 		}
 
 		private DialogResult CheckForDuplicatePaymentOnSave()

@@ -156,8 +156,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IRefundBroker broker = BrokerFactory.GetRefundBroker();
-			QueryServiceResponse resp = broker.GetRefundSummary(_practiceId, eb);
-			return resp;
+			return broker.GetRefundSummary(_practiceId, eb);
 		}
 
 		private void Event_Find(object sender, EventArgs e)
@@ -246,8 +245,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			// here.
 			int refundID = (int)args.Row[EDIT_ID_COLUMN_NAME];
 			IRefundBroker broker = BrokerFactory.GetRefundBroker();
-			UpdateServiceResponse resp = broker.DeleteRefund(refundID);
-			return resp;
+			return broker.DeleteRefund(refundID);
 		}
 
 		protected override void StartEditTask(BrowserEventArgs args)

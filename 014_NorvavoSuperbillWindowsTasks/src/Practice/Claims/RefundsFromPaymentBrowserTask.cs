@@ -106,9 +106,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
     protected override QueryServiceResponse PopulateSummaryData()
     {
       IRefundBroker _refundBroker = BrokerFactory.GetRefundBroker();
-      QueryServiceResponse _response = _refundBroker.GetRefundSummary(_practiceId, eb);
-
-      return _response;
+      return _refundBroker.GetRefundSummary(_practiceId, eb);
     }
 
     protected virtual void Event_DoubleClick(object sender, EventArgs args)
@@ -125,9 +123,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
       int _refundId = (int)args.Row[EDIT_ID_COLUMN_NAME];
 
       IRefundBroker _refundBroker = BrokerFactory.GetRefundBroker();
-      UpdateServiceResponse _response = _refundBroker.DeleteRefund(_refundId);
-
-      return _response;
+      return _refundBroker.DeleteRefund(_refundId);
     }
 
     protected override void StartEditTask(BrowserEventArgs args)

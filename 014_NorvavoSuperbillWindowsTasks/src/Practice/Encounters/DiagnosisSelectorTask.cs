@@ -376,8 +376,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             // The broker receives every filter together. A value of 1 in _showActiveOnly limits
             // the list to active entries, and a template or category of 0 means no filter on that
             // field.
-            QueryServiceResponse response = broker.GetDiagnosisSummary(_showActiveOnly, _templateId, _categoryId, eb, filterApplicablePanels);
-            return response;
+            return broker.GetDiagnosisSummary(_showActiveOnly, _templateId, _categoryId, eb, filterApplicablePanels);
         }
     }
 }

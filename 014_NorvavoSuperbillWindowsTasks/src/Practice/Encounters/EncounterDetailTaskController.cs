@@ -400,8 +400,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             // The token is read from the first cell of the first row of the response.
             string authToken = serviceResponse.Data.Tables[0].Rows[0][0].ToString();
 
-            string authUrl = string.Format(authUrlTemplate, authToken, redirect);
-            return authUrl;
+            return string.Format(authUrlTemplate, authToken, redirect);
         }
 
         private void CreateICDDiagnosisSummaryHTMLPlugin()

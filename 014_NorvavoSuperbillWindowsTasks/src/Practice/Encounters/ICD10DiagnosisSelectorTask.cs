@@ -89,8 +89,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             IDiagnosisBroker broker = BrokerFactory.GetDiagnosisBroker();
             // The summary query always passes 0 as the first argument alongside the current search
             // query.
-            QueryServiceResponse response = broker.GetICD10DiagnosisSummary(0, _criteria);
-            return response;
+            return broker.GetICD10DiagnosisSummary(0, _criteria);
         }
 
         #endregion

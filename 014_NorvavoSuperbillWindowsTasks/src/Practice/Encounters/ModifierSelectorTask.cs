@@ -65,8 +65,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
-			QueryServiceResponse ret = broker.GetProcedureModifiersSearch(CurrentCriteria);
-			return ret;
+			return broker.GetProcedureModifiersSearch(CurrentCriteria);
 		}
 		#endregion
 		

@@ -373,8 +373,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IProcedureBroker broker = BrokerFactory.GetProcedureBroker();
-			QueryServiceResponse ret = broker.GetProcedureSummary(_showActiveOnly, _templateId, _categoryId, this.eb);
-			return ret;
+			return broker.GetProcedureSummary(_showActiveOnly, _templateId, _categoryId, this.eb);
 		}
 		#endregion
 

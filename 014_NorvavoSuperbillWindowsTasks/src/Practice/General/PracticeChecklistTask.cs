@@ -129,8 +129,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.General
 
             var token = response.Data.Tables[0].Rows[0][0].ToString();
 
-            string url = string.Format(format, token, redirect);
-            return url;
+            return string.Format(format, token, redirect);
         }
 
         public override void OnLoadTask()

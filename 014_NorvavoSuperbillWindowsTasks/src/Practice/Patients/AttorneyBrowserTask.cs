@@ -121,8 +121,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 		{
 			IPatientBroker broker = BrokerFactory.GetPatientBroker();
 			// eb is the search criteria object held by the base browser.
-			QueryServiceResponse response = broker.GetAttorneySummary( eb );
-			return response;
+			return broker.GetAttorneySummary( eb );
 		}
 
 

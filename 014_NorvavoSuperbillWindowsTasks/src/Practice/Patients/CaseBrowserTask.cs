@@ -83,8 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             IPatientBroker broker = BrokerFactory.GetPatientBroker();
             // ShowAll is passed so the server can include inactive cases when the user asks for
             // all of them.
-            QueryServiceResponse result = broker.GetPatientCaseSummary(_patientID, ShowAll);
-            return result;
+            return broker.GetPatientCaseSummary(_patientID, ShowAll);
         }
 
         protected override DataTable FilterData(DataSet data)

@@ -267,12 +267,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 			}
 			// The token is taken from the first cell of the first table in the response.
 			var token = authResult.Data.Tables[0].Rows[0][0].ToString();
-			var authenticatedLogUrl =
+			return 
 				String.Format(
 					authUrl, 
 					token, 
 					redirect);
-			return authenticatedLogUrl;
 		}
 
 		/// <summary>

@@ -489,8 +489,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			clearinghouses.Data.Tables[0].AcceptChanges();
 
 			// A blank "none" entry is added so the user can choose no clearinghouse.
-			var withNoneItem = DataHelper.AddNoneRecord(clearinghouses.Data.Tables[0], "ClearinghouseName", "ClearinghouseID", "");
-			return withNoneItem;
+			return DataHelper.AddNoneRecord(clearinghouses.Data.Tables[0], "ClearinghouseName", "ClearinghouseID", "");
 		}
 
 		private void PopulateSharedDetail()
@@ -1076,7 +1075,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 
 		private object GetReviewCodeData()
 		{
-			DataTable dt = new DataTable
+			return new DataTable
 			{
 				Columns = {"Code", "Name"},
 				Rows = {
@@ -1084,13 +1083,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 					new object[] {"R", "All Practices"}
 				}
 			};
-
-			return dt;
 		}
 
 		private object GetAnesthesiaTypeData()
 		{
-			DataTable dt = new DataTable
+			return new DataTable
 			{
 				Columns = {"Code", "Name"},
 				Rows =
@@ -1099,8 +1096,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 					new object[] {"M", "Minutes"}
 				}
 			};
-
-			return dt;
 		}
 
 		protected DataSet GetColumnData(string key)

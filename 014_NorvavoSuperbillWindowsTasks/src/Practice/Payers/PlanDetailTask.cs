@@ -391,8 +391,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
         {
             // The codes "" and "R" must match the values written to ReviewCode elsewhere in this
             // task.
-            DataTable table = new DataTable {Columns = {"Code", "Name"}, Rows = {{"", "Practice Specific"}, {"R", "All Practices"}}};
-            return table;
+            return new DataTable {Columns = {"Code", "Name"}, Rows = {{"", "Practice Specific"}, {"R", "All Practices"}}};
         }
 
         #region Event handlers

@@ -291,8 +291,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Rcm
 
             // This builds the same login URL as GetOAuthUrl, except the third placeholder is
             // always false.
-            string newUrl = string.Format(url, token, refreshToken, false, redirect, userName);
-            return newUrl;
+            return string.Format(url, token, refreshToken, false, redirect, userName);
         }
 
         private void OAuthReauth()

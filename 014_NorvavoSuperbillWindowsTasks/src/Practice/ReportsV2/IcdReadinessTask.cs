@@ -32,8 +32,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2
         /// </summary>
         private string BuildUrl(GeneralParameters parameters)
         {
-            var url = $"/icd-readiness-ui/#";
-            return url;
+            return $"/icd-readiness-ui/#";
         }
 
         /// <summary>

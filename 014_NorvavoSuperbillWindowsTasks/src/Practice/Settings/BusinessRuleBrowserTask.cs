@@ -110,8 +110,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             IBusinessRuleEngineBroker ruleEngineBroker = BrokerFactory.GetBusinessRuleEngineBroker();
             // Results are limited to this practice, and the search criteria and paging come from
             // the current browser state.
-            QueryServiceResponse response = ruleEngineBroker.GetBusinessRuleSummary(_practiceID, CurrentCriteria);
-            return response;
+            return ruleEngineBroker.GetBusinessRuleSummary(_practiceID, CurrentCriteria);
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

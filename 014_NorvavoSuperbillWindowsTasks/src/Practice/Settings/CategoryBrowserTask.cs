@@ -56,10 +56,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         {
             IPracticeBroker pb = BrokerFactory.GetPracticeBroker();
 
-            QueryServiceResponse response = pb.GetCategorySummary(this.PracticeID,
+            return pb.GetCategorySummary(this.PracticeID,
                 this.CurrentCriteria);
-
-            return response;
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

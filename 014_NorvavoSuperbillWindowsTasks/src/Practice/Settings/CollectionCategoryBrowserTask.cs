@@ -88,8 +88,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
       protected override QueryServiceResponse PopulateSummaryData()
       {
           IGeneralBroker generalBroker = BrokerFactory.GetGeneralBroker();
-          QueryServiceResponse response = generalBroker.GetCollectionCategorySummary(this.SearchString);
-          return response;
+          return generalBroker.GetCollectionCategorySummary(this.SearchString);
       }
       protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)
       {

@@ -88,8 +88,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             var authRefresh = SystemSettingsController.Refresh_Token;
             bool isQuestCustomer = CustomerSettingsController.IsQuestCustomer;
             // The bool formats as "True" or "False".
-            var authUrl = string.Format(format, authToken, authRefresh, isQuestCustomer, redirect);
-            return authUrl;
+            return string.Format(format, authToken, authRefresh, isQuestCustomer, redirect);
         }
 
         private void OAuthReauth()

@@ -49,8 +49,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 			IDoctorBroker broker = BrokerFactory.GetDoctorBroker();
 			// The summary is limited to the practice passed in at construction and filtered by the
 			// current search criteria.
-			QueryServiceResponse response = broker.GetDepartmentSummary(PracticeID, CurrentCriteria);
-			return response;
+			return broker.GetDepartmentSummary(PracticeID, CurrentCriteria);
 		}
 
 		/// <summary>

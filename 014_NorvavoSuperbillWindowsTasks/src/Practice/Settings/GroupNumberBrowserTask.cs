@@ -76,8 +76,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 		{
 			IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
 			// CurrentCriteria carries the user's search topic and paging, within 20 rows per page.
-			QueryServiceResponse response = broker.GetPracticeGroupNumbers(_practiceID, CurrentCriteria);
-			return response;
+			return broker.GetPracticeGroupNumbers(_practiceID, CurrentCriteria);
 		}
 		//------------------------------------------------------------------------
 		protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

@@ -47,8 +47,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 			IPatientBroker broker = BrokerFactory.GetPatientBroker();
 			// Payer scenarios are listed with no practice filter, unlike departments, and the
 			// constructor takes no practice ID.
-			QueryServiceResponse response = broker.GetPayerScenarioSummary( CurrentCriteria );
-			return response;
+			return broker.GetPayerScenarioSummary( CurrentCriteria );
 		}
 
 		/// <summary>

@@ -99,8 +99,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             }
 
             IEncounterBroker broker = BrokerFactory.GetEncounterBroker();
-            QueryServiceResponse response = broker.GetProcedureMacrosSummary(_practiceID, this.CurrentCriteria);
-            return response;
+            return broker.GetProcedureMacrosSummary(_practiceID, this.CurrentCriteria);
         }
 
         /// <summary>

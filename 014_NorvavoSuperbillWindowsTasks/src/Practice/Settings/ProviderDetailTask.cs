@@ -451,8 +451,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings {
             // For example, with token "t1" and redirect "/audit/page/..." the result is base +
             // "/login/index?Token=t1&Redirect=/audit/page/...". A null redirect formats as an
             // empty string.
-            string url = string.Format(login, token, redirect);
-            return url;
+            return string.Format(login, token, redirect);
         }
         /// <summary>
         /// Calculates the title for this task.

@@ -233,9 +233,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             filteredLocationData.Rows.Add(header2);
             filteredLocationData.Rows.Add(header1);
 
-            DataView view = new DataView(filteredLocationData) {Sort = "ORDER"};
-
-            return view;
+            return new DataView(filteredLocationData) {Sort = "ORDER"};
         }
 
         private void Event_Save(object sender, System.EventArgs args)

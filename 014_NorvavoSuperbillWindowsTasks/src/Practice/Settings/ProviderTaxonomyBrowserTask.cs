@@ -58,8 +58,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IDoctorBroker doctorBroker = BrokerFactory.GetDoctorBroker();
-            QueryServiceResponse result = doctorBroker.GetProviderTaxonomyCodeSummary( this.CurrentCriteria );
-            return result;
+            return doctorBroker.GetProviderTaxonomyCodeSummary( this.CurrentCriteria );
         }
 
         protected override DataTable FilterData( DataSet data )

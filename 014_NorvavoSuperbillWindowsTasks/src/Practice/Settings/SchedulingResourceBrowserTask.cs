@@ -133,8 +133,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
             // Limited to this practice's resources and the criteria currently entered in the
             // browser.
-            QueryServiceResponse response = broker.GetPracticeResourceSummary( _practiceID, CurrentCriteria );
-            return response;
+            return broker.GetPracticeResourceSummary( _practiceID, CurrentCriteria );
         }
 
         /// <summary>

@@ -105,8 +105,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
            // Invoke the broker.
             IServiceLocationBroker broker = BrokerFactory.GetServiceLocationBroker();
             // Limited to this practice's locations and the current search criteria.
-            QueryServiceResponse response = broker.GetServiceLocationSummary( _practiceID, CurrentCriteria );         
-            return response;
+            return broker.GetServiceLocationSummary( _practiceID, CurrentCriteria );         
         }
 
 

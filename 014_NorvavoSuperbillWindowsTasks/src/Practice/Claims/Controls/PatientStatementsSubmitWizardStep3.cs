@@ -209,8 +209,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Controls
             get
             {
                 // The cast throws if the grid is bound to anything other than a DataTable.
-                DataTable dataSource = (DataTable)(Grid).DataSource;
-                return dataSource;
+                return (DataTable)(Grid).DataSource;
             }
         }
     }

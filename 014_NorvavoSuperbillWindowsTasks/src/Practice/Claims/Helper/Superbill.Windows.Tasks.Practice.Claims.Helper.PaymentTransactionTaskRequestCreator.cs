@@ -21,14 +21,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
             generalParameters.Add("EncounterCommand", Practice.Encounters.EncounterCommand.Edit, true);
             generalParameters.Add("EncounterID", encounterID, true);
 
-            var request = new TaskRequest
+            return new TaskRequest
             {
                 TaskName = "Encounter Detail",
                 RequestMode = RequestMode.Switch,
                 Parameters = generalParameters
             };
-
-            return request;
         }
 
         /// <summary>
@@ -52,14 +50,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
 
         public static TaskRequest InsurancePlan(int insurancePlanID)
         {
-            var request = new TaskRequest
+            return new TaskRequest
                               {
                                   TaskName = "Insurance Plan Detail",
                                   RequestMode = RequestMode.Switch,
                                   Parameters = new SimpleDetailParameters(insurancePlanID, true)
                               };
-
-            return request;
         }
 
         /// <summary>
@@ -114,14 +110,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims.Helper
             generalParameters.Add("PaymentID", paymentID, true);
             generalParameters.Add("Editing", true);
 
-            var request = new TaskRequest
+            return new TaskRequest
             {
                 TaskName = "Receive Payment New",
                 RequestMode = RequestMode.Switch,
                 Parameters = generalParameters
             };
-
-            return request;
         }
 
        /// <summary>

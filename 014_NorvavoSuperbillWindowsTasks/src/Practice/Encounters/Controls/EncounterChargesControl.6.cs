@@ -115,8 +115,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             // An empty grid gives an empty string rather than indexing row -1.
             if (_gridView.DataRowCount == 0) return "";
-            string lastValue = _gridView.GetRowCellDisplayText(_gridView.DataRowCount - 1, col.FieldName);
-            return lastValue;
+            return _gridView.GetRowCellDisplayText(_gridView.DataRowCount - 1, col.FieldName);
 
         }
 

@@ -219,8 +219,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
         {
             get
             {
-                object value = _gridView.EditingValue.ToString();
-                return value;
+                return _gridView.EditingValue.ToString();
             }
         }
 
