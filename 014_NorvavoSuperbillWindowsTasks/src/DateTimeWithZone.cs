@@ -54,8 +54,7 @@ namespace Norvavo.Superbill.Windows.Tasks
             {
                 // The local time is rebuilt from the stored UTC each time, so it never comes out
                 // ambiguous.
-                var localDateTime = TimeZoneInfo.ConvertTime(utcDateTime, timeZone);
-                return localDateTime;
+                return TimeZoneInfo.ConvertTime(utcDateTime, timeZone);
             }
         }
     }

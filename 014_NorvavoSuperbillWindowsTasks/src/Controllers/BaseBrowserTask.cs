@@ -387,8 +387,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// as is.
         /// </summary>
         protected virtual DataTable FilterData( DataSet data ) {
-            DataTable rows = data.Tables[0];
-            return rows;
+            return data.Tables[0];
         }
 
         /// <summary>

@@ -693,8 +693,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected virtual DataTable FilterData(DataSet data)
         {
-            DataTable table = data.Tables[0];
-            return table;
+            return data.Tables[0];
         }
 
         /// <summary>

@@ -37,8 +37,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             {
                 string folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                 // The guid is written in its default hyphenated form.
-                string filename = string.Format(_CustomizationPathFormat, folder, _guid);
-                return filename;
+                return string.Format(_CustomizationPathFormat, folder, _guid);
             }
         }
 
@@ -104,8 +103,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
                 Directory.CreateDirectory(Path.GetDirectoryName(this.Filename));
 
             // CreateNew fails instead of overwriting a file that appears after the Exists check.
-            FileStream fs = new FileStream(this.Filename, FileMode.CreateNew);
-            return fs;
+            return new FileStream(this.Filename, FileMode.CreateNew);
         }
 
         /// <summary>

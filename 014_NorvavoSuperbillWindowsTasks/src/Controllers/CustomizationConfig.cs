@@ -34,8 +34,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             get
             {
                 string folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-                string filename = string.Format(_CustomizationConfigPathFormat, folder);
-                return filename;
+                return string.Format(_CustomizationConfigPathFormat, folder);
             }
         }
 

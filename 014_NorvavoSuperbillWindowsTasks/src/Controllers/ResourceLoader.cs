@@ -34,8 +34,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             try
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Icon icon = new Icon(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Icons." + name + ".ico"));
-                return icon;
+                return new Icon(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Icons." + name + ".ico"));
             }
             catch (Exception exception)
             {
@@ -54,8 +53,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             try
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Bitmap bitmap = new Bitmap(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Bitmaps." + name + ".bmp"));
-                return bitmap;
+                return new Bitmap(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Bitmaps." + name + ".bmp"));
             }
             catch (Exception exception)
             {
@@ -69,8 +67,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             try
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Bitmap bitmap = new Bitmap(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + nameSpace));
-                return bitmap;
+                return new Bitmap(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + nameSpace));
             }
             catch (Exception exception)
             {

@@ -26,9 +26,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
 				var url = _baseUrl + "/EligibilityBatch";
 				var request = PrepareHttpClient(url, HttpMethod.POST);
 				PopulateRequest(request, eligibilityBatch);
-				var response = GetResponse<EligibilityBatch>(request);
-
-				return response;
+				return GetResponse<EligibilityBatch>(request);
 			});
 		}
 
@@ -43,9 +41,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
 
 				var request = PrepareHttpClient(url, HttpMethod.POST);
 				PopulateRequest(request, requestData);
-				var response = GetResponse<EligibilityCheckResponse>(request);
-
-				return response;
+				return GetResponse<EligibilityCheckResponse>(request);
 			});
 		}
 
@@ -75,9 +71,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
 
 				var request = PrepareHttpClient(url, HttpMethod.POST);
 				PopulateRequest(request, requestData);
-				var response = GetResponse<EligibilitySummary>(request);
-
-				return response;
+				return GetResponse<EligibilitySummary>(request);
 			});
 		}
 	}

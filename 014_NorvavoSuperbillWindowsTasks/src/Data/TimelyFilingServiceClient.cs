@@ -31,9 +31,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
 
 				PopulateRequest(request, requestData);
 
-				var response = GetResponse<ClearinghouseStatus>(request);
-
-				return response;
+				return GetResponse<ClearinghouseStatus>(request);
 			});
 		}
         public ClearinghouseClaimInformation GetClearinghouseClaimInformation(ClearinghouseClaimInformation requestData)
@@ -46,9 +44,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Data
 
                 PopulateRequest(request, requestData);
 
-                var response = GetResponse<ClearinghouseClaimInformation>(request);
-
-                return response;
+                return GetResponse<ClearinghouseClaimInformation>(request);
             });
         }
 	}

@@ -92,8 +92,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Employers {
 		#region Populate Data
 		protected override QueryServiceResponse PopulateSummaryData() {
 			IEmployerBroker employerBroker = BrokerFactory.GetEmployerBroker();
-			QueryServiceResponse employerResponse = employerBroker.GetEmployerSummary(this.eb);
-			return employerResponse;
+			return employerBroker.GetEmployerSummary(this.eb);
 		}
 
 		#region Delete

@@ -428,8 +428,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse
             // The None filter and -1 are passed on every query. Tabs and search narrow the results
             // only through _currentCriteria.
             ClearinghouseResponseReviewedStatus statusFilter = ClearinghouseResponseReviewedStatus.None;
-            var result = broker.GetClearinghouseResponseSummary(-1, statusFilter, _currentCriteria);
-            return result;
+            return broker.GetClearinghouseResponseSummary(-1, statusFilter, _currentCriteria);
         }
     }
 }

@@ -98,9 +98,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Practices
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
-            QueryServiceResponse response = broker.GetPracticeSummary(CurrentCriteria);
-
-            return response;
+            return broker.GetPracticeSummary(CurrentCriteria);
         }
 
         protected override void OnDeleteClicked(BrowserEventArgs e)

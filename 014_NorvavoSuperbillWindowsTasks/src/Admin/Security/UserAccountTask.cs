@@ -61,9 +61,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security
             var accessToken = SystemSettingsController.Access_Token;
             var refreshToken = SystemSettingsController.Refresh_Token;
             var isCare360 = CustomerSettingsController.IsQuestCustomer;
-            var url = string.Format(userAccountLoginPath, accessToken, refreshToken, isCare360, redirect);
-
-            return url;
+            return string.Format(userAccountLoginPath, accessToken, refreshToken, isCare360, redirect);
         }
 
 

@@ -90,8 +90,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IWorkersCompContactBroker broker = BrokerFactory.GetWorkersCompContactBroker();
-            QueryServiceResponse response = broker.GetWorkersCompContactSummary(_searchQuery);
-            return response;
+            return broker.GetWorkersCompContactSummary(_searchQuery);
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

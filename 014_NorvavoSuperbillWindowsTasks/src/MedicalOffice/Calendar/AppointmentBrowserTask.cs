@@ -169,9 +169,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             }
 
 			IAppointmentBroker broker = BrokerFactory.GetAppointmentBroker ();
-            QueryServiceResponse response = broker.GetAppointmentSummary(_practiceID, startDate, endDate, _browserQuery, _appointmentType);
-			
-			return response;
+            return broker.GetAppointmentSummary(_practiceID, startDate, endDate, _browserQuery, _appointmentType);
 		}
 
 		protected override void OnDeleteClicked(BrowserEventArgs e)

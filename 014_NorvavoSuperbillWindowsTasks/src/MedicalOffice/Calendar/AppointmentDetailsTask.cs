@@ -889,11 +889,9 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         {
             object rawPatientId = _appointment.Tables[_AppointmentTable].Columns.Contains("PatientID") ? _appointment.Tables[_AppointmentTable].Rows[0]["PatientID"] : null;
             // Returns 0 when there is no PatientID column or the value is DBNull.
-            int currentPatient = rawPatientId == null ? 0
+            return rawPatientId == null ? 0
                : rawPatientId == DBNull.Value ? 0
                : XmlConvert.ToInt32(rawPatientId.ToString());
-
-            return currentPatient;
         }
 
 		#endregion

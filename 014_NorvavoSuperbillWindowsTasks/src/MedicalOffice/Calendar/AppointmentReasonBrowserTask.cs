@@ -101,10 +101,9 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IAppointmentBroker broker= BrokerFactory.GetAppointmentBroker();
-			QueryServiceResponse response = broker.GetAppointmentReasonSummary(
+			return broker.GetAppointmentReasonSummary(
 				_practiceID,
 				this.CurrentCriteria);
-			return response;
 		}
 
 		/// <summary>

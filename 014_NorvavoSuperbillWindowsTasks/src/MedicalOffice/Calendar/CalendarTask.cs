@@ -891,7 +891,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         /// </summary>
         DataTable CreateAppointmentWizardParameters()
         {
-            DataTable data = new DataTable()
+            return new DataTable()
             {
                 Columns =
                 { 
@@ -908,8 +908,6 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
                     { _EncounterTemplateValue, typeof(int) }
                 }
             };
-
-            return data;
         }
 
         DataTable CreateAppointmentDocumentBatchParameter()

@@ -66,7 +66,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 
         private static TaskResultHandler BuildDocumentOpenTaskHandler(TempFolder tempFolder)
         {
-            TaskResultHandler resultHandler = delegate(object sender, ResultEventArgs args)
+            return delegate(object sender, ResultEventArgs args)
             {
                 HashtableResultObject result = args.ResultObject as HashtableResultObject;
                 // Assumes the result carries the same FileRequestInfo list that was sent, with the
@@ -97,7 +97,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
                         };
                 }
             };
-            return resultHandler;
         }
 
         public static TaskRequest BuildDocumentDownloadTaskRequest(string documentName, ICollection fileRequestInfo, TaskResultHandler resultHandler)

@@ -896,13 +896,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment
 
         private string GetUCLTransactionName(DataRowView transactionDetail, DataView defaultTransactionDesc)
         {
-            string name = "Uncollectible Claim";
-            return name;
+            return "Uncollectible Claim";
         }
         private string GetCLLTransactionName(DataRowView transactionDetail, DataView defaultTransactionDesc)
         {
-            string name = "Collectible Claim";
-            return name;
+            return "Collectible Claim";
         }
         
 

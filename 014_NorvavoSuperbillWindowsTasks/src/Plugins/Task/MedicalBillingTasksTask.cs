@@ -60,8 +60,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
         private string BuildUrl(GeneralParameters parameters)
         {
             // Parameters are ignored; the module always opens at its root route.
-            var url = "/billing-tasks-ui/#";
-            return url;
+            return "/billing-tasks-ui/#";
         }
 
 

@@ -126,8 +126,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
 			// call the broker and return the Filtered set of data
 			ICustomerBroker businessProcess = BrokerFactory.GetCustomerBroker();
 			// CurrentCriteria carries the search topic and paging set in InitBrowser.
-			QueryServiceResponse bse = businessProcess.GetClearinghouseConnectionSummary( CurrentCriteria );
-			return bse;
+			return businessProcess.GetClearinghouseConnectionSummary( CurrentCriteria );
 		}
 
 		#endregion

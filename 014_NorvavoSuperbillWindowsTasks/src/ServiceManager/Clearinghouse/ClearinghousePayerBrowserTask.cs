@@ -96,8 +96,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Clearinghouse
         protected override QueryServiceResponse PopulateSummaryData()
         {
             ISharedInsurancePlanBroker brokerProxy = BrokerFactory.GetSharedInsurancePlanBroker();
-            QueryServiceResponse result = brokerProxy.GetClearinghousePayerSummary(CurrentCriteria);
-            return result;
+            return brokerProxy.GetClearinghousePayerSummary(CurrentCriteria);
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

@@ -68,9 +68,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
         protected override QueryServiceResponse PopulateSummaryData()
         {
             ICustomerBroker customerBroker = BrokerFactory.GetCustomerBroker();
-            QueryServiceResponse customerResponse = customerBroker.GetCustomerSummary(CurrentCriteria);
-
-            return customerResponse;
+            return customerBroker.GetCustomerSummary(CurrentCriteria);
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

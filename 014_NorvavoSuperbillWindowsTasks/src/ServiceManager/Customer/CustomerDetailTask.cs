@@ -234,11 +234,10 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 
 		private DataSet GetSupportType()
 		{
-			DataSet suporttypeSchema = ServerCallHelper.GetQueryData(delegate
+			return ServerCallHelper.GetQueryData(delegate
 			{
 				return BrokerFactory.GetSharedGeneralBroker().GetSupportType();
 			});
-			return suporttypeSchema;
 		}
         
 		private DataSet GetCustomerDetail()

@@ -345,9 +345,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 			criteria.Query = "";
 			criteria.QueryDomain = UserSearchQueryDomain.AllCustomerUsers.ToString();
 
-			QueryServiceResponse response = broker.GetSharedUserSummary(criteria);
-
-			return response;
+			return broker.GetSharedUserSummary(criteria);
 		}
 
 		#endregion

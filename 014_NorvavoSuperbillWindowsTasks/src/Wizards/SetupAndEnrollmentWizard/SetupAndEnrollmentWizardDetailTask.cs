@@ -145,8 +145,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Wizards.SetupAndEnrollmentWizard
             // throws here.
             var authToken = response.Data.Tables[0].Rows[0][0].ToString();
 
-            var uri = string.Format(urlTemplate, authToken, redirect);
-            return uri;
+            return string.Format(urlTemplate, authToken, redirect);
         }
 
         private void Detail_TitleChanged(object sender, EventArgs e)

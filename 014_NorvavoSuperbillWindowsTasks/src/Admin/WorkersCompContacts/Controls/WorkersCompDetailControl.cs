@@ -195,8 +195,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.WorkersCompContacts.Controls
 
         private ArrayList ValidateDateEntry()
         {
-            ArrayList retVal = new ArrayList();
-            return retVal;
+            return new ArrayList();
         }
 
         #region Component Designer generated code

@@ -114,8 +114,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
         }
 
         private static NorvavoSubjectAppointment CreateSubjectAppointment(DataRow row) {
-            var sa = new NorvavoSubjectAppointment() { Subject = Convert.ToString(row[_Subject]) };
-            return sa;
+            return new NorvavoSubjectAppointment() { Subject = Convert.ToString(row[_Subject]) };
         }
 
         /// <summary>

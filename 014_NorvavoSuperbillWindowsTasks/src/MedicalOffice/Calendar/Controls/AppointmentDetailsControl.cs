@@ -853,7 +853,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 
         private ContextMenu CreateReasonsContextMenu()
         {
-            ContextMenu menu = new ContextMenu
+            return new ContextMenu
             {
                 MenuItems =
                 {
@@ -861,21 +861,17 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
                     { "Delete", Event_ReasonsGrid_Delete }
                 }
             };
-
-            return menu;
         }
 
         private ContextMenu CreateResourcesContextMenu()
         {
-            ContextMenu menu = new ContextMenu
+            return new ContextMenu
             {
                 MenuItems =
                 {
                     { "Delete", Event_ResourcesGrid_Delete }
                 }
             };
-
-            return menu;
         }
         #endregion
 
@@ -2328,8 +2324,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
         {
             try
             {
-                int result = int.Parse(textbox.Text.Trim());
-                return result;
+                return int.Parse(textbox.Text.Trim());
             }
             catch
             {

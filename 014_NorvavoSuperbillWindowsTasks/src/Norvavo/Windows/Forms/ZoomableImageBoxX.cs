@@ -230,8 +230,7 @@ namespace Norvavo.Windows.Forms
                 // is closed once the cursor has been created from it.
                 cursorFile = executingAssembly.GetManifestResourceStream(cursorName);
              
-                Cursor newCursor = new Cursor(cursorFile);
-                return newCursor;
+                return new Cursor(cursorFile);
             }
             finally
             {

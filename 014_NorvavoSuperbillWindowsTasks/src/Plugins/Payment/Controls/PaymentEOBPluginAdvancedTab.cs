@@ -40,8 +40,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Payment.Controls
             {
                 // Falls back to an empty list when the grid has no data, or when its data is not
                 // an IList<EOBInfoItem>, so callers can loop without a null check.
-                var grid = _grid.DataSource as IList<EOBInfoItem> ?? new List<EOBInfoItem>();
-                return grid;
+                return _grid.DataSource as IList<EOBInfoItem> ?? new List<EOBInfoItem>();
             }
         }
 
