@@ -60,8 +60,7 @@ namespace Norvavo.Superbill.Security
         private void InitializeIV()
         {
             var md5 = new MD5CryptoServiceProvider();
-            var iv = md5.ComputeHash(_key);
-            _iv = iv;
+            _iv = md5.ComputeHash(_key);
         }
 
         private void InitializeAlgorithm()

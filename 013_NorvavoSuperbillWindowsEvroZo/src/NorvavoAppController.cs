@@ -486,8 +486,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
                         break;
 
                     case State.AutoUpdateCheck:
-                        var newVersionCheckSplashControl = new NewVersionCheckSplashControl();
-                        _currentControl = newVersionCheckSplashControl;
+                        _currentControl = new NewVersionCheckSplashControl();
 
                         if (ControlChanged != null)
                         {

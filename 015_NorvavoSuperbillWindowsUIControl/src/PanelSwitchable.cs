@@ -53,8 +53,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             var pages = TabPages.Count;
             var current = SelectedIndex;
             // Wraps from the last page to the first; with 3 pages, index 2 moves to 0.
-            var next = current + 1 < pages ? current + 1 : 0;
-            SelectedIndex = next;
+            SelectedIndex = current + 1 < pages ? current + 1 : 0;
         }
 
         public void TabPrevious()
@@ -62,8 +61,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             var pages = TabPages.Count;
             var current = SelectedIndex;
             // Wraps from the first page to the last; with 3 pages, index 0 moves to 2.
-            var prev = current - 1 >= 0 ? current - 1 : pages - 1;
-            SelectedIndex = prev;
+            SelectedIndex = current - 1 >= 0 ? current - 1 : pages - 1;
         }
 
         private void InitializeComponent()

@@ -73,8 +73,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             var pages = TabPages.Count;
             var current = SelectedIndex;
             // Wraps from the last tab to the first; with 4 tabs, index 3 moves to 0.
-            var next = current + 1 < pages ? current + 1 : 0;
-            SelectedIndex = next;
+            SelectedIndex = current + 1 < pages ? current + 1 : 0;
         }
 
         public void TabPrevious()
@@ -82,8 +81,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
             var pages = TabPages.Count;
             var current = SelectedIndex;
             // Wraps from the first tab to the last; with 4 tabs, index 0 moves to 3.
-            var prev = current - 1 >= 0 ? current - 1 : pages - 1;
-            SelectedIndex = prev;
+            SelectedIndex = current - 1 >= 0 ? current - 1 : pages - 1;
         }
 
         private void InitializeComponent()

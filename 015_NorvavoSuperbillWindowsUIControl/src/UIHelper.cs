@@ -176,8 +176,7 @@ namespace Norvavo.Superbill.Windows.UI.Controls
                 Point newCtrlLoc = c.Parent.PointToScreen(c.Location);
                 newCtrlLoc.Y = y;
 
-                Point newCtrlLocInParent = c.Parent.PointToClient(newCtrlLoc);
-                c.Location = newCtrlLocInParent;
+                c.Location = c.Parent.PointToClient(newCtrlLoc);
 
                 above = c;
                 lastCtrlLoc = above.Parent.PointToScreen(above.Location);

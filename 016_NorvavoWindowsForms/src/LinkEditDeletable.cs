@@ -32,8 +32,7 @@ namespace Norvavo.Windows.Forms
 
 			// Loads the CloseControl.bmp resource from this type's namespace in its assembly.
 			// Construction throws if the resource is absent.
-			Bitmap img = new Bitmap(this.GetType(), "CloseControl.bmp");
-			deleteButton.BackgroundImage = img;
+			deleteButton.BackgroundImage = new Bitmap(this.GetType(), "CloseControl.bmp");
 
 			linkEdit.DeleteKeyPressed += new EventHandler(linkEdit_DeleteAction);
 			linkEdit.BackSpaceKeyPressed +=new EventHandler(linkEdit_DeleteAction);

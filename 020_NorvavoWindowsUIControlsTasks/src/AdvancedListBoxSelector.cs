@@ -248,8 +248,7 @@ namespace Norvavo.Windows.UI.Controls.Tasks
                 {
                     // Only the ampersand rule applies here. "&&" becomes "&" and "&X" becomes "X".
                     // There is no <b> handling.
-                    string replaced = Regex.Replace(value, "&(?<ltr>[^&])", "${ltr}");
-                    base.Text = replaced;
+                    base.Text = Regex.Replace(value, "&(?<ltr>[^&])", "${ltr}");
                 }
             }
 
