@@ -74,8 +74,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             request.TaskName = "Insurance Company Selector";
             request.RequestMode = RequestMode.SubTask;
 
-            SelectorParameters parameters = new SelectorParameters(TaskName, INSURANCE_ALL);
-            request.Parameters = parameters;
+            request.Parameters = new SelectorParameters(TaskName, INSURANCE_ALL);
             request.ResultHandler = new TaskResultHandler(HandleInsuranceSelected);
 
             OnSwitchTo(request);
@@ -89,8 +88,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 request.TaskName = "Insurance Company Detail";
                 request.RequestMode = RequestMode.SubTask;
 
-                SimpleDetailParameters parameters = new SimpleDetailParameters(_insuranceId, true);
-                request.Parameters = parameters;
+                request.Parameters = new SimpleDetailParameters(_insuranceId, true);
                 // The detail view returns its result through the same handler as the selector, so
                 // any save there also updates the chosen insurer.
                 request.ResultHandler = new TaskResultHandler(HandleInsuranceSelected);

@@ -144,8 +144,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                     {
                         cbtp.Add("ClosingDate", ClosingDate);
                     }
-                    ClaimBrowserTask claimBrowserTask = new ClaimBrowserTask(cbtp);
-                    controller = claimBrowserTask;
+                    controller = new ClaimBrowserTask(cbtp);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.ClaimDetailTask":
                     SimpleDetailParameters claimDetailTaskParameters = request.Parameters as SimpleDetailParameters;
@@ -194,8 +193,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                     GeneralParameters CapitatedAccountDetailParameter = ((GeneralParameters)request.Parameters).Clone() as GeneralParameters;
                     CapitatedAccountDetailParameter.Add("PracticeID", _practiceId);
                     CapitatedAccountDetailParameter.Add("ClosingDate", ClosingDate);
-                    CapitatedAccountDetailTask capitatedAccountDetail = new CapitatedAccountDetailTask(CapitatedAccountDetailParameter);
-                    controller = capitatedAccountDetail;
+                    controller = new CapitatedAccountDetailTask(CapitatedAccountDetailParameter);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.RefundBrowserTask":
                     controller = new RefundBrowserTask(_practiceId);
@@ -204,15 +202,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                     GeneralParameters RefundDetailParameter = ((GeneralParameters)request.Parameters).Clone() as GeneralParameters;
                     RefundDetailParameter.Add("PracticeID", _practiceId);
                     RefundDetailParameter.Add("ClosingDate", ClosingDate);
-                    RefundDetailTask refundDetail = new RefundDetailTask(RefundDetailParameter);
-                    controller = refundDetail;
+                    controller = new RefundDetailTask(RefundDetailParameter);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.ReceivePaymentTaskNew":
                     GeneralParameters receivePaymentParameter = ((GeneralParameters)request.Parameters).Clone() as GeneralParameters;
                     receivePaymentParameter.Add("PracticeID", _practiceId);
                     receivePaymentParameter.Add("ClosingDate", ClosingDate);
-                    ReceivePaymentTaskNew receivePaymentTaskNew = new ReceivePaymentTaskNew(receivePaymentParameter);
-                    controller = receivePaymentTaskNew;
+                    controller = new ReceivePaymentTaskNew(receivePaymentParameter);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.ClearinghouseReportBrowserTask":
                     // With no parameters, the default query is claim responses for this practice.
@@ -242,12 +238,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                     controller = new PatientCollectionsTask(_practiceId, request.Parameters as GeneralParameters);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.ClaimPrintingWizardTask":
-                    ClaimPrintingWizardTask printPaperClaimsTask = new ClaimPrintingWizardTask(_practiceId);
-                    controller = printPaperClaimsTask;
+                    controller = new ClaimPrintingWizardTask(_practiceId);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.SubmitElectronicClaimsWizardTask":
-                    SubmitElectronicClaimsWizardTask submitElectronicClaimsTask = new SubmitElectronicClaimsWizardTask(_practiceId);
-                    controller = submitElectronicClaimsTask;
+                    controller = new SubmitElectronicClaimsWizardTask(_practiceId);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Claims.PaymentAuthorizationTask":
                     // These keys must be present with exactly these boxed types. The unboxing

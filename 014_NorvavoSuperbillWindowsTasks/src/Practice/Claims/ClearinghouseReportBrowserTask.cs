@@ -275,8 +275,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         {
             // The next page starts at the grid's end index, so the page boundary follows what the
             // grid reports rather than a fixed count.
-            int newStart = _browser.Grid.EndIndex;
-            _currentCriteria.StartRecord = newStart;
+            _currentCriteria.StartRecord = _browser.Grid.EndIndex;
             PopulateBrowser();
         }
 

@@ -1874,8 +1874,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 				// If compilation fails, no rule set is assigned to the EOB plugin.
 				if (compiler.Compile())
 				{
-					var compilationResults = new RuleCompilationResults(compiler.CompiledAssembly, compiler.RuleDocument);
-					_paymentEOBPlugin.RuleSet = compilationResults;
+					_paymentEOBPlugin.RuleSet = new RuleCompilationResults(compiler.CompiledAssembly, compiler.RuleDocument);
 				}
 			}
 			catch (Exception ex)

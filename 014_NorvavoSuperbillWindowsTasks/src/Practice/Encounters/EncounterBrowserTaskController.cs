@@ -458,8 +458,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 		/// </summary>
 		protected void Grid_Next(object sender, EventArgs e)
 		{
-			int newStart = _tabbedBrowser.Grid.EndIndex;
-			_currentCriteria.StartRecord = newStart;
+			_currentCriteria.StartRecord = _tabbedBrowser.Grid.EndIndex;
 			SetGridData();
 		}
 
@@ -988,8 +987,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 if ( response.Success )
                 {
                     // The statistics DataSet must contain a table named ENCOUNTERSTATISTICS.
-                    DataView data = new DataView( response.Data.Tables["ENCOUNTERSTATISTICS"]);
-                    _tabbedBrowser.Statistics = data;
+                    _tabbedBrowser.Statistics = new DataView( response.Data.Tables["ENCOUNTERSTATISTICS"]);
                 }
             }
             catch ( Exception ex )

@@ -152,8 +152,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 						generalParameters = (GeneralParameters)request.Parameters;
 					}
 				
-					EncounterSelectorTask encounterSelectorTask = new EncounterSelectorTask(generalParameters);
-					task = encounterSelectorTask;
+					task = new EncounterSelectorTask(generalParameters);
 					break;
 				case "Norvavo.Superbill.Windows.Tasks.Practice.Encounters.EncounterDetailTaskController":
 					GeneralParameters detailGeneralParameters = request.Parameters as GeneralParameters;

@@ -210,8 +210,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             // EndIndex is the 1-based number of the last shown row, so as a 0-based start it
             // points at the next record. Example: rows 21-40 shown, so the next page starts at
             // record 40.
-            int newIndex = _tabbedBrowser.Grid.EndIndex;
-            _currentCriteria.StartRecord = newIndex;
+            _currentCriteria.StartRecord = _tabbedBrowser.Grid.EndIndex;
             SetGridData();
         }
 
@@ -449,8 +448,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
                 {
                     // The statistics table name must match the server's result set, or the indexer
                     // returns null.
-                    DataView statisticsView = new DataView(response.Data.Tables["MOBILEENCOUNTERSTATISTICS"]);
-                    _tabbedBrowser.Statistics = statisticsView;
+                    _tabbedBrowser.Statistics = new DataView(response.Data.Tables["MOBILEENCOUNTERSTATISTICS"]);
                 }
             }
             catch (Exception e)

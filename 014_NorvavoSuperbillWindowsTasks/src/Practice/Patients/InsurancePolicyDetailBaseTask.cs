@@ -118,8 +118,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 
                 // The none entry here has empty text, so a blank selection means no release
                 // option.
-                DataView dt = DataHelper.AddNoneRecord(dict_Datatable, "ReleaseOfInformationDescription", "ReleaseOfInformation", String.Empty);
-                _detail.ReleaseOfInformation = dt;
+                _detail.ReleaseOfInformation = DataHelper.AddNoneRecord(dict_Datatable, "ReleaseOfInformationDescription", "ReleaseOfInformation", String.Empty);
                
             }
             catch (Exception ex)

@@ -183,8 +183,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
                 try
                 {
                     GeneralParameters gp = request.Parameters as GeneralParameters;
-                    InsurancePolicyDetailNewTask newInsurancePolicyTask = new InsurancePolicyDetailNewTask(gp);
-                    newTask = newInsurancePolicyTask;
+                    newTask = new InsurancePolicyDetailNewTask(gp);
                 }
                 catch
                 {
@@ -201,8 +200,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
                     if(!parameters.ContainsKey("PracticeID"))
                         parameters.Add("PracticeID", _practiceId);
                     
-                    EligibilityCheckTask elibilityTask = new EligibilityCheckTask(parameters);
-                    newTask = elibilityTask;
+                    newTask = new EligibilityCheckTask(parameters);
                 }
                 catch
                 {
@@ -212,8 +210,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
             else if (typeof(EligibilityReportViewTask) == request.Type)
             {
                 GeneralParameters parameters = request.Parameters as GeneralParameters;
-                EligibilityReportViewTask newEligibility = new EligibilityReportViewTask(parameters);
-                newTask = newEligibility;
+                newTask = new EligibilityReportViewTask(parameters);
             }
             else if (typeof(AuthorizationDetailTaskController) == request.Type)
             {
@@ -460,8 +457,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
                 new ShortcutLocation("menubar", "settings", "settings-otherlists", "referring-src-find"));
             // No parameters are set here. The ReferralSourceBrowserTask branch reads only
             // _practiceId, so none are needed.
-            Norvavo.Windows.Tasks.TaskRequest findRefTaskRequest = new Norvavo.Windows.Tasks.TaskRequest("Referral Source Browser");
-            findRef.Tag = findRefTaskRequest;
+            findRef.Tag = new Norvavo.Windows.Tasks.TaskRequest("Referral Source Browser");
 
 
             RegisterShortcut(findpatients);

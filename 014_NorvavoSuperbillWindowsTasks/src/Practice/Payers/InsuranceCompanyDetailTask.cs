@@ -1232,8 +1232,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			// EndIndex is the one-based number of the last row shown, which equals the zero-based
 			// start of the next page. Example: rows 16 to 30 shown, so the next request starts at
 			// 30.
-			int newStartPosition = _detail.PayersPracticesGrid.EndIndex;
-			_currentCriteria.StartRecord = newStartPosition;
+			_currentCriteria.StartRecord = _detail.PayersPracticesGrid.EndIndex;
 			PopulatePayersPracticesGrid();
 
 			if (GridNextClicked != null)

@@ -200,8 +200,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             // The Tag is cast back so parameters can be attached after construction; the result
             // matches the object-initializer form used for the employer request.
             var collectionCategoryRequest = (TaskRequest)collectionCategoryNewShortcut.Tag;
-            var collectionCategoryRequestPrameters = new Norvavo.Superbill.Windows.Tasks.Domain.SimpleDetailParameters(-1, false);
-            collectionCategoryRequest.Parameters = collectionCategoryRequestPrameters;
+            collectionCategoryRequest.Parameters = new Norvavo.Superbill.Windows.Tasks.Domain.SimpleDetailParameters(-1, false);
 
             var collectionCategoryFindShortcut = new ShortcutEntry("F&ind Collection Categories...", new EventHandler(Event_StartTask), Shortcut.None, new ShortcutLocation("menubar", "settings", "settings-otherlists", "collectioncategory-find"));
             collectionCategoryFindShortcut.Tag = new TaskRequest("Collection Category Browser Task");

@@ -338,8 +338,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                     task = new ProviderTaxonomySelectorTask();
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Settings.IntegrationOptionsTask":
-                    IntegrationOptionsTask options = new IntegrationOptionsTask(_customerID, _practiceID);
-                    task = options;
+                    task = new IntegrationOptionsTask(_customerID, _practiceID);
                     break;
                 case "Norvavo.Superbill.Windows.Tasks.Practice.Settings.BusinessRuleBrowserTask":
                     task = new BusinessRuleBrowserTask(_practiceID);

@@ -24,8 +24,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
             this.MainPanel.Height = this.Height - 15;
 
             // Width 500 gives MainPanel 490 and LeftPanel 242.
-            int leftPanelWidth = ( this.MainPanel.Width - 5 ) / 2;
-            this.LeftPanel.Width = leftPanelWidth;
+            this.LeftPanel.Width = ( this.MainPanel.Width - 5 ) / 2;
 
             this.ResumeLayout( true );
         }

@@ -39,12 +39,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
             this.MainPanel.Width = this.Width - 10; // 5 on each side
             this.MainPanel.Height = this.Height - 10; // 5 on each side
 
-            int leftPanelWidth = (this.MainPanel.Width - 5) / 2;
-            this.LeftPanel.Width = leftPanelWidth;
+            this.LeftPanel.Width = (this.MainPanel.Width - 5) / 2;
 
             // Both halves match: width 470 gives MainPanel 460 and each panel 227.
-            int rightPanelWidth = (this.MainPanel.Width - 5) / 2;
-            this.RightPanel.Width = rightPanelWidth;
+            this.RightPanel.Width = (this.MainPanel.Width - 5) / 2;
 
             this.ResumeLayout( true );
         }

@@ -119,8 +119,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 			set
 			{
 				// The set expects a table named GENDERS holding LongName and Code columns.
-				DataTable table = value.Tables["GENDERS"];	
-				_general.Gender.DataSource = table;
+				_general.Gender.DataSource = value.Tables["GENDERS"];	
 				_general.Gender.DisplayMember = "LongName";
 				_general.Gender.ValueMember = "Code";
 			}
@@ -131,8 +130,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients.Controls
 			set
 			{
 				// The set expects a table named RELATIONSHIPS holding LongName and Code columns.
-				DataTable table = value.Tables["RELATIONSHIPS"];	
-				_general.Relation.DataSource = table;
+				_general.Relation.DataSource = value.Tables["RELATIONSHIPS"];	
 				_general.Relation.DisplayMember = "LongName";
 				_general.Relation.ValueMember = "Code";
 			}

@@ -914,9 +914,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
             _practiceSettings.ICDDatePicker.Visible = true;
             _practiceSettings.lblICDDateDescription.Visible = true;
             _practiceSettings.panelICD.Visible = true;
-            DataTable eclaimsEnrollmentStatuses = _companyDS.Tables["ECLAIMSENROLLMENTSTATUSES"];
-
-            _practiceSettings.EClaimsEnrollmentStatus.DataSource = eclaimsEnrollmentStatuses;
+            _practiceSettings.EClaimsEnrollmentStatus.DataSource = _companyDS.Tables["ECLAIMSENROLLMENTSTATUSES"];
             _practiceSettings.EClaimsEnrollmentStatus.DisplayMember = "Description";
             _practiceSettings.EClaimsEnrollmentStatus.ValueMember = "Code";
             AddBinding(_practiceSettings.EClaimsEnrollmentStatus, "SelectedValue", _companyDV, "EClaimsEnrollmentStatusID");

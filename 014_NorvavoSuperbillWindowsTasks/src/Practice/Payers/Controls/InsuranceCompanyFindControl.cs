@@ -92,9 +92,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
                 {
                     // For example, with _searchIn at Left 400, Width 120 and _show at Left 100,
                     // the show list becomes 420 wide.
-                    int intWidth = this._searchIn.Left + this._searchIn.Width - this._show.Left;
-
-                    this._show.Width = intWidth;
+                    this._show.Width = this._searchIn.Left + this._searchIn.Width - this._show.Left;
                 }
 
                 this.limitByLabel.Visible       = value;

@@ -261,8 +261,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers.Controls
         {
             SuspendLayout();
             // At the default width of 458 this gives (458 - 10) / 2 = 224, about half the control.
-            int panelWidth = (Width - 10)/2;
-            panelICD.Width = panelWidth;
+            panelICD.Width = (Width - 10)/2;
             ResumeLayout(true);
         }
 

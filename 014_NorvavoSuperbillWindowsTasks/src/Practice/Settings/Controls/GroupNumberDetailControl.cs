@@ -121,8 +121,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
                 // leaving the view unchanged. The enum cast accepts any int, even one with no
                 // InsuranceScope member.
                 int intValue = (int)value;
-                GroupNumberDetailGeneral.InsuranceScope scope = (GroupNumberDetailGeneral.InsuranceScope) intValue;
-                _general.ViewInsuranceScope = scope;
+                _general.ViewInsuranceScope = (GroupNumberDetailGeneral.InsuranceScope) intValue;
             }
             catch (Exception ex) 
             {

@@ -117,9 +117,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 					#region Bind Data to Lookups
 
 					// Bind lookup to procedure code list excluding macros
-					DataView dv = new DataView(_lookupData.Tables["ProcedureCodeDictionary"], "IsMacro=0", "", DataViewRowState.CurrentRows);
-
-					_cntrGeneral.reposProcedure.DataSource = dv;
+					_cntrGeneral.reposProcedure.DataSource = new DataView(_lookupData.Tables["ProcedureCodeDictionary"], "IsMacro=0", "", DataViewRowState.CurrentRows);
 
 					if(CustomerSettingsController.IsFeatureEnabled("dark-feature.ndc-phase-1"))
 						(this.ProcedureMacroGeneral.reposUnitOfMeasure).DataSource = _lookupData.Tables["UnitOfMeasure"];
@@ -179,8 +177,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 				set
 				{
 					// bind repository lookup to TypeOfServiceCodes data
-					DataView dv = value;
-					_cntrGeneral.reposTypeOfServiceCode.DataSource = dv;
+					_cntrGeneral.reposTypeOfServiceCode.DataSource = value;
 				}
 			}
             

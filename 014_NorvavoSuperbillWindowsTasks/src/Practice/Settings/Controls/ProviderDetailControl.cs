@@ -618,8 +618,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
                 _doctorDV[0]["GlobalPayToState"] = string.Empty;
                 _doctorDV[0]["GlobalPayToZipCode"] = string.Empty;
                 _doctorDV[0]["GlobalPayToCountry"] = string.Empty;
-                var rs = new RowStyle(System.Windows.Forms.SizeType.AutoSize);
-                _claimSettingsControl.tableLayoutPanel1.RowStyles[5] = rs;
+                _claimSettingsControl.tableLayoutPanel1.RowStyles[5] = new RowStyle(System.Windows.Forms.SizeType.AutoSize);
             }
 
         }

@@ -257,8 +257,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings.Controls
 				int insuranceScopeId = (int)val;
 				// Casting an int to the enum never fails, so an unknown ID reaches the view and
 				// throws NotImplementedException there, which the handler below reports.
-				ProviderNumberDetailGeneral.InsuranceScope scope = (ProviderNumberDetailGeneral.InsuranceScope)insuranceScopeId;
-				this._general.ViewInsuranceScope = scope;
+				this._general.ViewInsuranceScope = (ProviderNumberDetailGeneral.InsuranceScope)insuranceScopeId;
 			}
 			catch (Exception ex)
 			{
