@@ -665,9 +665,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
 
             if (!_cache.ContainsKey(memberName))
             {
-                object results = typeof(IGeneralBroker).InvokeMember(
+                _cache[memberName] = typeof(IGeneralBroker).InvokeMember(
                     memberName, BindingFlags.InvokeMethod, null, GetBroker(), new object[] { });
-                _cache[memberName] = results;
             }
             return _cache[memberName] as QueryServiceResponse; 
         }

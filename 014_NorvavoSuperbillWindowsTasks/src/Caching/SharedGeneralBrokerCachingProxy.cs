@@ -285,12 +285,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Caching
             //If we haven't stored the results in this session, go get them and store them
             if (!this._cache.ContainsKey(methodName))
             {
-                object temp = typeof(ISharedGeneralBroker).InvokeMember(methodName,
+                this._cache[methodName] = typeof(ISharedGeneralBroker).InvokeMember(methodName,
                                                         BindingFlags.InvokeMethod,
                                                         null,
                                                         GetBroker(),
                                                         new object[] { });
-                this._cache[methodName] = temp;
             }
 
             return this._cache[methodName] as QueryServiceResponse;

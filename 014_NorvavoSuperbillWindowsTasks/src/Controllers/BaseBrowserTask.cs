@@ -822,8 +822,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// EndIndex 40 gives StartRecord 40, so rows 41 to 60 are shown.
         /// </summary>
         protected virtual void OnGridNextClicked() {
-            int endIndex = this._browser.Grid.EndIndex;
-            _currentCriteria.StartRecord = endIndex;
+            _currentCriteria.StartRecord = this._browser.Grid.EndIndex;
             PopulateBrowser();
 
             if( this.GridNextClicked!=null ) this.GridNextClicked(this, new System.EventArgs());

@@ -1346,8 +1346,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected virtual void OnGridNextClicked()
         {
-            int newIndex = _browser.Grid.EndIndex;
-            _criteria.StartRecord = newIndex;
+            _criteria.StartRecord = _browser.Grid.EndIndex;
             PopulateBrowser();
             GridNextClicked?.Invoke(this, new EventArgs());
         }

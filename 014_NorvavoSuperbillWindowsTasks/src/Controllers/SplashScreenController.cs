@@ -112,8 +112,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 			_controls.Pop();
 			if (_controls.Count > 0)
 			{
-				Control c = _controls.Peek() as Control;
-				_form.DisplayControl = c;
+				_form.DisplayControl = _controls.Peek() as Control;
 			}
 			else
 				this.Close();

@@ -80,8 +80,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Employers {
 						new ShortcutLocation("menubar", new string[] { "settings", "employers", "employer-find" }), 
 					});
 			// The tag string must match the TaskName attribute on the browser controller.
-			TaskRequest req = new TaskRequest("Employer Browser");
-			shortcutfind.Tag = req;
+			shortcutfind.Tag = new TaskRequest("Employer Browser");
 			shortcutfind.Icon = ResourceLoader.LoadIconFromResourceAsIcon("PracticeSettings");
 
 			ShortcutEntry shortcutnew = new ShortcutEntry(("&New Employer..."), new System.EventHandler(this.Event_StartTask), Shortcut.None,

@@ -184,9 +184,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse
         {
 
             // The next page starts where the grid's current page ended.
-            Int32 start = _browser.Grid.EndIndex;
-
-            _currentCriteria.StartRecord = start;
+            _currentCriteria.StartRecord = _browser.Grid.EndIndex;
             PopulateBrowser();
         }
 

@@ -110,9 +110,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
         private void Event_GridNext(object sender, EventArgs args)
         {
             // The next page starts where the grid's current page ends.
-            int start = _browser.Grid.EndIndex;
-
-            _currentCriteria.StartRecord = start;
+            _currentCriteria.StartRecord = _browser.Grid.EndIndex;
 
             PopulateBrowser();
         }

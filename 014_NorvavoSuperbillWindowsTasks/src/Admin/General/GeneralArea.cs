@@ -26,8 +26,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.General
             // Only AdminHomeTask can be launched here; any other request type throws.
             if (typeof(AdminHomeTask) == request.Type)
             {
-                AdminHomeTask adminHomeTask = Activator.CreateInstance(request.Type) as AdminHomeTask;
-                gtc = adminHomeTask;
+                gtc = Activator.CreateInstance(request.Type) as AdminHomeTask;
             }
             else
             {

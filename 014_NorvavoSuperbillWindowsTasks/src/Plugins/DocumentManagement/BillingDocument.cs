@@ -39,8 +39,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
         private void StartDocumentBrowseTask()
         {
             TaskRequest documentsTaskRequest = new TaskRequest("Document Browser");
-            GeneralParameters parameters = new GeneralParameters();
-            documentsTaskRequest.Parameters = parameters;
+            documentsTaskRequest.Parameters = new GeneralParameters();
 
             MethodInvoker switchTo = () =>
             {

@@ -28,8 +28,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.Customer
 
 			if (typeof(CustomerHomeTask) == request.Type)
 			{
-				CustomerHomeTask task = Activator.CreateInstance(request.Type)as CustomerHomeTask;
-				newTask = task;
+				newTask = Activator.CreateInstance(request.Type)as CustomerHomeTask;
 			}
 			else
 			{

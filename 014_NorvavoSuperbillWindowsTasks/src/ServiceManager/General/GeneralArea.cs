@@ -39,8 +39,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.General
 			//Create General Tasks
 			if (typeof(ServiceManagerHomeTask) == request.Type)
 			{
-				ServiceManagerHomeTask t = Activator.CreateInstance(request.Type) as ServiceManagerHomeTask;
-				task = t;
+				task = Activator.CreateInstance(request.Type) as ServiceManagerHomeTask;
 			}
 			else
 				throw new TypeLoadException("Could not find or launch task type " + request.Type.ToString());

@@ -38,8 +38,7 @@ namespace Norvavo.Superbill.Windows.Tasks.ServiceManager.MasterDataSources
 			//Create General Tasks
 			if (typeof(MasterDataSourcesHomeTask) == request.Type)
 			{
-				MasterDataSourcesHomeTask t = Activator.CreateInstance(request.Type) as MasterDataSourcesHomeTask;
-				task = t;
+				task = Activator.CreateInstance(request.Type) as MasterDataSourcesHomeTask;
 			}
 			else
 				throw new TypeLoadException("Could not find or launch task type " + request.Type.ToString());

@@ -109,8 +109,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Appointments {
 
             // The integer is cast without a check; a value outside the enum reaches the switch in
             // InfragisticsAppointments and throws there.
-            var status1 = (EligibilityStatus)eligibilityStatus.Value;
-            appointment.EligibilityStatus = status1;
+            appointment.EligibilityStatus = (EligibilityStatus)eligibilityStatus.Value;
         }
 
         private static NorvavoSubjectAppointment CreateSubjectAppointment(DataRow row) {

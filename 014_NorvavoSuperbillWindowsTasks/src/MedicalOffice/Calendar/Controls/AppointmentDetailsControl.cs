@@ -2305,8 +2305,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
                 DateTime endDate = Convert.ToDateTime(_generalControl.EndDatePicker.ObjectValue);
 
                 DateTime time = _generalControl.StartTimePicker.Date;
-                DateTime tempDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, time.Hour, time.Minute, time.Second);
-                _appointment[0]["StartDate"] = tempDateTime;
+                _appointment[0]["StartDate"] = new DateTime(startDate.Year, startDate.Month, startDate.Day, time.Hour, time.Minute, time.Second);
 
                 // if there is a date change, move the end date and time, plus move StartTimePicker and EndTimePicker on the Recurring tab
                 if (startDate.Date != endDate.Date)

@@ -720,8 +720,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 			DateTime currentDate = DateTime.Now;
 			DayControl.CalendarInfo.SelectedDateRanges.Clear();
 			DateTime date = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
-            Infragistics.Win.UltraWinSchedule.Day day = this.CalendarInfo.GetDay(date, true);			
-			this.CalendarInfo.ActiveDay = day;
+            this.CalendarInfo.ActiveDay = this.CalendarInfo.GetDay(date, true);			
 	
 			switch(this.SelectionType)
 			{

@@ -1065,8 +1065,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 			object ret;
 			try
 			{
-				int x = Int32.Parse(textbox.Text.Trim());
-				ret = x;
+				ret = Int32.Parse(textbox.Text.Trim());
 			}
 			catch
 			{
