@@ -91,7 +91,7 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 
     /// <summary>
     /// The same IDs under the name the encounters home uses; 2 is a completed enrollment (the
-    /// claim browser compares with 2 too).
+    /// claim browser compares with it too).
     /// </summary>
     public enum eClaimsEnrollmentStatus
     {

@@ -5,6 +5,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 	using System.Collections;
 	using System.Net;
 	using System.IO;
+	using Norvavo.Superbill.BrokerServer.Definition;
 
 	using Microsoft.Win32;
 
@@ -194,7 +195,7 @@ namespace Norvavo.Superbill.DocumentManagementServer.Client
 
 			// Page counts are read only when the first association row has record type 2; other
 			// files keep the row's existing value.
-			if (_documentToRecordAssociationInfo != null && Convert.ToInt32(_documentToRecordAssociationInfo["RecordTypeID"]) == 2) //Encounter		
+			if (_documentToRecordAssociationInfo != null && Convert.ToInt32(_documentToRecordAssociationInfo["RecordTypeID"]) == (int)DMSRecordType.Encounter)
 			{
 				//Get page count for encounter documents
 				dmsFileInfoRow["PageCount"] = ReadPageCounts(fileName);

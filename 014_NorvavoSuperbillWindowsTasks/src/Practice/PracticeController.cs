@@ -700,11 +700,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
         {
             // Any dashboard type other than 1 or 2 leaves the static name unchanged, so it keeps
             // the previous value or its initial empty string.
-            if (dashboardTypeID == 1)//Medical office
+            if (dashboardTypeID == (int)DashboardType.MedicalOffice)
             {
                 _practiceHomeTaskName = "Medical Office Practice Home";
             }
-            else if (dashboardTypeID == 2)//Business office
+            else if (dashboardTypeID == (int)DashboardType.BusinessOffice)
             {
                 _practiceHomeTaskName = "Business Office Practice Home";
             }

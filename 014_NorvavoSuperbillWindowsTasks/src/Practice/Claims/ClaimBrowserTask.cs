@@ -122,7 +122,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 DataRow row = practiceData.Tables["PRACTICE"].Rows[0];
                 // E-claims sending needs both the config switch and the practice flags; statements
                 // likewise need their config switch plus enrollment and send flags.
-                _eClaimsSendEnabled = claimsEnabled && (int)row["EClaimsEnrollmentStatusID"] == 2 && (bool)row["EClaimsSendEnabled"];
+                _eClaimsSendEnabled = claimsEnabled && (int)row["EClaimsEnrollmentStatusID"] == (int)eClaimsEnrollmentStatus.Completed && (bool)row["EClaimsSendEnabled"];
                 _eStatementsSendEnabled = statementsEnabled && (bool)row["EnrolledForEStatements"] && (bool)row["EStatementsSendEnabled"];
             }
 

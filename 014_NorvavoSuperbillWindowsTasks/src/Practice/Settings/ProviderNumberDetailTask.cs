@@ -371,10 +371,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
             // Scope 2 and scope 3 add a company or plan match, so numbers for different payers
             // under the same type do not collide.
-            if (insuranceScopeID == 2) // Company level insurance number
+            if (insuranceScopeID == (int)BillingNumberInsuranceScopeTypes.CompanySpecific) // Company level insurance number
                 filter += String.Format(" AND ISNULL(InsuranceCompanyID,0) = {0}", insCompID);
 
-            if (insuranceScopeID == 3) // Plan level insurance scope
+            if (insuranceScopeID == (int)BillingNumberInsuranceScopeTypes.PlanSpecific) // Plan level insurance scope
                 filter += String.Format(" AND ISNULL(InsuranceCompanyPlanID,0) = {0}", insCompPlanID);            
 
             // Search
@@ -391,15 +391,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                         continue;
 
                     // Any Plan id exist with the search result
-                    if (insuranceScopeID == 3 && insCompPlanID > 0 && DBNull.Value != row["InsuranceCompanyPlanID"] && insCompPlanID == (int)row["InsuranceCompanyPlanID"])
+                    if (insuranceScopeID == (int)BillingNumberInsuranceScopeTypes.PlanSpecific && insCompPlanID > 0 && DBNull.Value != row["InsuranceCompanyPlanID"] && insCompPlanID == (int)row["InsuranceCompanyPlanID"])
                     {
                         doesExists = true; statusMsg = string.Format("\r\n(Insurance Plan already assigned)"); break;
                     }
-                    else if (insuranceScopeID == 2 && insCompID > 0 && DBNull.Value != row["InsuranceCompanyID"] && insCompID == (int)row["InsuranceCompanyID"])
+                    else if (insuranceScopeID == (int)BillingNumberInsuranceScopeTypes.CompanySpecific && insCompID > 0 && DBNull.Value != row["InsuranceCompanyID"] && insCompID == (int)row["InsuranceCompanyID"])
                     {
                         doesExists = true; statusMsg = string.Format("\r\n(Insurance Company already assigned)"); break;
                     }
-                    else if (insuranceScopeID == 1)
+                    else if (insuranceScopeID == (int)BillingNumberInsuranceScopeTypes.AllInsurances)
                     {
                         // For the all-insurances scope, any other row that passes the filter is a
                         // duplicate.

@@ -461,7 +461,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
             {
                 // The submit reason and document control number items are set only for claim type
                 // 0 and hybrid mode, so for claim type 1 they keep their earlier setting.
-                if (claimType == 0)
+                if (claimType == (int)EncounterClaimTypeEnum.Professional)
                 {
                     AdmissionGroup.ShowInCustomizationForm = false;
                     BillTypeGroup.ShowInCustomizationForm = false;
@@ -488,7 +488,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
 
                     LayoutControl.SetTextLen(120);
                 }
-                else if (claimType == 1)
+                else if (claimType == (int)EncounterClaimTypeEnum.Institutional)
                 {
                     AdmissionGroup.ShowInCustomizationForm = true;
                     BillTypeGroup.ShowInCustomizationForm = true;
