@@ -42,7 +42,7 @@ namespace Norvavo.Windows.Forms
                 {
                     _zoom = 1.0M;
                 }
-                else if (_zoom > 5.0M)
+                else if (_zoom > _MaxZoom)
                 {
                     _zoom = 5.0M;
                 }
@@ -361,7 +361,7 @@ namespace Norvavo.Windows.Forms
             }
 
             // round off zoom
-            if (_zoom > 5)
+            if (_zoom > _MaxZoom)
             { 
                 _zoom = 5.0M;
             }

@@ -239,7 +239,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
 
 		private static Size GetSvgWindowSize(XmlDocument svgDoc)
 		{
-			SvgWindow window = new SvgWindow(1,1,100);
+			SvgWindow window = new SvgWindow(1,1,DEFAULT_DPI);
 			window.DocumentManager = new DMSDocumentManager();
 			SvgDocument doc = new SvgDocument(window);
 			doc.LoadXml(svgDoc.OuterXml);
