@@ -308,8 +308,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
         #region Internal Utilities
         public static SplashScreenController CreateSplashScreenController()
         {
-            SplashScreenController controller = new SplashScreenController();
-            return controller;
+            return new SplashScreenController();
         }
         #endregion
 
@@ -487,8 +486,7 @@ namespace Norvavo.Superbill.Windows.EvroZo
                         break;
 
                     case State.AutoUpdateCheck:
-                        var newVersionCheckSplashControl = new NewVersionCheckSplashControl();
-                        _currentControl = newVersionCheckSplashControl;
+                        _currentControl = new NewVersionCheckSplashControl();
 
                         if (ControlChanged != null)
                         {

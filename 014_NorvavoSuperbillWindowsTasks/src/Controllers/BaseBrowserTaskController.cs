@@ -693,8 +693,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected virtual DataTable FilterData(DataSet data)
         {
-            DataTable table = data.Tables[0];
-            return table;
+            return data.Tables[0];
         }
 
         /// <summary>
@@ -1347,8 +1346,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         /// </summary>
         protected virtual void OnGridNextClicked()
         {
-            int newIndex = _browser.Grid.EndIndex;
-            _criteria.StartRecord = newIndex;
+            _criteria.StartRecord = _browser.Grid.EndIndex;
             PopulateBrowser();
             GridNextClicked?.Invoke(this, new EventArgs());
         }

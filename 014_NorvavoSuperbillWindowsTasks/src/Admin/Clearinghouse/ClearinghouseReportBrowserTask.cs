@@ -184,9 +184,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse
         {
 
             // The next page starts where the grid's current page ended.
-            Int32 start = _browser.Grid.EndIndex;
-
-            _currentCriteria.StartRecord = start;
+            _currentCriteria.StartRecord = _browser.Grid.EndIndex;
             PopulateBrowser();
         }
 
@@ -428,8 +426,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse
             // The None filter and -1 are passed on every query. Tabs and search narrow the results
             // only through _currentCriteria.
             ClearinghouseResponseReviewedStatus statusFilter = ClearinghouseResponseReviewedStatus.None;
-            var result = broker.GetClearinghouseResponseSummary(-1, statusFilter, _currentCriteria);
-            return result;
+            return broker.GetClearinghouseResponseSummary(-1, statusFilter, _currentCriteria);
         }
     }
 }

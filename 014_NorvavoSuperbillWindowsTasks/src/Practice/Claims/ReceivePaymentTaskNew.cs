@@ -1489,8 +1489,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		private PaymentDuplicateChecker.PaymentFields GetPaymentFieldsForDupeCheck()
 		{
 			DataRow row = _paymentDataSet.Tables[PAYMENT_TABLE].Rows[0];
-			var fields = _paymentDuplicateChecker.GetPaymentFieldsFromRow(row);
-			return fields;
+			return _paymentDuplicateChecker.GetPaymentFieldsFromRow(row);
 		}
 
 		private DialogResult CheckForDuplicatePaymentOnSave()
@@ -1875,8 +1874,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 				// If compilation fails, no rule set is assigned to the EOB plugin.
 				if (compiler.Compile())
 				{
-					var compilationResults = new RuleCompilationResults(compiler.CompiledAssembly, compiler.RuleDocument);
-					_paymentEOBPlugin.RuleSet = compilationResults;
+					_paymentEOBPlugin.RuleSet = new RuleCompilationResults(compiler.CompiledAssembly, compiler.RuleDocument);
 				}
 			}
 			catch (Exception ex)

@@ -489,8 +489,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			clearinghouses.Data.Tables[0].AcceptChanges();
 
 			// A blank "none" entry is added so the user can choose no clearinghouse.
-			var withNoneItem = DataHelper.AddNoneRecord(clearinghouses.Data.Tables[0], "ClearinghouseName", "ClearinghouseID", "");
-			return withNoneItem;
+			return DataHelper.AddNoneRecord(clearinghouses.Data.Tables[0], "ClearinghouseName", "ClearinghouseID", "");
 		}
 
 		private void PopulateSharedDetail()
@@ -1076,7 +1075,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 
 		private object GetReviewCodeData()
 		{
-			DataTable dt = new DataTable
+			return new DataTable
 			{
 				Columns = {"Code", "Name"},
 				Rows = {
@@ -1084,13 +1083,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 					new object[] {"R", "All Practices"}
 				}
 			};
-
-			return dt;
 		}
 
 		private object GetAnesthesiaTypeData()
 		{
-			DataTable dt = new DataTable
+			return new DataTable
 			{
 				Columns = {"Code", "Name"},
 				Rows =
@@ -1099,8 +1096,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 					new object[] {"M", "Minutes"}
 				}
 			};
-
-			return dt;
 		}
 
 		protected DataSet GetColumnData(string key)
@@ -1237,8 +1232,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			// EndIndex is the one-based number of the last row shown, which equals the zero-based
 			// start of the next page. Example: rows 16 to 30 shown, so the next request starts at
 			// 30.
-			int newStartPosition = _detail.PayersPracticesGrid.EndIndex;
-			_currentCriteria.StartRecord = newStartPosition;
+			_currentCriteria.StartRecord = _detail.PayersPracticesGrid.EndIndex;
 			PopulatePayersPracticesGrid();
 
 			if (GridNextClicked != null)

@@ -853,7 +853,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
 
         private ContextMenu CreateReasonsContextMenu()
         {
-            ContextMenu menu = new ContextMenu
+            return new ContextMenu
             {
                 MenuItems =
                 {
@@ -861,21 +861,17 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
                     { "Delete", Event_ReasonsGrid_Delete }
                 }
             };
-
-            return menu;
         }
 
         private ContextMenu CreateResourcesContextMenu()
         {
-            ContextMenu menu = new ContextMenu
+            return new ContextMenu
             {
                 MenuItems =
                 {
                     { "Delete", Event_ResourcesGrid_Delete }
                 }
             };
-
-            return menu;
         }
         #endregion
 
@@ -2309,8 +2305,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
                 DateTime endDate = Convert.ToDateTime(_generalControl.EndDatePicker.ObjectValue);
 
                 DateTime time = _generalControl.StartTimePicker.Date;
-                DateTime tempDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, time.Hour, time.Minute, time.Second);
-                _appointment[0]["StartDate"] = tempDateTime;
+                _appointment[0]["StartDate"] = new DateTime(startDate.Year, startDate.Month, startDate.Day, time.Hour, time.Minute, time.Second);
 
                 // if there is a date change, move the end date and time, plus move StartTimePicker and EndTimePicker on the Recurring tab
                 if (startDate.Date != endDate.Date)
@@ -2328,8 +2323,7 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar.Controls
         {
             try
             {
-                int result = int.Parse(textbox.Text.Trim());
-                return result;
+                return int.Parse(textbox.Text.Trim());
             }
             catch
             {
