@@ -92,10 +92,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
             _criteria = new SearchCriteria();
 
         /// <summary>
-        /// The search criteria under the names the browsers use: eb (read and replaced) and
-        /// ShowAll (passed to a summary query that lists every record).
+        /// The search criteria under the name the case browser uses: ShowAll (passed to a summary
+        /// query that lists every record).
         /// </summary>
-        protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
         protected SearchCriteria ShowAll { get { return _criteria; } }
         /// <summary>The search criteria under the name the appointment browser uses (read and replaced).</summary>
         protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } }
@@ -251,14 +250,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
-        /// The Edit (Open...) button once AddButtons has added it, else null; ea is its other name.
+        /// The Edit (Open...) button once AddButtons has added it, else null.
         /// </summary>
         protected Button EditButton
-        {
-            get { return _editButton; }
-        }
-
-        protected Button ea
         {
             get { return _editButton; }
         }

@@ -92,7 +92,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Employers {
 		#region Populate Data
 		protected override QueryServiceResponse PopulateSummaryData() {
 			IEmployerBroker employerBroker = BrokerFactory.GetEmployerBroker();
-			return employerBroker.GetEmployerSummary(this.eb);
+			return employerBroker.GetEmployerSummary(this._criteria);
 		}
 
 		#region Delete

@@ -263,11 +263,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 
                 if (_modeSelectedValue != 0)
                 {
-                    return broker.GetDiagnosisSummary(eb);
+                    return broker.GetDiagnosisSummary(_criteria);
                 }
                 else
                 {
-                    return broker.GetICD10DiagnosisSummary(eb);
+                    return broker.GetICD10DiagnosisSummary(_criteria);
                 }
             }
             else
@@ -276,11 +276,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
 
                 if (_modeSelectedValue != 0)
                 {
-                    return broker.GetDiagnosisSummary(0, eb, false);
+                    return broker.GetDiagnosisSummary(0, _criteria, false);
                 }
                 else
                 {
-                    return broker.GetICD10DiagnosisSummary(0, eb);
+                    return broker.GetICD10DiagnosisSummary(0, _criteria);
                 }
             }
         }

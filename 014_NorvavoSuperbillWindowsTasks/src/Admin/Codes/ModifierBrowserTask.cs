@@ -124,14 +124,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             if (_useSharedData)
             {
                 ISharedProcedureModifierBroker broker = BrokerFactory.GetSharedProcedureModifierBroker();
-                // Both brokers receive the same eb argument, so the search criteria apply
+                // Both brokers receive the same _criteria argument, so the search criteria apply
                 // whichever data source is configured.
-                return broker.GetProcedureModifierSummary(this.eb);
+                return broker.GetProcedureModifierSummary(this._criteria);
             }
             else
             {
                 IMedicalCodeBroker broker = BrokerFactory.GetMedicalCodeBroker();
-                return broker.GetProcedureModifierSummary(this.eb);
+                return broker.GetProcedureModifierSummary(this._criteria);
             }
         }
 

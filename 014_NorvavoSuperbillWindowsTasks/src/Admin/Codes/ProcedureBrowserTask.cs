@@ -120,14 +120,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             if (_useSharedData)
             {
                 ISharedProcedureBroker broker = BrokerFactory.GetSharedProcedureBroker();
-                return broker.GetProcedureSummary(this.eb);
+                return broker.GetProcedureSummary(this._criteria);
             }
             else
             {
                 IProcedureBroker broker = BrokerFactory.GetProcedureBroker();
                 // The practice broker takes an extra leading argument that the shared broker does
                 // not; it is passed as 0.
-                return broker.GetProcedureSummary(0, this.eb);
+                return broker.GetProcedureSummary(0, this._criteria);
             }
         }
 

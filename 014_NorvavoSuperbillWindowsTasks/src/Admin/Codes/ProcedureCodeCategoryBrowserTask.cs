@@ -122,12 +122,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes
             {
                 // Categories use the procedure brokers, not a dedicated category broker.
                 ISharedProcedureBroker broker = BrokerFactory.GetSharedProcedureBroker();
-                return broker.GetProcedureCodeCategorySummary(this.eb);
+                return broker.GetProcedureCodeCategorySummary(this._criteria);
             }
             else
             {
                 IProcedureBroker broker = BrokerFactory.GetProcedureBroker();
-                return broker.GetProcedureCodeCategorySummary(this.eb);
+                return broker.GetProcedureCodeCategorySummary(this._criteria);
             }
         }
 

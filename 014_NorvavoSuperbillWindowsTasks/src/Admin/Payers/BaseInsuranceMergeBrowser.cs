@@ -82,19 +82,19 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 
         protected override void ResetSearchCriteria()
         {
-            eb.MaxRecords = PAGE_SIZE;
-            eb.StartRecord = 0;
-            eb.Query = "";
-            eb.QueryDomain = InsurancePlanSearchQueryDomain.None.ToString();
+            _criteria.MaxRecords = PAGE_SIZE;
+            _criteria.StartRecord = 0;
+            _criteria.Query = "";
+            _criteria.QueryDomain = InsurancePlanSearchQueryDomain.None.ToString();
             _currentReviewCode = null;
             _currentShowCode = null;
         }
 
         protected void SetSearchCriteria( string reviewCode, string showCode, string queryDomain, string query )
         {
-            eb.StartRecord = 0;
-            eb.QueryDomain = queryDomain;
-            eb.Query = query;
+            _criteria.StartRecord = 0;
+            _criteria.QueryDomain = queryDomain;
+            _criteria.Query = query;
             // "ALL" is the sentinel code for no filter and becomes null, so a filter with code ""
             // is still sent as a real filter.
             _currentReviewCode = ( reviewCode == "ALL" ) ? null : reviewCode;

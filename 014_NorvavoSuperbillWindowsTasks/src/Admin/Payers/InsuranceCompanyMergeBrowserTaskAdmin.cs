@@ -83,20 +83,20 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
             if (_useSharedData)
             {
                 ISharedInsurancePlanBroker bo = BrokerFactory.GetSharedInsurancePlanBroker();
-                qsr = bo.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, eb);
+                qsr = bo.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, _criteria);
             }
             else
             {
                 IInsurancePlanBroker bo = BrokerFactory.GetInsurancePlanBroker();
                 if (_practiceID >= 0)
                 {
-                    qsr = bo.GetInsuranceCompanySummary(_practiceID, _currentReviewCode, _currentShowCode, eb);
+                    qsr = bo.GetInsuranceCompanySummary(_practiceID, _currentReviewCode, _currentShowCode, _criteria);
                 }
                 else
                 {
                     // With no practice, the user's review-code choice is not used and only "R"
                     // records are queried.
-                    qsr = bo.GetInsuranceCompanySummary("R", _currentShowCode, eb);
+                    qsr = bo.GetInsuranceCompanySummary("R", _currentShowCode, _criteria);
                 }
             }
 
@@ -121,32 +121,32 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
             {
                 Cursor.Current = Cursors.WaitCursor;
                 QueryServiceResponse qsr = null;
-                // This local eb hides the field, so the browser's paging and query settings stay
+                // A criteria object of its own, so the browser's paging and query settings stay
                 // as they are.
-                SearchCriteria eb = new SearchCriteria();
+                SearchCriteria emptyCriteria = new SearchCriteria();
                 // A start past any record, a zero maximum and a fixed query text are used to get
                 // the result table's columns with no rows, which gives an empty selection list
                 // shaped like the browser.
-                eb.StartRecord = Int32.MaxValue;
-                eb.MaxRecords = 0;
-                eb.Query = "XXXSAAL";
-                eb.QueryDomain = InsurancePlanSearchQueryDomain.None.ToString();
+                emptyCriteria.StartRecord = Int32.MaxValue;
+                emptyCriteria.MaxRecords = 0;
+                emptyCriteria.Query = "XXXSAAL";
+                emptyCriteria.QueryDomain = InsurancePlanSearchQueryDomain.None.ToString();
 
                 if (_useSharedData)
                 {
                     ISharedInsurancePlanBroker bo = BrokerFactory.GetSharedInsurancePlanBroker();
-                    qsr = bo.GetInsuranceCompanySummary(eb);
+                    qsr = bo.GetInsuranceCompanySummary(emptyCriteria);
                 }
                 else
                 {
                     IInsurancePlanBroker bo = BrokerFactory.GetInsurancePlanBroker();
                     if (_practiceID >= 0)
                     {
-                        qsr = bo.GetInsuranceCompanySummary(_practiceID, null, null, eb);
+                        qsr = bo.GetInsuranceCompanySummary(_practiceID, null, null, emptyCriteria);
                     }
                     else
                     {
-                        qsr = bo.GetInsuranceCompanySummary("R", null, eb);
+                        qsr = bo.GetInsuranceCompanySummary("R", null, emptyCriteria);
                     }
                 }
 

@@ -163,11 +163,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Security {
 			
 			// Shared data takes priority over a practice filter.
 			if (_useSharedData)
-				return broker.GetSharedUserSummary(eb);
+				return broker.GetSharedUserSummary(_criteria);
 			else if (_practiceID != 0)
-				return broker.GetPracticeUserSummary(eb, _practiceID);
+				return broker.GetPracticeUserSummary(_criteria, _practiceID);
 			else
-				return broker.GetUserSummary(eb);
+				return broker.GetUserSummary(_criteria);
         }
 
 		// delete data

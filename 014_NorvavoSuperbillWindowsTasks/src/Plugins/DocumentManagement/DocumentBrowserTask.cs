@@ -173,8 +173,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 		{
 			_browser.FindControl.SearchText = text;
 			_browser.FindControl.UseDefaultSearchTopic();
-			eb.Query = text;
-			eb.QueryDomain = DocumentSearchQueryDomain.All.ToString();
+			_criteria.Query = text;
+			_criteria.QueryDomain = DocumentSearchQueryDomain.All.ToString();
 		}
 
 		protected override void ToggleButtons( bool enableButton )
@@ -479,12 +479,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.DocumentManagement
 				if( _browser.Grid.SortedColumn == "Type" )
 				{
 					string clientExtensionList = GetClientExtensions();
-					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, _browser.Grid.SortedColumn, _browser.Grid.SortOrder, clientExtensionList);
+					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, _criteria, _browser.Grid.SortedColumn, _browser.Grid.SortOrder, clientExtensionList);
 				}
 				else
 				{
 					// show everything
-					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, eb, _browser.Grid.SortedColumn, _browser.Grid.SortOrder);
+					serviceResponse = _dms.GetDocumentList(_practiceID, this._documentStatus, _criteria, _browser.Grid.SortedColumn, _browser.Grid.SortOrder);
 				}
 
 				if( !serviceResponse.Success )

@@ -107,7 +107,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Plugins.Task
             ITaskBroker taskBroker = BrokerFactory.GetTaskBroker();
             // Each filter is cast straight from the selected value, so every find list must have
             // an int selected before the query runs.
-            return taskBroker.GetTaskSummary(_practiceID, (int)_findControl.AssignedToUserEdit.SelectedValue, (int) _findControl.RecordTypeEdit.SelectedValue, (int) _findControl.TaskTypeEdit.SelectedValue, (int)_findControl.DueDateEdit.SelectedValue, eb);
+            return taskBroker.GetTaskSummary(_practiceID, (int)_findControl.AssignedToUserEdit.SelectedValue, (int) _findControl.RecordTypeEdit.SelectedValue, (int) _findControl.TaskTypeEdit.SelectedValue, (int)_findControl.DueDateEdit.SelectedValue, _criteria);
         }
 
         protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)

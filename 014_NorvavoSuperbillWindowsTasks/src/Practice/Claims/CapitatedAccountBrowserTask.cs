@@ -46,8 +46,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             Browser.FindControl.FindNowClicked -= Event_FindNowClicked;
             Browser.FindControl.ShowAllClicked -= Event_FindShowAllClicked;
 
-            // Search criteria must be set before InitBrowser, which copies eb.QueryDomain and
-            // eb.Query into the find control, and before PopulateBrowser runs the first query.
+            // Search criteria must be set before InitBrowser, which copies _criteria.QueryDomain and
+            // _criteria.Query into the find control, and before PopulateBrowser runs the first query.
             ResetSearchCriteria();
             SetSearchCriteria(true, topic, query);
 
@@ -99,10 +99,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         {
             // Show All always restarts at the first page of PAGE_SIZE rows across all query
             // domains.
-            eb.MaxRecords = PAGE_SIZE;
-            eb.StartRecord = 0;
-            eb.Query = "";
-            eb.QueryDomain = CapitatedAccountSearchQueryDomain.All.ToString();
+            _criteria.MaxRecords = PAGE_SIZE;
+            _criteria.StartRecord = 0;
+            _criteria.Query = "";
+            _criteria.QueryDomain = CapitatedAccountSearchQueryDomain.All.ToString();
         }
 
         /// <summary>
@@ -110,10 +110,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         /// </summary>
         private void SetSearchCriteria(bool showUnappliedOnly, string queryDomain, string query)
         {
-            eb.MaxRecords = PAGE_SIZE;
-            eb.StartRecord = 0;
-            eb.QueryDomain = queryDomain;
-            eb.Query = query;
+            _criteria.MaxRecords = PAGE_SIZE;
+            _criteria.StartRecord = 0;
+            _criteria.QueryDomain = queryDomain;
+            _criteria.Query = query;
         }
 
         #region -- Methods --
@@ -146,14 +146,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 searchTopics.Add(new SearchTopic(name, queryDomain));
             }
             _findControl.SetSearchTopics((SearchTopic[])searchTopics.ToArray(typeof(SearchTopic)));
-            _findControl.Set(eb.QueryDomain, eb.Query);
+            _findControl.Set(_criteria.QueryDomain, _criteria.Query);
 
             _findControl.FindNowClicked += Event_Find;
             _findControl.ShowAllClicked += Event_ShowAll;
 
             this.AddButtons(BrowserButtons.New | BrowserButtons.Edit | BrowserButtons.Delete, SHORTCUT_NAME);
 
-            this.ea.Text = "Edit";
+            this.EditButton.Text = "Edit";
             // Replaces the base double-click handler so a double-click goes through
             // Event_EditClicked, the same path as the Edit button.
             this.Browser.Grid.DoubleClick -= Event_GridDoubleClicked;
@@ -177,7 +177,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         protected override QueryServiceResponse PopulateSummaryData()
         {
             ICapitatedAccountBroker broker = BrokerFactory.GetCapitatedAccountBroker();
-            return broker.GetCapitatedAccountSummary(_practiceId, eb);
+            return broker.GetCapitatedAccountSummary(_practiceId, _criteria);
         }
 
         #endregion

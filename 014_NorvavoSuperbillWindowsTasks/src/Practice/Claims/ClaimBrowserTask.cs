@@ -83,8 +83,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             {
                 // The bucket is forced to the all-claims bucket, so only the passed criteria
                 // narrow the result.
-                eb = value;
-                FindControl.Set(eb.QueryDomain, eb.Query);
+                _criteria = value;
+                FindControl.Set(_criteria.QueryDomain, _criteria.Query);
                 FindControl.BucketSelectedValue = _AllBucket;
                 PopulateBrowser();
             }
@@ -197,17 +197,17 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         {
             if (parameters.ContainsKey("DashboardSearchCriteria"))
             {
-                eb = (SearchCriteria)parameters["DashboardSearchCriteria"];
+                _criteria = (SearchCriteria)parameters["DashboardSearchCriteria"];
                 // Dashboard criteria keep their other settings, but the query is always replaced
                 // with the Action eligibility issue type.
-                eb.Query = ((int)EncounterIssueTypes.Action).ToString();
-                eb.QueryDomain = ClaimSearchQueryParameter.EligibilityIssueTypeID.ToString();
-                FindControl.Set(eb.QueryDomain, eb.Query);
+                _criteria.Query = ((int)EncounterIssueTypes.Action).ToString();
+                _criteria.QueryDomain = ClaimSearchQueryParameter.EligibilityIssueTypeID.ToString();
+                FindControl.Set(_criteria.QueryDomain, _criteria.Query);
             }
             else if (parameters.ContainsKey("SearchCriteria"))
             {
-                eb = (SearchCriteria)parameters["SearchCriteria"];
-                FindControl.Set(eb.QueryDomain, eb.Query);
+                _criteria = (SearchCriteria)parameters["SearchCriteria"];
+                FindControl.Set(_criteria.QueryDomain, _criteria.Query);
             }
             else
             {
@@ -364,9 +364,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
         private void SetSearchCriteria(string queryDomain, string query)
         {
             // StartRecord returns to 0, so a new search always starts from the first page.
-            eb.StartRecord = 0;
-            eb.QueryDomain = queryDomain;
-            eb.Query = query;
+            _criteria.StartRecord = 0;
+            _criteria.QueryDomain = queryDomain;
+            _criteria.Query = query;
         }
 
         protected override void OnFindNowClicked()
@@ -762,7 +762,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
             IClaimBroker broker = BrokerFactory.GetClaimBroker();
 
-            QueryServiceResponse response = broker.GetClaimSummary(_practiceId, _currentClaimStatusQueryFilter, eb, _browser.Grid.SortedColumn, _browser.Grid.SortOrder);
+            QueryServiceResponse response = broker.GetClaimSummary(_practiceId, _currentClaimStatusQueryFilter, _criteria, _browser.Grid.SortedColumn, _browser.Grid.SortOrder);
             
             if (response != null && response.Success)
             {

@@ -205,10 +205,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             }
 
             // Changing tabs throws away the current search and starts again from the first record.
-            eb = this.CreateBlankSearchCriteria();
+            _criteria = this.CreateBlankSearchCriteria();
 
             // set the query parameters
-            _findControl.Set(eb.QueryDomain, eb.Query);
+            _findControl.Set(_criteria.QueryDomain, _criteria.Query);
             // The find control is set back to unapplied only, but _currentAppliedStatus is left
             // unchanged here.
             _findControl.ShowUnappliedOnly = true;
@@ -285,10 +285,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             }
 
             this._claimPayerID = "";
-            this.eb.MaxRecords = PAGE_SIZE;
-            this.eb.StartRecord = 0;
-            this.eb.Query = "";
-            this.eb.QueryDomain = ((int)PaymentSearchQueryDomain.None).ToString();
+            this._criteria.MaxRecords = PAGE_SIZE;
+            this._criteria.StartRecord = 0;
+            this._criteria.Query = "";
+            this._criteria.QueryDomain = ((int)PaymentSearchQueryDomain.None).ToString();
             // Every reset goes back to showing unapplied payments only, to match the find
             // control's default.
             this._currentAppliedStatus = PaymentAppliedStatus.UnappliedOnly;//default to unapplied payments
@@ -296,10 +296,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
         private void SetSearchCriteria(bool showUnappliedOnly, string queryDomain, string query)
         {
-            this.eb.MaxRecords = PAGE_SIZE;
-            this.eb.StartRecord = 0;
-            this.eb.QueryDomain = queryDomain;
-            this.eb.Query = query;
+            this._criteria.MaxRecords = PAGE_SIZE;
+            this._criteria.StartRecord = 0;
+            this._criteria.QueryDomain = queryDomain;
+            this._criteria.Query = query;
 
             if (showUnappliedOnly)
             {
@@ -327,14 +327,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             this.SetSearchTopics(typeof(PaymentSearchQueryDomain));
 
             // set the query parameters
-            _findControl.Set(this.eb.QueryDomain, this.eb.Query);
+            _findControl.Set(this._criteria.QueryDomain, this._criteria.Query);
             _findControl.ShowUnappliedOnly = true;
 
             // A selector (the OK/Cancel subclass) does not get the New, Edit and Delete buttons.
             if (!selector)
             {
                 this.AddButtons(BrowserButtons.New | BrowserButtons.Edit | BrowserButtons.Delete, SHORTCUT_NAME);
-                this.ea.Text = "Open...";
+                this.EditButton.Text = "Open...";
             }
 
             // detach the click event handler removing base class's Edit Item
@@ -395,7 +395,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             QueryServiceResponse response = broker.GetPaymentSummary(
                     this._practiceId,
                     this._currentAppliedStatus,
-                    this.eb,
+                    this._criteria,
                     _browser.Grid.SortedColumn,
                     _browser.Grid.SortOrder,
                     _onlineStatus);
@@ -472,7 +472,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             // unapplied filter changes, and forces unapplied only again.
             if (!string.IsNullOrEmpty(_claimPayerID))
             {
-                SetSearchCriteria(true, eb.QueryDomain, _claimPayerID);
+                SetSearchCriteria(true, _criteria.QueryDomain, _claimPayerID);
             }
 
             // repopulate the payment browser with the updated search results

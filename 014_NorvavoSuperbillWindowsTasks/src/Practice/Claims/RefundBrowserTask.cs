@@ -40,8 +40,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			_browser.FindControl.FindNowClicked -= new EventHandler(Event_FindNowClicked);
 			_browser.FindControl.ShowAllClicked -= new EventHandler(Event_FindShowAllClicked);
 
-			// Criteria must be set before InitBrowser, because that method copies eb.QueryDomain
-			// and eb.Query into the find control.
+			// Criteria must be set before InitBrowser, because that method copies _criteria.QueryDomain
+			// and _criteria.Query into the find control.
 			ResetSearchCriteria();
 			SetSearchCriteria(true, topic, query);
 
@@ -82,10 +82,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
 		protected override void ResetSearchCriteria()
 		{
-			eb.MaxRecords = PAGE_SIZE;
-			eb.StartRecord = 0;
-			eb.Query = "";
-			eb.QueryDomain = RefundSearchQueryDomain.All.ToString();
+			_criteria.MaxRecords = PAGE_SIZE;
+			_criteria.StartRecord = 0;
+			_criteria.Query = "";
+			_criteria.QueryDomain = RefundSearchQueryDomain.All.ToString();
 		}
 
 		/// <summary>
@@ -94,10 +94,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		/// </summary>
 		private void SetSearchCriteria(bool showUnappliedOnly, string queryDomain, string query)
 		{
-			eb.MaxRecords = PAGE_SIZE;
-			eb.StartRecord = 0;
-			eb.QueryDomain = queryDomain;
-			eb.Query = query;
+			_criteria.MaxRecords = PAGE_SIZE;
+			_criteria.StartRecord = 0;
+			_criteria.QueryDomain = queryDomain;
+			_criteria.Query = query;
 		}
 
 		protected virtual void InitBrowser()
@@ -130,13 +130,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			}
 
 			_findControl.SetSearchTopics((SearchTopic[])topics.ToArray(typeof(SearchTopic)));
-			_findControl.Set(eb.QueryDomain, eb.Query);
+			_findControl.Set(_criteria.QueryDomain, _criteria.Query);
 			_findControl.FindNowClicked += Event_Find;
 			_findControl.ShowAllClicked += Event_ShowAll;
 
 			AddButtons(BrowserButtons.New | BrowserButtons.Edit | BrowserButtons.Delete, SHORTCUT_NAME);
 
-			ea.Text = "Edit";
+			EditButton.Text = "Edit";
 
 			// Replaces the base double-click handler with Event_DoubleClick, which derived classes
 			// can override.
@@ -156,7 +156,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IRefundBroker broker = BrokerFactory.GetRefundBroker();
-			return broker.GetRefundSummary(_practiceId, eb);
+			return broker.GetRefundSummary(_practiceId, _criteria);
 		}
 
 		private void Event_Find(object sender, EventArgs e)

@@ -66,12 +66,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 
     protected override void ResetSearchCriteria()
     {
-      eb.MaxRecords = PAGE_SIZE;
-      eb.StartRecord = 0;
+      _criteria.MaxRecords = PAGE_SIZE;
+      _criteria.StartRecord = 0;
       // The browser query is the payment ID as text, matched against the "PaymentID" domain, so
       // only this payment's refunds are listed.
-      eb.Query = string.Format("{0}", _paymentId);
-      eb.QueryDomain = "PaymentID";
+      _criteria.Query = string.Format("{0}", _paymentId);
+      _criteria.QueryDomain = "PaymentID";
     }
 
     protected virtual void InitBrowser()
@@ -106,7 +106,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
     protected override QueryServiceResponse PopulateSummaryData()
     {
       IRefundBroker _refundBroker = BrokerFactory.GetRefundBroker();
-      return _refundBroker.GetRefundSummary(_practiceId, eb);
+      return _refundBroker.GetRefundSummary(_practiceId, _criteria);
     }
 
     protected virtual void Event_DoubleClick(object sender, EventArgs args)

@@ -78,7 +78,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             _browser.FindControl.SearchText = initialSearch;
             // Put the initial search into the criteria as well as the text box, so the first
             // PopulateBrowser below already applies it.
-            this.eb.Query = initialSearch;
+            this._criteria.Query = initialSearch;
             PopulateBrowser();
             SetTitle(TITLE_NAME);
         }
@@ -290,16 +290,16 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
         {
             // Fresh criteria restart paging at the first record, so a new search never starts in
             // the middle of an old result set.
-            eb = new SearchCriteria();
-            eb.MaxRecords = PageSize;
-            eb.StartRecord = 0;
-            eb.Query = _browser.FindControl.SearchText;
+            _criteria = new SearchCriteria();
+            _criteria.MaxRecords = PageSize;
+            _criteria.StartRecord = 0;
+            _criteria.Query = _browser.FindControl.SearchText;
 
             // This won't persist across show alls. Once we get combo boxes, we should default it to these
             // settings. The reason this is necessary is the FillCriteria uses FindControl.Domain to
             // set the Domain, so if we don't have this here, OnFindNowClicked will overwrite the Domain
             // set here.
-            eb.QueryDomain = "All";
+            _criteria.QueryDomain = "All";
 
             PopulateBrowser();
         }
@@ -376,7 +376,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
             // The broker receives every filter together. A value of 1 in _showActiveOnly limits
             // the list to active entries, and a template or category of 0 means no filter on that
             // field.
-            return broker.GetDiagnosisSummary(_showActiveOnly, _templateId, _categoryId, eb, filterApplicablePanels);
+            return broker.GetDiagnosisSummary(_showActiveOnly, _templateId, _categoryId, _criteria, filterApplicablePanels);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 			_browser.FindControl.SearchText = initialSearch;
             // The criteria query is set as well as the box text, so the first PopulateBrowser
             // filters by initialSearch.
-            eb.Query = initialSearch;
+            _criteria.Query = initialSearch;
             
 			PopulateBrowser();
 			
@@ -299,11 +299,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 		{
 			// A new search starts at record 0 with one page of results. Template and category
 			// filters are kept, because PopulateSummaryData passes them separately.
-			eb = new SearchCriteria();
-			eb.MaxRecords = PageSize;
-			eb.StartRecord = 0;
-			eb.Query = _browser.FindControl.SearchText;
-			eb.QueryDomain	= "All";
+			_criteria = new SearchCriteria();
+			_criteria.MaxRecords = PageSize;
+			_criteria.StartRecord = 0;
+			_criteria.Query = _browser.FindControl.SearchText;
+			_criteria.QueryDomain	= "All";
 
 			PopulateBrowser();
 		}
@@ -373,7 +373,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IProcedureBroker broker = BrokerFactory.GetProcedureBroker();
-			return broker.GetProcedureSummary(_showActiveOnly, _templateId, _categoryId, this.eb);
+			return broker.GetProcedureSummary(_showActiveOnly, _templateId, _categoryId, this._criteria);
 		}
 		#endregion
 

@@ -120,8 +120,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 		protected override QueryServiceResponse PopulateSummaryData()
 		{
 			IPatientBroker broker = BrokerFactory.GetPatientBroker();
-			// eb is the search criteria object held by the base browser.
-			return broker.GetAttorneySummary( eb );
+			// _criteria is the search criteria object held by the base browser.
+			return broker.GetAttorneySummary( _criteria );
 		}
 
 

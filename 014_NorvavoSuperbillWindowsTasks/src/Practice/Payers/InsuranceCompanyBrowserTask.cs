@@ -18,7 +18,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 	public class InsuranceCompanyBrowserTask : BaseBrowserTaskController
 	{
 		/// <summary>
-		/// Used for both eb.MaxRecords and the browser PageSize, so the two always agree.
+		/// Used for both _criteria.MaxRecords and the browser PageSize, so the two always agree.
 		/// </summary>
 		protected const int PAGE_SIZE = 20;
 		protected const string SHORTCUT_NAME = "Insurance Companies";
@@ -91,10 +91,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 		/// </summary>
 		protected override void ResetSearchCriteria()
         {
-            eb.MaxRecords = PAGE_SIZE;
-            eb.StartRecord = 0;
-            eb.Query = "";
-            eb.QueryDomain = InsuranceCompanySearchQueryDomain.ALL.ToString();
+            _criteria.MaxRecords = PAGE_SIZE;
+            _criteria.StartRecord = 0;
+            _criteria.Query = "";
+            _criteria.QueryDomain = InsuranceCompanySearchQueryDomain.ALL.ToString();
             _currentReviewCode = null;
             _currentShowCode = null;
         }
@@ -106,9 +106,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
         /// </summary>
         protected void SetSearchCriteria(string reviewCode, string showCode, string queryDomain, string query)
         {
-            this.eb.StartRecord = 0;
-            this.eb.QueryDomain = queryDomain;
-            this.eb.Query = query;
+            this._criteria.StartRecord = 0;
+            this._criteria.QueryDomain = queryDomain;
+            this._criteria.Query = query;
             if (reviewCode == "ALL")
             {
                 _currentReviewCode = null;
@@ -248,18 +248,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			if (_useSharedData) 
 			{
 				sb = BrokerFactory.GetSharedInsurancePlanBroker();
-				return sb.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, eb);
+				return sb.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, _criteria);
 			}
 			else
 			{
 				IInsurancePlanBroker b = BrokerFactory.GetInsurancePlanBroker();
                 if (_usePracticeID)
                 {
-                    return b.GetInsuranceCompanySummary(_practiceID, _currentReviewCode, _currentShowCode, eb);
+                    return b.GetInsuranceCompanySummary(_practiceID, _currentReviewCode, _currentShowCode, _criteria);
                 }
                 else
                 {
-                    return b.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, eb);
+                    return b.GetInsuranceCompanySummary(_currentReviewCode, _currentShowCode, _criteria);
                 }
 			}
 		}

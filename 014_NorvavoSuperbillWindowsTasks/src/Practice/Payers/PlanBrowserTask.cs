@@ -83,7 +83,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             {
                 // Criteria passed in are used as they are, including their StartRecord and
                 // MaxRecords. A value of another type throws InvalidCastException.
-                eb = (SearchCriteria)paramz["SearchCriteria"];
+                _criteria = (SearchCriteria)paramz["SearchCriteria"];
             }
             else
             {
@@ -174,10 +174,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
         protected void SetSearchCriteria(string queryDomain, string query)
         {
             // Start the query at the first record
-            eb.StartRecord = 0;
+            _criteria.StartRecord = 0;
             
-            eb.QueryDomain = queryDomain;
-            eb.Query = query;
+            _criteria.QueryDomain = queryDomain;
+            _criteria.Query = query;
         }
 
         /// <summary>
@@ -188,10 +188,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
         protected void SetSearchCriteria(string reviewCode, string showCode, string queryDomain, string query)
         {
             // Start the query at the first record
-            eb.StartRecord = 0;
+            _criteria.StartRecord = 0;
 
-            eb.QueryDomain = queryDomain;
-            eb.Query = query;
+            _criteria.QueryDomain = queryDomain;
+            _criteria.Query = query;
 
             // "ALL" becomes null, meaning no filter. The empty code ("Practice Specific") is kept
             // as an empty string, which is not the same as null.
@@ -240,10 +240,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
         /// </summary>
         protected override void ResetSearchCriteria()
         {
-            eb.MaxRecords = PAGE_SIZE;
-            eb.StartRecord = 0;
-            eb.Query = "";
-            eb.QueryDomain = InsurancePlanSearchQueryDomain.All.ToString();          
+            _criteria.MaxRecords = PAGE_SIZE;
+            _criteria.StartRecord = 0;
+            _criteria.Query = "";
+            _criteria.QueryDomain = InsurancePlanSearchQueryDomain.All.ToString();          
 
             _currentReviewCode = null;
             _currentShowCode = null;
@@ -361,7 +361,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             }
 
             // Set the current search criteria.
-            _findControl.Set(eb.QueryDomain, eb.Query);
+            _findControl.Set(_criteria.QueryDomain, _criteria.Query);
         }
 
         /// <summary>
@@ -376,18 +376,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
             {
                 ISharedInsurancePlanBroker insurancePlanBroker = BrokerFactory.GetSharedInsurancePlanBroker();
 
-                return insurancePlanBroker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, eb);
+                return insurancePlanBroker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, _criteria);
             }
             else
             {
                 IInsurancePlanBroker insurancePlanBroker = BrokerFactory.GetInsurancePlanBroker();
                 if (_usePracticeID)
                 {
-                    return insurancePlanBroker.GetInsurancePlanSummary(_practiceID, _currentReviewCode, _currentShowCode, eb);
+                    return insurancePlanBroker.GetInsurancePlanSummary(_practiceID, _currentReviewCode, _currentShowCode, _criteria);
                 }
                 else
                 {
-                    return insurancePlanBroker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, eb);
+                    return insurancePlanBroker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, _criteria);
                 }                
             }
         }
