@@ -91,11 +91,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         protected SearchCriteria
             _criteria = new SearchCriteria();
 
-        /// <summary>
-        /// The search criteria under the name the case browser uses: ShowAll (passed to a summary
-        /// query that lists every record).
-        /// </summary>
-        protected SearchCriteria ShowAll { get { return _criteria; } }
         /// <summary>The search criteria under the name the appointment browser uses (read and replaced).</summary>
         protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } }
         protected BackgroundWorker
@@ -224,13 +219,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
-        /// The current search criteria, under the names some browsers read them by.
+        /// The current search criteria, under the name the template browser reads them by.
         /// </summary>
-        protected SearchCriteria SearchString
-        {
-            get { return _criteria; }
-        }
-
         protected SearchCriteria _searchValues
         {
             get { return _criteria; }

@@ -38,11 +38,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 		/// </summary>
 		private readonly string _NorvavoOwnedRecord = AppearanceManager.RebrandString("Sorry you can't merge Insurance Plans owned by Norvavo.");
 
-		/// <summary>
-		/// The browser's search criteria (the base's), under the name this browser uses.
-		/// </summary>
-		private SearchCriteria EditBackground { get { return CurrentCriteria; } }
-
 		#endregion Fields
 
 		/// <summary>
@@ -85,12 +80,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Payers
 			if (_useSharedData)
 			{
 				ISharedInsurancePlanBroker broker = BrokerFactory.GetSharedInsurancePlanBroker();
-				response = broker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, EditBackground);
+				response = broker.GetInsurancePlanSummary(_currentReviewCode, _currentShowCode, CurrentCriteria);
 			}
 			else
 			{
 				IInsurancePlanBroker broker = BrokerFactory.GetInsurancePlanBroker();
-				response = broker.GetInsurancePlanSummary(_practiceId, _currentReviewCode, _currentShowCode, EditBackground);
+				response = broker.GetInsurancePlanSummary(_practiceId, _currentReviewCode, _currentShowCode, CurrentCriteria);
 			}
 
 			_browserDT = response.Data.Tables["INSURANCEPLANS"];

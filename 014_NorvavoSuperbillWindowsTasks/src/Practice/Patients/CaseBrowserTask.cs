@@ -81,9 +81,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IPatientBroker broker = BrokerFactory.GetPatientBroker();
-            // ShowAll is passed so the server can include inactive cases when the user asks for
-            // all of them.
-            return broker.GetPatientCaseSummary(_patientID, ShowAll);
+            // The browser's search criteria are passed, so the server lists the patient's cases
+            // that match the search, inactive ones included.
+            return broker.GetPatientCaseSummary(_patientID, _criteria);
         }
 
         protected override DataTable FilterData(DataSet data)

@@ -88,7 +88,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
       protected override QueryServiceResponse PopulateSummaryData()
       {
           IGeneralBroker generalBroker = BrokerFactory.GetGeneralBroker();
-          return generalBroker.GetCollectionCategorySummary(this.SearchString);
+          return generalBroker.GetCollectionCategorySummary(this._criteria);
       }
       protected override UpdateServiceResponse DeleteData(BrowserEventArgs args)
       {
