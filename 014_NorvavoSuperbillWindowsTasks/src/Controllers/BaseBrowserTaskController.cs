@@ -91,12 +91,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         protected SearchCriteria
             _criteria = new SearchCriteria();
 
-        /// <summary>
-        /// The search criteria under the names the browsers use: eb (read and replaced) and
-        /// ShowAll (passed to a summary query that lists every record).
-        /// </summary>
-        protected SearchCriteria eb { get { return _criteria; } set { _criteria = value; } }
-        protected SearchCriteria ShowAll { get { return _criteria; } }
         /// <summary>The search criteria under the name the appointment browser uses (read and replaced).</summary>
         protected SearchCriteria _browserQuery { get { return _criteria; } set { _criteria = value; } }
         protected BackgroundWorker
@@ -225,13 +219,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
-        /// The current search criteria, under the names some browsers read them by.
+        /// The current search criteria, under the name the template browser reads them by.
         /// </summary>
-        protected SearchCriteria SearchString
-        {
-            get { return _criteria; }
-        }
-
         protected SearchCriteria _searchValues
         {
             get { return _criteria; }
@@ -251,14 +240,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Controllers
         }
 
         /// <summary>
-        /// The Edit (Open...) button once AddButtons has added it, else null; ea is its other name.
+        /// The Edit (Open...) button once AddButtons has added it, else null.
         /// </summary>
         protected Button EditButton
-        {
-            get { return _editButton; }
-        }
-
-        protected Button ea
         {
             get { return _editButton; }
         }
