@@ -81,8 +81,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
         protected override QueryServiceResponse PopulateSummaryData()
         {
             IPatientBroker broker = BrokerFactory.GetPatientBroker();
-            // The browser's search criteria are passed, so the server lists the patient's cases
-            // that match the search, inactive ones included.
+            // The browser's search criteria go with the patient's case summary query.
             return broker.GetPatientCaseSummary(_patientID, _criteria);
         }
 
