@@ -127,8 +127,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls
 
                 if (Editing)
                 {
-                    // When editing a local code, Save follows the DiagnosisCodeEdit permission alone,
-                    // even while SetReadOnly leaves only the local settings editable.
+                    // When editing a local code, Save is enabled by the DiagnosisCodeEdit
+                    // permission, separately from the ReadOnly value computed above.
                     _saveButton.Enabled = SystemSettingsController.HasPermission(Norvavo.Superbill.BrokerServer.Definition.SecurityPermission.DiagnosisCodeEdit);
                 }
                 else
