@@ -54,22 +54,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Encounters.Controls
                     AddNewAmbulanceTransportRow(_data);
                     // The computed column shows entries such as "A1 - Some text", with Definition
                     // trimmed, for the certification lookups.
-                    if (!_data.Tables[_AmbulanceCertificationInformationTable].Columns.Contains("CodeDefinition"))
-                        _data.Tables[_AmbulanceCertificationInformationTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    DataHelper.AddExpressionColumn(_data.Tables[_AmbulanceCertificationInformationTable], "CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceCertificationInfoDV = new DataView(_data.Tables[_AmbulanceCertificationInformationTable]);
-                    if (!_data.Tables[_AmbulanceCertificationCodeTable].Columns.Contains("CodeDefinition"))
-                        _data.Tables[_AmbulanceCertificationCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    DataHelper.AddExpressionColumn(_data.Tables[_AmbulanceCertificationCodeTable], "CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceCertificationCodeDV = new DataView(_data.Tables[_AmbulanceCertificationCodeTable]);
-                    if (!_data.Tables[_AmbulanceTransportCodeTable].Columns.Contains("CodeDefinition"))
-                        _data.Tables[_AmbulanceTransportCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    DataHelper.AddExpressionColumn(_data.Tables[_AmbulanceTransportCodeTable], "CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceTransportCodeDV = new DataView(_data.Tables[_AmbulanceTransportCodeTable]);
                     _ambulanceTransportDV = new DataView(_data.Tables[_AmbulanceTransportInformationTable]);
 
-                    if (!_data.Tables[_AmbulanceTransportReasonCodeTable].Columns.Contains("CodeDefinition"))
-                        _data.Tables[_AmbulanceTransportReasonCodeTable].Columns.Add("CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
+                    DataHelper.AddExpressionColumn(_data.Tables[_AmbulanceTransportReasonCodeTable], "CodeDefinition", typeof(string), "Code + ' - ' + TRIM(Definition)");
 
                     _ambulanceTransportReasonCodeDV = new DataView(_data.Tables[_AmbulanceTransportReasonCodeTable]);
                     // The ambulance binding manager must exist before BindAmbulance runs.
