@@ -199,10 +199,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Payers
 			this.EditTaskName = EDIT_TASK_NAME;
 			this.NewTaskName = EDIT_TASK_NAME;
 			this.EditIDColumnName = EDIT_ID_COLUMN_NAME;
-
-            // New opens the same task name as Edit, since both start from
-            // EDIT_TASK_NAME.
-            NewTaskName = EDIT_TASK_NAME;
 		
 			// Runs after the buttons are added.
 			EnforceSecurity();
