@@ -23,8 +23,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
         /// </summary>
         private int _practiceID = -1;
         private int _customerID = -1;
-        private bool _claimsEnabled;
-        private bool _patientStatementsEnabled;
 
         /// <summary>
         /// Tasks are registered first, then feature-gated tasks, then shortcuts. Shortcut tags
@@ -123,9 +121,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
                 PracticeElectronicPatientStatementsOptionsTaskController.isfeaturepatientcollectionsEnabled = CustomerSettingsController.IsFeatureEnabled(_practiceID, "dark-feature.patient-collections");
             }
 
-            _claimsEnabled = claimsEnabled;
-            _patientStatementsEnabled = patientStatementsEnabled;
-            SetupShortcuts();
+            SetupShortcuts(claimsEnabled, patientStatementsEnabled);
         }
 
         public bool ShowPracticeFusionShortcut
@@ -450,7 +446,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
 
         #region Shortcut Setup
 
-        private void SetupShortcuts()
+        private void SetupShortcuts(bool claimsEnabled, bool patientStatementsEnabled)
         {
             ShortcutEntry contact = new ShortcutEntry("P&ractice Information", new EventHandler(Event_StartTask), Shortcut.None,
                 new ShortcutLocation("menubar", "settings", "contact-information"));
@@ -572,9 +568,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
             RegisterShortcut(contracts);
             RegisterShortcut(templates);
             RegisterShortcut(options);
-            if (_patientStatementsEnabled)
+            if (patientStatementsEnabled)
                 RegisterShortcut(patientStatement);
-            if (_claimsEnabled)
+            if (claimsEnabled)
                 RegisterShortcut(claims);
             RegisterShortcut(report);
             RegisterShortcut(closingBooks);
