@@ -259,13 +259,16 @@ public class DocumentTests
         return FileRequestInfo.CreateFileDownloadRequestInfo((int)file["DMSDocumentID"], (int)file["DMSFileInfoID"], (Guid)file["DMSFileInfoKey"], (decimal)file["SizeInBytes"], target);
     }
 
-    /// <summary>Downloads the requested files with one download command; answers its completion.</summary>
+    /// <summary>
+    /// Downloads the requested files with one download command, off the window thread as the scan
+    /// detail's download worker runs it (the command waits for its transfer); answers its completion.
+    /// </summary>
     private static DownloadDocumentCompleteEventArgs Download(params FileRequestInfo[] requests)
     {
         var download = new DocumentDownloadCommand(false);
         DownloadDocumentCompleteEventArgs downloaded = null;
         download.DownloadDocumentComplete += (sender, e) => downloaded = e;
-        download.GetDocument(new ArrayList(requests));
+        System.Threading.Tasks.Task.Run(() => download.GetDocument(new ArrayList(requests))).Wait();
         return downloaded;
     }
 

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
@@ -13,9 +14,56 @@ using Norvavo.Superbill.Windows.Tasks.Forms.Administration;
 using Norvavo.Superbill.Windows.UI.Controls;
 using Norvavo.Windows.Tasks;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 // BrokerFactory, the signed-in session and the settings controllers are process-wide: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestFramework("WindowThreadTestFramework", "Norvavo.Tasks.Tests")]
+
+/// <summary>
+/// Runs the tests on one thread, as the program runs its screens on its window thread. Under Mono
+/// the windows a thread makes, and all that a WindowsFormsSynchronizationContext is given (the
+/// background loads' results), answer only to the first thread that made one; xunit would go on
+/// with the next test on whichever pool thread ended the last one's background work.
+/// </summary>
+public class WindowThreadTestFramework : XunitTestFramework
+{
+    public WindowThreadTestFramework(IMessageSink messageSink) : base(messageSink)
+    {
+    }
+
+    protected override ITestFrameworkExecutor CreateExecutor(AssemblyName assemblyName)
+    {
+        return new Executor(assemblyName, SourceInformationProvider, DiagnosticMessageSink);
+    }
+
+    private class Executor : XunitTestFrameworkExecutor
+    {
+        public Executor(AssemblyName assemblyName, ISourceInformationProvider sourceInformationProvider, IMessageSink diagnosticMessageSink)
+            : base(assemblyName, sourceInformationProvider, diagnosticMessageSink)
+        {
+        }
+
+        /// <summary>Runs the tests on a new window thread, pumping its messages until they are done.</summary>
+        protected override void RunTestCases(IEnumerable<IXunitTestCase> testCases, IMessageSink executionMessageSink, ITestFrameworkExecutionOptions executionOptions)
+        {
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var runner = new XunitTestAssemblyRunner(TestAssembly, testCases, DiagnosticMessageSink, executionMessageSink, executionOptions))
+                {
+                    Task<RunSummary> run = runner.RunAsync();
+                    while (!((IAsyncResult)run).AsyncWaitHandle.WaitOne(10))
+                        Application.DoEvents();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+        }
+    }
+}
 
 /// <summary>
 /// The seeded user of the broker server stand-in (stubs/BrokerServer/Implementation/BrokerData.txt),
