@@ -413,8 +413,9 @@ namespace Norvavo.Windows.UI.Controls.Tasks
 
         public bool OnProtocolExecution(IWebBrowser browserControl, IBrowser browser, string url)
         {
-            // true lets the operating system try its registered handler for the unknown protocol.
-            return true;
+            // true lets the operating system try its registered handler for the unknown protocol:
+            // only mailto: links (the mail client) go to it; any other protocol a page names is refused.
+            return url.StartsWith("mailto:");
         }
 
         public void OnRenderViewReady(IWebBrowser browserControl, IBrowser browser)

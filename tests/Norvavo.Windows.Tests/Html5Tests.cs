@@ -142,6 +142,14 @@ public class Html5Tests
         Assert.Equal(reported, url);
     }
 
+    [Theory]
+    [InlineData("mailto:office@lakeside.example", true)]
+    [InlineData("tel:555-0100", false)]
+    public void OnlyMailtoGoesToTheSystemHandler(string url, bool allowed)
+    {
+        Assert.Equal(allowed, new CefHtml5Control().OnProtocolExecution(null, null, url));
+    }
+
     [Fact]
     public void LoadErrorIsReportedWithCodeAndUrl()
     {
