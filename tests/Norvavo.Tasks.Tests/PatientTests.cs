@@ -564,4 +564,41 @@ public class PatientTests
             Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (int)r["PatientCaseID"] == 1);
         }
     }
+
+    /// <summary>The broker server out of reach when the patient broker is asked for.</summary>
+    private sealed class PatientBrokerOutOfReach : Norvavo.Superbill.BrokerServer.Facade.LocalBrokerFactory
+    {
+        public override IPatientBroker GetPatientBroker()
+        {
+            throw new System.Net.Sockets.SocketException(10061);
+        }
+    }
+
+    /// <summary>
+    /// An attorney's save that fails (the server out of reach) keeps the screen open; cancelled
+    /// then, it tells its caller nothing was saved. (The practice's lists open the attorneys.)
+    /// </summary>
+    [Fact]
+    public void AttorneyCancelledAfterAFailedSaveIsNotSaved()
+    {
+        using (Tasks tasks = new Tasks(new Norvavo.Superbill.Windows.Tasks.Practice.Settings.ListsArea()))
+        {
+            GenericTaskController detail = tasks.Start("Attorney Detail", new SimpleDetailParameters(1, true));
+            bool? saved = null;
+            detail.Result += (sender, e) => saved = e.ResultObject.Success;
+            BrokerFactory.SetInstance(new PatientBrokerOutOfReach());
+            try
+            {
+                Assert.Single(Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(detail.Control, "Save").PerformClick()));
+            }
+            finally
+            {
+                BrokerFactory.SetInstance(new Norvavo.Superbill.BrokerServer.Facade.LocalBrokerFactory());
+            }
+            Assert.False(detail.IsClosed);
+            Dialogs.Answer(DialogResult.Yes, () => Ui.Find<Button>(detail.Control, "Cancel").PerformClick());
+            Assert.True(detail.IsClosed);
+            Assert.False(saved);
+        }
+    }
 }

@@ -145,9 +145,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 			_rowView.EndEdit();
 			if ( ValidateAttorneyData() )
 			{
-				// Set before the update, so OnUnload commits the edits even when the update
-				// throws.
-				_result = true;
 				try
 				{
 					IPatientBroker broker = BrokerFactory.GetPatientBroker();
@@ -156,6 +153,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
 					// ID.
 					if ( response.GeneratedID > 0 )
 						_rowView["AttorneyID"] = response.GeneratedID;
+					_result = true;
 					Close();
 				}
 				catch ( Exception ex )
