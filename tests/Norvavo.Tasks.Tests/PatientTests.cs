@@ -564,4 +564,15 @@ public class PatientTests
             Assert.Contains(screen.CasesDataSource.Cast<DataRowView>(), r => (int)r["PatientCaseID"] == 1);
         }
     }
+
+    /// <summary>The case browser, started for Thomas Reyes, lists his case 1.</summary>
+    [Fact]
+    public void CaseBrowserListsThePatientsCases()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController browser = Assert.IsType<CaseBrowserTask>(tasks.Start("Case Browser", new SimpleDetailParameters(1, false)));
+            Assert.Contains(Rows(browser, "PatientCaseID"), r => (int)r["PatientCaseID"] == 1);
+        }
+    }
 }

@@ -257,6 +257,18 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Patients
                 parameters.Add("PracticeID", _practiceId);
                 newTask = new CaseDetailTask(parameters);
             }
+            else if (typeof(CaseBrowserTask) == request.Type)
+            {
+                try
+                {
+                    SimpleDetailParameters parameters = request.Parameters as SimpleDetailParameters;
+                    newTask = new CaseBrowserTask(parameters.Id);
+                }
+                catch (ApplicationException)
+                {
+                    newTask = null;
+                }
+            }
             else if (typeof(CaseSelectorTask) == request.Type)
             {
                 try
