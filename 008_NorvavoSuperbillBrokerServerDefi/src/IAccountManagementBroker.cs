@@ -79,23 +79,23 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 
         
         /// <summary>
-        /// Gets a list of active doctor ids for a practice.
+        /// Gets the number of active doctors for a practice.
         /// </summary>
         /// <param name="practiceID">The id of the practice.</param>
-        /// <returns>A list of doctor ids.</returns>
+        /// <returns>The number of active doctors.</returns>
         GenericResponse<int> GetActiveDoctorsForPractice(int practiceID);
 
         /// <summary>
-        /// Gets a list of inactive doctor ids for a practice.
+        /// Gets the number of inactive doctors for a practice.
         /// </summary>
         /// <param name="practiceID">The id of the practice.</param>
-        /// <returns>A list of doctor ids.</returns>
+        /// <returns>The number of inactive doctors.</returns>
         GenericResponse<int> GetInactiveDoctorsForPractice(int practiceID);
 
         /// <summary>
-        /// Gets a list of active practice ids for a customer.
+        /// Gets the number of active practices for a customer.
         /// </summary>
-        /// <returns>A list of practice ids.</returns>
+        /// <returns>The number of active practices.</returns>
         GenericResponse<int> GetActivePracticesForCustomer();
 
         /// <summary>
