@@ -601,4 +601,15 @@ public class PatientTests
             Assert.False(saved);
         }
     }
+
+    /// <summary>The case browser, started for Thomas Reyes, lists his case 1.</summary>
+    [Fact]
+    public void CaseBrowserListsThePatientsCases()
+    {
+        using (Tasks tasks = PatientTasks())
+        {
+            GenericTaskController browser = Assert.IsType<CaseBrowserTask>(tasks.Start("Case Browser", new SimpleDetailParameters(1, false)));
+            Assert.Contains(Rows(browser, "PatientCaseID"), r => (int)r["PatientCaseID"] == 1);
+        }
+    }
 }
