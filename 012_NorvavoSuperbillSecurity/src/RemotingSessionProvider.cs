@@ -9,6 +9,7 @@ using Norvavo.Superbill.Logging;
 using Norvavo.Superbill.Exceptions;
 using System.IO;
 using System.IO.Compression;
+using System.Text;
 
 namespace Norvavo.Superbill.Security
 {
@@ -24,6 +25,7 @@ namespace Norvavo.Superbill.Security
         private const string _SESSIONKEY_ALGORITHM_KEY = "SECURITY_SESSIONKEY_ALGORITHM";
 
         private byte[] _key;
+        private byte[] _checksumKey;
 
         private string _algorithmName = string.Empty;
         private string _keyfile = string.Empty;
@@ -38,7 +40,8 @@ namespace Norvavo.Superbill.Security
         {
             return FetchSecuritySession(
                 System.Runtime.Remoting.Messaging.CallContext.GetData(_TOKEN_KEY),
-                System.Runtime.Remoting.Messaging.CallContext.GetData(_TOKEN_IV_KEY)
+                System.Runtime.Remoting.Messaging.CallContext.GetData(_TOKEN_IV_KEY),
+                System.Runtime.Remoting.Messaging.CallContext.GetData(_CHECKSUM_KEY)
                 );
         }
 
@@ -104,12 +107,13 @@ namespace Norvavo.Superbill.Security
             stream.Dispose();
 
             var securityData = new SecurityChecker.EncodedSecurityData(Convert.ToBase64String(memoryStream.ToArray()));
+            var ivData = (_useCrypto) ? new SecurityChecker.EncodedSecurityData(Convert.ToBase64String(algorithm.IV)) : null;
             StoreEncodedSecuritySession(new SecurityChecker.ContextSecurityData
             {
                 TokenKey = securityData,
-                ChecksumKey = new SecurityChecker.EncodedSecurityData(CalculateChecksum(securityData.Data).ToString()),
+                ChecksumKey = new SecurityChecker.EncodedSecurityData(CalculateChecksum(securityData.Data, ivData)),
                 DataLengthKey = new SecurityChecker.EncodedSecurityData(securityData.Data.Length.ToString()),
-                TokenIVKey = (_useCrypto) ? new SecurityChecker.EncodedSecurityData(Convert.ToBase64String(algorithm.IV)) : null
+                TokenIVKey = ivData
             });
         }
 
@@ -121,7 +125,7 @@ namespace Norvavo.Superbill.Security
             System.Runtime.Remoting.Messaging.CallContext.FreeNamedDataSlot(_TOKEN_IV_KEY);
         }
 
-        public SecurityChecker.SecuritySession FetchSecuritySession(object tokenKey, object tokenIvKey)
+        public SecurityChecker.SecuritySession FetchSecuritySession(object tokenKey, object tokenIvKey, object checksumKey)
         {
             if (tokenKey == null) throw new ContextNotSetException("Missing security token in call context.  ");
 
@@ -130,7 +134,9 @@ namespace Norvavo.Superbill.Security
             try
             {
                 var securityData = tokenKey as SecurityChecker.EncodedSecurityData;
-                var checksum = CalculateChecksum(securityData.Data);
+                var checksum = CalculateChecksum(securityData.Data, (_useCrypto) ? tokenIvKey as SecurityChecker.EncodedSecurityData : null);
+                if (!SameChecksum(checksum, (checksumKey as SecurityChecker.EncodedSecurityData)?.Data))
+                    throw new ContextNotSetException("Invalid security token checksum in call context.  ");
                 dataString = securityData.Data;
             }
             catch (InvalidCastException ex)
@@ -247,11 +253,22 @@ namespace Norvavo.Superbill.Security
             };
         }
 
-        private static UInt32 CalculateChecksum(String data)
+        /// <summary>
+        /// HMAC of the token and its IV under the checksum key, so that only a token this provider
+        /// made is decrypted and deserialized.
+        /// </summary>
+        private String CalculateChecksum(String data, SecurityChecker.EncodedSecurityData iv)
         {
-            var ms = new MemoryStream(Convert.FromBase64String(data));
-            var crc32 = new CRC32();
-            return crc32.GetCrc32(ms);
+            using (var hmac = new HMACSHA256(_checksumKey))
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(data + "|" + iv?.Data)));
+        }
+
+        private static bool SameChecksum(String expected, String given)
+        {
+            if (given == null || given.Length != expected.Length) return false;
+            var difference = 0;
+            for (var i = 0; i < expected.Length; i++) difference |= expected[i] ^ given[i];
+            return difference == 0;
         }
 
         private SymmetricAlgorithm CreateAlgorithm(byte[] iv)
@@ -331,6 +348,13 @@ namespace Norvavo.Superbill.Security
                     _useCrypto = false;
                 }
             }
+
+            // The checksum's own key: derived from the session key when there is one, else made at run time.
+            _checksumKey = new byte[32];
+            if (_useCrypto)
+                _checksumKey = new HMACSHA256(_key).ComputeHash(Encoding.ASCII.GetBytes(_CHECKSUM_KEY));
+            else
+                RandomNumberGenerator.Create().GetBytes(_checksumKey);
         }
     }
 }

@@ -69,10 +69,19 @@ public class SecurityTests
         finally { checker.UnsetUser(); }
     }
 
+    [Fact]
+    public void ASessionAnotherServerMadeIsRefused()
+    {
+        var checker = new SecurityChecker(new RemotingSessionProvider());
+        checker.SetUser("ann", new[] { SecurityPermission.ReadPatient }, 5, 9);
+        try { Assert.Throws<ContextNotSetException>(() => new SecurityChecker(new RemotingSessionProvider()).UserId); }
+        finally { checker.UnsetUser(); }
+    }
+
     [Theory]
     [InlineData("123456789", 1, 0xCBF43926u)]
     [InlineData("a", 3000, 0x5EDC3CC8u)]
-    public void SessionChecksumIsStandardCrc32(string text, int repeat, uint crc)
+    public void Crc32IsTheStandardOne(string text, int repeat, uint crc)
     {
         var bytes = Encoding.ASCII.GetBytes(new StringBuilder().Insert(0, text, repeat).ToString());
         Assert.Equal(crc, new CRC32().GetCrc32(new MemoryStream(bytes)));
