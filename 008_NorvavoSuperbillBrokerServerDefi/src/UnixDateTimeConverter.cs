@@ -24,12 +24,12 @@ namespace Norvavo.Superbill.BrokerServer.Definition
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            string jsonValue = "";
-            // Writes a formatted string, not the integer the reader expects, and a non-date value
+            object jsonValue = "";
+            // Writes the milliseconds from 1970-01-01 that the reader takes, and a non-date value
             // is written as an empty string.
             if (value is DateTime)
             {              
-                jsonValue = Convert.ToDateTime(value).ToString("yyyy-MM-ddTHH:mm:ss");
+                jsonValue = (long)(Convert.ToDateTime(value) - new DateTime(1970, 1, 1)).TotalMilliseconds;
             }
             writer.WriteValue(jsonValue);
         }

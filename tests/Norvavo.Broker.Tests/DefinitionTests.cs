@@ -53,6 +53,14 @@ public class DefinitionTests
     }
 
     [Fact]
+    public void PracticeUsersDateReadsBackAsWritten()
+    {
+        var user = new Norvavo.Superbill.BrokerServer.Definition.DTO.Provider.PracticeUser { createdAt = new DateTime(2024, 3, 9, 14, 30, 0) };
+        string json = Newtonsoft.Json.JsonConvert.SerializeObject(user);
+        Assert.Equal(user.createdAt, Newtonsoft.Json.JsonConvert.DeserializeObject<Norvavo.Superbill.BrokerServer.Definition.DTO.Provider.PracticeUser>(json).createdAt);
+    }
+
+    [Fact]
     public void BatchRequestCrossesTheWireWithItsArgumentsAndResponse()
     {
         var request = new BatchRequest("PatientBroker", "GetPatient", new List<object> { 7, "x" })
