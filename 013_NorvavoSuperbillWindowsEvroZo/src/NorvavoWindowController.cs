@@ -267,9 +267,10 @@ namespace Norvavo.Superbill.Windows.EvroZo
                 _menuController.Dispose();
                 _window.Close();
                 _window.Dispose();
+                // Raised only once closing went through: a refused close keeps the application
+                // open, as Practice_Close keeps the window.
+                OnExitApplication();
             }
-            // Runs even when closing was refused, so the exit request is raised either way.
-            OnExitApplication();
         }
 
        

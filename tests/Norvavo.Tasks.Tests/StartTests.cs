@@ -148,6 +148,21 @@ public class StartTests
         }
     }
 
+    /// <summary>
+    /// The window's Exit when its close is refused (a screen that keeps its unsaved changes): the
+    /// window stays, and so does the application.
+    /// </summary>
+    [Fact]
+    public void ExitRefusedKeepsTheApplicationOpen()
+    {
+        var window = new NorvavoWindowController();
+        bool exit = false;
+        window.Closing += (sender, e) => e.Cancel = true;
+        window.ExitApplication += delegate { exit = true; };
+        typeof(NorvavoWindowController).GetMethod("Practice_Exit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+        Assert.False(exit);
+    }
+
     [Fact]
     public void WrongPasswordStopsAtTheSplash()
     {
