@@ -10,6 +10,7 @@ using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Admin.AccountManagement;
 using Norvavo.Superbill.Windows.Tasks.Admin.Clearinghouse;
 using Norvavo.Superbill.Windows.Tasks.Admin.Codes;
+using Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls;
 using Norvavo.Superbill.Windows.Tasks.Admin.Invoicing;
 using Norvavo.Superbill.Windows.Tasks.Admin.Payers;
 using Norvavo.Superbill.Windows.Tasks.Admin.Security;
@@ -269,6 +270,17 @@ public class AdminTests
             Type(Field<TextBox>(detail.Control, "_nameBox"), "Bilateral procedure, same session");
             Assert.Empty(Press(detail.Control, "Save"));
             Assert.Equal("Bilateral procedure, same session", BrokerFactory.GetMedicalCodeBroker().GetProcedureModifierDetail("50").Data.Tables[0].Rows[0]["ModifierName"]);
+        }
+    }
+
+    /// <summary>The modifier detail set to editing and then back to adding a new record: its code can be typed again.</summary>
+    [Fact]
+    public void ModifierBackToAddingEnablesTheCode()
+    {
+        using (var detail = new ModifierDetailControl { Editing = true })
+        {
+            detail.Editing = false;
+            Assert.True(Field<TextBox>(detail, "_codeBox").Enabled);
         }
     }
 

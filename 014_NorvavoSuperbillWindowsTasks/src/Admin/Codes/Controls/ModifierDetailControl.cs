@@ -203,12 +203,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Admin.Codes.Controls
 
         private void UpdateControls()
         {
-            // The code box is only ever disabled here and never re-enabled, so switching back from
-            // editing to adding leaves it disabled.
-            if (Editing)
-            {
-                _codeBox.Enabled = !Editing;
-            }
+            // The code box is disabled while editing and enabled again when switched back to
+            // adding.
+            _codeBox.Enabled = !Editing;
         }
 
         private void ModifierDetailControl_Load(object sender, EventArgs e)
