@@ -333,10 +333,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.DirectPrinting
 					for (int i = 0; i < job.Parameters.Count; i++)
 					{
 						parameters = (Hashtable)job.Parameters[i];
-						// ReportConfigID is passed in both the configuration and partition
-						// positions.
 						reportPrinter = new ReportingServicePrinting(job.ReportConfigID,
-							job.ReportConfigID,
+							job.ReportPartitionID,
 							job.ReportPath,
 							parameters);
 
