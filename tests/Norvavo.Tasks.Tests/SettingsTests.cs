@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -587,5 +588,42 @@ public class SettingsTests : IDisposable
             shown.Add(offsets.Rows[2].Cells[2].Value);
         }, alignment);
         Assert.Equal(new object[] { 0.25, 0.5 }, shown);
+    }
+
+    /// <summary>A lookup broker whose server refuses every preference save.</summary>
+    private sealed class RefusingLookup : LookupBroker, ILookupBroker
+    {
+        public new QueryServiceResponse SetSettings(List<PreferenceValue> preferences) => new QueryServiceResponse(null, "Not saved.");
+    }
+
+    private sealed class RefusingFactory : LocalBrokerFactory
+    {
+        public override ILookupBroker GetLookupBroker() => new RefusingLookup();
+    }
+
+    /// <summary>
+    /// A preference kept on the server and cached here: a change the server refuses to save is
+    /// reported and is not read back later; the saved value is.
+    /// </summary>
+    [Fact]
+    public void RefusedPreferenceSaveIsNotCached()
+    {
+        Func<PreferenceValue> preference = () => new PreferenceValue("Tests", "RefusedSave", PreferenceType.User, PreferenceStorageType.RemoteCached) { UserId = SystemSettingsController.UserId };
+        PreferenceValue saved = preference();
+        saved.Value = "saved";
+        UserPreferencesController.Preferences.SetSetting(saved);
+        saved.Value = "refused";
+        BrokerFactory.SetInstance(new RefusingFactory());
+        try
+        {
+            Assert.Single(Messages(DialogResult.OK, () => UserPreferencesController.Preferences.SetSetting(saved)));
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+        }
+        PreferenceValue read = preference();
+        UserPreferencesController.Preferences.GetSetting(read);
+        Assert.Equal("saved", read.Value);
     }
 }

@@ -53,11 +53,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
         {
             if (preferences.Count > 0)
             {
+                // A save the server refuses renews no cache id, so only what it saved is cached.
+                foreach (PreferenceValue preference in preferences)
+                    preference.CacheIdUpdated = false;
+
                 //save preferences to server
                 _remote.SetSettings(preferences);
 
                 //update local settings that are out of sync
-                this.UpdateLocalSettings(preferences, true, true);
+                this.UpdateLocalSettings(preferences, true, false);
             }
         }
 
@@ -90,8 +94,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Preferences
 
             foreach (PreferenceValue preference in preferences)
             {
-                // Reads write back only the entries whose cache id changed. Writes, via
-                // updateAllLocal, write back all cached entries.
+                // Reads and writes write back only the entries whose cache id changed;
+                // updateAllLocal would write back all cached entries.
                 if ((updateCacheGuids && preference.CacheIdUpdated)
                 || (updateAllLocal && (preference.StorageType == PreferenceStorageType.Local || preference.StorageType == PreferenceStorageType.RemoteCached)))
                 {
