@@ -313,6 +313,22 @@ public class CalendarTests
     }
 
     /// <summary>
+    /// An appointment reason that no longer exists (removed since its list was shown): the
+    /// broker's message is shown and no screen opens.
+    /// </summary>
+    [Fact]
+    public void RemovedAppointmentReasonDoesNotOpen()
+    {
+        using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+        {
+            GenericTaskController detail = null;
+            Assert.Contains("The appointment reason no longer exists.", Assert.Single(Messages(DialogResult.OK, () => detail = tasks.Start("Appointment Reason Details", new SimpleDetailParameters(999, true)))));
+            Assert.Null(detail);
+            Assert.Empty(tasks.Manager.TaskList);
+        }
+    }
+
+    /// <summary>
     /// The daily calendar opens on today with its default resource, Marcus Bell; ticking Dr.
     /// Harper's box adds his column, which holds his appointment (and Bell's none); moved to an
     /// hour later in its details and saved, the appointment shows once, in his column, at its new

@@ -64,8 +64,14 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
                 _data = CreateAppointmentReasonDetails(this._practiceID);
             }
 
-            // These lines assume the load succeeded; the loaders return null on failure, and then
-            // these lines throw.
+            // The loaders return null on failure, once they have shown the error: the task then
+            // closes before it opens.
+            if (_data == null)
+            {
+                this.Close();
+                return;
+            }
+
             _reasonControl.AppointmentReasonsData = _data.Tables[_AppointmentReasonTable].DefaultView;
             _reasonControl.ResourcesData = _data.Tables[_AppointmentResourceTable].DefaultView;
             _reasonControl.ResourcesSelectedData = _data.Tables[_AppointmentReasonDefaultResourceTable].DefaultView;

@@ -49,8 +49,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
          InitDetail();
          PopulateDetail();
 
-         // Expects PopulateDetail to have left at least one row, either loaded or added; if
-         // loading failed, _data is null and this throws.
+         // PopulateDetail leaves _data null when loading failed, once it has shown the error:
+         // the task then closes before it opens.
+         if ( _data == null )
+         {
+            Close();
+            return;
+         }
+
+         // Expects PopulateDetail to have left at least one row, either loaded or added.
          DataRowView row = _data[0];
          UpdateTitle( (string)row["ResourceName"], _practiceResourceID );
 		}
