@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
@@ -319,6 +320,49 @@ public class SettingsTests : IDisposable
         DataRow found = BrokerFactory.GetPracticeBroker().GetPracticeResourceSummary(Session.PracticeId, new SearchCriteria { MaxRecords = 20, QueryDomain = "ResourceName", Query = "Ultrasound" })
             .Data.Tables[0].Rows.Cast<DataRow>().Single();
         Assert.Equal("Equipment", found["TypeName"]);
+    }
+
+    /// <summary>
+    /// A scheduling resource whose save the broker refuses: its message is shown and the screen
+    /// stays open with the name typed, to be saved again.
+    /// </summary>
+    [Fact]
+    public void SchedulingResourceRefusedStaysOpen()
+    {
+        BrokerFactory.SetInstance(new RefusingPracticeBrokerFactory());
+        try
+        {
+            using (Tasks tasks = new Tasks(new SettingsArea(Session.PracticeId)))
+            {
+                GenericTaskController detail = Open(tasks, "Scheduling Resource Detail", new SimpleDetailParameters(1, true));
+                TextBox name = Field<TextBox>(detail, "_detail._general.ResourceName");
+                Type(name, "Exam Room 1 North");
+                Assert.Contains("The resource could not be saved.", Assert.Single(Press(detail.Control, "Save")));
+                Assert.False(detail.IsClosed);
+                Assert.Equal("Exam Room 1 North", name.Text);
+            }
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+        }
+    }
+
+    private sealed class RefusingPracticeBrokerFactory : LocalBrokerFactory
+    {
+        public override IPracticeBroker GetPracticeBroker()
+        {
+            return new RefusingPracticeBroker();
+        }
+    }
+
+    /// <summary>The stand-in's practice broker, refusing every save of resources.</summary>
+    private sealed class RefusingPracticeBroker : PracticeBroker, IPracticeBroker
+    {
+        UpdateServiceResponse IPracticeBroker.UpdatePracticeResources(DataSet data)
+        {
+            return new UpdateServiceResponse(null, "The resource could not be saved.");
+        }
     }
 
     /// <summary>The settings area's Settings home opens on the practice's settings, with their Practice and Options sections.</summary>

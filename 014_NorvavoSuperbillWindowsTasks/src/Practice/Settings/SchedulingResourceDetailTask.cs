@@ -231,8 +231,6 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
          {
             Cursor.Current = Cursors.Default;
          }
-         
-         Close();
       }
 
       /// <summary>
