@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
 using Norvavo.Superbill.Windows.UI.Controls;
@@ -358,6 +359,35 @@ public class ClaimTests
             claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
             Assert.Null(Ui.Find<Button>(claim.Control, "Fix Rejection"));
             Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+
+    /// <summary>
+    /// A user without the claims browser's post-transaction permission selects a claim in Find
+    /// Claim: its Action... menu is offered (to print, say), but the transaction pane stays
+    /// disabled, so no transaction is posted from it.
+    /// </summary>
+    [Fact]
+    public void ClaimBrowserPaneStaysDisabledWithoutPostTransactionPermission()
+    {
+        System.Collections.ArrayList held = SystemSettingsController.SecurityPermissions;
+        SystemSettingsController.SecurityPermissions = new System.Collections.ArrayList(held.Cast<object>()
+            .Where(p => p == null || p == DBNull.Value || Convert.ToInt32(p) != (int)SecurityPermission.ClaimsBrowserAreaPostTransaction).ToArray());
+        try
+        {
+            using (Tasks tasks = ClaimTasks())
+            {
+                GenericTaskController browser = tasks.Start("Claim Browser");
+                Tasks.Rows(browser);
+                ((AdvancedBrowserControl)browser.Control).Grid.SelectedIndex = 1;
+                Application.DoEvents();
+                Assert.True(Ui.Find<Button>(browser.Control, "Action...").Enabled);
+                Assert.False(AdminTests.Field<Control>(browser, "_transactionControl").Enabled);
+            }
+        }
+        finally
+        {
+            SystemSettingsController.SecurityPermissions = held;
         }
     }
 }

@@ -415,8 +415,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 );
 
             // With no selection the pane and the Action button are disabled whatever the menu
-            // helper returns.
-            _transactionControl.Enabled = (Selected == false ? false : TransactionPaneEnabled);
+            // helper returns; without post-transaction permission the pane stays disabled.
+            _transactionControl.Enabled = (Selected == false || !_postTransactionPermission ? false : TransactionPaneEnabled);
             _btnAction.Enabled = (Selected == false ? false : TransactionPaneEnabled);
         }
 
@@ -514,8 +514,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                         }
                     }
                 }
-                // Without post-transaction permission the pane is disabled. UpdateButtons may then
-                // enable it again from the menu helper result.
+                // Without post-transaction permission the pane is disabled, and UpdateButtons
+                // keeps it so whatever the menu helper returns.
                 if (!_postTransactionPermission)
                 {
                     _transactionControl.Enabled = false;
