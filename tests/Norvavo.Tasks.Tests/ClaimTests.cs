@@ -390,6 +390,23 @@ public class ClaimTests
             SystemSettingsController.SecurityPermissions = held;
         }
     }
+
+    /// <summary>
+    /// The clearinghouse reports of a practice the server no longer has (its detail is refused):
+    /// the screen says why and opens.
+    /// </summary>
+    [Fact]
+    public void ClearinghouseReportsOfAPracticeGone()
+    {
+        using (Tasks tasks = new Tasks(new ClaimsArea(1, 999, Session.User, true, true)))
+        {
+            GenericTaskController browser = null;
+            var shown = ClaimsFixture.Answer(DialogResult.OK, () => browser = tasks.Start("Practice Clearinghouse Report Browser"));
+            Assert.Contains(shown, a => a.EndsWith(": The practice no longer exists."));
+            Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+            Assert.Equal("Find Clearinghouse Report", browser.Title);
+        }
+    }
 }
 
 /// <summary>

@@ -119,11 +119,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             if (claimsEnabled || statementsEnabled)
             {
                 DataSet practiceData = FetchPracticeData(_practiceId);
-                DataRow row = practiceData.Tables["PRACTICE"].Rows[0];
+                DataRow row = practiceData.Tables.Contains("PRACTICE") ? practiceData.Tables["PRACTICE"].Rows[0] : null;
                 // E-claims sending needs both the config switch and the practice flags; statements
-                // likewise need their config switch plus enrollment and send flags.
-                _eClaimsSendEnabled = claimsEnabled && (int)row["EClaimsEnrollmentStatusID"] == (int)eClaimsEnrollmentStatus.Completed && (bool)row["EClaimsSendEnabled"];
-                _eStatementsSendEnabled = statementsEnabled && (bool)row["EnrolledForEStatements"] && (bool)row["EStatementsSendEnabled"];
+                // likewise need their config switch plus enrollment and send flags. A failed fetch
+                // (reported there) leaves both off.
+                _eClaimsSendEnabled = claimsEnabled && row != null && (int)row["EClaimsEnrollmentStatusID"] == (int)eClaimsEnrollmentStatus.Completed && (bool)row["EClaimsSendEnabled"];
+                _eStatementsSendEnabled = statementsEnabled && row != null && (bool)row["EnrolledForEStatements"] && (bool)row["EStatementsSendEnabled"];
             }
 
             // The base handlers are detached from the find control before it is replaced. The
@@ -963,8 +964,8 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             {
                 Cursor.Current = Cursors.Default;
             }
-            // On failure or exception, an empty DataSet is returned, and the caller's
-            // Tables["PRACTICE"] lookup then gets null.
+            // On failure or exception, an empty DataSet is returned: the caller finds no
+            // PRACTICE table and leaves both send flags off.
             return practiceDetailData;
         }
 

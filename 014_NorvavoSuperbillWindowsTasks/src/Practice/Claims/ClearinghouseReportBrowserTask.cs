@@ -130,10 +130,11 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             {
                 var practiceDetails = FetchPracticeData(_practiceId);
 
-                // FetchPracticeData returns an empty DataSet when the call fails, so this indexing
-                // assumes a successful response with a PRACTICE table and at least one row.
-                var practiceRow = practiceDetails.Tables["PRACTICE"].Rows[0];
-                var optionIState = (int)practiceRow["EClaimsEnrollmentStatusID"];
+                // FetchPracticeData returns an empty DataSet when the call fails (and reports it):
+                // with no PRACTICE table both send flags stay off. A successful response is
+                // assumed to hold at least one row.
+                var practiceRow = practiceDetails.Tables.Contains("PRACTICE") ? practiceDetails.Tables["PRACTICE"].Rows[0] : null;
+                var optionIState = practiceRow != null ? (int)practiceRow["EClaimsEnrollmentStatusID"] : 0;
 
 
                 //Get the Configuration and the state of the practice to 
@@ -146,6 +147,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 // Statement sending needs the configuration setting, statement enrollment and the
                 // practice's own send flag, all three.
                 _eStatementsSendEnabled = (patientStatementsEnabled
+                                          && practiceRow != null
                                           && (bool)practiceRow["EnrolledForEStatements"]
                                           && (bool)practiceRow["EStatementsSendEnabled"]);
             }
