@@ -2,8 +2,11 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
@@ -405,6 +408,57 @@ public class ClaimTests
             Assert.Contains(shown, a => a.EndsWith(": The practice no longer exists."));
             Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
             Assert.Equal("Find Clearinghouse Report", browser.Title);
+        }
+    }
+
+    /// <summary>The bill broker of a server that refuses the user the clearinghouse reports' list.</summary>
+    private sealed class ReportsRefused : RealProxy
+    {
+        private readonly IBillBroker _broker = new LocalBrokerFactory().GetBillBroker();
+
+        public ReportsRefused() : base(typeof(IBillBroker))
+        {
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            object answer = call.MethodName == "GetClearinghouseResponseSummary"
+                ? new QueryServiceResponse("You may not view clearinghouse reports.", null)
+                : call.MethodBase.Invoke(_broker, call.Args);
+            return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    private sealed class ReportsRefusedFactory : LocalBrokerFactory
+    {
+        public override IBillBroker GetBillBroker()
+        {
+            return (IBillBroker)new ReportsRefused().GetTransparentProxy();
+        }
+    }
+
+    /// <summary>
+    /// Clearinghouse reports the server refuses to list ("Show unreviewed only" ticked): the
+    /// screen shows the server's reason, not an error of its own.
+    /// </summary>
+    [Fact]
+    public void RefusedClearinghouseReportsSayWhy()
+    {
+        BrokerFactory.SetInstance(new ReportsRefusedFactory());
+        try
+        {
+            using (Tasks tasks = ClaimTasks())
+            {
+                GenericTaskController browser = tasks.Start("Practice Clearinghouse Report Browser");
+                var shown = ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<CheckBox>(browser.Control, "Show unreviewed only").Checked = true);
+                Assert.Contains(shown, a => a.EndsWith(": You may not view clearinghouse reports."));
+                Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+            }
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
         }
     }
 }

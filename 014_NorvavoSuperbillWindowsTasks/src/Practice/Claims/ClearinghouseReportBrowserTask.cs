@@ -628,10 +628,15 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             }
 
             var response = broker.GetClearinghouseResponseSummary(_practiceId, showReviewed, _currentCriteria);
+            // A failed response is reported and not shown (a null response leaves the grid as it is).
+            if (!response.Success)
+            {
+                ExceptionHandler.HandleServiceResponseError(response, "", false);
+                return null;
+            }
 
             // The SourceName and Notes columns are made writable so RebrandDataRows can rewrite
-            // their values. The first table is assumed to hold both columns, and a failed response
-            // with no data is not checked.
+            // their values. The first table is assumed to hold both columns.
             var data = response.Data.Tables[0];
             data.Columns["SourceName"].ReadOnly = false;
             data.Columns["Notes"].ReadOnly = false;
