@@ -2,8 +2,12 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
+using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice.Claims;
 using Norvavo.Superbill.Windows.UI.Controls;
@@ -358,6 +362,103 @@ public class ClaimTests
             claim = tasks.Start("Claim Detail", new SimpleDetailParameters(1, true));
             Assert.Null(Ui.Find<Button>(claim.Control, "Fix Rejection"));
             Dialogs.Answer(DialogResult.Yes, () => claim.Close());
+        }
+    }
+
+    /// <summary>
+    /// A user without the claims browser's post-transaction permission selects a claim in Find
+    /// Claim: its Action... menu is offered (to print, say), but the transaction pane stays
+    /// disabled, so no transaction is posted from it.
+    /// </summary>
+    [Fact]
+    public void ClaimBrowserPaneStaysDisabledWithoutPostTransactionPermission()
+    {
+        System.Collections.ArrayList held = SystemSettingsController.SecurityPermissions;
+        SystemSettingsController.SecurityPermissions = new System.Collections.ArrayList(held.Cast<object>()
+            .Where(p => p == null || p == DBNull.Value || Convert.ToInt32(p) != (int)SecurityPermission.ClaimsBrowserAreaPostTransaction).ToArray());
+        try
+        {
+            using (Tasks tasks = ClaimTasks())
+            {
+                GenericTaskController browser = tasks.Start("Claim Browser");
+                Tasks.Rows(browser);
+                ((AdvancedBrowserControl)browser.Control).Grid.SelectedIndex = 1;
+                Application.DoEvents();
+                Assert.True(Ui.Find<Button>(browser.Control, "Action...").Enabled);
+                Assert.False(AdminTests.Field<Control>(browser, "_transactionControl").Enabled);
+            }
+        }
+        finally
+        {
+            SystemSettingsController.SecurityPermissions = held;
+        }
+    }
+
+    /// <summary>
+    /// The clearinghouse reports of a practice the server no longer has (its detail is refused):
+    /// the screen says why and opens.
+    /// </summary>
+    [Fact]
+    public void ClearinghouseReportsOfAPracticeGone()
+    {
+        using (Tasks tasks = new Tasks(new ClaimsArea(1, 999, Session.User, true, true)))
+        {
+            GenericTaskController browser = null;
+            var shown = ClaimsFixture.Answer(DialogResult.OK, () => browser = tasks.Start("Practice Clearinghouse Report Browser"));
+            Assert.Contains(shown, a => a.EndsWith(": The practice no longer exists."));
+            Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+            Assert.Equal("Find Clearinghouse Report", browser.Title);
+        }
+    }
+
+    /// <summary>The bill broker of a server that refuses the user the clearinghouse reports' list.</summary>
+    private sealed class ReportsRefused : RealProxy
+    {
+        private readonly IBillBroker _broker = new LocalBrokerFactory().GetBillBroker();
+
+        public ReportsRefused() : base(typeof(IBillBroker))
+        {
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            object answer = call.MethodName == "GetClearinghouseResponseSummary"
+                ? new QueryServiceResponse("You may not view clearinghouse reports.", null)
+                : call.MethodBase.Invoke(_broker, call.Args);
+            return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    private sealed class ReportsRefusedFactory : LocalBrokerFactory
+    {
+        public override IBillBroker GetBillBroker()
+        {
+            return (IBillBroker)new ReportsRefused().GetTransparentProxy();
+        }
+    }
+
+    /// <summary>
+    /// Clearinghouse reports the server refuses to list ("Show unreviewed only" ticked): the
+    /// screen shows the server's reason, not an error of its own.
+    /// </summary>
+    [Fact]
+    public void RefusedClearinghouseReportsSayWhy()
+    {
+        BrokerFactory.SetInstance(new ReportsRefusedFactory());
+        try
+        {
+            using (Tasks tasks = ClaimTasks())
+            {
+                GenericTaskController browser = tasks.Start("Practice Clearinghouse Report Browser");
+                var shown = ClaimsFixture.Answer(DialogResult.OK, () => Ui.Find<CheckBox>(browser.Control, "Show unreviewed only").Checked = true);
+                Assert.Contains(shown, a => a.EndsWith(": You may not view clearinghouse reports."));
+                Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+            }
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
         }
     }
 }
