@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using Norvavo.Superbill.BrokerServer.Definition;
 using Norvavo.Superbill.BrokerServer.Facade;
@@ -411,22 +409,12 @@ public class ClaimTests
         }
     }
 
-    /// <summary>The bill broker of a server that refuses the user the clearinghouse reports' list.</summary>
-    private sealed class ReportsRefused : RealProxy
+    /// <summary>The stand-in's bill broker, as a server that refuses the user the clearinghouse reports' list.</summary>
+    private sealed class ReportsRefused : Norvavo.Superbill.BrokerServer.Implementation.BillBroker, IBillBroker
     {
-        private readonly IBillBroker _broker = new LocalBrokerFactory().GetBillBroker();
-
-        public ReportsRefused() : base(typeof(IBillBroker))
+        QueryServiceResponse IBillBroker.GetClearinghouseResponseSummary(int practiceID, ClearinghouseResponseReviewedStatus status, ParameterizedSearchCriteria sc)
         {
-        }
-
-        public override IMessage Invoke(IMessage message)
-        {
-            var call = (IMethodCallMessage)message;
-            object answer = call.MethodName == "GetClearinghouseResponseSummary"
-                ? new QueryServiceResponse("You may not view clearinghouse reports.", null)
-                : call.MethodBase.Invoke(_broker, call.Args);
-            return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
+            return new QueryServiceResponse("You may not view clearinghouse reports.", null);
         }
     }
 
@@ -434,7 +422,7 @@ public class ClaimTests
     {
         public override IBillBroker GetBillBroker()
         {
-            return (IBillBroker)new ReportsRefused().GetTransparentProxy();
+            return new ReportsRefused();
         }
     }
 
