@@ -127,6 +127,32 @@ public class ReportTests
     }
 
     /// <summary>
+    /// A report whose definition gives its dates' defaults as a number ("2", FirstOfMonth) and a
+    /// name in lower case ("today") opens with those dates: From the first of the month, To the
+    /// end of today.
+    /// </summary>
+    [Fact]
+    public void DateDefaultsByNumberOrLowerCaseNameOpen()
+    {
+        int id = Store.Add("REPORT", new { ReportCategoryID = 0, Name = "Payments, plain dates", TaskName = "Report V2 Viewer", ReportConfigID = 1, ReportPartitionID = 1, ReportPath = "/Payments Summary", ReportParameters = "<parameters refreshOnParameterChange=\"false\"><basicParameters><basicParameter type=\"Date\" parameterName=\"BeginDate\" text=\"From:\" default=\"2\" /><basicParameter type=\"Date\" parameterName=\"EndDate\" text=\"To:\" default=\"today\" /></basicParameters><extendedParameters /></parameters>", V3ReportId = 0 });
+        try
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("ReportId", id);
+            parameters.Add("ReportName", "Payments, plain dates");
+            GenericTaskController viewer = PracticeSection.Start("Report V2 Viewer", parameters);
+            Assert.NotNull(viewer);
+            var dates = Ui.All<Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls.ReportDateSetting>(viewer.Control).ToDictionary(d => d.ParameterName, d => d.Value);
+            Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), dates["BeginDate"]);
+            Assert.Equal(DateTime.Today.AddDays(1).AddSeconds(-1), dates["EndDate"]);
+        }
+        finally
+        {
+            Store.Delete("REPORT", id);
+        }
+    }
+
+    /// <summary>
     /// A report's dates end at the practice's report closing date: a range past it is corrected
     /// to end there (and the viewer says so), so only the payments up to it are counted.
     /// </summary>

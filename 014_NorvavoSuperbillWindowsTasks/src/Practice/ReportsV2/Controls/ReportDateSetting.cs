@@ -164,10 +164,9 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.ReportsV2.Controls
 
             // DefaultValue may be an enum name (case-insensitive parse) or a number; anything else
             // is read as a literal date by Convert.ToDateTime.
-            if (Enum.IsDefined(typeof(DefaultDate), this.DefaultValue))
+            DefaultDate defaultDate;
+            if (Enum.TryParse(this.DefaultValue, true, out defaultDate) && Enum.IsDefined(typeof(DefaultDate), defaultDate))
             {
-                DefaultDate defaultDate = (DefaultDate)Enum.Parse(typeof(DefaultDate), this.DefaultValue, true);
-
                 switch (defaultDate)
                 {
                     case DefaultDate.None:
