@@ -348,6 +348,29 @@ public class SettingsTests : IDisposable
         }
     }
 
+    /// <summary>
+    /// An existing scheduling resource given another resource's name is refused as a duplicate
+    /// and stays open; given back its own type and name it is saved, not refused as a duplicate
+    /// of itself, and the screen closes.
+    /// </summary>
+    [Fact]
+    public void SchedulingResourceSavedWithItsOwnNameIsKept()
+    {
+        using (Tasks tasks = new Tasks(new SettingsArea(Session.PracticeId)))
+        {
+            GenericTaskController detail = Open(tasks, "Scheduling Resource Detail", new SimpleDetailParameters(2, true));
+            TextBox name = Field<TextBox>(detail, "_detail._general.ResourceName");
+            Type(name, "Exam Room 1");
+            Assert.EndsWith(": Sorry, this resource already exists.", Assert.Single(Press(detail.Control, "Save")));
+            Assert.False(detail.IsClosed);
+            Type(name, "Exam Room 2");
+            Assert.Empty(Press(detail.Control, "Save"));
+            Assert.True(detail.IsClosed);
+        }
+
+        Assert.Equal("Exam Room 2", BrokerFactory.GetPracticeBroker().GetPracticeResourceDetail(2).Data.Tables["PRACTICERESOURCES"].Rows[0]["ResourceName"]);
+    }
+
     private sealed class RefusingPracticeBrokerFactory : LocalBrokerFactory
     {
         public override IPracticeBroker GetPracticeBroker()

@@ -264,12 +264,12 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Settings
          {
             //check if this resource already exists
             IPracticeBroker broker = BrokerFactory.GetPracticeBroker();
-            // Looks for any resource in this practice with the same type and name. An edited row
-            // that keeps its name still matches itself and is rejected.
+            // Looks for any resource in this practice with the same type and name; the record
+            // being edited matches itself and is not counted.
             QueryServiceResponse response = broker.GetPracticeResourceDetail(_practiceID, (int)row["PracticeResourceTypeID"], (string)row["ResourceName"]); 
             if ( response.Success )
             {
-               if ( response.Data.Tables["PRACTICERESOURCES"].Rows.Count > 0 )
+               if ( response.Data.Tables["PRACTICERESOURCES"].Select( "PracticeResourceID <> " + _practiceResourceID ).Length > 0 )
                {
                   MessageBox.Show( _RESOURCE_ALREADY_IN_LIST, Form.ActiveForm != null ? Form.ActiveForm.Text : "Business Manager" );
                   return false;
