@@ -252,7 +252,7 @@ namespace Norvavo.Windows.UI.Controllers {
 
 			ComboBoxTool combo = new ComboBoxTool(Guid.NewGuid().ToString());
 			combo.AutoComplete = true;
-			combo.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
+			combo.DropDownStyle = Infragistics.Win.DropDownStyle.DropDown;
 
 			combo.SharedProps.MinWidth = 180;
 			combo.SharedProps.Width = 180;

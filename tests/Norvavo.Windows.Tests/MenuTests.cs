@@ -99,6 +99,32 @@ public class MenuTests : IDisposable
         }
     }
 
+    /// <summary>
+    /// A tool bar combo box, its list empty at first: a text typed and Enter runs its command with
+    /// that text, and the text goes to the top of its list.
+    /// </summary>
+    [Fact]
+    public void ComboboxTakesTypedTextAndKeepsItInItsList()
+    {
+        using (var form = new Form())
+        using (var menus = new MenuController(_log))
+        {
+            menus.Window = form;
+            menus.Configuration = Xml.Of("<app><menubar/><toolbar><item name='find' type='combobox'/></toolbar></app>");
+            var typed = new List<string>();
+            menus.ApplicationShortcuts = new List<ShortcutEntry> { new ShortcutEntry("Find...", (s, e) => typed.Add(((MenuNode.ParametrizedMenuEventArgs)e).Text), Shortcut.None, Tool("find")) };
+            form.Show();
+            ComboBox find = form.Controls.OfType<UltraToolbarsDockArea>().Single().Controls.OfType<ToolStrip>().Single(s => !(s is MenuStrip)).Items.OfType<ToolStripComboBox>().Single().ComboBox;
+
+            find.Text = "Reyes";
+            typeof(ComboBox).GetMethod("OnTextUpdate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(find, new object[] { EventArgs.Empty });
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(find, new object[] { new KeyEventArgs(Keys.Enter) });
+
+            Assert.Equal(new[] { "Reyes" }, typed);
+            Assert.Equal(new[] { "Reyes" }, find.Items.Cast<object>().Select(i => i.ToString()));
+        }
+    }
+
     [Fact]
     public void FailingCommandIsLoggedNotThrown()
     {

@@ -223,7 +223,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// <summary>
     /// Shown as a ToolStripComboBox filled from ValueList; Text is kept here, so a text the list does not
     /// hold is still remembered. As the real tool, its edit portion takes typed text (which replaces a
-    /// pick from the list) and Enter raises ToolClick.
+    /// pick from the list) unless DropDownStyle is DropDownList, and Enter raises ToolClick.
     /// </summary>
     public class ComboBoxTool : ToolBase
     {
@@ -286,6 +286,7 @@ namespace Infragistics.Win.UltraWinToolbars
         protected override ToolStripItem CreateItem(bool inMenu)
         {
             ToolStripComboBox combo = new ToolStripComboBox();
+            combo.DropDownStyle = DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
             combo.DropDown += delegate { OnBeforeToolDropdown(); };
             combo.DropDownClosed += delegate { SyncSelection(); OnAfterToolCloseup(); };
             combo.SelectedIndexChanged += delegate { SyncSelection(); };

@@ -8,7 +8,7 @@ namespace Infragistics.Win
 
     public enum GradientStyle { Default, None }
 
-    public enum DropDownStyle { Default, DropDownList }
+    public enum DropDownStyle { Default, DropDown, DropDownList }
 
     /// <summary>
     /// Bag of colours and an image; owners listen to Changed to repaint.
