@@ -392,6 +392,52 @@ public class ClaimTests
         }
     }
 
+    /// <summary>The stand-in's general broker, as a server that refuses the claim status menu, or fails on it.</summary>
+    private sealed class ClaimMenuRefused : Norvavo.Superbill.BrokerServer.Implementation.GeneralBroker, IGeneralBroker
+    {
+        public bool Throws;
+        QueryServiceResponse IGeneralBroker.GetClaimStatusMenuItems()
+        {
+            if (Throws) throw new InvalidOperationException("The claim status menu is out of reach.");
+            return new QueryServiceResponse("You may not view the claim status menu.", null);
+        }
+    }
+
+    private sealed class ClaimMenuRefusedFactory : LocalBrokerFactory
+    {
+        public bool Throws;
+        public override IGeneralBroker GetGeneralBroker() => new ClaimMenuRefused { Throws = Throws };
+    }
+
+    /// <summary>
+    /// Find Claim whose claim status menu the server refuses, or fails to send: the reason is
+    /// shown and no screen opens.
+    /// </summary>
+    [Fact]
+    public void ClaimBrowserWithoutItsStatusMenuDoesNotOpen()
+    {
+        foreach (bool throws in new[] { false, true })
+        {
+            BrokerFactory.SetInstance(new ClaimMenuRefusedFactory { Throws = throws });
+            try
+            {
+                using (Tasks tasks = ClaimTasks())
+                {
+                    GenericTaskController browser = null;
+                    var shown = ClaimsFixture.Answer(DialogResult.OK, () => browser = tasks.Start("Claim Browser"));
+                    Assert.Contains(shown, a => a.Contains(throws ? "The claim status menu is out of reach." : ": You may not view the claim status menu."));
+                    Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+                    Assert.Null(browser);
+                    Assert.Empty(tasks.Manager.TaskList);
+                }
+            }
+            finally
+            {
+                BrokerFactory.SetInstance(new LocalBrokerFactory());
+            }
+        }
+    }
+
     /// <summary>
     /// The clearinghouse reports of a practice the server no longer has (its detail is refused):
     /// the screen says why and opens.

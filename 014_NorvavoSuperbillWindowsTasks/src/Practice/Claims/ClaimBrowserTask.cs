@@ -154,6 +154,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             InitTransactionPane();
             InitTransactionsMenu();
             InitBrowser();
+            if (IsClosed)
+            {
+                return;
+            }
 
             RegisterShortcut(new ShortcutEntry(new EventHandler(Event_Action_Click), Shortcut.CtrlA, _btnAction.GetType()));
             RegisterShortcut(new ShortcutEntry(new EventHandler(Event_EditClaim), Shortcut.CtrlO, _btnEdit.GetType()));
@@ -289,9 +293,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             _browser.Grid.DoubleClick += new EventHandler(Event_EditClaim);
 
             _transactionPanePlugin.ShowTransactionWindow = false;
-            // InitClaimStatusMenu dereferences this view, so a null return from
-            // LoadClaimStatusMenuData would throw there.
+            // LoadClaimStatusMenuData returns null on failure, once it has shown the error: the
+            // task then closes before it opens.
             _dvClaimStatusMenuItems = LoadClaimStatusMenuData();
+            if (_dvClaimStatusMenuItems == null)
+            {
+                Close();
+                return;
+            }
             InitClaimStatusMenu();
 
             SetSearchTopics(typeof(ClaimSearchQueryParameter));
@@ -917,6 +926,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             catch (Exception ex)
             {
                 ExceptionHandler.HandleException(ex);
+                return null;
             }
             finally
             {
