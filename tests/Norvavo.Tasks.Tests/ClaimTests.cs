@@ -438,6 +438,56 @@ public class ClaimTests
         }
     }
 
+    /// <summary>The stand-in's claim broker, as a server that refuses the rebill by age, or fails on it.</summary>
+    private sealed class RebillRefused : Norvavo.Superbill.BrokerServer.Implementation.ClaimBroker, IClaimBroker
+    {
+        public bool Throws;
+        UpdateServiceResponse IClaimBroker.RebillAgedClaimsForPractice(int practiceId, int maxAgedDays)
+        {
+            if (Throws) throw new InvalidOperationException("The claims are out of reach.");
+            return new UpdateServiceResponse("You may not rebill claims.", null);
+        }
+    }
+
+    private sealed class RebillRefusedFactory : LocalBrokerFactory
+    {
+        public bool Throws;
+        public override IClaimBroker GetClaimBroker() => new RebillRefused { Throws = Throws };
+    }
+
+    /// <summary>
+    /// Find Claim's Rebill by Age (its button, which the screen builds and wires but does not
+    /// show, clicked; 30 days) that the server refuses, or fails on: the reason is shown, and no
+    /// success.
+    /// </summary>
+    [Fact]
+    public void RefusedRebillByAgeIsNotReportedAsDone()
+    {
+        foreach (bool throws in new[] { false, true })
+        {
+            BrokerFactory.SetInstance(new RebillRefusedFactory { Throws = throws });
+            try
+            {
+                using (Tasks tasks = ClaimTasks())
+                {
+                    GenericTaskController browser = tasks.Start("Claim Browser");
+                    Tasks.Rows(browser);
+                    Button rebill = AdminTests.Field<Button>(browser, "_btnRebillByAge");
+                    System.Collections.Generic.List<string> shown = null;
+                    Tasks.Rows(browser, () => shown = ClaimsFixture.Answer(DialogResult.OK, () =>
+                        typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rebill, new object[] { EventArgs.Empty })));
+                    Assert.Contains(shown, a => a.StartsWith("Rebill by Age"));
+                    Assert.Contains(shown, a => a.Contains(throws ? "The claims are out of reach." : "You may not rebill claims."));
+                    Assert.DoesNotContain(shown, a => a.Contains("Successful"));
+                }
+            }
+            finally
+            {
+                BrokerFactory.SetInstance(new LocalBrokerFactory());
+            }
+        }
+    }
+
     /// <summary>
     /// The clearinghouse reports of a practice the server no longer has (its detail is refused):
     /// the screen says why and opens.

@@ -700,23 +700,29 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 int duration = dialog.Duration;
                 if (duration > 0)
                 {
+                    bool rebilled = false;
                     try
                     {
                         // Broker errors and exceptions are reported through ExceptionHandler and
-                        // not rethrown, so the browser still refreshes afterwards.
+                        // not rethrown, so the browser still refreshes afterwards; only a rebill
+                        // the server took is reported as successful.
                         IClaimBroker broker = BrokerFactory.GetClaimBroker();
                         UpdateServiceResponse response = broker.RebillAgedClaimsForPractice(_practiceId, duration);
                         if (!response.Success)
                         {
                             ExceptionHandler.HandleServiceResponseError(response, Message_RebillError, false);
                         }
+                        rebilled = response.Success;
                     }
                     catch (Exception ex)
                     {
                         ExceptionHandler.HandleException(ex);
                     }
                     PopulateBrowser();
-                    MessageBox.Show("Rebill By Age Successful!", "Rebill By Age", MessageBoxButtons.OK);
+                    if (rebilled)
+                    {
+                        MessageBox.Show("Rebill By Age Successful!", "Rebill By Age", MessageBoxButtons.OK);
+                    }
                 }
                 else
                 {
