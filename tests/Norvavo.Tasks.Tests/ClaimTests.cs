@@ -392,6 +392,102 @@ public class ClaimTests
         }
     }
 
+    /// <summary>The stand-in's general broker, as a server that refuses the claim status menu, or fails on it.</summary>
+    private sealed class ClaimMenuRefused : Norvavo.Superbill.BrokerServer.Implementation.GeneralBroker, IGeneralBroker
+    {
+        public bool Throws;
+        QueryServiceResponse IGeneralBroker.GetClaimStatusMenuItems()
+        {
+            if (Throws) throw new InvalidOperationException("The claim status menu is out of reach.");
+            return new QueryServiceResponse("You may not view the claim status menu.", null);
+        }
+    }
+
+    private sealed class ClaimMenuRefusedFactory : LocalBrokerFactory
+    {
+        public bool Throws;
+        public override IGeneralBroker GetGeneralBroker() => new ClaimMenuRefused { Throws = Throws };
+    }
+
+    /// <summary>
+    /// Find Claim whose claim status menu the server refuses, or fails to send: the reason is
+    /// shown and no screen opens.
+    /// </summary>
+    [Fact]
+    public void ClaimBrowserWithoutItsStatusMenuDoesNotOpen()
+    {
+        foreach (bool throws in new[] { false, true })
+        {
+            BrokerFactory.SetInstance(new ClaimMenuRefusedFactory { Throws = throws });
+            try
+            {
+                using (Tasks tasks = ClaimTasks())
+                {
+                    GenericTaskController browser = null;
+                    var shown = ClaimsFixture.Answer(DialogResult.OK, () => browser = tasks.Start("Claim Browser"));
+                    Assert.Contains(shown, a => a.Contains(throws ? "The claim status menu is out of reach." : ": You may not view the claim status menu."));
+                    Assert.DoesNotContain(shown, a => a.Contains("Object reference"));
+                    Assert.Null(browser);
+                    Assert.Empty(tasks.Manager.TaskList);
+                }
+            }
+            finally
+            {
+                BrokerFactory.SetInstance(new LocalBrokerFactory());
+            }
+        }
+    }
+
+    /// <summary>The stand-in's claim broker, as a server that refuses the rebill by age, or fails on it.</summary>
+    private sealed class RebillRefused : Norvavo.Superbill.BrokerServer.Implementation.ClaimBroker, IClaimBroker
+    {
+        public bool Throws;
+        UpdateServiceResponse IClaimBroker.RebillAgedClaimsForPractice(int practiceId, int maxAgedDays)
+        {
+            if (Throws) throw new InvalidOperationException("The claims are out of reach.");
+            return new UpdateServiceResponse("You may not rebill claims.", null);
+        }
+    }
+
+    private sealed class RebillRefusedFactory : LocalBrokerFactory
+    {
+        public bool Throws;
+        public override IClaimBroker GetClaimBroker() => new RebillRefused { Throws = Throws };
+    }
+
+    /// <summary>
+    /// Find Claim's Rebill by Age (its button, which the screen builds and wires but does not
+    /// show, clicked; 30 days) that the server refuses, or fails on: the reason is shown, and no
+    /// success.
+    /// </summary>
+    [Fact]
+    public void RefusedRebillByAgeIsNotReportedAsDone()
+    {
+        foreach (bool throws in new[] { false, true })
+        {
+            BrokerFactory.SetInstance(new RebillRefusedFactory { Throws = throws });
+            try
+            {
+                using (Tasks tasks = ClaimTasks())
+                {
+                    GenericTaskController browser = tasks.Start("Claim Browser");
+                    Tasks.Rows(browser);
+                    Button rebill = AdminTests.Field<Button>(browser, "_btnRebillByAge");
+                    System.Collections.Generic.List<string> shown = null;
+                    Tasks.Rows(browser, () => shown = ClaimsFixture.Answer(DialogResult.OK, () =>
+                        typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rebill, new object[] { EventArgs.Empty })));
+                    Assert.Contains(shown, a => a.StartsWith("Rebill by Age"));
+                    Assert.Contains(shown, a => a.Contains(throws ? "The claims are out of reach." : "You may not rebill claims."));
+                    Assert.DoesNotContain(shown, a => a.Contains("Successful"));
+                }
+            }
+            finally
+            {
+                BrokerFactory.SetInstance(new LocalBrokerFactory());
+            }
+        }
+    }
+
     /// <summary>
     /// The clearinghouse reports of a practice the server no longer has (its detail is refused):
     /// the screen says why and opens.

@@ -154,6 +154,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             InitTransactionPane();
             InitTransactionsMenu();
             InitBrowser();
+            if (IsClosed)
+            {
+                return;
+            }
 
             RegisterShortcut(new ShortcutEntry(new EventHandler(Event_Action_Click), Shortcut.CtrlA, _btnAction.GetType()));
             RegisterShortcut(new ShortcutEntry(new EventHandler(Event_EditClaim), Shortcut.CtrlO, _btnEdit.GetType()));
@@ -289,9 +293,14 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             _browser.Grid.DoubleClick += new EventHandler(Event_EditClaim);
 
             _transactionPanePlugin.ShowTransactionWindow = false;
-            // InitClaimStatusMenu dereferences this view, so a null return from
-            // LoadClaimStatusMenuData would throw there.
+            // LoadClaimStatusMenuData returns null on failure, once it has shown the error: the
+            // task then closes before it opens.
             _dvClaimStatusMenuItems = LoadClaimStatusMenuData();
+            if (_dvClaimStatusMenuItems == null)
+            {
+                Close();
+                return;
+            }
             InitClaimStatusMenu();
 
             SetSearchTopics(typeof(ClaimSearchQueryParameter));
@@ -691,23 +700,29 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
                 int duration = dialog.Duration;
                 if (duration > 0)
                 {
+                    bool rebilled = false;
                     try
                     {
                         // Broker errors and exceptions are reported through ExceptionHandler and
-                        // not rethrown, so the browser still refreshes afterwards.
+                        // not rethrown, so the browser still refreshes afterwards; only a rebill
+                        // the server took is reported as successful.
                         IClaimBroker broker = BrokerFactory.GetClaimBroker();
                         UpdateServiceResponse response = broker.RebillAgedClaimsForPractice(_practiceId, duration);
                         if (!response.Success)
                         {
                             ExceptionHandler.HandleServiceResponseError(response, Message_RebillError, false);
                         }
+                        rebilled = response.Success;
                     }
                     catch (Exception ex)
                     {
                         ExceptionHandler.HandleException(ex);
                     }
                     PopulateBrowser();
-                    MessageBox.Show("Rebill By Age Successful!", "Rebill By Age", MessageBoxButtons.OK);
+                    if (rebilled)
+                    {
+                        MessageBox.Show("Rebill By Age Successful!", "Rebill By Age", MessageBoxButtons.OK);
+                    }
                 }
                 else
                 {
@@ -917,6 +932,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
             catch (Exception ex)
             {
                 ExceptionHandler.HandleException(ex);
+                return null;
             }
             finally
             {
