@@ -665,16 +665,33 @@ $('#toggle_chart_button').attr('src', '{1}');
             return returnDs;
         }
 
+        /// <summary>
+        /// Finalizer disposes the HTML controls on their owning UI thread when the task is collected.
+        /// </summary>
         ~PracticeHomeTaskController()
         {
-            if (_htmlControl != null)
+            if (_htmlControl != null && !_htmlControl.IsDisposed && _htmlControl.IsHandleCreated)
             {
-                _htmlControl.Dispose();
+                try
+                {
+                    _htmlControl.BeginInvoke(new MethodInvoker(_htmlControl.Dispose));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The handle was destroyed meanwhile; nothing is left to dispose here.
+                }
             }
             
-            if (_html5Control != null)
+            if (_html5Control != null && !_html5Control.IsDisposed && _html5Control.IsHandleCreated)
             {
-                _html5Control.Dispose();
+                try
+                {
+                    _html5Control.BeginInvoke(new MethodInvoker(_html5Control.Dispose));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The handle was destroyed meanwhile; nothing is left to dispose here.
+                }
             }
         }
 
