@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
 using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
@@ -325,6 +326,58 @@ public class CalendarTests
             Assert.Contains("The appointment reason no longer exists.", Assert.Single(Messages(DialogResult.OK, () => detail = tasks.Start("Appointment Reason Details", new SimpleDetailParameters(999, true)))));
             Assert.Null(detail);
             Assert.Empty(tasks.Manager.TaskList);
+        }
+    }
+
+    /// <summary>
+    /// A time block that no longer exists (removed since the calendar was drawn), opened alone and
+    /// as one occurrence of its series, and a new time block whose blank record the broker refuses:
+    /// each shows the broker's message and no screen opens.
+    /// </summary>
+    [Fact]
+    public void TimeblockWhoseLoadFailsDoesNotOpen()
+    {
+        DateTime start = new DateTime(2024, 1, 16, 8, 0, 0);
+        var opened = new[]
+        {
+            Tuple.Create(Parameters("TimeblockID", 999, "Editing", true, "Recurring", false), "The time block no longer exists."),
+            Tuple.Create(Parameters("TimeblockID", 999, "Editing", true, "Recurring", true, "RecurrenceSeriesOpened", false, "StartDate", start, "EndDate", start.AddHours(4)), "The time block no longer exists."),
+            Tuple.Create(Parameters("Editing", false, "StartDate", start, "EndDate", start.AddHours(1), "AppointmentResourceTypeID", 1, "ResourceID", 1), "The time block could not be made."),
+        };
+        BrokerFactory.SetInstance(new RefusingAppointmentBrokerFactory());
+        try
+        {
+            using (Tasks tasks = new Tasks(new AppointmentsArea(Session.PracticeId)))
+            {
+                foreach (var open in opened)
+                {
+                    GenericTaskController detail = null;
+                    Assert.Contains(open.Item2, Assert.Single(Messages(DialogResult.OK, () => detail = tasks.Start("Timeblock Detail", open.Item1))));
+                    Assert.Null(detail);
+                    Assert.Empty(tasks.Manager.TaskList);
+                }
+            }
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+        }
+    }
+
+    private sealed class RefusingAppointmentBrokerFactory : LocalBrokerFactory
+    {
+        public override IAppointmentBroker GetAppointmentBroker()
+        {
+            return new RefusingAppointmentBroker();
+        }
+    }
+
+    /// <summary>The stand-in's appointment broker, refusing every new time block's blank record.</summary>
+    private sealed class RefusingAppointmentBroker : AppointmentBroker, IAppointmentBroker
+    {
+        CreateServiceResponse IAppointmentBroker.CreateTimeblockDetail(int practiceID)
+        {
+            return new CreateServiceResponse(null, "The time block could not be made.");
         }
     }
 

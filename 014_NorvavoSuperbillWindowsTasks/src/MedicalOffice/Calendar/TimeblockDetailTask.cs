@@ -216,6 +216,14 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             // get data
             GetData();
 
+            // The loaders return null on failure, once they have shown the error: the task then
+            // closes before it opens.
+            if (_timeblockDetailData == null)
+            {
+                Close();
+                return;
+            }
+
             // bind grids
             BindData();
 
@@ -440,8 +448,11 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
         protected void GetData()
         {
             // The detail data must load first. When editing, it replaces _resourceID and
-            // _appointmentResourceTypeID, which the legend query then uses.
+            // _appointmentResourceTypeID, which the legend query then uses. A failed detail load
+            // (already reported) leaves no data, and the legend is not asked for.
             GetTimeblockDetailData();
+            if (_timeblockDetailData == null)
+                return;
             GetTimeblockLegendData();
         }
 
@@ -460,6 +471,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
                 {
                     _timeblockDetailData = GetTimeblockDetailData(_timeblockID);
                 }
+                if (_timeblockDetailData == null)
+                    return;
 
                 // When editing, the stored timeblock's resource and resource type win over any
                 // passed parameters. The table must hold at least one row.
@@ -469,6 +482,8 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             else
             {
                 _timeblockDetailData = CreateTimeblockDetailData();
+                if (_timeblockDetailData == null)
+                    return;
             }
 
             // add computed column for appointment reasons
@@ -648,8 +663,10 @@ namespace Norvavo.Superbill.Windows.Tasks.MedicalOffice.Calendar
             // IsRecurring is cleared. SaveTimeblockData then sends it through
             // AddTimeblockFromRecurringDetail.
             DataSet data = GetTimeblockDetailData(timeblockID);
+            // A failed load (already reported) is passed on as null.
+            if (data == null)
+                return null;
 
-            // This relies on the base load having succeeded; a null dataset would throw here.
             data.Tables["Timeblock"].Rows[0][TimeblockDetailTask.ParameterStartDate] = start;
             data.Tables["Timeblock"].Rows[0][TimeblockDetailTask.ParameterEndDate] = end;
             data.Tables["Timeblock"].Rows[0]["UniqueID"] = AppointmentHelper.CreateUniqueKey(_timeblockID, start);
