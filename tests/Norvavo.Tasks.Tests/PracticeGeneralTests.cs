@@ -3,6 +3,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using Norvavo.Superbill.BrokerServer.Definition;
+using Norvavo.Superbill.BrokerServer.Facade;
+using Norvavo.Superbill.BrokerServer.Implementation;
 using Norvavo.Superbill.Windows.Tasks.Controllers;
 using Norvavo.Superbill.Windows.Tasks.Domain;
 using Norvavo.Superbill.Windows.Tasks.Practice;
@@ -109,6 +112,55 @@ public class PracticeGeneralTests
         finally
         {
             practice.CloseAllTasks();
+        }
+    }
+
+    /// <summary>
+    /// The practice section started as in OpenPractice while the server refuses the current
+    /// user's details: the error is shown once, and the practice still opens.
+    /// </summary>
+    [Fact]
+    public void OpenPracticeWithTheCurrentUserRefused()
+    {
+        XmlDocument configuration = new XmlDocument();
+        configuration.LoadXml("<section default=\"Business Office Select Practice Dashboard\" />");
+        PracticeController practice = null;
+        new ReportMenuConfig().UpdateReportMenuConfig();
+        BrokerFactory.SetInstance(new RefusingSharedGeneralBrokerFactory());
+        try
+        {
+            var shown = AdminTests.Messages(DialogResult.OK, () =>
+            {
+                practice = new PracticeController(configuration.DocumentElement, Session.User,
+                    new ShortcutEntry("&Open Practice...", delegate { }, Shortcut.None), delegate { });
+                practice.StartDefaultTask(false);
+            });
+            Assert.Contains("Unable to retrieve information about the current user.", Assert.Single(shown));
+            Assert.True(practice.PracticeLoaded);
+            Assert.Equal(Session.PracticeId, SystemSettingsController.CurrentPracticeId);
+        }
+        finally
+        {
+            BrokerFactory.SetInstance(new LocalBrokerFactory());
+            if (practice != null)
+                practice.CloseAllTasks();
+        }
+    }
+
+    private sealed class RefusingSharedGeneralBrokerFactory : LocalBrokerFactory
+    {
+        public override ISharedGeneralBroker GetSharedGeneralBroker()
+        {
+            return new RefusingSharedGeneralBroker();
+        }
+    }
+
+    /// <summary>The stand-in's shared general broker, refusing the current user's details.</summary>
+    private sealed class RefusingSharedGeneralBroker : SharedGeneralBroker, ISharedGeneralBroker
+    {
+        QueryServiceResponse ISharedGeneralBroker.GetCurrentUser()
+        {
+            return new QueryServiceResponse(null, "The user could not be read.");
         }
     }
 }

@@ -141,9 +141,10 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice
 
 			DataSet currentUserDataSet = GetCurrentUserData();
 			// The current user is read from the first row of the first table, so that row must
-			// exist.
-			DataRow currentUser = currentUserDataSet.Tables[0].Rows[0];
-			_userDashboardTypeID = Convert.ToInt32(currentUser["DashboardTypeID"]);
+			// exist. A failed fetch (reported there) returns null and leaves the dashboard type at
+			// 0, which names no practice home page.
+			DataRow currentUser = currentUserDataSet != null ? currentUserDataSet.Tables[0].Rows[0] : null;
+			_userDashboardTypeID = currentUser != null ? Convert.ToInt32(currentUser["DashboardTypeID"]) : 0;
 			SetTitle("Practice Selection");
 		}
 
