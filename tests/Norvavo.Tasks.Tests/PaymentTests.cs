@@ -444,6 +444,25 @@ public class PaymentTests : IDisposable
     }
 
     /// <summary>
+    /// A refund that no longer exists (removed since its list was shown), opened for editing: the
+    /// broker's message is shown and no screen opens.
+    /// </summary>
+    [Fact]
+    public void RemovedRefundDoesNotOpen()
+    {
+        WithTasks(tasks =>
+        {
+            var parameters = new GeneralParameters();
+            parameters.Add("RefundID", 999, true);
+            parameters.Add("Editing", true);
+            GenericTaskController refund = null;
+            Assert.Contains("The refund no longer exists.", Assert.Single(ClaimsFixture.Answer(DialogResult.OK, () => refund = tasks.Start("Refund Detail", parameters))));
+            Assert.Null(refund);
+            Assert.Empty(tasks.Manager.TaskList);
+        });
+    }
+
+    /// <summary>
     /// A refund larger than the payment's unapplied amount is refused: the screen says so and
     /// puts the unapplied amount back.
     /// </summary>

@@ -108,6 +108,13 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 			if (_editing)
 			{
 				_refundData = FetchRefundData(_refundId);
+				// FetchRefundData returns null once it has shown the error: the task then closes
+				// before it opens.
+				if (_refundData == null)
+				{
+					Close();
+					return;
+				}
 			}
 			else
 			{
@@ -372,7 +379,7 @@ namespace Norvavo.Superbill.Windows.Tasks.Practice.Claims
 		#region Overrides
 		protected override void OnUnload()
 		{
-			ResultObject result = new DataRowViewResultObject(_result, _refundDataBM.Current as DataRowView);
+			ResultObject result = new DataRowViewResultObject(_result, _refundDataBM == null ? null : _refundDataBM.Current as DataRowView);
 			this.OnResult(result);
 			base.OnUnload();
 		}
