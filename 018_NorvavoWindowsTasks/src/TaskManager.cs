@@ -299,8 +299,8 @@ namespace Norvavo.Windows.Tasks
 					//if the controller returns the new task make it the current one
 					if (newTask != null)
 					{
-						// A null task from the controller leaves the running list unchanged, but
-						// the method still returns true.
+						// A null task from the controller leaves the running list unchanged, and
+						// the method returns false.
 						_currentTask = newTask;
 					
 						//add the task to the top of the already open list
@@ -312,9 +312,9 @@ namespace Norvavo.Windows.Tasks
 						OnUpdated();
 					}
 
-					// Returns true only on the path that asked the controller to load a new task.
-					// Swapping to an existing task, and any refusal, return false.
-					return true;
+					// Returns true only when the controller loaded a new task. Swapping to an
+					// existing task, a task that did not open, and any refusal, return false.
+					return newTask != null;
 				}
 			}
 

@@ -102,6 +102,15 @@ public class TaskTests
 
         Assert.Empty(s.TaskList);
         Assert.Null(s.CurrentTask);
+
+        // A task that blocks itself on the switch when it succeeds, as the browsers do, stays
+        // closable when the requested task closed while starting.
+        var a = Start(s, "a");
+        var request = new TaskRequest("Quitter") { RequestMode = RequestMode.StartBlocked };
+        if (a.Ask(request)) { a.Blocked = true; a.BlockTask = request.RunningTask; }
+        Assert.False(a.Blocked);
+        a.Close();
+        Assert.Empty(s.TaskList);
     }
 
     [Theory]
